@@ -1,0 +1,50 @@
+using UnityEngine;
+using CytaVan.UI;
+using System;
+using BloomixQuest.Domain.App.Settings;
+using BloomixQuest.App;
+using CytaVan.Core;
+
+namespace BloomixQuest.UI.Settings
+{
+	/// <summary>
+	/// Forwards view clicks to OnBtnClicked. It applies only float volume models, and other types
+	/// are ignored.
+	/// </summary>
+	public class SoundToggleButtonController : UIController<SoundToggleButtonView> 
+	{
+		public Action OnBtnClicked;
+
+		/// <summary>
+		/// The view subscription follows the enable lifecycle, so a disabled button forwards
+		/// nothing.
+		/// </summary>
+		protected override void _OnEnable ()
+		{
+			base._OnEnable ();
+
+			View.OnBtnClickEvent += OnBtnClickAction;
+		}
+
+		protected override void _OnDisable ()
+		{
+			base._OnDisable ();
+
+			View.OnBtnClickEvent -= OnBtnClickAction;
+		}
+
+		public void ApplyModel(object model) 
+		{
+			if (model is float) {
+				View.ApplyModel (model);
+			}
+		}
+
+		private void OnBtnClickAction() 
+		{
+			if (OnBtnClicked != null) {
+				OnBtnClicked ();
+			}
+		}
+	}
+}

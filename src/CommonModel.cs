@@ -1,0 +1,74 @@
+using CytaVan;
+using CytaVan.Achievements;
+using CytaVan.Log;
+using CytaVan.Network.HTTP;
+using CytaVan.Tracking;
+using CytaVan.Tracking.Unification;
+using BloomixQuest.Configuration;
+using BloomixQuest.Domain.Game.Collectables;
+using BloomixQuest.Domain.Game.Collectables.Rewarding;
+using BloomixQuest.Domain.Game.HUD.Endless;
+using BloomixQuest.Domain.Game.Menu;
+using BloomixQuest.Domain.Game.Missions;
+using BloomixQuest.Domain.Game.PowerUps;
+using BloomixQuest.Domain.Game.UI;
+using BloomixQuest.Domain.Menu;
+using BloomixQuest.Drawing;
+using BloomixQuest.Game.FriendsQuest;
+using BloomixQuest.Loading;
+using BloomixQuest.Network;
+using BloomixQuest.Tracking;
+using P31.Utils;
+using UnityEngine;
+
+/// <summary>
+/// Plain state for one level run. Nothing is validated, so counters accept any value, including
+/// negatives, and the started and finished flags are independent. TransformationChanges is a public
+/// field while the other values are properties.
+/// </summary>
+public class CommonModel : IGameModel
+{
+    private bool _isGameStarted;
+    private bool _isGameFinished;
+    private int _commonCrystalsCollected;
+    private int _honestlyCrystalsCollected;
+    public int TransformationChanges;
+    private int _questObjectsCollected;
+    private int _levelTime;
+
+    public bool IsGameStarted
+    {
+        get { return _isGameStarted; }
+        set { _isGameStarted = value; }
+    }
+
+    public bool IsGameFinished
+    {
+        get { return _isGameFinished; }
+        set { _isGameFinished = value; }
+    }   
+
+    public int CommonCrystalsCollected
+    {
+        get {return _commonCrystalsCollected;}
+        set { _commonCrystalsCollected = value; }
+    }
+
+    public int HonestlyCrystalsCollected
+    {
+        get { return _honestlyCrystalsCollected; }
+        set { _honestlyCrystalsCollected = value; }
+    }
+
+    public int QuestObjectsCollected
+    {
+        get { return _questObjectsCollected; }
+        set { _questObjectsCollected = value; }
+    }
+
+    public int LevelTime
+    {
+        get { return _levelTime; }
+        set { _levelTime = value; }
+    }
+}

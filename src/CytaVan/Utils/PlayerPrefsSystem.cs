@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace CytaVan.Utils
+{
+	public class PlayerPrefsSystem
+	{
+		/// <summary>
+		/// Thin wrapper over PlayerPrefs.HasKey with no default or side effect.
+		/// </summary>
+		public static bool HasKey(string key)
+		{
+			bool hasKey = PlayerPrefs.HasKey(key);
+			return hasKey;
+		}
+	}
+}

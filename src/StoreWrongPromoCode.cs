@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class StoreWrongPromoCode : MonoBehaviour {
+
+    public void OnBtnOkClick()
+    {
+        Destroy(gameObject);
+    }
+}
