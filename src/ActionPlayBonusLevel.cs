@@ -2,9 +2,7 @@ using CytaVan.Core;
 using BloomixQuest.Game.Triggers;
 using BloomixQuest.UI;
 using BloomixQuest.UI.Game;
-using Framework;
 using UnityEngine;
-using CytaVan.DialogueSystem;
 
 public class ActionPlayBonusLevel : MonoBehaviour, IAction {
 

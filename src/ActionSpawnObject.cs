@@ -1,4 +1,3 @@
-using BloomixQuest.Game.CatchingComponents;
 using UnityEngine;
 
 /// <summary>

@@ -1,13 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using HoloUnitySimplePackage;
 using Holoville.HOTween;
 using UnityEngine;
-using BloomixQuest.UI.GUIComponents;
 using BloomixQuest.App;
 using CytaVan;
-using BloomixQuest.UI.GUIComponents.UIShopModes;
 using CytaVan.Core;
 using CytaVan.Domain.Observer;
 using BloomixQuest.Configuration;

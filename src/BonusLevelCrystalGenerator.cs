@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using CytaVan;
 using BloomixQuest.Game;
+using Crystal = BloomixQuest.Game.Crystal;
 using PathologicalGames;
 using UnityEngine;
 

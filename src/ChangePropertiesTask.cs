@@ -1,4 +1,3 @@
-using HutongGames.PlayMaker.MyActions;
 using UnityEngine;
 
 [System.Serializable]

@@ -1,11 +1,9 @@
 using CytaVan;
 using CytaVan.Core;
 using CytaVan.Game;
-using CytaVan.Tracking.Unification;
 using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain.Game.UI;
-using BloomixQuest.InAppPurchase;
 using BloomixQuest.Game;
 using UnityEngine;
 

@@ -1,24 +1,6 @@
 using CytaVan;
-using CytaVan.Achievements;
-using CytaVan.Log;
-using CytaVan.Network.HTTP;
-using CytaVan.Tracking;
-using CytaVan.Tracking.Unification;
 using BloomixQuest.Configuration;
-using BloomixQuest.Domain.Game.Collectables;
-using BloomixQuest.Domain.Game.Collectables.Rewarding;
-using BloomixQuest.Domain.Game.HUD.Endless;
-using BloomixQuest.Domain.Game.Menu;
-using BloomixQuest.Domain.Game.Missions;
-using BloomixQuest.Domain.Game.PowerUps;
 using BloomixQuest.Domain.Game.UI;
-using BloomixQuest.Domain.Menu;
-using BloomixQuest.Drawing;
-using BloomixQuest.Game.FriendsQuest;
-using BloomixQuest.Loading;
-using BloomixQuest.Network;
-using BloomixQuest.Tracking;
-using P31.Utils;
 using UnityEngine;
 
 /// <summary>

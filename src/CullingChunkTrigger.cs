@@ -1,4 +1,3 @@
-using CytaVan.Core.entity.trigger;
 using BloomixQuest.Constants;
 using UnityEngine;
 

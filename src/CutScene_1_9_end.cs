@@ -1,7 +1,4 @@
-using BloomixQuest.Domain.UI;
-using BloomixQuest.UI.CameraSystem;
 using BloomixQuest.UI.Game;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

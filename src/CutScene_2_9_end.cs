@@ -4,7 +4,6 @@ using BloomixQuest.Domain.Game.UI;
 using BloomixQuest.Configuration;
 using BloomixQuest.App;
 using BloomixQuest.UI.Game;
-using BloomixQuest.View.Common;
 using DG.Tweening;
 
 /// <summary>

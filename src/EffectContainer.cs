@@ -2,7 +2,6 @@ using UnityEngine;
 using BloomixQuest.App;
 using CytaVan.Core;
 using System.Linq;
-using BloomixQuest.Managers;
 
 /// <summary>
 /// Holds the player's particle effects and sound actions. The step, fall and jump-end particle

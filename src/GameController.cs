@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using CytaVan;
 using CytaVan.Core;
-using CytaVan.Native;
 using CytaVan.UI;
 using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain;
 using BloomixQuest.Domain.Game.UI;
-using BloomixQuest.Domain.Menu;
-using BloomixQuest.Extensions;
 using BloomixQuest.Game;
 using UnityEngine;
 

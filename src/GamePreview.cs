@@ -3,7 +3,6 @@
 using CytaVan;
 using CytaVan.Core;
 using CytaVan.Utils;
-using CytaVan.Utils.Data;
 using UnityEngine;
 #endregion
 

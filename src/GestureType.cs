@@ -1,5 +1,4 @@
 using CytaVan.Core.Input;
-using CytaVan.Core.Utilities;
 using UnityEngine;
 
 /// <summary>

@@ -6,8 +6,6 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.Video;
-using GooglePlayGames.BasicApi.Events;
 
 using CytaVan.Domain;
 using CytaVan.Utils;

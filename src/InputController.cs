@@ -348,7 +348,7 @@ public class InputController : MonoBehaviour
 			return;
 		}
 
-		if (MonoSingleton<AppController>.Instance.GetCurrentGameLevel().Type == LevelType.BossBattle)
+		if (CytaVan.MonoSingleton<AppController>.Instance.GetCurrentGameLevel().Type == LevelType.BossBattle)
 		{
 			currentSwipe1Time += DonDestroyMonoSingleton<GameTime>.Instance.realTime;
 			currentSwipe2Time += DonDestroyMonoSingleton<GameTime>.Instance.realTime;

@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using CytaVan;
 using CytaVan.Core;
-using CytaVan.Core.MissionSystem;
 using Holoville.HOTween;
 using UnityEngine;
 

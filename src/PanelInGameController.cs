@@ -5,7 +5,6 @@ using CytaVan.UI;
 using CytaVan.Domain.Observer;
 using BloomixQuest.App;
 using BloomixQuest.Configuration;
-using BloomixQuest.Controller;
 using BloomixQuest.UI.Game;
 using BloomixQuest.UI.Game.BossBattle;
 using BloomixQuest.Game;

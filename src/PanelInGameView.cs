@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using CytaVan.Core;
 using CytaVan.UI;
-using BloomixQuest.Controller;
-using BloomixQuest.Domain.Save;
 using BloomixQuest.Domain.App.Settings;
 using BloomixQuest.Domain.Game.UI;
 using BloomixQuest.Configuration;

@@ -5,13 +5,10 @@ using BloomixQuest.UI.Shops;
 using BloomixQuest.UI.Settings;
 using BloomixQuest.Scene.Game;
 using BloomixQuest.App;
-using BloomixQuest.App.Settings;
 using CytaVan.Core;
 using CytaVan.UI;
 using BloomixQuest.UI.Game.BossBattle;
 using UnityEngine.UI;
-using BloomixQuest.UI.Game.ResultScreen;
-using BloomixQuest.Domain.Game.Missions;
 using BloomixQuest.Domain.App.Settings;
 
 public class PanelStartView : CytaVan.UI.UIView

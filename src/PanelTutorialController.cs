@@ -1,3 +1,4 @@
+using ExpectedAction = BossBattle.PanelTutorial.ExpectedAction;
 using UnityEngine;
 using CytaVan.UI;
 using System;

@@ -3,7 +3,6 @@ using CytaVan.Core;
 using BloomixQuest.App;
 using BloomixQuest.Domain.Game.UI;
 using BloomixQuest.Game;
-using BloomixQuest.Game.UI;
 
 public class PlayerAnimatorController : MonoBehaviour
 {

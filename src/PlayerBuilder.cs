@@ -5,10 +5,8 @@ using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain.Game.UI;
 using BloomixQuest.Scene;
-using Draretec.Core;
 using Draretec.Domain;
 using UnityEngine;
-using Draretec.Core.Utils;
 
 /// <summary>
 /// Builds the visible player from config: picks rigs per part, assigns meshes and materials, sets
@@ -387,7 +385,7 @@ public class PlayerBuilder : MonoBehaviour
     }
 
     public void SetCharacter(
-        CharacterType character, TransformType transform = TransformType.Normal)
+        CharacterType character, TransformType transform = TransformType.Serenix)
     {
         // The coroutine runs up to its first yield right here, but if Init has not run yet the rig
         // swap happens later, while the effects below are refreshed and played immediately.

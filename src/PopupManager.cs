@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using CytaVan;
+using CytaVan.UI;
 using UnityEngine;
 
 /// <summary>
@@ -28,7 +30,56 @@ public class PopupManager : MonoSingleton<PopupManager> {
             // the popup beneath is lost too.
             _popups.Pop().Close();
         }
+        else if (_shownPopups.Count != 0)
+        {
+            _shownPopups[_shownPopups.Count - 1].Close();
+        }
     }
+
+    #region PopupView registry
+
+    private readonly List<PopupView> _registeredPopups = new List<PopupView>();
+    private readonly List<PopupView> _shownPopups = new List<PopupView>();
+
+    public Action<PopupView> popUpDidActive;
+
+    public bool IsShowing
+    {
+        get { return _popups.Count != 0 || _shownPopups.Count != 0; }
+    }
+
+    public void RegisterPopup(PopupView popup)
+    {
+        if (!_registeredPopups.Contains(popup))
+            _registeredPopups.Add(popup);
+    }
+
+    public void UnRegisterPopup(PopupView popup)
+    {
+        _registeredPopups.Remove(popup);
+        _shownPopups.Remove(popup);
+    }
+
+    public T GetRegisteredPopup<T>() where T : PopupView
+    {
+        _registeredPopups.RemoveAll(popup => popup == null);
+        return _registeredPopups.Find(popup => popup is T) as T;
+    }
+
+    public void OnShowPopup(PopupView popup)
+    {
+        _shownPopups.Remove(popup);
+        _shownPopups.Add(popup);
+        if (popUpDidActive != null)
+            popUpDidActive(popup);
+    }
+
+    public void OnClosePopup(PopupView popup)
+    {
+        _shownPopups.Remove(popup);
+    }
+
+    #endregion
 
     /// <summary>
     /// Pops without calling Close, for a popup that closed itself. It removes whatever is on top.
@@ -44,7 +95,9 @@ public class PopupManager : MonoSingleton<PopupManager> {
     void Update()
     {
         // On Android, Unity reports the Back button as KeyCode.Escape.
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // New popups (PopupView) are closed on Escape by the scene controller, so only the
+        // IClosable stack is handled here.
+        if (Input.GetKeyDown(KeyCode.Escape) && _popups.Count != 0)
         {
             CloseCurrentPopup();
         }

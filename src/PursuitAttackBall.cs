@@ -1,7 +1,6 @@
 using UnityEngine;
 using BloomixQuest.Configuration;
 using CytaVan.Core;
-using BloomixQuest.Mission;
 
 /// <summary>
 /// Energy bounces between 0 and 100, driving particle size and which damage tier a hit deals.

@@ -1,6 +1,6 @@
 using CytaVan;
 using CytaVan.Core;
-using Player;
+using static Player;
 using UnityEngine;
 using Draretec.Domain;
 

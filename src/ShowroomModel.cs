@@ -4,9 +4,8 @@ using Draretec.Domain;
 
 using UnityEngine;
 
-using Draretec.Domain.Customization;
 
-using Player;
+using static Player;
 
 public class ShowroomModel
 {

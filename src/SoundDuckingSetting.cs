@@ -1,4 +1,3 @@
-using CytaVan.Core.Sound;
 using UnityEngine;
 
 /// <summary>

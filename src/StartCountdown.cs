@@ -1,7 +1,6 @@
 using UnityEngine;
 using CytaVan.UI;
 using CytaVan.Core;
-using BloomixQuest.Audio;
 
 public class StartCountdownController : UIController<StartCountdownView>
 {

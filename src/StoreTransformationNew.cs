@@ -1,5 +1,5 @@
 using UnityEngine;
-using Player;
+using static Player;
 using CytaVan;
 using CytaVan.Core;
 using Draretec.Domain;

@@ -1,5 +1,3 @@
-using CytaVan.Core.entity.mono;
-using BloomixQuest.Game.InputTouch;
 using UnityEngine;
 
 [RequireComponent(typeof(Collider))]

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CytaVan;
-using BloomixQuest.Game.Effects;
 
 /// <summary>
 /// Данный испльзуется для трейла в кувет с жидкостью

@@ -2,7 +2,6 @@ using UnityEngine;
 using BloomixQuest.UI.Game;
 using BloomixQuest.Game;
 using CytaVan.Core;
-using BloomixQuest.Managers;
 
 /// <summary>
 /// Entering a transformation sets the flight flag and calls CrystalUp; RunBehaviour later calls

@@ -1,4 +1,3 @@
-using BloomixQuest.Constants.UI;
 using BloomixQuest.UI.Game;
 using UnityEngine;
 using CytaVan;

@@ -1,4 +1,3 @@
-using SBS;
 using CytaVan.Domain.Observer;
 using CytaVan.Core;
 using CytaVan;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using Holoville.HOTween;
+using BloomixQuest.UI.Game.BossBattle;
 
 namespace BossBattle
 {

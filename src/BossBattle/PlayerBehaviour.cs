@@ -8,8 +8,8 @@ using Holoville.HOTween;
 using CytaVan;
 using CytaVan.Core;
 using CytaVan.Domain.Observer;
-using P31RestKit.MiniJSON;
 using UnityEngine;
+using PlayerController = BloomixQuest.Game.PlayerController;
 
 public class PlayerBehaviour : MonoBehaviour, IObserver
 {
@@ -415,7 +415,7 @@ public class PlayerBehaviour : MonoBehaviour, IObserver
             PlaySoundPlayerAttack();
 
             _playerController.View.Animator.PlayAnimation(PlayerAnimation.BBAttack1, false);
-            _currentAttack = new Attack(Attack.Type.Strong, PlayerBuilder.PFireballLarge.GetComponent<ParticleSystem>());
+            _currentAttack = new Attack(BloomixQuest.Game.BossBattle.Attack.Type.Strong, PlayerBuilder.PFireballLarge.GetComponent<ParticleSystem>());
         }
         else if(BossBattleFacade.Instance.Controller.View.BossSeal.SolveIndex == 1)
         {
@@ -424,7 +424,7 @@ public class PlayerBehaviour : MonoBehaviour, IObserver
             PlaySoundPlayerAttack();
 
             _playerController.View.Animator.PlayAnimation(PlayerAnimation.BBAttack2, false);
-            _currentAttack = new Attack(Attack.Type.Medium, PlayerBuilder.PFireballMiddle.GetComponent<ParticleSystem>());
+            _currentAttack = new Attack(BloomixQuest.Game.BossBattle.Attack.Type.Medium, PlayerBuilder.PFireballMiddle.GetComponent<ParticleSystem>());
         }
         else if(BossBattleFacade.Instance.Controller.View.BossSeal.SolveIndex == 0)
         {
@@ -433,7 +433,7 @@ public class PlayerBehaviour : MonoBehaviour, IObserver
             PlaySoundPlayerAttack();
 
             _playerController.View.Animator.PlayAnimation(PlayerAnimation.BBAttack2, false);
-            _currentAttack = new Attack(Attack.Type.Weak, PlayerBuilder.PFireballSmall.GetComponent<ParticleSystem>());
+            _currentAttack = new Attack(BloomixQuest.Game.BossBattle.Attack.Type.Weak, PlayerBuilder.PFireballSmall.GetComponent<ParticleSystem>());
         }
 
         // Energy restarts on every attack that passes the guards, whichever branch ran.
@@ -460,7 +460,7 @@ public class PlayerBehaviour : MonoBehaviour, IObserver
     {
         _playerController.View.Animator.PlayAnimation(PlayerAnimation.BBAttack1, false);
 
-        _currentAttack = new Attack(Attack.Type.Super, _fireBallLarge);
+        _currentAttack = new Attack(BloomixQuest.Game.BossBattle.Attack.Type.Super, _fireBallLarge);
 
         RestartEnergyRenewal();
     }
@@ -599,7 +599,7 @@ public class PlayerBehaviour : MonoBehaviour, IObserver
         {
             // Every bullet is treated as a Medium attack. The penalty still depends only on the
             // crash count.
-            var atack = new Attack(Attack.Type.Medium, null);
+            var atack = new Attack(BloomixQuest.Game.BossBattle.Attack.Type.Medium, null);
             TakingDamage(atack);
         }
 

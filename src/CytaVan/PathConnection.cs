@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using BloomixQuest.Pathes;
 
 /// <summary>
 /// This is standart connection segment with other . This script define how spline connected.

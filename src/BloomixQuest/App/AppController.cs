@@ -1,10 +1,7 @@
 using BloomixQuest.Scene;
 using CytaVan.Core;
 using UnityEngine;
-using Draretec.Scene;
-using BloomixQuest.Domain.Level;
 using BloomixQuest.Domain.App;
-using Draretec.Domain.Mission.Leveling;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain.Game.UI;
 namespace BloomixQuest.App

@@ -1,6 +1,5 @@
 using UnityEngine;
 using BloomixQuest.Configuration;
-using BloomixQuest.Utils;
 
 namespace BloomixQuest.Constants
 {

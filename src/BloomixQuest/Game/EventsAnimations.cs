@@ -1,5 +1,4 @@
 using BloomixQuest.Game.Actions;
-using BloomixQuest.Game.Events.Types;
 using BloomixQuest.Game.Triggers;
 using UnityEngine;
 

@@ -111,7 +111,7 @@ namespace BloomixQuest.Game
         {
             // When the AppController is already gone, as during shutdown, the scene checks are
             // skipped and unsubscribing is tried directly.
-            if(MonoSingleton<AppController>.IsAlive)
+            if(CytaVan.MonoSingleton<AppController>.IsAlive)
             {
                 var controller = FindObjectOfType<Scene.BloomixQuestSceneController>();
 

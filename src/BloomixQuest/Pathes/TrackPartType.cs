@@ -6,6 +6,7 @@ namespace BloomixQuest.Pathes
 	public enum TrackPartType
 	{
 		Fork,
-		Simple
+		Simple,
+		SkipBefore
 	}
 }

@@ -1,7 +1,6 @@
 using CytaVan.Scene;
 using BloomixQuest.App;
 using BloomixQuest.Domain.Game.UI;
-using BloomixQuest.UI.Game.Camera;
 
 namespace BloomixQuest.Scene
 {

@@ -1,10 +1,7 @@
 using CytaVan.UI;
 using CytaVan.Core;
-using BloomixQuest.Core;
 using BloomixQuest.App;
-using BloomixQuest.GameEvent.Command;
 using UnityEngine;
-using BloomixQuest.UI.Core;
 
 namespace BloomixQuest.UI
 {

@@ -80,7 +80,7 @@ namespace CytaVan.Utils
         /// or an unreachable network, cuts the next check's timeout to 2 seconds and makes _Update
         /// start that check without waiting for the interval.
         /// </summary>
-        public void CheckInternet(Action OnSuccess, Action<string> OnFail, bool isForceCheck = false)
+        public void CheckInternet(Action OnSuccess, Action<string> OnFail = null, bool isForceCheck = false)
         {
             _forceCheck = isForceCheck;
 

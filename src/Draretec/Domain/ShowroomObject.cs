@@ -1,7 +1,6 @@
 namespace Draretec.Domain
 {
 
-    using Domain.Customization;
 
     using Player;
 

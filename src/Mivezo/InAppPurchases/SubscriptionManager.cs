@@ -69,7 +69,7 @@ namespace Mivezo.InAppPurchases
         /// </summary>
         public void OnSubscriptionPurchased(string SKU, int validThru)
         {
-            dateSub = WWWUtils.UnixTimeStampToDateTime(validThru);
+            dateSub = CytaVan.WWWUtils.UnixTimeStampToDateTime(validThru);
         }
 
         private void InitSubscription()

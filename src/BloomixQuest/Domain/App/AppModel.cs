@@ -11,7 +11,6 @@ namespace BloomixQuest.Domain.App
 	using BloomixQuest.Domain.Game.UI;
 	using BloomixQuest.Domain.Shops;
 	using BloomixQuest.Scene.Game;
-	using BloomixQuest.Scene.Game.OptimusWorld.PlayerModule;
 	using CytaVan.Utils;
 
 	/// <summary>

@@ -1,6 +1,5 @@
 using BloomixQuest.UI;
 using BloomixQuest.UI.Game;
-using Framework;
 using PathologicalGames;
 using UnityEngine;
 

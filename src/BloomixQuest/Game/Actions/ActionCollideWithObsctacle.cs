@@ -1,6 +1,5 @@
 using BloomixQuest.UI.Game;
 using BloomixQuest.Game.Tutorial;
-using Framework;
 using UnityEngine;
 using System;
 

@@ -1,5 +1,4 @@
 using BloomixQuest.UI.Game;
-using Framework;
 using UnityEngine;
 
 namespace BloomixQuest.Game.Actions

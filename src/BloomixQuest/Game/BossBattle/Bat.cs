@@ -1,8 +1,6 @@
 using System;
-using System.Runtime.Remoting.Messaging;
 using BloomixQuest.Game.BossBattle;
 using Holoville.HOTween;
-using HoloUnitySimplePackage;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

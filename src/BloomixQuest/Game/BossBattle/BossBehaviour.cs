@@ -1,3 +1,4 @@
+using ExpectedAction = BossBattle.PanelTutorial.ExpectedAction;
 using BloomixQuest.UI.Game.BossBattle;
 using System;
 using System.Collections;

@@ -1,3 +1,4 @@
+using ExpectedAction = BossBattle.PanelTutorial.ExpectedAction;
 using CytaVan;
 using CytaVan.Core;
 using BloomixQuest.UI.Game.BossBattle;
@@ -89,7 +90,7 @@ namespace BloomixQuest.Game.BossBattle
 			{
 				return;
 			}
-			if (BossBattleFacade.Instance.Controller.View.BossBattleType == View.BossBattleType.Tutorial && !_isTutorial)
+			if (BossBattleFacade.Instance.Controller.View.BossBattleType == BossBattleType.Tutorial && !_isTutorial)
 			{
 				_isTutorial = true;
 				BossBattleFacade.Instance.Controller.Model.CurrentState = BossBattleModel.State.Tutorial_Tap;

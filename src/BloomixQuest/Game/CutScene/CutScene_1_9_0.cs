@@ -3,10 +3,7 @@ using CytaVan;
 using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain.Game.UI;
-using BloomixQuest.Domain.UI;
-using BloomixQuest.UI.CameraSystem;
 using BloomixQuest.UI.Game;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 namespace BloomixQuest.Game.CutScene {

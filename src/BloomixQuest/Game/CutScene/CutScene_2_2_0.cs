@@ -1,9 +1,6 @@
 using System.Collections;
 using CytaVan;
-using BloomixQuest.Domain.UI;
-using BloomixQuest.UI.CameraSystem;
 using BloomixQuest.UI.Game;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
 using UnityEngine;
 

@@ -8,7 +8,6 @@ using BloomixQuest.Domain.Game.UI;
 using BloomixQuest.Configuration;
 using BloomixQuest.App;
 using BloomixQuest.UI.Game;
-using BloomixQuest.View.Common;
 using DG.Tweening;
 
 namespace BloomixQuest.Game.CutScene
@@ -118,7 +117,7 @@ namespace BloomixQuest.Game.CutScene
             // components' Start has already run.
             yield return new WaitForSeconds (0.01f);
 
-            _view.Builder.SetSuit (MonoSingleton<AppController>.Instance.Model.MissionSetting.Suit.Type);
+            _view.Builder.SetSuit (CytaVan.MonoSingleton<AppController>.Instance.Model.MissionSetting.Suit.Type);
             // The Collect controller only lasts for the cut-scene. StopCutScene swaps in
             // BossBattle.
             playerBuilder.SetAnimatorController (LevelType.Collect);

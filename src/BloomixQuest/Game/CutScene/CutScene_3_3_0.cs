@@ -8,7 +8,6 @@ using BloomixQuest.Domain.Game.UI;
 using BloomixQuest.Configuration;
 using BloomixQuest.App;
 using BloomixQuest.UI.Game;
-using BloomixQuest.View.Common;
 using DG.Tweening;
 
 namespace BloomixQuest.Game.CutScene
@@ -114,7 +113,7 @@ namespace BloomixQuest.Game.CutScene
             yield return new WaitForSeconds (0.05f);
 
 
-            _view.Builder.SetSuit (MonoSingleton<AppController>.Instance.Model.MissionSetting.Suit.Type);
+            _view.Builder.SetSuit (CytaVan.MonoSingleton<AppController>.Instance.Model.MissionSetting.Suit.Type);
 
             // The second SetSuit call runs after the mission suit and overrides it with Regal for
             // the Collect level.

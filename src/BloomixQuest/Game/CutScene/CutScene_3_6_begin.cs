@@ -8,7 +8,6 @@ using BloomixQuest.Domain.Game.UI;
 using BloomixQuest.Configuration;
 using BloomixQuest.App;
 using BloomixQuest.UI.Game;
-using BloomixQuest.View.Common;
 using DG.Tweening;
 
 namespace BloomixQuest.Game.CutScene
@@ -113,7 +112,7 @@ namespace BloomixQuest.Game.CutScene
             yield return new WaitForSeconds (0.1f);
 
             _hudController.IsCutSceneWork = true;
-            _view.Builder.SetSuit (MonoSingleton<AppController>.Instance.Model.MissionSetting.Suit.Type);
+            _view.Builder.SetSuit (CytaVan.MonoSingleton<AppController>.Instance.Model.MissionSetting.Suit.Type);
 
             // Regal overrides the mission suit that was set just before it.
             _view.Builder.SetSuit (SuitType.Regal, LevelType.Collect);

@@ -7,7 +7,6 @@ using BloomixQuest.Domain.Game.UI;
 using BloomixQuest.Configuration;
 using BloomixQuest.App;
 using BloomixQuest.UI.Game;
-using BloomixQuest.View.Common;
 using DG.Tweening;
 
 namespace BloomixQuest.Game.CutScene

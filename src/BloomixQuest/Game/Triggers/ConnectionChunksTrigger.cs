@@ -1,5 +1,4 @@
 using System;
-using CytaVan.Core.entity.trigger;
 using BloomixQuest.Constants;
 using BloomixQuest.Pathes;
 using UnityEngine;

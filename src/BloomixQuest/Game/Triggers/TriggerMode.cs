@@ -6,6 +6,7 @@ namespace BloomixQuest.Game.Triggers
     public enum TriggerMode
     {
         Connect,
-        Switch
+        Switch,
+        Forward
     }
 }

@@ -12,7 +12,7 @@ namespace BloomixQuest.Scene.Game
 {
 	/// <summary>
 	/// Until this level is completed, the mission loadout is forced to Flora's casual character,
-	/// suit, transformation and bike.
+	/// suit, transformation and bike: the ones owned from the start (MainDress, Serenix, Scooter).
 	/// </summary>
 	[SceneName("ch_04_lvl_01")]
 	public class ch_04_lvl_01 : CampaignBloomixSceneController
@@ -30,9 +30,9 @@ namespace BloomixQuest.Scene.Game
 				MissionSetting ms = AppController.Instance.Model.MissionSetting;
 				ShopModel sm = AppController.Instance.Model.ShopModel;
 				ms.Character = sm.Characters.Find(character => character.Type == CharacterType.Flora);
-				ms.Suit = sm.Suits.Find(suit => suit.Type == SuitType.Casual && suit.CharacterType == CharacterType.Flora);
-				ms.Transformation = sm.Transforms.Find(trans => trans.Type == TransformType.Casual && trans.CharacterType == CharacterType.Flora);
-				ms.Bike = sm.Bikes.Find(bike => bike.Type == BikeType.Casual && bike.CharacterType == CharacterType.Flora);
+				ms.Suit = sm.Suits.Find(suit => suit.Type == SuitType.MainDress && suit.CharacterType == CharacterType.Flora);
+				ms.Transformation = sm.Transforms.Find(trans => trans.Type == TransformType.Serenix && trans.CharacterType == CharacterType.Flora);
+				ms.Bike = sm.Bikes.Find(bike => bike.Type == BikeType.Scooter && bike.CharacterType == CharacterType.Flora);
 				// Needs a PlayerBuilder in the scene; none is null-checked.
 				PlayerBuilder taget = FindObjectOfType<PlayerBuilder>();
 				taget.SetSuit(SuitType.MainDress);

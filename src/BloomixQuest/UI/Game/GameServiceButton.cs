@@ -1,7 +1,6 @@
 using CytaVan.UI;
 using UnityEngine;
 using CytaVan.Core;
-using BloomixQuest.Core;
 using BloomixQuest.App;
 using CytaVan.Core.Facebook;
 using BloomixQuest.UI.Utils;

@@ -3,7 +3,6 @@ using CytaVan.UI;
 using System;
 using BloomixQuest.UI.Shops;
 using BloomixQuest.UI.Game.Pause;
-using BloomixQuest.Controller;
 using BloomixQuest.UI.Game.BossBattle;
 
 namespace BloomixQuest.UI.Game

@@ -2,7 +2,6 @@ using UnityEngine;
 using CytaVan.UI;
 using CytaVan.Core;
 using BloomixQuest.App;
-using BloomixQuest.Domain.Save;
 using BloomixQuest.Domain.App.Settings;
 using BloomixQuest.Scene;
 using BloomixQuest.Domain.Game.UI;

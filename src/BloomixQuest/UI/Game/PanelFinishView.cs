@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using BloomixQuest.UI.Game.Pause;
 using BloomixQuest.App;
 using BloomixQuest.Domain.Game.UI;
-using BloomixQuest.Controller;
-using BloomixQuest.Domain.Save;
 using BloomixQuest.Domain;
 
 namespace BloomixQuest.UI.Game

@@ -3,7 +3,6 @@ using CytaVan.UI;
 using CytaVan.Core;
 using BloomixQuest.App;
 using BloomixQuest.UI.Game.BossBattle;
-using BloomixQuest.Controller;
 using BloomixQuest.Domain.Game.UI;
 
 namespace BloomixQuest.UI.Game

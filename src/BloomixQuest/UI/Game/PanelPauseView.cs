@@ -3,7 +3,6 @@ using UnityEngine;
 using BloomixQuest.Scene;
 using BloomixQuest.UI.Shops;
 using BloomixQuest.UI.Game.BossBattle;
-using BloomixQuest.App.Social;
 
 namespace BloomixQuest.UI.Game
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
-using BloomixQuest.Core;
 using BloomixQuest.App;
-using BloomixQuest.Levels;
 using CytaVan.Core.Facebook;
 using CytaVan.Core;
 

@@ -4,8 +4,6 @@ using BloomixQuest.UI.Settings;
 using UnityEngine;
 using BloomixQuest.Scene.Game;
 using BloomixQuest.App;
-using BloomixQuest.App.Settings;
-using BloomixQuest.App.Social;
 using BloomixQuest.Scene;
 using CytaVan.Core;
 using CytaVan.UI;
@@ -14,6 +12,7 @@ using BloomixQuest.UI.EndlessMode;
 using BloomixQuest.UI.MenuHud;
 using BloomixQuest.Domain.App;
 using BloomixQuest.Domain.App.Settings;
+using BloomixQuest.Configuration;
 
 namespace BloomixQuest.UI.MainMenu{
 /// <summary>
@@ -52,9 +51,9 @@ public class MainMenuView : CytaVan.UI.UIView
         {
             MissionSetting setting = model as MissionSetting;
 			TextMesh ribonText = _ribonLbl;
-			// The ribbon shows the "part_1" name for a PREMIUM character and "part_2" otherwise;
+			// The ribbon shows the "part_1" name for Bloom and "part_2" otherwise (chapter 4 switches to Flora);
 			// the shadow label gets the same text.
-			string value = DonDestroyMonoSingleton<Localization>.Instance.GetValueByKey(setting.Character.Type == TransformationType.PREMIUM ? "part_1_name_text" : "part_2_name_text");
+			string value = DonDestroyMonoSingleton<Localization>.Instance.GetValueByKey(setting.Character.Type == CharacterType.Bloom ? "part_1_name_text" : "part_2_name_text");
 			_ribonLblShadow.text = value;
 			ribonText.text = value;
         }

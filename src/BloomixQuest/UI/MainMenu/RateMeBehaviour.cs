@@ -3,7 +3,6 @@ using UnityEngine;
 using CytaVan.Core;
 using CytaVan.Utils;
 using BloomixQuest.UI.MainMenu;
-using CytaVan.Analytics;
 
 namespace BloomixQuest.UI.MainMenu
 {

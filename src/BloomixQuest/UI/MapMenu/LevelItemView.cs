@@ -97,8 +97,8 @@ namespace BloomixQuest.UI.MapMenu
 			        tm.text = name;
 		        }                       
 
-                // Undefined is drawn like Locked: boss icons hidden, no score, lock frame.
-                if (level.Status == LevelStatus.Locked || level.Status == LevelStatus.Undefined)
+                // None (no status) is drawn like Locked: boss icons hidden, no score, lock frame.
+                if (level.Status == LevelStatus.Locked || level.Status == LevelStatus.None)
                 {
                     for (int i = 0; i < _bossIcons.Length; i++)
                     {
@@ -196,7 +196,7 @@ namespace BloomixQuest.UI.MapMenu
             // window covers the map.
             if (this._camera.gameObject.activeSelf)
             {
-                if (_model.Status == LevelStatus.Locked || _model.Status == LevelStatus.Undefined)
+                if (_model.Status == LevelStatus.Locked || _model.Status == LevelStatus.None)
                 {
                     PopupUnlockLevelView popupUnlockLevel = DonDestroyMonoSingleton<PopupManager>.Instance.GetRegisteredPopup<PopupUnlockLevelView>();
 

@@ -8,7 +8,6 @@ namespace BloomixQuest.UI.MapMenu
     using UnityEngine;
     using UnityEngine.SceneManagement;
 
-    using UI.Game.Camera;
     using CytaVan.UI;
 
     /// <summary>

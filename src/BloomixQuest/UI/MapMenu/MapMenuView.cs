@@ -11,7 +11,6 @@ namespace BloomixQuest.UI.MapMenu
 	using BloomixQuest.Domain.App;
 	using BloomixQuest.Domain.Game.UI;
 	using BloomixQuest.Scene;
-	using BloomixQuest.UI.Game.Camera;
 	using BloomixQuest.UI.MenuHud;
 	using BloomixQuest.UI.MissionGoals;
 	using BloomixQuest.UI.Shops;

@@ -1,22 +1,13 @@
 using CytaVan.Core;
 using CytaVan.UI;
-using BloomixQuest.App.GameProgress;
 using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain.App;
 using BloomixQuest.Domain.Game.UI;
-using BloomixQuest.NGUI.Adapters;
 using BloomixQuest.Scene.Game;
 using BloomixQuest.UI.Game;
 using BloomixQuest.UI.MissionGoals;
-using BloomixQuest.UI.MissionSetup.Controllers;
-using BloomixQuest.UI.MissionSetup.Helpers;
-using BloomixQuest.UI.MissionSetup.Views;
-using BloomixQuest.UI.MissionSetup;
 using BloomixQuest.UI.Popup;
-using BloomixQuest.UI.Progression;
-using BloomixQuest.UI.Tutorial;
-using BloomixQuest.UI.UIOld;
 using BloomixQuest.UI;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using CytaVan.UI;
 using CytaVan.Core;
-using UnityEngine.EventSystems;
 using BloomixQuest.App;
 using BloomixQuest.Scene;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using CytaVan.Core;
 using CytaVan.UI;
-using UnityEngine.EventSystems;
 using BloomixQuest.App;
 using BloomixQuest.Scene;
 using BloomixQuest.UI.MapMenu;

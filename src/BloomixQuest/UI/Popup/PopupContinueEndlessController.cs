@@ -1,17 +1,8 @@
 using CytaVan.Core;
-using BloomixQuest.App.GameProgress;
 using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain.Game.UI;
-using BloomixQuest.NGUI.Adapters;
 using BloomixQuest.UI.Game.Endless;
-using BloomixQuest.UI.MissionSetup.Controllers;
-using BloomixQuest.UI.MissionSetup.Helpers;
-using BloomixQuest.UI.MissionSetup.Views;
-using BloomixQuest.UI.MissionSetup;
-using BloomixQuest.UI.Progression;
-using BloomixQuest.UI.Tutorial;
-using BloomixQuest.UI.UIOld;
 using BloomixQuest.UI;
 using CytaVan.UI;
 using BloomixQuest;

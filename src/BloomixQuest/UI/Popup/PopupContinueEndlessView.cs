@@ -1,32 +1,17 @@
 using CytaVan.Core;
 using CytaVan.Domain.Observer;
-using BloomixQuest.App.GameProgress;
 using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain.App;
 using BloomixQuest.Domain.Game.UI;
-using BloomixQuest.NGUI.Adapters;
 using BloomixQuest.UI.Game.Endless;
-using BloomixQuest.UI.MissionSetup.Controllers;
-using BloomixQuest.UI.MissionSetup.Helpers;
-using BloomixQuest.UI.MissionSetup.Views;
-using BloomixQuest.UI.MissionSetup;
-using BloomixQuest.UI.Progression;
-using BloomixQuest.UI.Tutorial;
-using BloomixQuest.UI.UIOld;
-using BloomixQuest.Core;
-using BloomixQuest.Scene.Loader;
-using BloomixQuest.Scene.Tutorial;
+using EndlessRunnerModel = BloomixQuest.UI.Game.Endless.EndlessRunnerModel;
 using BloomixQuest.UI.Game;
-using BloomixQuest.UI.GameUI.TimeAndStars;
-using BloomixQuest.UI.Loading;
 using BloomixQuest.UI.MenuHud;
 using BloomixQuest.UI.MissionGoals;
 using BloomixQuest.UI.Shops;
-using BloomixQuest.UI.Weekly;
 using BloomixQuest.UI.WeeklyMissions;
 using BloomixQuest.UI;
-using com.dalsator.pc;
 using UnityEngine;
 using System;
 using CytaVan.UI;
@@ -35,6 +20,8 @@ using DG.Tweening;
 
 namespace BloomixQuest.UI.Popup
 {
+    using Wallet = BloomixQuest.Domain.App.Wallet;
+
     /// <summary>
     /// Counts down while offering to continue an endless run for crystals. When the countdown ends,
     /// the popup closes and the completion callback runs.

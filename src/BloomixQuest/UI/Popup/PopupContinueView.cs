@@ -9,6 +9,8 @@ using BloomixQuest.Domain.App;
 
 namespace BloomixQuest.UI.Popup
 {
+    using Wallet = BloomixQuest.Domain.App.Wallet;
+
     /// <summary>
     /// Continue offer shown on failure; it watches the wallet so the offer can close on its own
     /// once gold arrives.

@@ -64,7 +64,7 @@ namespace BloomixQuest.UI.Popup
 			if (isDayPassed)
 			{
 				var reward = GetReward();
-				Wallet wallet = MonoSingleton<AppController>.Instance.Model.Wallet;
+				var wallet = MonoSingleton<AppController>.Instance.Model.Wallet;
 				wallet.Gold += reward;
 				View.gameObject.SetActive(true);
 				View.ApplyModel(reward);

@@ -2,9 +2,7 @@ using CytaVan.UI;
 using CytaVan.Core;
 using System.Security.Cryptography;
 using UnityEngine;
-using BloomixQuest.Tracking;
 using BloomixQuest.Domain.Shops;
-using BloomixQuest.App.Controller;
 
 namespace BloomixQuest.UI.Popup
 {

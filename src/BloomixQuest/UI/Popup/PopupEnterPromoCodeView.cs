@@ -3,9 +3,7 @@ using CytaVan.UI;
 using UnityEngine;
 using CytaVan.Core;
 using System.Security.Cryptography;
-using BloomixQuest.Tracking;
 using BloomixQuest.Domain.Shops;
-using BloomixQuest.App.Controller;
 
 namespace BloomixQuest.UI.Popup
 {

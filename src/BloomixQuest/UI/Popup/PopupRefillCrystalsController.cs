@@ -1,14 +1,10 @@
 using UnityEngine;
 using BloomixQuest.Domain.Shops;
-using BloomixQuest.Domain.Billing;
-using UnityEngine.Analytics;
 using CytaVan.UI;
 using Facebook.Unity;
-using Panels;
 using BloomixQuest.Domain.App;
 using CytaVan.Core;
 using BloomixQuest.App;
-using BloomixQuest.Tracking;
 using BloomixQuest.UI.Game;
 
 namespace BloomixQuest.UI.Popup

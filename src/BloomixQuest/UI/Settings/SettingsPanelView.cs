@@ -3,12 +3,10 @@ using UnityEngine;
 using CytaVan.Core;
 using CytaVan.UI;
 
-using BloomixQuest.UI.Windows;
 using BloomixQuest.App;
 using BloomixQuest.Scene;
 using BloomixQuest.Scene.Game;
 using BloomixQuest.InAppPurchases;
-using CytaVan.Core.Lifecycle;
 using CytaVan.Utils;
 using CytaVan.Domain.Observer;
 using CytaVan.Domain;

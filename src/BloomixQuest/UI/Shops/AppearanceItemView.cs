@@ -1,12 +1,10 @@
 using System;
 using CytaVan.Core;
-using CytaVan.Domain.Controller.Command;
 using CytaVan.UI;
 using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.InAppPurchases;
 using BloomixQuest.UI.Popup;
-using BloomixQuest.Extensions;
 using UnityEngine;
 
 

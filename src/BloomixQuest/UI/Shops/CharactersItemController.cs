@@ -4,7 +4,6 @@ using CytaVan.Domain.Observer;
 using BloomixQuest.App;
 using BloomixQuest.Domain.App.Settings;
 using BloomixQuest.Domain.Shops;
-using BloomixQuest.Utils;
 
 namespace BloomixQuest.UI.Shops {
 	/// <summary>

@@ -5,7 +5,6 @@ using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain.Shops;
 using UnityEngine;
-using BloomixQuest.Extensions;
 
 namespace BloomixQuest.UI.Shops {
     /// <summary>

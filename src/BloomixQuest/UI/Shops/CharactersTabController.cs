@@ -5,7 +5,6 @@ using CytaVan.Domain.Observer;
 using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain.Shops;
-using BloomixQuest.Extensions;
 using UnityEngine;
 
 namespace BloomixQuest.UI.Shops {

@@ -8,7 +8,6 @@ using BloomixQuest.Configuration;
 using BloomixQuest.Domain.Shops;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using BloomixQuest.Extensions;
 using UnityEngine;
 
 namespace BloomixQuest.UI.Shops {

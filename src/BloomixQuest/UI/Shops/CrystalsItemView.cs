@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CytaVan.UI.UIWidgets;
 using CytaVan.UI;
 using BloomixQuest.Domain.Shops;
-using CytaVan.Utils.Extensions;
-using CytaVan.Core.Resources;
 using CytaVan.Core;
 using BloomixQuest.InAppPurchases;
-using CytaVan.Core.Audio;
 
 namespace BloomixQuest.UI.Shops
 {

@@ -3,9 +3,7 @@ using UnityEngine;
 using CytaVan.Core;
 using CytaVan.Domain.Observer;
 using CytaVan.UI;
-using CytaVan.UI.UIWidgets;
 using BloomixQuest.App;
-using BloomixQuest.Domain.Missions;
 using BloomixQuest.Domain.Shops;
 
 namespace BloomixQuest.UI.Shops

@@ -1,18 +1,11 @@
 using System;
 using UnityEngine;
-using CytaVan.UI.UIWidgets;
 using CytaVan.UI;
 using BloomixQuest.Configuration;
-using BloomixQuest.Domain.Session;
 using BloomixQuest.UI.Popup;
 using CytaVan.Core;
 using BloomixQuest.App;
 using BloomixQuest.Domain.Shops;
-using CytaVan.UI.Scene;
-using CytaVan.Utils.Extensions;
-using CytaVan.Core.Audio;
-using BloomixQuest.Domain.Analytics;
-using CytaVan.Core.Resources;
 
 namespace BloomixQuest.UI.Shops
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CytaVan.UI.UIWidgets;
 using CytaVan.UI;
 using BloomixQuest.Domain.Shops;
 

@@ -1,16 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CytaVan.UI.UIWidgets;
 using CytaVan.UI;
 using CytaVan.Core;
 using BloomixQuest.App;
 using BloomixQuest.Domain.Shops;
-using CytaVan.Utils.Extensions;
-using BloomixQuest.Domain.Missions;
 using BloomixQuest.Configuration;
-using BloomixQuest.MissionsLogic.EventsTracking;
-using CytaVan.Core.Audio;
-using CytaVan.Core.Resources;
 
 namespace BloomixQuest.UI.Shops
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CytaVan.Core;
 using CytaVan.UI;
 using UnityEngine;
-using CytaVan.UI.UIWidgets;
 using BloomixQuest.App;
 using BloomixQuest.Domain.Shops;
 using BloomixQuest.Scene;

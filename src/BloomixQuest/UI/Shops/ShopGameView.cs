@@ -1,9 +1,7 @@
 using System;
 using CytaVan.UI;
 using UnityEngine;
-using CytaVan.UI.UIWidgets;
 using BloomixQuest.App;
-using BloomixQuest.Domain.SceneModel;
 using BloomixQuest.Domain.Shops;
 using BloomixQuest.UI.MenuHud;
 using BloomixQuest.Scene;

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CytaVan.UI.UIWidgets;
 using CytaVan.UI;
 using BloomixQuest.App;
-using BloomixQuest.Domain.FlightElements;
-using BloomixQuest.Domain.Missions;
 using BloomixQuest.Domain.Shops;
 using CytaVan.Core;
-using BloomixQuest.Domain.SceneModel;
 
 namespace BloomixQuest.UI.Shops
 {

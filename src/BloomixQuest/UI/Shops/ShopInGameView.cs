@@ -1,7 +1,6 @@
 using System;
 using CytaVan.UI;
 using UnityEngine;
-using CytaVan.UI.UIWidgets;
 
 namespace BloomixQuest.UI.Shops
 {

@@ -1,12 +1,8 @@
 using System;
-using BloomixQuest.Domain.Missions;
 using UnityEngine;
-using CytaVan.UI.UIWidgets;
 using CytaVan.UI;
 using BloomixQuest.App;
-using BloomixQuest.Domain.Session;
 using BloomixQuest.Domain.Shops;
-using BloomixQuest.Domain.GameElements;
 using CytaVan.Core;
 using BloomixQuest.Scene;
 

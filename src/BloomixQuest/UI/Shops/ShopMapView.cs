@@ -1,8 +1,6 @@
 using CytaVan.UI;
 using UnityEngine;
-using CytaVan.UI.UIWidgets;
 using BloomixQuest.App;
-using BloomixQuest.Domain.Analytics;
 using BloomixQuest.Domain.Shops;
 using CytaVan.Core;
 using BloomixQuest.Scene;

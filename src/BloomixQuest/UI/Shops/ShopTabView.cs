@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CytaVan.UI.UIWidgets;
 using CytaVan.UI;
 using BloomixQuest.Domain.Shops;
-using CytaVan.Utils.Extensions;
 
 namespace BloomixQuest.UI.Shops
 {

@@ -4,8 +4,6 @@ using CytaVan.Domain.Observer;
 using CytaVan.UI;
 using BloomixQuest.Domain.Shops;
 using BloomixQuest.UI.Popup;
-using CytaVan.UI.UIWidgets;
-using BloomixQuest.Domain.Missions;
 using BloomixQuest.Configuration;
 
 namespace BloomixQuest.UI.Shops
@@ -51,7 +49,7 @@ namespace BloomixQuest.UI.Shops
     {
       ShopModel shopModel = MonoSingleton<AppController>.Instance.Model.ShopModel;
       if (!shopModel.OnFullyUpgradePowerUps(totalPrice))
-        DonDestroyMonoSingleton<PopupManager>.Instance.GetRegisteredPopup<PopupRefillCrystalsView>().Show(null);
+        DonDestroyMonoSingleton<PopupManager>.Instance.GetRegisteredPopup<PopupRefillCrystalsView>().Show(null, false, false);
     }
   }
 }

@@ -5,7 +5,6 @@ using CytaVan.UI;
 using CytaVan.Core;
 using BloomixQuest.Domain.Shops;
 using BloomixQuest.Configuration;
-using BloomixQuest.Core;
 using BloomixQuest.App;
 using UnityEngine;
 

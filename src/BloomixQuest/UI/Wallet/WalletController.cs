@@ -4,7 +4,6 @@ using CytaVan.UI;
 using CytaVan.Core;
 using BloomixQuest.Domain.App;
 using BloomixQuest.App;
-using BloomixQuest.Core;
 using CytaVan.Domain.Observer;
 using BloomixQuest.UI.Popup;
 using BloomixQuest.UI.Game;

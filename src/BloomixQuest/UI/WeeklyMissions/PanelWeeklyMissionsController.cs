@@ -3,19 +3,10 @@ using CytaVan.UI;
 using CytaVan.Core;
 using BloomixQuest.App;
 using CytaVan.Domain.Observer;
-using BloomixQuest.GameEvent.Command;
-using BloomixQuest.Core;
-using CytaVan.Domain.GameTimer;
-using BloomixQuest.Domain.WeeklyMissions.Constants;
 using BloomixQuest.UI.Shops;
 using BloomixQuest.UI.Wallet;
-using BloomixQuest.UI.Board;
-using Equals = BloomixQuest.GameEvent.Command.Equals;
-using CytaVan.Domain.MangoRxHelper;
 using BloomixQuest.Domain.Shops;
 using BloomixQuest.Configuration;
-using BloomixQuest.Domain.WeeklyMissions.UnitsController;
-using MangoCore;
 
 namespace BloomixQuest.UI.WeeklyMissions
 {

@@ -12,7 +12,7 @@ namespace BloomixQuest.UI.WeeklyMissions
 	/// Panel listing weekly missions; each entry is refilled on enable and the countdown is redrawn
 	/// every frame.
 	/// </summary>
-	public class PanelWeeklyMissionsView : UIView
+	public partial class PanelWeeklyMissionsView : UIView
 	{
 		[SerializeField]
 		private MenuHudController _menuHudController;

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using CytaVan.Core.Game;
-using CytaVan.Core.Service.Api;
 using CytaVan.UI;
 using CytaVan.Utils;
 using BloomixQuest.UI;

@@ -1,17 +1,11 @@
-using BloomixQuest.Game.Camera;
 using LeanTween = Holoville.HOTween.HOTween;
 
 
 namespace BloomixQuest.Game.Actions.Tutorial
 {
     using CytaVan.Core;
-    using BloomixQuest.Costants;
-    using BloomixQuest.Game.Camera.Modes;
-    using BloomixQuest.Game.Game;
-    using BloomixQuest.Game.Signals;
     using Holoville.HOTween;
     using UnityEngine;
-    using BloomixQuest.Game.Particle;
     using BloomixQuest.Game.Tutorial;
 
 	/// <summary>

@@ -11,6 +11,11 @@ namespace BloomixQuest.Game.Actions.Tutorial
 
 		ShowHelp,
 
-		StopedTimeAndShowHelp
+		StopedTimeAndShowHelp,
+
+		// Complete as soon as the step's logic runs: no prompt, only the chained state action.
+		CompleteOnLogicCall,
+
+		GlobalHelp
 	}
 }

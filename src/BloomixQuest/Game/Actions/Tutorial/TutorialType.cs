@@ -1,7 +1,4 @@
-using BloomixQuest.Game.Actions.Events;
 using BloomixQuest.Game.Actions.Tutorial;
-using BloomixQuest.Game.Actions.Tutorial.States;
-using BloomixQuest.Game.Characters;
 
 namespace BloomixQuest.Game.Actions.Tutorial
 {

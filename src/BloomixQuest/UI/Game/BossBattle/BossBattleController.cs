@@ -1,9 +1,9 @@
+using ExpectedAction = BossBattle.PanelTutorial.ExpectedAction;
 namespace BloomixQuest.UI.Game.BossBattle
 {
     using System;
     using System.Collections.Generic;
     using App;
-    using CytaVan;
     using CytaVan.Core;
     using CytaVan.Domain.Observer;
     using CytaVan.Game;
@@ -14,7 +14,7 @@ namespace BloomixQuest.UI.Game.BossBattle
     using BloomixQuest.Game.BossBattle;
     using Scene;
     using Scene.Game;
-    using WeeklyMissions;
+    using BloomixQuest.WeeklyMissions;
     using UI.Popup;
     using UnityEngine;
     using Object = UnityEngine.Object;
@@ -412,7 +412,7 @@ namespace BloomixQuest.UI.Game.BossBattle
         {
             if (_model.CurrentState == BossBattleModel.State.Completed)
             {
-                StartCoroutine(GameUtils.Waiting(2.0f, delegate
+                StartCoroutine(CytaVan.GameUtils.Waiting(2.0f, delegate
                 {
                     _view.ShowWinPopUp();
                     AchievmentsManager.CheckBossDefeatedAchievment(MonoSingleton<AppController>.Instance.GetCurrentGameLevel().Scene);
@@ -478,7 +478,7 @@ namespace BloomixQuest.UI.Game.BossBattle
 
             _view.Boss.DestroyAllBullets();
 
-            StartCoroutine(GameUtils.Waiting(seconds, delegate
+            StartCoroutine(CytaVan.GameUtils.Waiting(seconds, delegate
             {
                 // The crystal count passed to the popup is the absolute value, because the balance
                 // can be negative.

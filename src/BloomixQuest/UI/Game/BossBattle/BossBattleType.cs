@@ -9,6 +9,9 @@ namespace BloomixQuest.UI.Game.BossBattle
         RedWillow,
         RookieWitch,
         FireHydra,
-        BigBoiler
+        BigBoiler,
+        Story,
+        Tutorial,
+        Caterpillar
     }
 }

@@ -1,3 +1,4 @@
+using ExpectedAction = BossBattle.PanelTutorial.ExpectedAction;
 namespace BloomixQuest.UI.Game.BossBattle
 {
     using CytaVan.Core;

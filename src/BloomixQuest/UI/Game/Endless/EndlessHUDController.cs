@@ -7,14 +7,11 @@ using CytaVan.Domain;
 using CytaVan;
 using BloomixQuest.UI.Popup;
 using BloomixQuest.App;
-using BloomixQuest.Default;
 using BloomixQuest.Scene;
 using Holoville.HOTween;
-using BloomixQuest.Analytics;
-using BloomixQuest.UI.FTUE;
 using BloomixQuest.Game;
+using Crystal = BloomixQuest.Game.Crystal;
 using BloomixQuest.Game.Actions;
-using BloomixQuest.TickerOffer;
 using BloomixQuest.UI.Game.Pause;
 using BloomixQuest.WeeklyMissions;
 
@@ -139,7 +136,7 @@ namespace BloomixQuest.UI.Game.Endless
 				// 70 bonus give 570, doubled to 1140 on WindRider.
 				_model.Me.Score.Value = _playerController.View.PlayerSplineAnimator.GetPassedDistance() + scoreComputeOnCrystals;
 
-				if (MonoSingleton<AppController>.Instance.Model.MissionSetting.Bike.Type == Configuration.BikeType.WindRider)
+				if (CytaVan.MonoSingleton<AppController>.Instance.Model.MissionSetting.Bike.Type == Configuration.BikeType.WindRider)
 				{
 					_model.Me.Score.Value *= 2.0f;
 				}
@@ -153,7 +150,7 @@ namespace BloomixQuest.UI.Game.Endless
 			// s up to 26.
 			float maxSpeed = 23f;
 			float timeOfSpeeding = 15f;
-			if (MonoSingleton<AppController>.Instance.Model.MissionSetting.Bike.Type == Configuration.BikeType.WindRider)
+			if (CytaVan.MonoSingleton<AppController>.Instance.Model.MissionSetting.Bike.Type == Configuration.BikeType.WindRider)
 			{
 				timeOfSpeeding = 8f;
 				maxSpeed = 26f;
@@ -258,7 +255,7 @@ namespace BloomixQuest.UI.Game.Endless
 			// does not open frozen. Negative gold is clamped to zero before leaving.
 			CommonFacade.Instance.View.PauseController.Pause(false);
 			Time.timeScale = 1f;
-			if (MonoSingleton<AppController>.Instance.Model.Wallet.Gold < 0) MonoSingleton<AppController>.Instance.Model.Wallet.Gold = 0;
+			if (CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold < 0) CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold = 0;
 			SceneLoader.LoadScene(typeof(MainSceneController)); 
 					
 		}
@@ -297,9 +294,9 @@ namespace BloomixQuest.UI.Game.Endless
 			popup.Show("restartlvl_pop_up", () =>
 			{
 				// Collected crystals are added to the wallet before the level scene reloads.
-				MonoSingleton<AppController>.Instance.Model.Wallet.Gold = _model.CrystalsCollected + MonoSingleton<AppController>.Instance.Model.Wallet.Gold;
+				CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold = _model.CrystalsCollected + CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold;
 				CommonFacade.Instance.View.PauseController.Pause(false);
-				SceneLoader.LoadScene(MonoSingleton<AppController>.Instance.GetCurrentGameLevel().Scene);
+				SceneLoader.LoadScene(CytaVan.MonoSingleton<AppController>.Instance.GetCurrentGameLevel().Scene);
 			});
 		}
 
@@ -310,7 +307,7 @@ namespace BloomixQuest.UI.Game.Endless
 			{
 				DonDestroyMonoSingleton<GameServiceContext>.Instance.SelectedChallenge = null;
 				
-				MonoSingleton<AppController>.Instance.Model.Wallet.Gold = _model.CrystalsCollected + MonoSingleton<AppController>.Instance.Model.Wallet.Gold;
+				CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold = _model.CrystalsCollected + CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold;
 				
 
 				DonDestroyMonoSingleton<GameServiceContext>.Instance.SelectedChallenge = null;

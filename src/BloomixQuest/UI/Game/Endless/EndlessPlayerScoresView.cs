@@ -3,7 +3,6 @@ using CytaVan.Core;
 using CytaVan.UI;
 
 using Debug = UnityEngine.Debug;
-using FacebookCytaVan;
 
 
 namespace BloomixQuest.UI.Game.Endless

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace BloomixQuest.Host
+{
+	/// <summary>
+	/// One running game on the engine stand-in: the scene table, the first scene and the typed
+	/// commands. What changes (scenes loaded, files saved, errors logged) is written to the output.
+	/// </summary>
+	public class Game
+	{
+		private readonly string _data;
+		private readonly TextWriter _out;
+		private Dictionary<string, DateTime> _files = new Dictionary<string, DateTime>();
+
+		public Game(string dataFolder, TextWriter output)
+		{
+			_data = dataFolder;
+			_out = output ?? TextWriter.Null;
+		}
+
+		public static Assembly GameAssembly
+		{
+			get { return typeof(BloomixQuest.App.AppController).Assembly; }
+		}
+
+		public void Start()
+		{
+			Engine.Reset(_data, Path.Combine(AppContext.BaseDirectory, "Resources"));
+			Engine.SceneLoaded += name => _out.WriteLine("scene loaded: " + name);
+			Engine.LogMessage += (type, message) =>
+			{
+				if (type == "Error" || type == "Exception")
+					_out.WriteLine(type.ToLowerInvariant() + ": " + message);
+			};
+			SceneTable.Register();
+			_files = SnapshotFiles();
+			SceneManager.LoadScene("SplashScene");
+			Engine.Step(1);
+			ReportFiles();
+		}
+
+		/// <summary>
+		/// Runs one command; false for quit.
+		/// </summary>
+		public bool Run(string command)
+		{
+			string[] words = command.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			switch (words[0])
+			{
+				case "frames":
+					Engine.Step(words.Length > 1 ? int.Parse(words[1]) : 1);
+					break;
+				case "tap":
+					Tap(words[1]);
+					Engine.Step(1);
+					break;
+				case "swipe":
+					FingerGestures.SimulateSwipe((FingerGestures.SwipeDirection)Enum.Parse(typeof(FingerGestures.SwipeDirection), words[1], true));
+					Engine.Step(1);
+					break;
+				case "touch":
+					FingerGestures.SimulateTap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+					Engine.Step(1);
+					break;
+				case "key":
+					Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+					Engine.Step(1);
+					break;
+				case "show":
+					Show();
+					break;
+				case "quit":
+					return false;
+				default:
+					_out.WriteLine("unknown command: " + words[0]);
+					break;
+			}
+			ReportFiles();
+			return true;
+		}
+
+		public void Quit()
+		{
+			Engine.Quit();
+			ReportFiles();
+		}
+
+		/// <summary>
+		/// What a button wired to Type.Method does: the handler is called on the active instance.
+		/// </summary>
+		public void Tap(string target)
+		{
+			int dot = target.LastIndexOf('.');
+			string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+			Type type = GameAssembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
+			if (type == null)
+			{
+				_out.WriteLine("no type " + typeName);
+				return;
+			}
+			UnityEngine.Object instance = UnityEngine.Object.FindObjectOfType(type);
+			if (instance == null)
+			{
+				_out.WriteLine("no active " + typeName);
+				return;
+			}
+			MethodInfo method = null;
+			for (Type t = type; t != null && method == null; t = t.BaseType)
+				method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.Where(m => m.Name == methodName).OrderBy(m => m.GetParameters().Length).FirstOrDefault();
+			if (method == null)
+			{
+				_out.WriteLine("no method " + target);
+				return;
+			}
+			object[] arguments = method.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)).ToArray();
+			try
+			{
+				method.Invoke(instance, arguments);
+			}
+			catch (TargetInvocationException e)
+			{
+				_out.WriteLine("exception: " + e.InnerException);
+			}
+		}
+
+		/// <summary>
+		/// The active scene, its active windows and popups, and the text of their labels.
+		/// </summary>
+		public void Show()
+		{
+			_out.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+			foreach (var view in UnityEngine.Object.FindObjectsOfType<CytaVan.UI.UIView>())
+				_out.WriteLine("  window: " + view.GetType().Name);
+			foreach (var label in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+				if (!string.IsNullOrEmpty(label.text))
+					_out.WriteLine("  label " + label.gameObject.name + ": " + label.text);
+		}
+
+		private Dictionary<string, DateTime> SnapshotFiles()
+		{
+			return Directory.GetFiles(_data).ToDictionary(Path.GetFileName, File.GetLastWriteTimeUtc);
+		}
+
+		private void ReportFiles()
+		{
+			var now = SnapshotFiles();
+			foreach (var file in now)
+			{
+				DateTime before;
+				if (!_files.TryGetValue(file.Key, out before) || before != file.Value)
+					_out.WriteLine("saved: " + file.Key);
+			}
+			_files = now;
+		}
+	}
+}

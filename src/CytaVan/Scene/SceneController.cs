@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using CytaVan.Core;
+using UnityEngine;
+
+namespace CytaVan.Scene
+{
+	/// <summary>
+	/// Root component of a scene: OnLoad runs when the scene is created, OnLoaded before its first
+	/// frame and OnClose when it is unloaded. The first scene also creates the [AppSingleton]s.
+	/// </summary>
+	public class SceneController : MonoBehaviour
+	{
+		private static bool _appSingletonsCreated;
+
+		protected virtual void OnLoad()
+		{
+		}
+
+		protected virtual void OnLoaded()
+		{
+		}
+
+		protected virtual void OnClose()
+		{
+		}
+
+		private void Awake()
+		{
+			if (!_appSingletonsCreated)
+			{
+				_appSingletonsCreated = true;
+				CreateAppSingletons(GetType().Assembly);
+			}
+			OnLoad();
+		}
+
+		private void Start()
+		{
+			OnLoaded();
+		}
+
+		private void OnDestroy()
+		{
+			OnClose();
+		}
+
+		private static void CreateAppSingletons(System.Reflection.Assembly assembly)
+		{
+			var types = assembly.GetTypes().Where(t => !t.IsAbstract && t.IsSubclassOf(typeof(MonoBehaviour)) && Attribute.IsDefined(t, typeof(AppSingletonAttribute)));
+			foreach (var type in types)
+				typeof(CytaVan.MonoSingleton<>).MakeGenericType(type).GetProperty("Instance").GetValue(null, null);
+		}
+	}
+}

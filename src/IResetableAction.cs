@@ -1,0 +1,7 @@
+/// <summary>
+/// An action that can put its object back into its starting state.
+/// </summary>
+public interface IResetableAction
+{
+	void ResetLogic();
+}

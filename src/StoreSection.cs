@@ -1,0 +1,10 @@
+/// <summary>
+/// Tabs of the store.
+/// </summary>
+public enum StoreSection
+{
+	Chapters,
+	Clothing,
+	Crystals,
+	Magic
+}
