@@ -75,6 +75,12 @@ namespace BloomixQuest.Host
 				case "show":
 					Show();
 					break;
+				case "pause":
+					Pause(words.Length < 2 || words[1] != "off");
+					break;
+				case "console":
+					Console(command.Substring(command.IndexOf("console") + 7).Trim());
+					break;
 				case "quit":
 					return false;
 				default:
@@ -128,6 +134,32 @@ namespace BloomixQuest.Host
 			{
 				_out.WriteLine("exception: " + e.InnerException);
 			}
+		}
+
+		/// <summary>
+		/// The app goes to the background (on) or comes back (off); the local notifications then
+		/// scheduled are printed.
+		/// </summary>
+		public void Pause(bool paused)
+		{
+			Engine.Pause(paused);
+			Engine.Step(1);
+			var scheduled = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.Scheduled;
+			_out.WriteLine("notifications scheduled: " + scheduled.Count);
+			foreach (var n in scheduled)
+				_out.WriteLine("  " + n.Title + ": " + n.Message + " in " + n.DelaySeconds + " s");
+		}
+
+		/// <summary>
+		/// A line typed into the in-game debug console: what the command returns and logs.
+		/// </summary>
+		public void Console(string line)
+		{
+			Action<string, string> log = (type, message) => _out.WriteLine("  log: " + message);
+			Engine.LogMessage += log;
+			_out.WriteLine("console: " + PribeZa.Debuger.Console.ExecuteCommand(line));
+			Engine.Step(1);
+			Engine.LogMessage -= log;
 		}
 
 		/// <summary>
