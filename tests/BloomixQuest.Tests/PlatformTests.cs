@@ -110,6 +110,8 @@ namespace BloomixQuest.Tests
 
 				Assert.Equal("CheckInternet", PribeZa.Debuger.Console.ExecuteCommand("checkInternet"));
 				Assert.Contains("Connected to Internet: FALSE. Error Message No Internet Connection", logs);
+				// The command gets its own name first and its arguments after it.
+				Assert.Equal("showconnectionStatus set to true", PribeZa.Debuger.Console.ExecuteCommand("showInternetStatus 1"));
 				Assert.Equal("Unknown command: nothing", PribeZa.Debuger.Console.ExecuteCommand("nothing"));
 			}
 		}

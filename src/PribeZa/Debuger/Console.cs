@@ -53,7 +53,8 @@ namespace PribeZa.Debuger
 
 		/// <summary>
 		/// Runs "name arg1 arg2 ..." and returns what the command returned, or an error text when
-		/// no command has that name.
+		/// no command has that name. The command gets every word, its own name first (the
+		/// registered commands read their arguments from index 1).
 		/// </summary>
 		public static object ExecuteCommand(string commandLine)
 		{
@@ -65,9 +66,7 @@ namespace PribeZa.Debuger
 			if (!_commands.TryGetValue(parts[0], out command))
 				return "Unknown command: " + parts[0];
 
-			string[] args = new string[parts.Length - 1];
-			Array.Copy(parts, 1, args, 0, args.Length);
-			return command.callback(args);
+			return command.callback(parts);
 		}
 
 		static string Format(object message, string customType)
