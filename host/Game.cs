@@ -32,6 +32,8 @@ namespace BloomixQuest.Host
 		public void Start()
 		{
 			Engine.Reset(_data, Path.Combine(AppContext.BaseDirectory, "Resources"));
+			GooglePlayGames.PlayGamesPlatform.Reset();
+			Facebook.Unity.FB.Reset();
 			Engine.SceneLoaded += name => _out.WriteLine("scene loaded: " + name);
 			Engine.LogMessage += (type, message) =>
 			{
@@ -141,6 +143,26 @@ namespace BloomixQuest.Host
 			foreach (var label in UnityEngine.Object.FindObjectsOfType<TextMesh>())
 				if (!string.IsNullOrEmpty(label.text))
 					_out.WriteLine("  label " + label.gameObject.name + ": " + label.text);
+			ShowServices();
+		}
+
+		/// <summary>
+		/// What the game-service and Facebook stand-ins were asked: sign-in, UI shown, scores,
+		/// achievements and shares.
+		/// </summary>
+		private void ShowServices()
+		{
+			var games = GooglePlayGames.PlayGamesPlatform.Instance;
+			if (games.IsAuthenticated())
+				_out.WriteLine("  game services: signed in as " + games.GetUserDisplayName());
+			if (GooglePlayGames.PlayGamesPlatform.LastUiShown != null)
+				_out.WriteLine("  game services ui: " + GooglePlayGames.PlayGamesPlatform.LastUiShown);
+			foreach (var score in GooglePlayGames.PlayGamesPlatform.ReportedScores)
+				_out.WriteLine("  score " + score.Value + " reported to " + score.Key);
+			foreach (var achievement in GooglePlayGames.PlayGamesPlatform.AchievementProgress)
+				_out.WriteLine("  achievement " + achievement.Key + ": " + achievement.Value + "%");
+			foreach (var share in Facebook.Unity.FB.Shares)
+				_out.WriteLine("  facebook " + share.Kind + " share: " + share.Title + " / " + share.Description + " / " + share.Link);
 		}
 
 		private Dictionary<string, DateTime> SnapshotFiles()

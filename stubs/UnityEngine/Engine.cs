@@ -36,6 +36,9 @@ namespace UnityEngine
 
         public static float FrameDelta { get; set; } = 1f / 30f;
         public static readonly List<string> OpenedUrls = new List<string>();
+        // Where WWW and Ping go instead of the addresses in the code: a base URL on this machine, or null for no
+        // network. Reset takes it from the environment variable BQ_NETWORK_SERVER.
+        public static string NetworkServer { get; set; }
         public static bool HasQuit { get; private set; }
         public static event Action<string> SceneLoaded;
         public static event Action<string, string> LogMessage;
@@ -67,6 +70,7 @@ namespace UnityEngine
             SceneLoaded = null;
             LogMessage = null;
             OpenedUrls.Clear();
+            NetworkServer = Environment.GetEnvironmentVariable("BQ_NETWORK_SERVER");
             Time.Reset();
             Input.Reset();
             Physics.Reset();
@@ -75,6 +79,14 @@ namespace UnityEngine
             s_resourcesFolder = resourcesFolder ?? "";
             Resources.Reset();
             PlayerPrefs.Open(Path.Combine(dataFolder, "PlayerPrefs.txt"));
+        }
+
+        // The request's path and query on the local server.
+        internal static string LocalUrl(string url)
+        {
+            Uri original;
+            string path = Uri.TryCreate(url, UriKind.Absolute, out original) ? original.PathAndQuery : "/";
+            return NetworkServer.TrimEnd('/') + path;
         }
 
         public static void RegisterScene(string name, Action build)

@@ -7,12 +7,11 @@ namespace CytaVan.Scene
 {
 	/// <summary>
 	/// Root component of a scene: OnLoad runs when the scene is created, OnLoaded before its first
-	/// frame and OnClose when it is unloaded. The first scene also creates the [AppSingleton]s.
+	/// frame and OnClose when it is unloaded. Each scene makes sure the [AppSingleton]s exist: the
+	/// first one creates them, later ones find them alive.
 	/// </summary>
 	public class SceneController : MonoBehaviour
 	{
-		private static bool _appSingletonsCreated;
-
 		protected virtual void OnLoad()
 		{
 		}
@@ -27,11 +26,7 @@ namespace CytaVan.Scene
 
 		private void Awake()
 		{
-			if (!_appSingletonsCreated)
-			{
-				_appSingletonsCreated = true;
-				CreateAppSingletons(GetType().Assembly);
-			}
+			CreateAppSingletons(GetType().Assembly);
 			OnLoad();
 		}
 

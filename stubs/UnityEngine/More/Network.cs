@@ -1,6 +1,11 @@
-// Stand-in for the Unity engine (UnityEngine): WWW, WWWForm and Ping. Nothing ever reaches the network:
-// a WWW is done at once with a "no network" error and empty content.
+// Stand-in for the Unity engine (UnityEngine): WWW, WWWForm and Ping. No address written in the code is ever
+// reached: with Engine.NetworkServer unset a WWW is done at once with a "no network" error and empty content;
+// set (a base URL on this machine, e.g. "http://127.0.0.1:8765"), every request goes to that server with the
+// request's own path, and is done when the server answered or the connection failed.
+using System;
 using System.Collections.Generic;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Text;
 
 namespace UnityEngine
@@ -11,9 +16,27 @@ namespace UnityEngine
 
         public readonly string url;
 
+        private readonly byte[] _bytes = new byte[0];
+        private readonly string _error = NoNetwork;
+
         public WWW(string url)
         {
             this.url = url;
+            if (string.IsNullOrEmpty(Engine.NetworkServer))
+                return;
+            try
+            {
+                using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(2) })
+                using (HttpResponseMessage response = client.GetAsync(Engine.LocalUrl(url)).Result)
+                {
+                    _bytes = response.Content.ReadAsByteArrayAsync().Result;
+                    _error = response.IsSuccessStatusCode ? null : ((int)response.StatusCode + " " + response.ReasonPhrase);
+                }
+            }
+            catch (Exception e)
+            {
+                _error = (e.InnerException ?? e).Message;
+            }
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version)
@@ -23,8 +46,8 @@ namespace UnityEngine
 
         public override bool keepWaiting { get { return false; } }
         public bool isDone { get { return true; } }
-        public string error { get { return NoNetwork; } }
-        public byte[] bytes { get { return new byte[0]; } }
+        public string error { get { return _error; } }
+        public byte[] bytes { get { return _bytes; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { return new Texture2D(2, 2); } }
         public AssetBundle assetBundle { get { return null; } }
@@ -50,12 +73,27 @@ namespace UnityEngine
     {
         public readonly string ip;
 
+        private readonly bool _done;
+
+        // Done only when the local server (Engine.NetworkServer) accepts a connection; never done otherwise.
         public Ping(string address)
         {
             ip = address;
+            if (string.IsNullOrEmpty(Engine.NetworkServer))
+                return;
+            try
+            {
+                var server = new Uri(Engine.NetworkServer);
+                using (var client = new TcpClient())
+                    _done = client.ConnectAsync(server.Host, server.Port).Wait(2000) && client.Connected;
+            }
+            catch (Exception)
+            {
+                _done = false;
+            }
         }
 
-        public bool isDone { get { return true; } }
+        public bool isDone { get { return _done; } }
         public int time { get { return -1; } }
     }
 
