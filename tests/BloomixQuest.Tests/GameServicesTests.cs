@@ -85,9 +85,10 @@ namespace BloomixQuest.Tests
 			return child.GetComponent<T>();
 		}
 
-		private static void Call(object target, string method, params object[] args)
+		// What a button wired to that handler does.
+		private static void Tap(object target, string handler)
 		{
-			target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+			target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, null);
 		}
 
 		// What the Play Games plug-in does when the player accepts gift requests.
@@ -127,7 +128,7 @@ namespace BloomixQuest.Tests
 		{
 			using (var game = new TestGame().Start(60))
 			{
-				Call(AddToScene<SettingsPanelView>(), "OnBtnGameCenter");
+				Tap(AddToScene<SettingsPanelView>(), "OnBtnGameCenter");
 				Assert.Equal("achievements", PlayGamesPlatform.LastUiShown);
 			}
 		}
@@ -188,7 +189,7 @@ namespace BloomixQuest.Tests
 			using (var game = new TestGame().Start(60))
 			{
 				FB.TestAnswerLoggedIn = true;
-				Call(AddToScene<ShareButtons>(), "OnBtnShareClick");
+				Tap(AddToScene<ShareButtons>(), "OnBtnShareClick");
 				FacebookShare share = Assert.Single(FB.Shares);
 				Assert.Equal("feed", share.Kind);
 				Assert.Equal("Bloomix Quest", share.Title);
@@ -256,11 +257,11 @@ namespace BloomixQuest.Tests
 			using (var game = new TestGame().Start(60))
 			{
 				var buttons = AddToScene<ShareButtons>();
-				Call(buttons, "OnBtnShareClick");
+				Tap(buttons, "OnBtnShareClick");
 				Assert.Empty(FB.Shares);
 
 				FB.TestAnswerLoggedIn = true;
-				Call(buttons, "OnBtnShareClick");
+				Tap(buttons, "OnBtnShareClick");
 				Assert.Single(FB.Shares);
 			}
 		}
