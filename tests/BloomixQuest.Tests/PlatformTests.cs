@@ -74,6 +74,8 @@ namespace BloomixQuest.Tests
 			{
 				Engine.NetworkServer = server.Url;
 				var service = CheckInternetService.Instance;
+				// The service runs from the splash scene on: the new setting is used from the next check.
+				service.CheckInternet(null, null, true);
 				Engine.Step(5);
 				Assert.True(service.IsInternetAvailable);
 				Assert.True(server.Requests > 0);
@@ -123,6 +125,7 @@ namespace BloomixQuest.Tests
 			{
 				var service = CheckInternetService.Instance;
 				Engine.NetworkServer = "http://127.0.0.1:" + FreePort();
+				service.CheckInternet(null, null, true);
 				bool? online = null;
 				service.onInternetConnectionLost += () => online = false;
 				Engine.Step(5);
@@ -145,6 +148,8 @@ namespace BloomixQuest.Tests
 			{
 				Engine.NetworkServer = server.Url;
 				var service = CheckInternetService.Instance;
+				// The service runs from the splash scene on: the new setting is used from the next check.
+				service.CheckInternet(null, null, true);
 				Engine.Step(5);
 				Assert.True(service.IsInternetAvailable);
 				Application.internetReachability = NetworkReachability.NotReachable;
