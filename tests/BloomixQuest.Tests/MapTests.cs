@@ -1,0 +1,184 @@
+using System.Linq;
+using System.Reflection;
+using BloomixQuest.App;
+using BloomixQuest.Domain.App;
+using BloomixQuest.Domain.Game.UI;
+using BloomixQuest.Scene;
+using BloomixQuest.Scene.Game;
+using BloomixQuest.UI.MapMenu;
+using BloomixQuest.UI.MissionGoals;
+using BloomixQuest.UI.Popup;
+using BloomixQuest.UI.Shops;
+using CytaVan.Core;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace BloomixQuest.Tests
+{
+	public class MapTests
+	{
+		private static AppModel Model
+		{
+			get { return AppController.Instance.Model; }
+		}
+
+		/// <summary>
+		/// Starts a game (past the tutorial start), lets the test set the saved model, then loads
+		/// the map as the main menu's Play button does.
+		/// </summary>
+		private static TestGame StartAtMap(System.Action setup = null)
+		{
+			var game = new TestGame().Start(120);
+			if (setup != null)
+				setup();
+			SceneLoader.LoadScene<MapSceneController>(true);
+			Engine.Step(120);
+			Assert.Equal("MapScene", SceneManager.GetActiveScene().name);
+			return game;
+		}
+
+		private static void Call(object target, string method)
+		{
+			target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, null);
+			Engine.Step(1);
+		}
+
+		private static T Active<T>() where T : Object
+		{
+			return Object.FindObjectOfType<T>();
+		}
+
+		private static LevelItemView Tile(string scene)
+		{
+			return Object.FindObjectsOfType<LevelItemPlaceHolderView>().Single(p => p.LevelName == scene).GetComponentInChildren<LevelItemView>();
+		}
+
+		/// <summary>
+		/// The frame and goal stars that are on for a tile, as `show` prints them.
+		/// </summary>
+		private static string Shown(string scene, string part)
+		{
+			return string.Join(",", Object.FindObjectsOfType<TextMesh>().Where(t => t.gameObject.name == scene + " " + part).Select(t => t.text));
+		}
+
+		private static void CompleteLevel(System.Type scene, int crystals, int artifacts, int time)
+		{
+			LevelItem level = Model.GetLevelItem(scene);
+			level.BestCrystals = crystals;
+			level.BestArtifacts = artifacts;
+			level.BestTime = time;
+			level.Status = LevelStatus.Completed;
+		}
+
+		[Fact]
+		public void MapShowsTheSavedLevelStatesAndStars_ChapterButtonsMoveTheCamera()
+		{
+			string data;
+			using (var game = new TestGame().Start(120))
+			{
+				data = game.Data;
+				CompleteLevel(typeof(ch_01_lvl_01), 120, 3, 140);
+				CompleteLevel(typeof(ch_01_lvl_02), 10, 3, 200);
+				Model.GetLevelItem(typeof(ch_01_lvl_03)).Status = LevelStatus.Unlocked;
+			}
+			// The next start reads Levels.cfg.
+			using (var game = new TestGame(data).Start(120))
+			{
+				SceneLoader.LoadScene<MapSceneController>(true);
+				Engine.Step(120);
+
+				Assert.Equal("finished", Shown("ch_01_lvl_01", "frame"));
+				Assert.StartsWith("crystals,artifacts", Shown("ch_01_lvl_01", "star"));
+				Assert.Equal("finished", Shown("ch_01_lvl_02", "frame"));
+				Assert.StartsWith("artifacts", Shown("ch_01_lvl_02", "star"));
+				Assert.Equal("open", Shown("ch_01_lvl_03", "frame"));
+				Assert.Equal("buyable", Shown("ch_01_lvl_04", "frame"));
+				Assert.Equal("locked", Shown("ch_01_lvl_05", "frame"));
+				Assert.Equal("", Shown("ch_01_lvl_05", "star"));
+
+				var camera = Active<MapCamera>();
+				Call(Active<MapSceneController>(), "OnBtnMoveToDarkForestClick");
+				Engine.Step(150);
+				Assert.Equal(Tile("ch_02_lvl_01").transform.position.x, camera.transform.position.x);
+			}
+		}
+
+		[Fact]
+		public void TappingAnOpenLevelShowsItsGoals_NextAndStartLoadThatLevel()
+		{
+			using (var game = StartAtMap())
+			{
+				Call(Tile("ch_01_lvl_01"), "OnClickLevel");
+
+				var goals = Active<MissionGoalsView>();
+				Assert.NotNull(goals);
+				Assert.Contains("/110", Active<MissionGoalsView>().GetComponentsInChildren<TextMesh>().Single(t => t.name == "goal crystals").text);
+
+				Call(goals, "OnBtnNextClick");
+				Assert.Equal(typeof(ch_01_lvl_01), Model.MissionSetting.Mission);
+				var shop = Active<ShopMapView>();
+				Assert.NotNull(shop);
+				Assert.Null(Active<MissionGoalsView>());
+
+				Call(shop, "OnBtnStartGameClick");
+				Engine.Step(60);
+				Assert.Equal("ch_01_lvl_01", SceneManager.GetActiveScene().name);
+			}
+		}
+
+		[Fact]
+		public void BuyingALockedLevelUnlocksItForCrystals_WithTooFewTheRefillPopupOpens()
+		{
+			string data;
+			using (var game = StartAtMap(() => Model.Wallet.Gold = 1200))
+			{
+				data = game.Data;
+				Call(Tile("ch_01_lvl_02"), "OnClickLevel");
+				var popup = Active<PopupUnlockLevelView>();
+				Assert.NotNull(popup);
+
+				Call(popup, "OnBuyLevelBtn");
+				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
+				Assert.Equal(200, Model.Wallet.Gold);
+				// The bought level goes on to its goals.
+				Assert.NotNull(Active<MissionGoalsView>());
+			}
+			// Levels.cfg and Wallet.cfg were saved.
+			using (var game = new TestGame(data).Start(1))
+			{
+				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
+				Assert.Equal(200, Model.Wallet.Gold);
+			}
+
+			using (var game = StartAtMap(() => Model.Wallet.Gold = 999))
+			{
+				Call(Tile("ch_01_lvl_02"), "OnClickLevel");
+				Call(Active<PopupUnlockLevelView>(), "OnBuyLevelBtn");
+				Assert.Equal(LevelStatus.Locked, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
+				Assert.Equal(999, Model.Wallet.Gold);
+				Assert.NotNull(Active<PopupRefillCrystalsView>());
+				Assert.Null(Active<MissionGoalsView>());
+			}
+		}
+
+		[Fact]
+		public void ChapterPurchaseAnsweredUnpaidLeavesTheChapterLocked()
+		{
+			using (var game = StartAtMap())
+			{
+				Call(Active<MapSceneController>(), "OnBtnMoveToDominoClick");
+				Engine.Step(300);
+				var mapView = Active<MapMenuView>();
+				var unlockButton = mapView.transform.Find("UnlockChapterButton").gameObject;
+				Assert.True(unlockButton.activeSelf);
+
+				Call(mapView, "OnUnlockChapter");
+				Assert.False(Model.ShopModel.isChapterUnlocked(3));
+				Assert.Equal(LevelStatus.Locked, Model.GetLevelItem(typeof(ch_03_lvl_01)).Status);
+				Assert.True(unlockButton.activeSelf);
+				Assert.Contains("User canceled", game.Output.ToString());
+			}
+		}
+	}
+}
