@@ -96,6 +96,14 @@ namespace BloomixQuest.Host
 		/// </summary>
 		public void Tap(string target)
 		{
+			// Type.Method@name: the instance on the object of that name or below it (one tile of many).
+			string owner = null;
+			int at = target.IndexOf('@');
+			if (at >= 0)
+			{
+				owner = target.Substring(at + 1);
+				target = target.Substring(0, at);
+			}
 			int dot = target.LastIndexOf('.');
 			string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
 			Type type = GameAssembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
@@ -104,10 +112,10 @@ namespace BloomixQuest.Host
 				_out.WriteLine("no type " + typeName);
 				return;
 			}
-			UnityEngine.Object instance = UnityEngine.Object.FindObjectOfType(type);
+			UnityEngine.Object instance = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault(o => owner == null || Named((Component)o, owner));
 			if (instance == null)
 			{
-				_out.WriteLine("no active " + typeName);
+				_out.WriteLine("no active " + typeName + (owner == null ? "" : " at " + owner));
 				return;
 			}
 			MethodInfo method = null;
@@ -128,6 +136,14 @@ namespace BloomixQuest.Host
 			{
 				_out.WriteLine("exception: " + e.InnerException);
 			}
+		}
+
+		private static bool Named(Component component, string name)
+		{
+			for (Transform t = component.transform; t != null; t = t.parent)
+				if (t.gameObject.name == name)
+					return true;
+			return false;
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using BloomixQuest.Scene;
 using BloomixQuest.UI;
 using BloomixQuest.UI.Game;
@@ -112,7 +113,13 @@ namespace BloomixQuest.Host
 			var scroll = Add(tab, "Scroll", typeof(tk2dUIScrollableArea));
 			scroll.GetComponent<tk2dUIScrollableArea>().contentContainer = Add(scroll, "Content");
 			Set(tab.GetComponent(view), "scrollableArea", scroll.GetComponent<tk2dUIScrollableArea>());
-			Set(tab.GetComponent(view), "_item", Add(templates, name + "Item", itemController, itemView).GetComponent(itemController));
+			var item = Add(templates, name + "Item", itemController, itemView);
+			// The item's own labels, so the engine does not wire another window's label into them.
+			for (Type t = itemView; t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+					if (field.FieldType == typeof(TextMesh))
+						field.SetValue(item.GetComponent(itemView), MapLabel(item, field.Name));
+			Set(tab.GetComponent(view), "_item", item.GetComponent(itemController));
 			Set(tab.GetComponent(controller), "_tabIconController", Add(tab, "TabIcon", typeof(TabIconController), typeof(TabIconView)).GetComponent<TabIconController>());
 			return (ShopTabController)tab.GetComponent(controller);
 		}

@@ -180,5 +180,61 @@ namespace BloomixQuest.Tests
 				Assert.Contains("User canceled", game.Output.ToString());
 			}
 		}
+
+		[Fact]
+		public void StarsShowTheBestsThatMeetTheLevelGoals()
+		{
+			// ch_01_lvl_01 needs 110 crystals, 3 artifacts, at most 150 s; ch_01_lvl_02 120, 3, 150.
+			using (var game = StartAtMap(() =>
+			{
+				CompleteLevel(typeof(ch_01_lvl_01), 110, 2, 150);
+				CompleteLevel(typeof(ch_01_lvl_02), 119, 3, 151);
+			}))
+			{
+				Assert.Equal("crystals,time", Shown("ch_01_lvl_01", "star"));
+				Assert.Equal("artifacts", Shown("ch_01_lvl_02", "star"));
+			}
+		}
+
+		[Fact]
+		public void OnlyTheLockedLevelAfterAnOpenOneIsBuyable_BuyingMovesTheOfferOn()
+		{
+			using (var game = StartAtMap(() => Model.Wallet.Gold = 1000))
+			{
+				Assert.Equal("open", Shown("ch_01_lvl_01", "frame"));
+				Assert.Equal("buyable", Shown("ch_01_lvl_02", "frame"));
+				Assert.Equal("locked", Shown("ch_01_lvl_03", "frame"));
+
+				Call(Tile("ch_01_lvl_02"), "OnClickLevel");
+				Call(Active<PopupUnlockLevelView>(), "OnBuyLevelBtn");
+				Assert.Equal("open", Shown("ch_01_lvl_02", "frame"));
+				Assert.Equal("buyable", Shown("ch_01_lvl_03", "frame"));
+				Assert.Equal(0, Model.Wallet.Gold);
+
+				// While the goals cover the map, tiles ignore taps.
+				Call(Tile("ch_01_lvl_03"), "OnClickLevel");
+				Assert.Null(Active<PopupUnlockLevelView>());
+			}
+		}
+
+		[Fact]
+		public void ChapterUnlockIsOfferedOnlyWhileOneOfItsLevelsIsLocked()
+		{
+			using (var game = StartAtMap(() =>
+			{
+				foreach (LevelItem level in Model.Levels.Where(l => l.ChapterOrder == 2))
+					level.Status = LevelStatus.Unlocked;
+			}))
+			{
+				var unlockButton = Active<MapMenuView>().transform.Find("UnlockChapterButton").gameObject;
+				Call(Active<MapSceneController>(), "OnBtnMoveToDarkForestClick");
+				Engine.Step(300);
+				Assert.False(unlockButton.activeSelf);
+
+				Call(Active<MapSceneController>(), "OnBtnMoveToDominoClick");
+				Engine.Step(300);
+				Assert.True(unlockButton.activeSelf);
+			}
+		}
 	}
 }
