@@ -9,7 +9,6 @@ using BloomixQuest.UI.MapMenu;
 using BloomixQuest.UI.MissionGoals;
 using BloomixQuest.UI.Popup;
 using BloomixQuest.UI.Shops;
-using CytaVan.Core;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -107,13 +106,15 @@ namespace BloomixQuest.Tests
 		[Fact]
 		public void TappingAnOpenLevelShowsItsGoals_NextAndStartLoadThatLevel()
 		{
-			using (var game = StartAtMap())
+			using (var game = StartAtMap(() => CompleteLevel(typeof(ch_01_lvl_01), 100, 3, 140)))
 			{
 				Call(Tile("ch_01_lvl_01"), "OnClickLevel");
 
 				var goals = Active<MissionGoalsView>();
 				Assert.NotNull(goals);
-				Assert.Contains("/110", Active<MissionGoalsView>().GetComponentsInChildren<TextMesh>().Single(t => t.name == "goal crystals").text);
+				Assert.Equal("<color=#A15D78FF>100</color>/110", goals.GetComponentsInChildren<TextMesh>().Single(t => t.name == "goal crystals").text);
+				// Once the first level is completed, the goals screen allows notifications.
+				Assert.Equal(1, PlayerPrefs.GetInt("NotificationAllow"));
 
 				Call(goals, "OnBtnNextClick");
 				Assert.Equal(typeof(ch_01_lvl_01), Model.MissionSetting.Mission);
