@@ -9,7 +9,6 @@ using BloomixQuest.UI.MenuHud;
 using BloomixQuest.UI.MissionGoals;
 using BloomixQuest.UI.Popup;
 using BloomixQuest.UI.Shops;
-using BloomixQuest.UI.WeeklyMissions;
 using UnityEngine;
 
 namespace BloomixQuest.Host
