@@ -266,10 +266,9 @@ namespace BloomixQuest.Domain.App
                     }
                     else
                     {
-                        // update best time anyway
-                        loadedItem.BestTime = item.BestTime;
-                        // Type and Order always come from the code's level table, so the table can
-                        // be reordered without losing the saved status.
+                        // The saved bests are kept. Type and Order always come from the code's
+                        // level table, so the table can be reordered without losing the saved
+                        // status.
                         loadedItem.Type = item.Type;
                         loadedItem.Order = item.Order;
                     }

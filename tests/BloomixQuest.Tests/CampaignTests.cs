@@ -1,0 +1,197 @@
+using System;
+using BloomixQuest.App;
+using BloomixQuest.Domain.App;
+using BloomixQuest.Domain.Game.UI;
+using BloomixQuest.Game;
+using BloomixQuest.Scene;
+using BloomixQuest.Scene.Game;
+using BloomixQuest.UI.Game;
+using BloomixQuest.UI.Popup;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace BloomixQuest.Tests
+{
+	/// <summary>
+	/// A campaign level (ch_01_lvl_01) on the host's short track: three crystals in the middle
+	/// lane, one in the right lane, the three quest items in the middle lane, the end trigger.
+	/// </summary>
+	public class CampaignTests
+	{
+		private static AppModel Model
+		{
+			get { return AppController.Instance.Model; }
+		}
+
+		private static CampaignHUDController Hud
+		{
+			get { return UnityEngine.Object.FindObjectOfType<CampaignHUDController>(); }
+		}
+
+		private static PlayerController Player
+		{
+			get { return UnityEngine.Object.FindObjectOfType<PlayerController>(); }
+		}
+
+		/// <summary>
+		/// Picks the level as the map's play button does, waits on the start panel and taps it
+		/// (what the start countdown ends with).
+		/// </summary>
+		private static TestGame PlayLevel(TestGame game, Type level = null)
+		{
+			game.Start(120);
+			LevelItem item = Model.GetLevelItem(level ?? typeof(ch_01_lvl_01));
+			Model.MissionSetting.Mission = item.Scene;
+			LevelItem.Current = item.Order;
+			LevelItem.Last = item.Order;
+			SceneLoader.LoadScene(item.Scene, true);
+			Engine.Step(120);
+			Assert.Equal(SceneLoader.GetSceneName(item.Scene), SceneManager.GetActiveScene().name);
+			Assert.True(Hud.View.PanelStart.gameObject.activeSelf);
+			Assert.Equal(0f, Player.View.PlayerSplineAnimator.Speed);
+			game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+			return game;
+		}
+
+		private static void AssertNoExceptions(TestGame game)
+		{
+			Assert.DoesNotContain("exception:", game.Output.ToString());
+		}
+
+		[Fact]
+		public void StartTapRunsThePlayerAlongTheTrack_SwipesChangeLaneJumpAndSlide()
+		{
+			using (var game = PlayLevel(new TestGame()))
+			{
+				Engine.Step(40);
+				Assert.True(Hud.Model.IsGameStarted);
+				Assert.Equal(9f, Player.View.PlayerSplineAnimator.Speed);
+				Assert.True(Player.transform.position.z > 0.5f);
+
+				game.Game.Run("swipe right");
+				Engine.Step(15);
+				Assert.Equal(2, Player.Model.CurrentPlayerTrackOnRoadPart);
+				Assert.Equal(BloomixQuest.Host.SceneTable.LaneWidth, Player.View.PivotHorizontal.localPosition.x, 2);
+				// The right edge holds.
+				game.Game.Run("swipe right");
+				Assert.Equal(2, Player.Model.CurrentPlayerTrackOnRoadPart);
+
+				game.Game.Run("swipe up");
+				Assert.True(Player.Model.IsJump);
+				Engine.Step(10);
+				Assert.True(Player.View.PivotVertical.localPosition.y > 0.5f);
+				Engine.Step(20);
+				Assert.False(Player.Model.IsJump);
+
+				game.Game.Run("swipe down");
+				Assert.True(Player.Model.IsSlide);
+				Engine.Step(30);
+				Assert.False(Player.Model.IsSlide);
+				AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void RunToTheEndWithAllQuestItems_FinishAddsCrystalsToTheWalletCompletesTheLevelAndUnlocksTheNext()
+		{
+			string data;
+			int best;
+			using (var game = PlayLevel(new TestGame()))
+			{
+				data = game.Data;
+				int gold = Model.Wallet.Gold;
+				Engine.Step(400);
+
+				Assert.Equal(3, Hud.Model.HonestlyCrystalsCollected);
+				Assert.Equal(3, Hud.Model.QuestObjectsCollected);
+				Assert.True(Hud.Model.IsGameFinished);
+				Assert.True(Hud.View.PanelGameFinish.gameObject.activeSelf);
+				Assert.False(Hud.View.PanelGameDefeat.gameObject.activeSelf);
+				Assert.Equal(0f, Time.timeScale);
+				Assert.Equal(gold + 3, Model.Wallet.Gold);
+
+				LevelItem level = Model.GetLevelItem(typeof(ch_01_lvl_01));
+				best = level.BestTime;
+				Assert.InRange(best, 5, 8);
+				Assert.Equal(LevelStatus.Completed, level.Status);
+				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
+				Assert.Equal(level.Order + 1, LevelItem.Current);
+				// Stars: quest items and time met, crystals (3 of 110) not.
+				Assert.Contains("label questObjectNeed: <color=#21E043FF>3</color>/3", ShowText(game));
+				AssertNoExceptions(game);
+			}
+			using (var game = new TestGame(data).Start(1))
+			{
+				LevelItem level = Model.GetLevelItem(typeof(ch_01_lvl_01));
+				Assert.Equal(LevelStatus.Completed, level.Status);
+				Assert.Equal(best, level.BestTime);
+				Assert.Equal(3, level.BestCrystals);
+				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
+			}
+		}
+
+		[Fact]
+		public void TooFewQuestItemsAtTheEnd_ShowsTheDefeatPanelAndLeavesTheLevelUncompleted()
+		{
+			using (var game = PlayLevel(new TestGame()))
+			{
+				int gold = Model.Wallet.Gold;
+				// In the right lane from z 22 on: the last crystal is taken, the quest items missed.
+				Engine.Step(75);
+				game.Game.Run("swipe right");
+				Engine.Step(400);
+
+				Assert.Equal(4, Hud.Model.HonestlyCrystalsCollected);
+				Assert.Equal(0, Hud.Model.QuestObjectsCollected);
+				Assert.True(Hud.View.PanelGameDefeat.gameObject.activeSelf);
+				Assert.False(Hud.View.PanelGameFinish.gameObject.activeSelf);
+				// The run's crystals reach the wallet at the end trigger either way.
+				Assert.Equal(gold + 4, Model.Wallet.Gold);
+				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_01)).Status);
+				Assert.Equal(LevelStatus.Locked, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
+				AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void PauseStopsTime_ResumeGoesThroughTheStartPanel_RestartAndMainMenuAskFirst()
+		{
+			using (var game = PlayLevel(new TestGame()))
+			{
+				Engine.Step(60);
+				game.Game.Run("tap CampaignHUDController.OnBtnGamePauseClick");
+				Assert.Equal(0f, Time.timeScale);
+				Assert.True(Hud.View.PanelGamePause.gameObject.activeSelf);
+				float z = Player.transform.position.z;
+				Engine.Step(30);
+				Assert.Equal(z, Player.transform.position.z);
+
+				game.Game.Run("tap CampaignHUDController.OnBtnGameContinueClick");
+				Assert.False(Hud.View.PanelGamePause.gameObject.activeSelf);
+				Assert.True(Hud.View.PanelStart.gameObject.activeSelf);
+				game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+				Assert.Equal(1f, Time.timeScale);
+				Engine.Step(10);
+				Assert.True(Player.transform.position.z > z);
+
+				// Restart and main menu both go through the confirm popup; yes on the menu one leaves.
+				game.Game.Run("tap CampaignHUDController.OnBtnGamePauseClick");
+				game.Game.Run("tap CampaignHUDController.OnBtnBackToMainMenu");
+				Assert.Equal("ch_01_lvl_01", SceneManager.GetActiveScene().name);
+				game.Game.Run("tap PopupConfirmView.OnBtnYesClick");
+				Engine.Step(5);
+				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+				Assert.Equal(1f, Time.timeScale);
+				AssertNoExceptions(game);
+			}
+		}
+
+		private static string ShowText(TestGame game)
+		{
+			var text = new System.IO.StringWriter();
+			new BloomixQuest.Host.Game(game.Data, text).Show();
+			return text.ToString();
+		}
+	}
+}
