@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using BloomixQuest.App;
 using BloomixQuest.Domain.App;
 using BloomixQuest.Domain.Game.UI;
@@ -184,6 +185,70 @@ namespace BloomixQuest.Tests
 				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
 				Assert.Equal(1f, Time.timeScale);
 				AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void FinishRules_ALongerTimeIsTheBetterBest_ACompletedNextLevelStaysCompleted_TheLastLevelKeepsCurrent()
+		{
+			using (var game = PlayLevel(new TestGame()))
+			{
+				Engine.Step(400);
+				LevelItem level = Model.GetLevelItem(typeof(ch_01_lvl_01));
+				int time = level.BestTime;
+				var finish = Hud.View.PanelGameFinish;
+
+				// A best above this run's time stays; one below it is replaced.
+				level.BestTime = 1000;
+				Model.GetLevelItem(typeof(ch_01_lvl_02)).Status = LevelStatus.Completed;
+				LevelItem.Current = level.Order;
+				finish.UpdateUI(Hud.Model);
+				Assert.Equal(1000, level.BestTime);
+				Assert.Equal(LevelStatus.Completed, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
+				Assert.Equal(level.Order + 1, LevelItem.Current);
+				level.BestTime = 1;
+				LevelItem.Current = level.Order;
+				finish.UpdateUI(Hud.Model);
+				Assert.Equal(time, level.BestTime);
+
+				// After the last level there is no next one: Current stays and Complete shows.
+				int last = Model.Levels.Max(l => l.Order);
+				LevelItem.Current = last;
+				finish.UpdateUI(Hud.Model);
+				Assert.Equal(last, LevelItem.Current);
+				Assert.Contains("PanelFinishView", ShowText(game));
+				AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void Stars_EachGoalShowsItsStarWhenMet_ATimeOfZeroIsNoTime()
+		{
+			using (var game = PlayLevel(new TestGame()))
+			{
+				var task = Hud.View.PanelGamePause.GetComponentInChildren<LevelTaskController>(true);
+				LevelItem level = Model.GetLevelItem(typeof(ch_01_lvl_01));
+				Func<string, bool> star = name => task.transform.Find(name + "Star").gameObject.activeSelf;
+
+				// ch_01_lvl_01 needs 110 crystals, 3 quest items, at most 150 s.
+				level.BestCrystals = 110;
+				level.BestArtifacts = 2;
+				level.BestTime = 0;
+				task.ApplyModel(level);
+				Assert.True(star("crystal"));
+				Assert.False(star("questObject"));
+				Assert.False(star("time"));
+
+				level.BestCrystals = 109;
+				level.BestArtifacts = 3;
+				level.BestTime = 150;
+				task.ApplyModel(level);
+				Assert.False(star("crystal"));
+				Assert.True(star("questObject"));
+				Assert.True(star("time"));
+				level.BestTime = 151;
+				task.ApplyModel(level);
+				Assert.False(star("time"));
 			}
 		}
 
