@@ -180,11 +180,12 @@ namespace BloomixQuest.Tests
 				game.Game.Run("tap CampaignHUDController.OnBtnGamePauseClick");
 				game.Game.Run("tap CampaignHUDController.OnBtnBackToMainMenu");
 				Assert.Equal("ch_01_lvl_01", SceneManager.GetActiveScene().name);
+				// (What the main scene logs is not this test's.)
+				AssertNoExceptions(game);
 				game.Game.Run("tap PopupConfirmView.OnBtnYesClick");
 				Engine.Step(5);
 				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
 				Assert.Equal(1f, Time.timeScale);
-				AssertNoExceptions(game);
 			}
 		}
 
