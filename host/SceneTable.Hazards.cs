@@ -1,0 +1,113 @@
+using System;
+using BloomixQuest.Game;
+using BloomixQuest.Game.Actions;
+using BloomixQuest.UI.Popup;
+using BloomixQuest.UI.Shops;
+using UnityEngine;
+
+namespace BloomixQuest.Host
+{
+	/// <summary>
+	/// A campaign level with hazards and pick-ups on its track (ch_01_lvl_02).
+	/// </summary>
+	public static partial class SceneTable
+	{
+		/// <summary>
+		/// Where things stand on ch_01_lvl_02 (z). Middle lane, where the player starts: seven
+		/// crystals from z 4, an obstacle, a shield and a second obstacle, the magnet (with two
+		/// crystals in the left lane that it pulls), the time warp, the enhancement with two
+		/// crystals after it, then the puzzle: its start and its wall. Left lane: an obstacle near
+		/// the start. Right lane: a stream of crystals that fills the flight bar, then an obstacle.
+		/// </summary>
+		public const float HazardsTrackLength = 300f, FirstCrystalZ = 4f, ObstacleZ = 14f, ShieldZ = 50f,
+			ShieldedObstacleZ = 56f, MagnetZ = 64f, MagnetCrystalZ = 72f, TimeWarpZ = 112f, EnhancementZ = 165f,
+			EnhancedCrystalZ = 173f, PuzzleZ = 215f, PuzzleWallZ = 240f, LeftObstacleZ = 20f,
+			FlightCrystalZ = 16f, FlightCrystalCount = 100, FlightObstacleZ = 70f;
+
+		private static void Scene_ch_01_lvl_02(GameObject root)
+		{
+			AddLevel(root, HazardsTrackLength);
+			AddContinuePopups(root);
+			AddDroppedCrystal(root);
+
+			for (int i = 0; i < 7; i++)
+				AddCrystal(root, 1, FirstCrystalZ + i);
+			AddObstacle(root, 1, ObstacleZ);
+			AddPowerUp(root, 1, ShieldZ, typeof(ActionPickupShield));
+			AddObstacle(root, 1, ShieldedObstacleZ);
+			AddPowerUp(root, 1, MagnetZ, typeof(ActionPickupMagnet));
+			AddCrystal(root, 0, MagnetCrystalZ);
+			AddCrystal(root, 0, MagnetCrystalZ + 2);
+			AddPowerUp(root, 1, TimeWarpZ, typeof(ActionPickupTimeWarp));
+			AddPowerUp(root, 1, EnhancementZ, typeof(ActionPickupBonusEnhancement));
+			AddCrystal(root, 1, EnhancedCrystalZ);
+			AddCrystal(root, 1, EnhancedCrystalZ + 2);
+			AddPuzzle(root, 1, PuzzleZ, PuzzleWallZ);
+
+			AddObstacle(root, 0, LeftObstacleZ);
+
+			for (int i = 0; i < FlightCrystalCount; i++)
+				AddCrystal(root, 2, FlightCrystalZ + i * 0.3f);
+			AddObstacle(root, 2, FlightObstacleZ);
+		}
+
+		/// <summary>
+		/// The crystal a crash drops (pooled copies of an inactive template).
+		/// </summary>
+		private static void AddDroppedCrystal(GameObject root)
+		{
+			var templates = Add(root, "DropTemplates");
+			templates.SetActive(false);
+			var crystal = Add(templates, "DroppedCrystal", typeof(BoxCollider), typeof(Crystal));
+			crystal.GetComponent<Collider>().isTrigger = true;
+			Set(root.GetComponentInChildren<CrystalDropper>(), "_crystalPrefab", crystal.transform);
+		}
+
+		private static void AddObstacle(GameObject root, int lane, float z)
+		{
+			var obstacle = AddTrigger(root, "Obstacle", lane, z, typeof(ActionCollideWithObsctacle));
+			obstacle.GetComponent<ActionCollideWithObsctacle>().actionObjects = new Component[0];
+		}
+
+		/// <summary>
+		/// A power-up on the track: its trigger collects it, which runs the pick-up action.
+		/// </summary>
+		private static void AddPowerUp(GameObject root, int lane, float z, Type pickup)
+		{
+			var powerUp = AddTrigger(root, pickup.Name, lane, z, typeof(ActionCollectPowerUp));
+			powerUp.GetComponent<ActionCollectPowerUp>().actionObjects = new Component[] { powerUp.AddComponent(pickup) };
+		}
+
+		/// <summary>
+		/// The puzzle's start trigger and its wall further on: the puzzle itself (the pieces to
+		/// drag) is a blank object here, so the run reaches the wall unsolved.
+		/// </summary>
+		private static void AddPuzzle(GameObject root, int lane, float z, float wallZ)
+		{
+			var start = AddTrigger(root, "PuzzleStart", lane, z, typeof(ActionActivatePuzzle));
+			var wall = Add(root, "PuzzleWall", typeof(BoxCollider), typeof(PuzzleWall));
+			wall.GetComponent<Collider>().isTrigger = true;
+			wall.transform.position = new Vector3((lane - 1) * LaneWidth, 0.5f, wallZ);
+			var model = Add(wall, "WallModel", typeof(Animation));
+			var puzzleWall = wall.GetComponent<PuzzleWall>();
+			puzzleWall.wallModel = model;
+			Set(start.GetComponent<ActionActivatePuzzle>(), "puzzleWall", puzzleWall);
+			var puzzle = Add(root, "Puzzle");
+			puzzle.SetActive(false);
+			Set(start.GetComponent<ActionActivatePuzzle>(), "puzzleObject", puzzle);
+		}
+
+		/// <summary>
+		/// What continuing after a defeat opens: the refill shop and the success popup.
+		/// </summary>
+		private static void AddContinuePopups(GameObject root)
+		{
+			var templates = Add(root, "Templates");
+			templates.SetActive(false);
+			var refill = Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
+			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
+				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
+			Add(root, "PopupContinueSuccess", typeof(PopupContinueSuccessController), typeof(PopupContinueSuccessView));
+		}
+	}
+}
