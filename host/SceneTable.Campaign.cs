@@ -160,13 +160,24 @@ namespace BloomixQuest.Host
 		}
 
 		/// <summary>
-		/// One road of one track description: three lanes (localPos) over a straight spline along z.
+		/// The level's track: one road (below).
 		/// </summary>
 		private static void AddTrack(GameObject root, float trackLength)
 		{
 			var manager = Add(root, "Track", typeof(TrackManager));
-			var description = Add(manager, "Road", typeof(TrackDescription)).GetComponent<TrackDescription>();
-			description.localPos = new[] { new Vector3(-LaneWidth, 0, 0), Vector3.zero, new Vector3(LaneWidth, 0, 0) };
+			// The road's joined spline (resultSpline) is empty in the scene file and made when the
+			// manager wakes; the stand-in fills empty references, so it is joined here already.
+			AddRoad(manager, Vector3.zero, trackLength, LaneWidth).Initialize();
+		}
+
+		/// <summary>
+		/// One road of one track description: three lanes (localPos) over a straight spline along z
+		/// from start.
+		/// </summary>
+		private static TrackDescription AddRoad(GameObject parent, Vector3 start, float length, float laneWidth)
+		{
+			var description = Add(parent, "Road", typeof(TrackDescription)).GetComponent<TrackDescription>();
+			description.localPos = new[] { new Vector3(-laneWidth, 0, 0), Vector3.zero, new Vector3(laneWidth, 0, 0) };
 			var part = Add(description.gameObject, "Part", typeof(TrackPart)).GetComponent<TrackPart>();
 			part.IAmFirstElement = true;
 			part.trackPartInfo = new TrackPartInfo();
@@ -174,10 +185,8 @@ namespace BloomixQuest.Host
 			Add(part.gameObject, "Connection", typeof(PathConnection));
 			var spline = Add(part.gameObject, "Spline", typeof(Spline));
 			for (int i = 0; i <= 4; i++)
-				Add(spline, "Node" + i, typeof(SplineNode)).transform.position = new Vector3(0, 0, trackLength * i / 4);
-			// The road's joined spline (resultSpline) is empty in the scene file and made when the
-			// manager wakes; the stand-in fills empty references, so it is joined here already.
-			description.Initialize();
+				Add(spline, "Node" + i, typeof(SplineNode)).transform.position = start + new Vector3(0, 0, length * i / 4);
+			return description;
 		}
 
 		private static void AddCrystal(GameObject root, int lane, float z)

@@ -3,6 +3,7 @@ using BloomixQuest.Game;
 using BloomixQuest.Game.Actions;
 using BloomixQuest.UI.Popup;
 using BloomixQuest.UI.Shops;
+using PathologicalGames;
 using UnityEngine;
 
 namespace BloomixQuest.Host
@@ -16,13 +17,20 @@ namespace BloomixQuest.Host
 		/// Where things stand on ch_01_lvl_02 (z). Middle lane, where the player starts: seven
 		/// crystals from z 4, an obstacle, a shield and a second obstacle, the magnet (with two
 		/// crystals in the left lane that it pulls), the time warp, the enhancement with two
-		/// crystals after it, then the puzzle: its start and its wall. Left lane: an obstacle near
-		/// the start. Right lane: a stream of crystals that fills the flight bar, then an obstacle.
+		/// crystals after it, the puzzle (its start and its wall), then the way onto the bonus road.
+		/// Left lane: an obstacle near the start. Right lane: a stream of crystals that fills the
+		/// flight bar, then an obstacle.
 		/// </summary>
 		public const float HazardsTrackLength = 300f, FirstCrystalZ = 4f, ObstacleZ = 14f, ShieldZ = 50f,
 			ShieldedObstacleZ = 56f, MagnetZ = 64f, MagnetCrystalZ = 72f, TimeWarpZ = 112f, EnhancementZ = 165f,
 			EnhancedCrystalZ = 173f, PuzzleZ = 215f, PuzzleWallZ = 240f, LeftObstacleZ = 20f,
-			FlightCrystalZ = 16f, FlightCrystalCount = 100, FlightObstacleZ = 70f;
+			BonusRoadZ = 262f, FlightCrystalZ = 16f, FlightCrystalCount = 100, FlightObstacleZ = 70f;
+
+		/// <summary>
+		/// The bonus road: a straight road of this length far to the side (x), lanes 1.25 apart as
+		/// the rabbit runs them.
+		/// </summary>
+		public const float BonusRoadX = 100f, BonusRoadLength = 800f;
 
 		private static void Scene_ch_01_lvl_02(GameObject root)
 		{
@@ -43,6 +51,8 @@ namespace BloomixQuest.Host
 			AddCrystal(root, 1, EnhancedCrystalZ);
 			AddCrystal(root, 1, EnhancedCrystalZ + 2);
 			AddPuzzle(root, 1, PuzzleZ, PuzzleWallZ);
+			Engine.RegisterPrefab("BonusLevelContainer", BonusLevelContainer);
+			AddTrigger(root, "BonusRoadStart", 1, BonusRoadZ, typeof(ActionPlayBonusLevel));
 
 			AddObstacle(root, 0, LeftObstacleZ);
 
@@ -52,15 +62,21 @@ namespace BloomixQuest.Host
 		}
 
 		/// <summary>
-		/// The crystal a crash drops (pooled copies of an inactive template).
+		/// The pooled crystal (an inactive template): what a crash drops and the rabbit spawns.
 		/// </summary>
 		private static void AddDroppedCrystal(GameObject root)
 		{
-			var templates = Add(root, "DropTemplates");
+			var templates = Add(root, "PoolTemplates");
 			templates.SetActive(false);
-			var crystal = Add(templates, "DroppedCrystal", typeof(BoxCollider), typeof(Crystal));
+			var crystal = Add(templates, "prf_Crystal", typeof(BoxCollider), typeof(Crystal));
 			crystal.GetComponent<Collider>().isTrigger = true;
+			// Its parts are set here, as the pool copies it before the scene's references are filled.
+			var mesh = Add(crystal, "Mesh");
+			Set(crystal.GetComponent<Crystal>(), "_meshTransform", mesh.transform);
+			Set(crystal.GetComponent<Crystal>(), "_redCrystal", Add(mesh, "Red"));
+			Set(crystal.GetComponent<Crystal>(), "_yellowCrystal", Add(mesh, "Yellow"));
 			Set(root.GetComponentInChildren<CrystalDropper>(), "_crystalPrefab", crystal.transform);
+			PoolManager.Pools["ObjectsPool"].CreatePrefabPool(new PrefabPool(crystal.transform));
 		}
 
 		private static void AddObstacle(GameObject root, int lane, float z)
@@ -95,6 +111,32 @@ namespace BloomixQuest.Host
 			var puzzle = Add(root, "Puzzle");
 			puzzle.SetActive(false);
 			Set(start.GetComponent<ActionActivatePuzzle>(), "puzzleObject", puzzle);
+		}
+
+		/// <summary>
+		/// The bonus level prefab: the controller, its road, and the level objects shown while on it
+		/// (the rabbit, whose animator runs from the start and jumps on its trigger, with their
+		/// animation events).
+		/// </summary>
+		private static void BonusLevelContainer(GameObject container)
+		{
+			var controller = container.AddComponent<BonusLevelController>();
+			var road = Add(container, "BonusRoad");
+			AddRoad(road, new Vector3(BonusRoadX, 0, 0), BonusRoadLength, 1.25f);
+			var level = Add(container, "BonusLevelObjects");
+			var rabbit = Add(level, "Rabbit", typeof(BonusLevelCrystalGenerator), typeof(Animator));
+			var animator = new RuntimeAnimatorController("Rabbit");
+			animator.defaultState = "Run";
+			animator.AddEvent("Run", 0.1f, "OnStartRunAnimEvent");
+			animator.AddTransition("TriggerJump", "Jump");
+			animator.AddEvent("Jump", 0f, "OnJumpAnimEvent");
+			animator.AddExit("Jump", 0.4f, "Running");
+			rabbit.GetComponent<Animator>().runtimeAnimatorController = animator;
+			Set(rabbit.GetComponent<BonusLevelCrystalGenerator>(), "_localContainer", Add(rabbit, "Lane").transform);
+			Set(rabbit.GetComponent<BonusLevelCrystalGenerator>(), "_rabbitAnimator", rabbit.GetComponent<Animator>());
+			Set(controller, "_bonusTrackParent", road.transform);
+			Set(controller, "_rabbit", rabbit.GetComponent<BonusLevelCrystalGenerator>());
+			Set(controller, "_levelContainer", level);
 		}
 
 		/// <summary>

@@ -5,6 +5,7 @@ using BloomixQuest.Domain.App;
 using BloomixQuest.Domain.Game.UI;
 using BloomixQuest.Domain.Shops;
 using BloomixQuest.Game;
+using BloomixQuest.Pathes;
 using BloomixQuest.Scene;
 using BloomixQuest.Scene.Game;
 using BloomixQuest.UI.Game;
@@ -222,6 +223,31 @@ namespace BloomixQuest.Tests
 				Assert.True(Player.Model.IsInvulnerable);
 				game.Game.Run("swipe left");
 				Assert.Equal(0, Player.Model.CurrentPlayerTrackOnRoadPart);
+				AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void TheBonusRoadTakesThePlayerAfterTheRabbitThatSpawnsCrystals_ThenBackToTheMainRoad()
+		{
+			using (var game = PlayLevel(new TestGame(), 100))
+			{
+				RunTo(Track.BonusRoadZ - 0.5f);
+				float z = Player.transform.position.z;
+				StepUntil(() => TrackManager.Instance().currentRoadIndex == 1);
+				Assert.Equal(Track.BonusRoadX, Player.transform.position.x, 1);
+				Assert.Equal(1, Player.Model.CurrentPlayerTrackOnRoadPart);
+				Engine.Step(60);
+				Assert.Contains(UnityEngine.Object.FindObjectsOfType<Crystal>(), c => c.transform.position.x > Track.BonusRoadX - 5f);
+
+				// 15 s of crystals, 2 s more, then a fade back to where the player left the main road.
+				Engine.Step(15 * 30);
+				StepUntil(() => TrackManager.Instance().currentRoadIndex == 0);
+				Assert.Equal(0f, Player.transform.position.x, 1);
+				Assert.InRange(Player.transform.position.z, z, z + 3f);
+				Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Crystal>(), c => c.transform.position.x > Track.BonusRoadX - 5f);
+				Engine.Step(60);
+				Assert.Equal(9f, Player.View.PlayerSplineAnimator.Speed);
 				AssertNoExceptions(game);
 			}
 		}

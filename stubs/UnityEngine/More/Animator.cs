@@ -38,6 +38,7 @@ namespace UnityEngine
         internal readonly Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
         internal readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
         internal readonly Dictionary<string, KeyValuePair<float, string>> exits = new Dictionary<string, KeyValuePair<float, string>>();
+        internal readonly Dictionary<string, KeyValuePair<float, string>> events = new Dictionary<string, KeyValuePair<float, string>>();
 
         public RuntimeAnimatorController() { }
         public RuntimeAnimatorController(string name) { this.name = name; }
@@ -60,6 +61,13 @@ namespace UnityEngine
         {
             exits[state] = new KeyValuePair<float, string>(seconds, next);
         }
+
+        // An animation event: after the given seconds in the state, the function is called on the
+        // animator's object, once each time the state is entered.
+        public void AddEvent(string state, float seconds, string function)
+        {
+            events[state] = new KeyValuePair<float, string>(seconds, function);
+        }
     }
 
     public class Animator : Behaviour
@@ -70,6 +78,7 @@ namespace UnityEngine
         RuntimeAnimatorController controller;
         string state;
         float stateStartedAt;
+        bool eventSent;
 
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly HashSet<string> triggers = new HashSet<string>();
@@ -133,11 +142,17 @@ namespace UnityEngine
             return Info();
         }
 
-        // Each frame: timed exits, then OnStateUpdate of the current state's behaviours.
+        // Each frame: timed exits, the state's animation event, then OnStateUpdate of its behaviours.
         internal override void EngineFrame()
         {
             if (!enabled || state == null) return;
             Advance();
+            KeyValuePair<float, string> ev;
+            if (!eventSent && state != null && controller != null && controller.events.TryGetValue(state, out ev) && (Now - stateStartedAt) * speed >= ev.Key)
+            {
+                eventSent = true;
+                SendMessage(ev.Value, SendMessageOptions.DontRequireReceiver);
+            }
             List<StateMachineBehaviour> list;
             if (state != null && controller != null && controller.behaviours.TryGetValue(state, out list))
             {
@@ -179,6 +194,7 @@ namespace UnityEngine
         {
             state = to;
             stateStartedAt = Now;
+            eventSent = false;
             List<StateMachineBehaviour> list;
             if (controller != null && controller.behaviours.TryGetValue(to, out list))
             {
