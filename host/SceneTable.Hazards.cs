@@ -95,8 +95,9 @@ namespace BloomixQuest.Host
 		}
 
 		/// <summary>
-		/// The puzzle's start trigger and its wall further on: the puzzle itself (the pieces to
-		/// drag) is a blank object here, so the run reaches the wall unsolved.
+		/// The puzzle's start trigger, its wall further on, and the puzzle seen through the puzzle
+		/// camera: a background with its three animations and one piece to drag along its spline.
+		/// The puzzle is on when the scene starts, and hides itself.
 		/// </summary>
 		private static void AddPuzzle(GameObject root, int lane, float z, float wallZ)
 		{
@@ -108,8 +109,22 @@ namespace BloomixQuest.Host
 			var puzzleWall = wall.GetComponent<PuzzleWall>();
 			puzzleWall.wallModel = model;
 			Set(start.GetComponent<ActionActivatePuzzle>(), "puzzleWall", puzzleWall);
-			var puzzle = Add(root, "Puzzle");
-			puzzle.SetActive(false);
+
+			Add(root, "PuzzleCamera", typeof(Camera)).tag = "PuzzleCamera";
+			var puzzle = Add(root, "Puzzle", typeof(Puzzle));
+			Set(puzzle.GetComponent<Puzzle>(), "backgroundObject", Add(puzzle, "Background", typeof(Animation)));
+			Set(puzzle.GetComponent<Puzzle>(), "_animationBackground", new[] { "Open", "Idle", "Success" });
+			var fireBall = Add(root, "PuzzleFireBall", typeof(BoxCollider), typeof(PuzzleFireBall));
+			fireBall.tag = "PuzzleFireBall";
+			fireBall.GetComponent<Collider>().isTrigger = true;
+			fireBall.SetActive(false);
+			Set(puzzle.GetComponent<Puzzle>(), "puzzleFireBall", fireBall.GetComponent<PuzzleFireBall>());
+			var piece = Add(puzzle, "Piece", typeof(BoxCollider), typeof(DraggingObject));
+			var spline = Add(piece, "Spline", typeof(Spline));
+			for (int i = 0; i <= 1; i++)
+				Add(spline, "Node" + i, typeof(SplineNode)).transform.position = new Vector3(500f + 4f * i, 0, 0);
+			piece.GetComponent<DraggingObject>().spline = spline.GetComponent<Spline>();
+			Set(piece.GetComponent<DraggingObject>(), "keyPoints", new KeyPoint[0]);
 			Set(start.GetComponent<ActionActivatePuzzle>(), "puzzleObject", puzzle);
 		}
 

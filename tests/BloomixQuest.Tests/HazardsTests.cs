@@ -212,15 +212,21 @@ namespace BloomixQuest.Tests
 				Assert.True(Player.Model.IsPuzzleMode);
 				Assert.Equal(7.2f, Player.View.PlayerSplineAnimator.Speed, 2);
 				Assert.True(Hud.View.PuzzleCamera.enabled);
+				Assert.NotNull(UnityEngine.Object.FindObjectOfType<Puzzle>());
 				game.Game.Run("swipe left");
 				Engine.Step(15);
 				Assert.Equal(1, Player.Model.CurrentPlayerTrackOnRoadPart);
 
 				int crashes = CommonFacade.Instance.Controller.ObstaclesCrashCount;
-				RunTo(Track.PuzzleWallZ - 0.5f);
-				Engine.Step(2);
-				Assert.False(Player.Model.IsPuzzleMode);
+				int penalty = UnityEngine.Object.FindObjectOfType<GameController>().GetPanishmentByCrashNumber(crashes);
+				int run = Hud.Model.HonestlyCrystalsCollected;
+				Assert.True(run > penalty);
+				StepUntil(() => !Player.Model.IsPuzzleMode);
+				Assert.Equal(run - penalty, Hud.Model.HonestlyCrystalsCollected);
 				Assert.True(Player.Model.IsInvulnerable);
+				Assert.Equal(crashes, CommonFacade.Instance.Controller.ObstaclesCrashCount);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<Puzzle>());
+				Assert.False(Hud.View.PuzzleCamera.enabled);
 				game.Game.Run("swipe left");
 				Assert.Equal(0, Player.Model.CurrentPlayerTrackOnRoadPart);
 				AssertNoExceptions(game);
