@@ -93,6 +93,8 @@ namespace BloomixQuest.Tests
 			using (var game = StartMainScene())
 			{
 				data = game.Data;
+				// Today's daily lottery counts as drawn, so the next start's main menu pays nothing.
+				PlayerPrefs.SetString("nextDailyBonusDate", DateTime.Today.AddDays(1).ToString());
 				gold = AppController.Instance.Model.Wallet.Gold;
 				for (int i = 0; i < 299; i++)
 					Manager.CystalPickUp();

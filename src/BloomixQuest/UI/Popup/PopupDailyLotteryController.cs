@@ -75,8 +75,8 @@ namespace BloomixQuest.UI.Popup
 
 		/// <summary>
 		/// Stores the next eligible date as a string. The first run is always eligible. After that
-		/// the bonus is given only when today is at least one day past the stored date, and the
-		/// date moves forward whenever it has been reached.
+		/// the bonus is given once the stored date has been reached, and the date then moves to the
+		/// day after today.
 		/// </summary>
 		private bool IsDayPassed()
 		{
@@ -91,10 +91,7 @@ namespace BloomixQuest.UI.Popup
                 {
                     if (nextDay.Ticks <= date.Ticks)
                     {
-                        if(( date - nextDay).Days >= 1)
-                        {
-                            time = true;
-                        }
+                        time = true;
                         PlayerPrefs.SetString("nextDailyBonusDate", date.AddDays(1).ToString());
                     }
                 }
