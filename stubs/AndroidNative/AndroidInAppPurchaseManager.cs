@@ -1,7 +1,8 @@
 // Stand-in for the Android Native Plugin (Stan's Assets): Google Play billing (AndroidInAppPurchaseManager,
 // AndroidInventory, BillingResult, GooglePurchaseTemplate, GoogleProductTemplate, GooglePurchaseState).
 // No store is reached. Connect/LoadStore succeed, product details get fixed local prices in the order the products
-// were added, and Purchase answers NOT paid (user cancelled) unless a test has set TestAnswerPaid.
+// were added, and Purchase answers NOT paid (user cancelled) unless a test has set TestAnswerPaid; each answer is
+// kept in PurchaseAnswers (on a device the store's purchase sheet shows it to the player).
 // Callbacks are raised at once, inside the call.
 using System;
 using System.Collections.Generic;
@@ -23,6 +24,9 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
     public static event Action<BillingResult> ActionRetrieveProducsFinished;
     public static event Action<BillingResult> ActionProductPurchased;
     public static event Action<BillingResult> ActionProductConsumed;
+
+    // Each Purchase call's answer, in order; read by tests and the host.
+    public readonly List<BillingResult> PurchaseAnswers = new List<BillingResult>();
 
     private readonly List<string> _productIds = new List<string>();
     private readonly AndroidInventory _inventory = new AndroidInventory();
@@ -60,6 +64,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
         ActionProductConsumed = null;
         Instance._productIds.Clear();
         Instance._inventory.Clear();
+        Instance.PurchaseAnswers.Clear();
         Instance._isConnected = false;
         Instance._orderCounter = 0;
     }
@@ -102,21 +107,19 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
     public void Purchase(string productId)
     {
+        BillingResult result = Answer(productId);
+        PurchaseAnswers.Add(result);
+        Raise(ActionProductPurchased, result);
+    }
+
+    private BillingResult Answer(string productId)
+    {
         if (!_isConnected)
-        {
-            Raise(ActionProductPurchased, new BillingResult(RESPONSE_NOT_CONNECTED, "Billing service is not connected.", new GooglePurchaseTemplate(productId)));
-            return;
-        }
+            return new BillingResult(RESPONSE_NOT_CONNECTED, "Billing service is not connected.", new GooglePurchaseTemplate(productId));
         if (!TestAnswerPaid)
-        {
-            Raise(ActionProductPurchased, new BillingResult(RESPONSE_USER_CANCELED, "User canceled.", new GooglePurchaseTemplate(productId)));
-            return;
-        }
+            return new BillingResult(RESPONSE_USER_CANCELED, "User canceled, not paid: " + productId, new GooglePurchaseTemplate(productId));
         if (_inventory.FindPurchase(productId) != null)
-        {
-            Raise(ActionProductPurchased, new BillingResult(RESPONSE_ITEM_ALREADY_OWNED, "Item already owned.", new GooglePurchaseTemplate(productId)));
-            return;
-        }
+            return new BillingResult(RESPONSE_ITEM_ALREADY_OWNED, "Item already owned: " + productId, new GooglePurchaseTemplate(productId));
         _orderCounter++;
         var purchase = new GooglePurchaseTemplate(productId);
         purchase.OrderId = "local-order-" + _orderCounter;
@@ -125,7 +128,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
         purchase.Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         purchase.State = GooglePurchaseState.Purchased;
         _inventory.AddPurchase(purchase);
-        Raise(ActionProductPurchased, new BillingResult(RESPONSE_OK, "Purchase successful.", purchase));
+        return new BillingResult(RESPONSE_OK, "Purchase successful.", purchase);
     }
 
     public void Consume(string productId)

@@ -7,11 +7,12 @@ namespace CytaVan.Scene
 {
 	/// <summary>
 	/// Root component of a scene: OnLoad runs when the scene is created, OnLoaded before its first
-	/// frame and OnClose when it is unloaded. The first scene also creates the [AppSingleton]s.
+	/// frame and OnClose when it is unloaded. Each scene makes sure the [AppSingleton]s exist: the
+	/// first creates them; later scenes find them alive, or create again any that were destroyed.
 	/// </summary>
 	public class SceneController : MonoBehaviour
 	{
-		private static bool _appSingletonsCreated;
+		private static Type[] _appSingletons;
 
 		protected virtual void OnLoad()
 		{
@@ -27,11 +28,7 @@ namespace CytaVan.Scene
 
 		private void Awake()
 		{
-			if (!_appSingletonsCreated)
-			{
-				_appSingletonsCreated = true;
-				CreateAppSingletons(GetType().Assembly);
-			}
+			CreateAppSingletons(GetType().Assembly);
 			OnLoad();
 		}
 
@@ -47,8 +44,9 @@ namespace CytaVan.Scene
 
 		private static void CreateAppSingletons(System.Reflection.Assembly assembly)
 		{
-			var types = assembly.GetTypes().Where(t => !t.IsAbstract && t.IsSubclassOf(typeof(MonoBehaviour)) && Attribute.IsDefined(t, typeof(AppSingletonAttribute)));
-			foreach (var type in types)
+			if (_appSingletons == null)
+				_appSingletons = assembly.GetTypes().Where(t => !t.IsAbstract && t.IsSubclassOf(typeof(MonoBehaviour)) && Attribute.IsDefined(t, typeof(AppSingletonAttribute))).ToArray();
+			foreach (var type in _appSingletons)
 				typeof(CytaVan.MonoSingleton<>).MakeGenericType(type).GetProperty("Instance").GetValue(null, null);
 		}
 	}
