@@ -32,6 +32,8 @@ namespace BloomixQuest.Host
 		public void Start()
 		{
 			Engine.Reset(_data, Path.Combine(AppContext.BaseDirectory, "Resources"));
+			GooglePlayGames.PlayGamesPlatform.Reset();
+			Facebook.Unity.FB.Reset();
 			Engine.SceneLoaded += name => _out.WriteLine("scene loaded: " + name);
 			Engine.LogMessage += (type, message) =>
 			{
@@ -74,6 +76,12 @@ namespace BloomixQuest.Host
 					break;
 				case "show":
 					Show();
+					break;
+				case "pause":
+					Pause(words.Length < 2 || words[1] != "off");
+					break;
+				case "console":
+					Console(command.Substring(command.IndexOf("console") + 7).Trim());
 					break;
 				case "quit":
 					return false;
@@ -131,6 +139,32 @@ namespace BloomixQuest.Host
 		}
 
 		/// <summary>
+		/// The app goes to the background (on) or comes back (off); the local notifications then
+		/// scheduled are printed.
+		/// </summary>
+		public void Pause(bool paused)
+		{
+			Engine.Pause(paused);
+			Engine.Step(1);
+			var scheduled = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.Scheduled;
+			_out.WriteLine("notifications scheduled: " + scheduled.Count);
+			foreach (var n in scheduled)
+				_out.WriteLine("  " + n.Title + ": " + n.Message + " in " + n.DelaySeconds + " s");
+		}
+
+		/// <summary>
+		/// A line typed into the in-game debug console: what the command returns and logs.
+		/// </summary>
+		public void Console(string line)
+		{
+			Action<string, string> log = (type, message) => _out.WriteLine("  log: " + message);
+			Engine.LogMessage += log;
+			_out.WriteLine("console: " + PribeZa.Debuger.Console.ExecuteCommand(line));
+			Engine.Step(1);
+			Engine.LogMessage -= log;
+		}
+
+		/// <summary>
 		/// The active scene, its active windows and popups, and the text of their labels.
 		/// </summary>
 		public void Show()
@@ -141,6 +175,26 @@ namespace BloomixQuest.Host
 			foreach (var label in UnityEngine.Object.FindObjectsOfType<TextMesh>())
 				if (!string.IsNullOrEmpty(label.text))
 					_out.WriteLine("  label " + label.gameObject.name + ": " + label.text);
+			ShowServices();
+		}
+
+		/// <summary>
+		/// What the game-service and Facebook stand-ins were asked: sign-in, UI shown, scores,
+		/// achievements and shares.
+		/// </summary>
+		private void ShowServices()
+		{
+			var games = GooglePlayGames.PlayGamesPlatform.Instance;
+			if (games.IsAuthenticated())
+				_out.WriteLine("  game services: signed in as " + games.GetUserDisplayName());
+			if (GooglePlayGames.PlayGamesPlatform.LastUiShown != null)
+				_out.WriteLine("  game services ui: " + GooglePlayGames.PlayGamesPlatform.LastUiShown);
+			foreach (var score in GooglePlayGames.PlayGamesPlatform.ReportedScores)
+				_out.WriteLine("  score " + score.Value + " reported to " + score.Key);
+			foreach (var achievement in GooglePlayGames.PlayGamesPlatform.AchievementProgress)
+				_out.WriteLine("  achievement " + achievement.Key + ": " + achievement.Value + "%");
+			foreach (var share in Facebook.Unity.FB.Shares)
+				_out.WriteLine("  facebook " + share.Kind + " share: " + share.Title + " / " + share.Description + " / " + share.Link);
 		}
 
 		private Dictionary<string, DateTime> SnapshotFiles()

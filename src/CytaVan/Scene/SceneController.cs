@@ -8,12 +8,10 @@ namespace CytaVan.Scene
 	/// <summary>
 	/// Root component of a scene: OnLoad runs when the scene is created, OnLoaded before its first
 	/// frame and OnClose when it is unloaded. Each scene makes sure the [AppSingleton]s exist: the
-	/// first creates them; later scenes find them alive, or create again any that were destroyed.
+	/// first one creates them, later ones find them alive.
 	/// </summary>
 	public class SceneController : MonoBehaviour
 	{
-		private static Type[] _appSingletons;
-
 		protected virtual void OnLoad()
 		{
 		}
@@ -44,9 +42,8 @@ namespace CytaVan.Scene
 
 		private static void CreateAppSingletons(System.Reflection.Assembly assembly)
 		{
-			if (_appSingletons == null)
-				_appSingletons = assembly.GetTypes().Where(t => !t.IsAbstract && t.IsSubclassOf(typeof(MonoBehaviour)) && Attribute.IsDefined(t, typeof(AppSingletonAttribute))).ToArray();
-			foreach (var type in _appSingletons)
+			var types = assembly.GetTypes().Where(t => !t.IsAbstract && t.IsSubclassOf(typeof(MonoBehaviour)) && Attribute.IsDefined(t, typeof(AppSingletonAttribute)));
+			foreach (var type in types)
 				typeof(CytaVan.MonoSingleton<>).MakeGenericType(type).GetProperty("Instance").GetValue(null, null);
 		}
 	}
