@@ -34,6 +34,7 @@ namespace BloomixQuest.Host
 			Engine.Reset(_data, Path.Combine(AppContext.BaseDirectory, "Resources"));
 			GooglePlayGames.PlayGamesPlatform.Reset();
 			Facebook.Unity.FB.Reset();
+			AndroidInAppPurchaseManager.Reset();
 			Engine.SceneLoaded += name => _out.WriteLine("scene loaded: " + name);
 			Engine.LogMessage += (type, message) =>
 			{

@@ -32,15 +32,12 @@ namespace BloomixQuest.Tests
 
 		public PurchasesTests()
 		{
-			// The billing stand-in lives for the process: forget the last game's store and listeners.
-			AndroidInAppPurchaseManager.Reset();
 			AndroidMessage.Shown.Clear();
 			_game = new TestGame().Start(1);
 		}
 
 		public void Dispose()
 		{
-			AndroidInAppPurchaseManager.Reset();
 			_game.Dispose();
 		}
 
