@@ -196,6 +196,10 @@ namespace BloomixQuest.Host
 				_out.WriteLine("  achievement " + achievement.Key + ": " + achievement.Value + "%");
 			foreach (var share in Facebook.Unity.FB.Shares)
 				_out.WriteLine("  facebook " + share.Kind + " share: " + share.Title + " / " + share.Description + " / " + share.Link);
+			foreach (var answer in AndroidInAppPurchaseManager.Client.PurchaseAnswers)
+				_out.WriteLine("  store purchase " + answer.Purchase.SKU + ": " + (answer.IsSuccess ? "paid" : answer.Message));
+			if (AndroidMessage.Last != null)
+				_out.WriteLine("  android message: " + AndroidMessage.Last.Message);
 		}
 
 		private Dictionary<string, DateTime> SnapshotFiles()
