@@ -197,7 +197,7 @@ namespace BloomixQuest.Host
 			foreach (var share in Facebook.Unity.FB.Shares)
 				_out.WriteLine("  facebook " + share.Kind + " share: " + share.Title + " / " + share.Description + " / " + share.Link);
 			foreach (var answer in AndroidInAppPurchaseManager.Client.PurchaseAnswers)
-				_out.WriteLine("  store purchase " + answer.Purchase.SKU + ": " + (answer.IsSuccess ? "paid" : answer.Message));
+				_out.WriteLine("  store purchase " + answer.Purchase.SKU + ": " + (answer.IsSuccess ? "paid" : "not paid (response " + answer.Response + ")"));
 			if (AndroidMessage.Last != null)
 				_out.WriteLine("  android message: " + AndroidMessage.Last.Message);
 		}
