@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using BloomixQuest.UI;
+using BloomixQuest.UI.Popup;
+using BloomixQuest.UI.Shops;
+using UnityEngine;
+
+namespace BloomixQuest.Host
+{
+	/// <summary>
+	/// The shops: the store window with its four tabs (from the main menu), the refill and promo
+	/// code popups it opens, and the buy-all upgrade panel of the pause panel. Each tab has its own
+	/// scroll area and item template; templates sit under an inactive holder, as prefabs would.
+	/// </summary>
+	public static partial class SceneTable
+	{
+		/// <summary>
+		/// The store window (MainMenuView._shopGame) and the shop popups; Scene_MainScene calls it.
+		/// </summary>
+		public static ShopGameController AddShops(GameObject root)
+		{
+			var templates = AddUnder(root, "ShopTemplates");
+			templates.SetActive(false);
+
+			var shop = AddUnder(root, "ShopGame", typeof(ShopGameController), typeof(ShopGameView));
+			var tabs = new List<ShopTabController>
+			{
+				AddShopTab(shop, templates, "Characters", typeof(CharactersTabController), typeof(CharactersTabView), typeof(CharactersItemController), typeof(CharactersItemView)),
+				AddShopTab(shop, templates, "Appearance", typeof(AppearanceTabController), typeof(AppearanceTabView), typeof(AppearanceItemController), typeof(AppearanceItemView)),
+				AddShopTab(shop, templates, "Magic", typeof(MagicTabController), typeof(MagicTabView), typeof(MagicItemController), typeof(MagicItemView)),
+				AddShopTab(shop, templates, "Crystals", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)),
+			};
+			foreach (ShopTabController tab in tabs)
+				tab.gameObject.SetActive(false);
+			Set(shop.GetComponent<ShopGameController>(), "_tabs", tabs);
+
+			var refill = AddUnder(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
+			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
+				AddShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
+
+			var promo = AddUnder(root, "PopupEnterPromoCode", typeof(PopupEnterPromoCodeController), typeof(PopupEnterPromoCodeView));
+			var promoView = promo.GetComponent<PopupEnterPromoCodeView>();
+			foreach (string state in new[] { "default", "wrong" })
+			{
+				var container = AddUnder(promo, state + "CodeContainer");
+				Set(promoView, "_" + state + "CodeContainer", container);
+				Set(promoView, "_" + state + "CodeLabel", AddUnder(container, state + "CodeInput", typeof(tk2dUITextInput_NativeTextMesh)).GetComponent<tk2dUITextInput_NativeTextMesh>());
+				Set(promoView, "_" + state + "EnterBtn", AddUnder(container, state + "EnterBtn", typeof(tk2dButton)).GetComponent<tk2dButton>());
+			}
+			return shop.GetComponent<ShopGameController>();
+		}
+
+		/// <summary>
+		/// The buy-all panel (PanelPauseView._upgradeStoreController) with its own magic list; it
+		/// starts hidden, the pause panel shows it.
+		/// </summary>
+		public static UpgradeStoreController AddUpgradeStore(GameObject root)
+		{
+			var templates = AddUnder(root, "UpgradeStoreTemplates");
+			templates.SetActive(false);
+			var store = AddUnder(root, "UpgradeStore", typeof(UpgradeStoreController), typeof(UpgradeStoreView));
+			Set(store.GetComponent<UpgradeStoreView>(), "_magicShopController",
+				AddShopTab(store, templates, "UpgradeMagic", typeof(MagicTabController), typeof(MagicTabView), typeof(MagicItemController), typeof(MagicItemView)));
+			store.SetActive(false);
+			return store.GetComponent<UpgradeStoreController>();
+		}
+
+		/// <summary>
+		/// Like Add, but the object is parented before its components are added, so nothing
+		/// under an inactive parent wakes early (tests add the shops to a loaded scene this way).
+		/// </summary>
+		private static GameObject AddUnder(GameObject parent, string name, params Type[] components)
+		{
+			var child = new GameObject(name);
+			child.transform.SetParent(parent.transform, false);
+			foreach (Type component in components)
+				child.AddComponent(component);
+			return child;
+		}
+
+		private static ShopTabController AddShopTab(GameObject parent, GameObject templates, string name, Type controller, Type view, Type itemController, Type itemView)
+		{
+			var tab = AddUnder(parent, name + "Tab", controller, view);
+			var scroll = AddUnder(tab, "Scroll", typeof(tk2dUIScrollableArea));
+			scroll.GetComponent<tk2dUIScrollableArea>().contentContainer = AddUnder(scroll, "Content");
+			Set(tab.GetComponent(view), "scrollableArea", scroll.GetComponent<tk2dUIScrollableArea>());
+			Set(tab.GetComponent(view), "_item", AddUnder(templates, name + "Item", itemController, itemView).GetComponent(itemController));
+			Set(tab.GetComponent(controller), "_tabIconController", AddUnder(tab, "TabIcon", typeof(TabIconController), typeof(TabIconView)).GetComponent<TabIconController>());
+			return (ShopTabController)tab.GetComponent(controller);
+		}
+	}
+}
