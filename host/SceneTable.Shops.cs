@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using BloomixQuest.UI;
 using BloomixQuest.UI.Popup;
 using BloomixQuest.UI.Shops;
@@ -78,13 +79,29 @@ namespace BloomixQuest.Host
 			return child;
 		}
 
+		/// <summary>
+		/// Each item gets its own labels (one per label slot), so copies of it show their own texts.
+		/// </summary>
+		private static void ShopItemLabels(Component itemView)
+		{
+			foreach (FieldInfo field in itemView.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+			{
+				if (field.FieldType == typeof(TextMesh))
+					field.SetValue(itemView, AddUnder(itemView.gameObject, field.Name.TrimStart('_'), typeof(TextMesh)).GetComponent<TextMesh>());
+				else if (field.FieldType == typeof(TextMesh[]))
+					field.SetValue(itemView, new[] { AddUnder(itemView.gameObject, field.Name.TrimStart('_'), typeof(TextMesh)).GetComponent<TextMesh>() });
+			}
+		}
+
 		private static ShopTabController AddShopTab(GameObject parent, GameObject templates, string name, Type controller, Type view, Type itemController, Type itemView)
 		{
 			var tab = AddUnder(parent, name + "Tab", controller, view);
 			var scroll = AddUnder(tab, "Scroll", typeof(tk2dUIScrollableArea));
 			scroll.GetComponent<tk2dUIScrollableArea>().contentContainer = AddUnder(scroll, "Content");
 			Set(tab.GetComponent(view), "scrollableArea", scroll.GetComponent<tk2dUIScrollableArea>());
-			Set(tab.GetComponent(view), "_item", AddUnder(templates, name + "Item", itemController, itemView).GetComponent(itemController));
+			var item = AddUnder(templates, name + "Item", itemController, itemView);
+			ShopItemLabels(item.GetComponent(itemView));
+			Set(tab.GetComponent(view), "_item", item.GetComponent(itemController));
 			Set(tab.GetComponent(controller), "_tabIconController", AddUnder(tab, "TabIcon", typeof(TabIconController), typeof(TabIconView)).GetComponent<TabIconController>());
 			return (ShopTabController)tab.GetComponent(controller);
 		}
