@@ -9,9 +9,10 @@ using UnityEngine;
 namespace BloomixQuest.Host
 {
 	/// <summary>
-	/// The shops: the store window with its four tabs (from the main menu), the refill and promo
-	/// code popups it opens, and the buy-all upgrade panel of the pause panel. Each tab has its own
-	/// scroll area and item template; templates sit under an inactive holder, as prefabs would.
+	/// The shops: the store window with its four tabs (from the main menu), its pre-level and
+	/// in-level variants, the refill and promo code popups they open, and the buy-all upgrade panel
+	/// of the pause panel. Each tab has its own scroll area and item template; templates sit under
+	/// an inactive holder, as prefabs would.
 	/// </summary>
 	public static partial class SceneTable
 	{
@@ -20,21 +21,39 @@ namespace BloomixQuest.Host
 		/// </summary>
 		public static ShopGameController AddShops(GameObject root)
 		{
-			var templates = AddUnder(root, "ShopTemplates");
+			var shop = (ShopGameController)AddShopWindow(root, "ShopGame", typeof(ShopGameController), typeof(ShopGameView), true);
+			AddShopPopups(root);
+			return shop;
+		}
+
+		/// <summary>
+		/// The pre-level store with its start button (MapMenuView and MissionGoalsView
+		/// _mapShopController, and the endless equip scene); the popups come from AddShopPopups.
+		/// </summary>
+		public static ShopMapController AddMapShop(GameObject root)
+		{
+			return (ShopMapController)AddShopWindow(root, "ShopMap", typeof(ShopMapController), typeof(ShopMapView), true);
+		}
+
+		/// <summary>
+		/// The in-level store of the pause and defeat panels (_shopIngame): no characters tab; it
+		/// starts hidden, the panel shows it.
+		/// </summary>
+		public static ShopInGameController AddInGameShop(GameObject root)
+		{
+			var shop = (ShopInGameController)AddShopWindow(root, "ShopInGame", typeof(ShopInGameController), typeof(ShopInGameView), false);
+			shop.gameObject.SetActive(false);
+			return shop;
+		}
+
+		/// <summary>
+		/// The refill popup (with its own pack list) and the promo code popup, with a field and an
+		/// enter button in each of its two states.
+		/// </summary>
+		public static void AddShopPopups(GameObject root)
+		{
+			var templates = AddUnder(root, "ShopPopupTemplates");
 			templates.SetActive(false);
-
-			var shop = AddUnder(root, "ShopGame", typeof(ShopGameController), typeof(ShopGameView));
-			var tabs = new List<ShopTabController>
-			{
-				AddShopTab(shop, templates, "Characters", typeof(CharactersTabController), typeof(CharactersTabView), typeof(CharactersItemController), typeof(CharactersItemView)),
-				AddShopTab(shop, templates, "Appearance", typeof(AppearanceTabController), typeof(AppearanceTabView), typeof(AppearanceItemController), typeof(AppearanceItemView)),
-				AddShopTab(shop, templates, "Magic", typeof(MagicTabController), typeof(MagicTabView), typeof(MagicItemController), typeof(MagicItemView)),
-				AddShopTab(shop, templates, "Crystals", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)),
-			};
-			foreach (ShopTabController tab in tabs)
-				tab.gameObject.SetActive(false);
-			Set(shop.GetComponent<ShopGameController>(), "_tabs", tabs);
-
 			var refill = AddUnder(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
 			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
 				AddShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
@@ -48,7 +67,27 @@ namespace BloomixQuest.Host
 				Set(promoView, "_" + state + "CodeLabel", AddUnder(container, state + "CodeInput", typeof(tk2dUITextInput_NativeTextMesh)).GetComponent<tk2dUITextInput_NativeTextMesh>());
 				Set(promoView, "_" + state + "EnterBtn", AddUnder(container, state + "EnterBtn", typeof(tk2dButton)).GetComponent<tk2dButton>());
 			}
-			return shop.GetComponent<ShopGameController>();
+		}
+
+		/// <summary>
+		/// A store window: controller and view on one object, one child per tab (hidden; the
+		/// controller shows the current one), and the controller's _tabs list.
+		/// </summary>
+		private static Component AddShopWindow(GameObject root, string name, Type controller, Type view, bool withCharacters)
+		{
+			var templates = AddUnder(root, name + "Templates");
+			templates.SetActive(false);
+			var shop = AddUnder(root, name, controller, view);
+			var tabs = new List<ShopTabController>();
+			if (withCharacters)
+				tabs.Add(AddShopTab(shop, templates, "Characters", typeof(CharactersTabController), typeof(CharactersTabView), typeof(CharactersItemController), typeof(CharactersItemView)));
+			tabs.Add(AddShopTab(shop, templates, "Appearance", typeof(AppearanceTabController), typeof(AppearanceTabView), typeof(AppearanceItemController), typeof(AppearanceItemView)));
+			tabs.Add(AddShopTab(shop, templates, "Magic", typeof(MagicTabController), typeof(MagicTabView), typeof(MagicItemController), typeof(MagicItemView)));
+			tabs.Add(AddShopTab(shop, templates, "Crystals", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
+			foreach (ShopTabController tab in tabs)
+				tab.gameObject.SetActive(false);
+			Set(shop.GetComponent(controller), "_tabs", tabs);
+			return shop.GetComponent(controller);
 		}
 
 		/// <summary>
