@@ -1,3 +1,4 @@
+using HutongGames.PlayMaker.MyActions;
 using UnityEngine;
 
 [System.Serializable]

@@ -1,5 +1,8 @@
 using UnityEngine;
 using System.Collections;
+using BloomixQuest.App;
+using BloomixQuest.Configuration;
+using BloomixQuest.Domain.Game.UI;
 
 public class CutScene_4_6_0 : MonoBehaviour {
     
@@ -21,8 +24,8 @@ public class CutScene_4_6_0 : MonoBehaviour {
     public GameObject playerCustomization;
     public GameObject playerAnimator;
     private PlayerBuilder playerBuilder;
-    private CytaVan.PlayerView _view;
-    private CytaVan.PlayerController playerController;
+    private BloomixQuest.Game.PlayerView _view;
+    private BloomixQuest.Game.PlayerController playerController;
     public GameObject pursuitMonsterMecanim;
     public GameObject gameController;
     public GameObject playerCamera;
@@ -36,8 +39,8 @@ public class CutScene_4_6_0 : MonoBehaviour {
     // Use this for initialization
     void Start() {
         playerBuilder = playerCustomization.GetComponent<PlayerBuilder>();
-        _view = playerCustomization.GetComponent<CytaVan.PlayerView>();
-        playerController = playerCustomization.GetComponent<CytaVan.PlayerController>();
+        _view = playerCustomization.GetComponent<BloomixQuest.Game.PlayerView>();
+        playerController = playerCustomization.GetComponent<BloomixQuest.Game.PlayerController>();
 
         witch.SetActive(false);
         aTexture = new Texture2D(1,1, TextureFormat.ARGB32, false);
@@ -57,7 +60,7 @@ public class CutScene_4_6_0 : MonoBehaviour {
         float waitTime = 0.1f;
         yield return new WaitForSeconds(waitTime);
 
-        _view.Builder.SetSuit(CytaVan.Core.GameStatisticNew.Instance.Player.SelectedSuit);
+        _view.Builder.SetSuit(AppController.Instance.Model.MissionSetting.Suit.Type);
 
 
 
@@ -114,7 +117,7 @@ public class CutScene_4_6_0 : MonoBehaviour {
         float waitTime = 0.9f;
         yield return new WaitForSeconds(waitTime);
         
-        playerBuilder.SetTransformation(Player.PTransformation.Serenix);
+        playerBuilder.SetTransformation(TransformType.Serenix);
         playerTransformationEffect.SetActive(true);
         soundMediator.SendMessage("PlaySoundSFX", "Transformation");
         

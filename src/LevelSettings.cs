@@ -1,6 +1,7 @@
 using System.Diagnostics;
 
 using CytaVan.Core;
+using BloomixQuest.Domain.Game.UI;
 
 using UnityEngine;
 using Debug = UnityEngine.Debug;

@@ -4,7 +4,6 @@ using CytaVan.Core;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using System.Collections.Generic;
-using CytaVan.Core.DailyMission;
 using Holoville.HOTween;
 
 

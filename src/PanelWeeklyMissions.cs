@@ -1,6 +1,5 @@
 using CytaVan;
 using CytaVan.Core;
-using CytaVan.Core.DailyMission;
 using UnityEngine;
 
 public class PanelWeeklyMissions : MonoBehaviour, IClosable

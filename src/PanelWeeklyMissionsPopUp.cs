@@ -2,7 +2,6 @@
 
 using CytaVan;
 using CytaVan.Core;
-using CytaVan.Core.DailyMission;
 using Holoville.HOTween;
 using UnityEngine;
 

@@ -1,6 +1,7 @@
 using BloomixQuest.Constants;
 using UnityEngine;
 using CytaVan;
+using CameraProperties = HutongGames.PlayMaker.MyActions.CameraProperties;
 
 [RequireComponent(typeof(Collider))]
 public class TriggerChangeCameraProperties : MonoBehaviour, IAction

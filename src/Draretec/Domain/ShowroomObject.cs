@@ -2,7 +2,7 @@ namespace Draretec.Domain
 {
 
 
-    using Player;
+    using static Player;
 
 	using System;
 
