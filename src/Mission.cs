@@ -4,6 +4,7 @@ using CytaVan.Core;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using System.Collections.Generic;
+using CytaVan.Core.DailyMission;
 using Holoville.HOTween;
 
 

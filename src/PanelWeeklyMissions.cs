@@ -1,5 +1,6 @@
 using CytaVan;
 using CytaVan.Core;
+using CytaVan.Core.DailyMission;
 using UnityEngine;
 
 public class PanelWeeklyMissions : MonoBehaviour, IClosable

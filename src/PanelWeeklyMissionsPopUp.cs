@@ -2,6 +2,7 @@
 
 using CytaVan;
 using CytaVan.Core;
+using CytaVan.Core.DailyMission;
 using Holoville.HOTween;
 using UnityEngine;
 
