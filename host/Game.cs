@@ -32,6 +32,9 @@ namespace BloomixQuest.Host
 		public void Start()
 		{
 			Engine.Reset(_data, Path.Combine(AppContext.BaseDirectory, "Resources"));
+			GooglePlayGames.PlayGamesPlatform.Reset();
+			Facebook.Unity.FB.Reset();
+			AndroidInAppPurchaseManager.Reset();
 			Engine.SceneLoaded += name => _out.WriteLine("scene loaded: " + name);
 			Engine.LogMessage += (type, message) =>
 			{
@@ -102,6 +105,14 @@ namespace BloomixQuest.Host
 		/// </summary>
 		public void Tap(string target)
 		{
+			// Type.Method@name: the instance on the object of that name or below it (one tile of many).
+			string owner = null;
+			int at = target.IndexOf('@');
+			if (at >= 0)
+			{
+				owner = target.Substring(at + 1);
+				target = target.Substring(0, at);
+			}
 			int dot = target.LastIndexOf('.');
 			string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
 			Type type = GameAssembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
@@ -110,10 +121,10 @@ namespace BloomixQuest.Host
 				_out.WriteLine("no type " + typeName);
 				return;
 			}
-			UnityEngine.Object instance = UnityEngine.Object.FindObjectOfType(type);
+			UnityEngine.Object instance = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault(o => owner == null || Named((Component)o, owner));
 			if (instance == null)
 			{
-				_out.WriteLine("no active " + typeName);
+				_out.WriteLine("no active " + typeName + (owner == null ? "" : " at " + owner));
 				return;
 			}
 			MethodInfo method = null;
@@ -134,6 +145,14 @@ namespace BloomixQuest.Host
 			{
 				_out.WriteLine("exception: " + e.InnerException);
 			}
+		}
+
+		private static bool Named(Component component, string name)
+		{
+			for (Transform t = component.transform; t != null; t = t.parent)
+				if (t.gameObject.name == name)
+					return true;
+			return false;
 		}
 
 		/// <summary>
@@ -173,6 +192,30 @@ namespace BloomixQuest.Host
 			foreach (var label in UnityEngine.Object.FindObjectsOfType<TextMesh>())
 				if (!string.IsNullOrEmpty(label.text))
 					_out.WriteLine("  label " + label.gameObject.name + ": " + label.text);
+			ShowServices();
+		}
+
+		/// <summary>
+		/// What the game-service and Facebook stand-ins were asked: sign-in, UI shown, scores,
+		/// achievements and shares.
+		/// </summary>
+		private void ShowServices()
+		{
+			var games = GooglePlayGames.PlayGamesPlatform.Instance;
+			if (games.IsAuthenticated())
+				_out.WriteLine("  game services: signed in as " + games.GetUserDisplayName());
+			if (GooglePlayGames.PlayGamesPlatform.LastUiShown != null)
+				_out.WriteLine("  game services ui: " + GooglePlayGames.PlayGamesPlatform.LastUiShown);
+			foreach (var score in GooglePlayGames.PlayGamesPlatform.ReportedScores)
+				_out.WriteLine("  score " + score.Value + " reported to " + score.Key);
+			foreach (var achievement in GooglePlayGames.PlayGamesPlatform.AchievementProgress)
+				_out.WriteLine("  achievement " + achievement.Key + ": " + achievement.Value + "%");
+			foreach (var share in Facebook.Unity.FB.Shares)
+				_out.WriteLine("  facebook " + share.Kind + " share: " + share.Title + " / " + share.Description + " / " + share.Link);
+			foreach (var answer in AndroidInAppPurchaseManager.Client.PurchaseAnswers)
+				_out.WriteLine("  store purchase " + answer.Purchase.SKU + ": " + (answer.IsSuccess ? "paid" : "not paid (response " + answer.Response + ")"));
+			if (AndroidMessage.Last != null)
+				_out.WriteLine("  android message: " + AndroidMessage.Last.Message);
 		}
 
 		private Dictionary<string, DateTime> SnapshotFiles()
