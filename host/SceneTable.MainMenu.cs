@@ -14,8 +14,8 @@ namespace BloomixQuest.Host
 	/// <summary>
 	/// The main menu scene: the menu window, its HUD and wallet, the settings window, the daily
 	/// lottery popup, the rate-me check, the 3-D room and the player shown in it. The store and
-	/// weekly missions windows come from their own parts (AddShops, AddWeeklyMissions); until the
-	/// shops part is in, the refill popup stands alone.
+	/// weekly missions windows with their popups come from their own parts (AddShops,
+	/// AddWeeklyMissions).
 	/// </summary>
 	public static partial class SceneTable
 	{
@@ -46,8 +46,7 @@ namespace BloomixQuest.Host
 
 			MenuSettings(root);
 
-			if (!MenuPart("AddShops", root))
-				Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
+			AddShops(root);
 			AddWeeklyMissions(root);
 
 			GameObject lottery = Add(root, "DailyLottery", typeof(PopupDailyLotteryView), typeof(PopupDailyLotteryController));
@@ -63,19 +62,6 @@ namespace BloomixQuest.Host
 			Set(lotteryView, "_mainMenuView", menuView);
 
 			Add(root, "RateMe", typeof(RateMeBehaviour));
-		}
-
-		/// <summary>
-		/// A part of the scene written in another file on another branch (a static method of this
-		/// class taking the root), if that part is in the build yet.
-		/// </summary>
-		private static bool MenuPart(string method, GameObject root)
-		{
-			MethodInfo part = typeof(SceneTable).GetMethod(method, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-			if (part == null)
-				return false;
-			part.Invoke(null, new object[] { root });
-			return true;
 		}
 
 		/// <summary>
