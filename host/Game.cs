@@ -69,6 +69,7 @@ namespace BloomixQuest.Host
 					break;
 				case "touch":
 					FingerGestures.SimulateTap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+					Engine.Touch(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
 					Engine.Step(1);
 					break;
 				case "key":

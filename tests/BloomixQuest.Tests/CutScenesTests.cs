@@ -1,0 +1,168 @@
+using BloomixQuest.App;
+using BloomixQuest.Domain.Game.UI;
+using BloomixQuest.Game;
+using BloomixQuest.Game.CutScene;
+using BloomixQuest.Scene;
+using BloomixQuest.Scene.Game;
+using BloomixQuest.UI.Game;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WellFired;
+using Xunit;
+using static BloomixQuest.Host.SceneTable;
+
+namespace BloomixQuest.Tests
+{
+	/// <summary>
+	/// The opening cut scene of ch_01_lvl_07 on the host's track: the player stands in its
+	/// trigger at the start, the trigger plays the sequence, the sequence's last event (FadeIn)
+	/// hands camera and control back and the level waits for the start tap.
+	/// </summary>
+	public class CutScenesTests
+	{
+		private static CampaignHUDController Hud
+		{
+			get { return Object.FindObjectOfType<CampaignHUDController>(); }
+		}
+
+		private static PlayerController Player
+		{
+			get { return Object.FindObjectOfType<PlayerController>(); }
+		}
+
+		private static Camera PlayerCamera
+		{
+			get { return GameObject.Find("Main Camera").GetComponent<Camera>(); }
+		}
+
+		private static USSequencer Sequence
+		{
+			get { return Object.FindObjectOfType<USSequencer>(); }
+		}
+
+		/// <summary>
+		/// Picks the level as the map's play button does and loads it; the frames run until the
+		/// sequence has played a second.
+		/// </summary>
+		private static TestGame EnterLevel(TestGame game)
+		{
+			game.Start(120);
+			var model = AppController.Instance.Model;
+			LevelItem item = model.GetLevelItem(typeof(ch_01_lvl_07));
+			model.MissionSetting.Mission = item.Scene;
+			LevelItem.Current = item.Order;
+			LevelItem.Last = item.Order;
+			SceneLoader.LoadScene(item.Scene, true);
+			for (int i = 0; i < 200 && (Sequence == null || !Sequence.IsPlaying); i++)
+				Engine.Step(1);
+			Assert.Equal("ch_01_lvl_07", SceneManager.GetActiveScene().name);
+			Engine.Step(30);
+			return game;
+		}
+
+		/// <summary>
+		/// The frames until the sequence's time reaches the given one, at the given speed.
+		/// </summary>
+		private static int FramesTo(float time, float speed = 1f)
+		{
+			return Mathf.CeilToInt((time - Sequence.RunningTime) / speed / Engine.FrameDelta);
+		}
+
+		private static void AssertNoExceptions(TestGame game)
+		{
+			Assert.DoesNotContain("exception:", game.Output.ToString());
+		}
+
+		[Fact]
+		public void EnteringTheTriggerPlaysTheCutScene_AtItsEndCameraAndControlReturnAndTheRunGoesOn()
+		{
+			using (var game = EnterLevel(new TestGame()))
+			{
+				Assert.True(Sequence.IsPlaying);
+				Assert.True(Hud.IsCutSceneWork);
+				Assert.True(Hud.View.PanelCutScene.activeSelf);
+				Assert.False(Hud.View.PanelStart.gameObject.activeSelf);
+				Assert.NotNull(Object.FindObjectOfType<CutScene_1_7_0>());
+				Assert.False(PlayerCamera.enabled);
+				// Input is blocked: a swipe leaves the lane, the player stands.
+				game.Game.Run("swipe right");
+				Assert.Equal(1, Player.Model.CurrentPlayerTrackOnRoadPart);
+				Assert.Equal(0f, Player.View.PlayerSplineAnimator.Speed);
+
+				// The sequence's last event fades out; half a second later control returns.
+				Engine.Step(FramesTo(CutSceneFadeIn + 0.6f));
+				Assert.False(Hud.IsCutSceneWork);
+				Assert.False(Hud.View.PanelCutScene.activeSelf);
+				Assert.True(PlayerCamera.enabled);
+				Assert.Null(Object.FindObjectOfType<CutScene_1_7_0>());
+				Assert.Null(Sequence);
+				Assert.True(Hud.View.PanelStart.gameObject.activeSelf);
+
+				game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+				Engine.Step(60);
+				Assert.True(Hud.Model.IsGameStarted);
+				Assert.Equal(9f, Player.View.PlayerSplineAnimator.Speed);
+				Assert.True(Player.transform.position.z > 2f);
+				game.Game.Run("swipe right");
+				Engine.Step(15);
+				Assert.Equal(2, Player.Model.CurrentPlayerTrackOnRoadPart);
+				AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void ATapSpeedsThePlaybackUpThreefold_TheCutSceneEndsSoonerAndTimeRunsNormallyAfter()
+		{
+			using (var game = EnterLevel(new TestGame()))
+			{
+				Assert.Equal(1f, Time.timeScale);
+				game.Game.Run("touch");
+				Assert.Equal(3f, Time.timeScale);
+				float time = Sequence.RunningTime;
+				Engine.Step(30);
+				Assert.Equal(time + 3f, Sequence.RunningTime, 2);
+
+				// The rest of the sequence and the half second of fade at three times the speed.
+				Assert.True(Hud.IsCutSceneWork);
+				Engine.Step(FramesTo(CutSceneFadeIn + 0.6f, 3f));
+				Assert.False(Hud.IsCutSceneWork);
+				Assert.True(PlayerCamera.enabled);
+				Assert.Equal(1f, Time.timeScale);
+				AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void CutSceneRules_SlowMotionFollowsTheCurveTimesTheTap_TheRunSpeedHolds_StopRewindsTheSequence()
+		{
+			using (var game = EnterLevel(new TestGame()))
+			{
+				// With slow motion on, time runs at the curve's value, after a tap at three times
+				// the value it had then.
+				var cutScene = Object.FindObjectOfType<CutScene_1_7_0>();
+				cutScene.slowMotion = CutScene_1_7_0.SlowMotionType.enable;
+				cutScene.slowMotionCurve = new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(100f, 0.5f));
+				Engine.Step(1);
+				Assert.Equal(0.5f, Time.timeScale, 3);
+				game.Game.Run("touch");
+				Assert.Equal(1.5f, Time.timeScale, 3);
+
+				// While the cut scene runs a speed set on the player is dropped.
+				Player.View.PlayerSplineAnimator.Speed = 20f;
+				Assert.Equal(0f, Player.View.PlayerSplineAnimator.Speed);
+
+				// A stop action halts the sequence and rewinds it.
+				var stop = new GameObject("StopCutScene", typeof(ActionPlayUSSequence)).GetComponent<ActionPlayUSSequence>();
+				BloomixQuest.Host.SceneTable.Set(stop, "playSequenceMode", PlayUSSequence.STOP);
+				BloomixQuest.Host.SceneTable.Set(stop, "cutScene", Sequence);
+				stop.ActionLogic();
+				Assert.False(Sequence.IsPlaying);
+				Assert.Equal(0f, Sequence.RunningTime);
+				Engine.Step(30);
+				Assert.Equal(0f, Sequence.RunningTime);
+				Assert.True(Hud.IsCutSceneWork);
+				AssertNoExceptions(game);
+			}
+		}
+	}
+}
