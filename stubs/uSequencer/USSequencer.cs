@@ -11,7 +11,6 @@ namespace WellFired
     public class USSequencer : MonoBehaviour
     {
         public float Duration = 10f;
-        public bool PlayOnStart;
 
         public event Action<USSequencer> PlaybackFinished;
 
@@ -54,11 +53,6 @@ namespace WellFired
         {
             RunningTime = 0f;
             fired = 0;
-        }
-
-        void Start()
-        {
-            if (PlayOnStart) Play();
         }
 
         void Update()
