@@ -82,6 +82,13 @@ namespace UnityEngine
             for (int i = 0; i < all.Count; i++) result[i] = (T)all[i];
             return result;
         }
-        public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
+        // The array is made of the type asked for, so callers may cast it to that array type.
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> all = Engine.FindAll(type, false);
+            Object[] result = (Object[])Array.CreateInstance(type, all.Count);
+            for (int i = 0; i < all.Count; i++) result[i] = all[i];
+            return result;
+        }
     }
 }

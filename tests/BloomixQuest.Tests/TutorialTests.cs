@@ -1,0 +1,226 @@
+using BloomixQuest.App;
+using BloomixQuest.Domain.App;
+using BloomixQuest.Game;
+using BloomixQuest.Game.Tutorial;
+using BloomixQuest.Host;
+using BloomixQuest.Scene;
+using BloomixQuest.Scene.Game;
+using BloomixQuest.UI.Game;
+using BloomixQuest.UI.Settings;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace BloomixQuest.Tests
+{
+	/// <summary>
+	/// The tutorial level (ch_01_lvl_00) reached on a fresh start, on the host's tutorial track:
+	/// checkpoints with their steps (swipe left, swipe right, jump, slide, tap, flight, puzzle),
+	/// the obstacles behind them and the completion trigger.
+	/// </summary>
+	public class TutorialTests
+	{
+		private static AppModel Model
+		{
+			get { return AppController.Instance.Model; }
+		}
+
+		private static CampaignHUDController Hud
+		{
+			get { return Object.FindObjectOfType<CampaignHUDController>(); }
+		}
+
+		private static PlayerController Player
+		{
+			get { return Object.FindObjectOfType<PlayerController>(); }
+		}
+
+		private static TextMesh Tip
+		{
+			get { return Hud.View.PanelGameTutorial.View.TipLabel; }
+		}
+
+		/// <summary>
+		/// A fresh start, then the start panel's tap.
+		/// </summary>
+		private static TestGame StartTutorial()
+		{
+			var game = new TestGame().Start(200);
+			Assert.Equal("ch_01_lvl_00", SceneManager.GetActiveScene().name);
+			Assert.True(TutorialManager.IsTutorial);
+			game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+			return game;
+		}
+
+		/// <summary>
+		/// Runs until the runner stands at a step's tip (stopped, the tip shown) and checks the tip.
+		/// </summary>
+		private static void AtTip(string text, int frames = 70)
+		{
+			Engine.Step(frames);
+			Assert.True(Tip.gameObject.activeSelf);
+			Assert.Equal(text, Tip.text);
+			Assert.Equal(0f, Player.View.PlayerSplineAnimator.Speed);
+		}
+
+		/// <summary>
+		/// What the puzzle fires once its pieces are dragged into place (Puzzle.cs, not in the
+		/// build yet): a fire ball that meets the wall.
+		/// </summary>
+		private static void FireAtTheWall()
+		{
+			var ball = new GameObject("PuzzleFireBall", typeof(BoxCollider));
+			ball.tag = "PuzzleFireBall";
+			ball.GetComponent<Collider>().isTrigger = true;
+			ball.transform.position = Object.FindObjectOfType<PuzzleWall>().transform.position;
+		}
+
+		private static void AssertNoExceptions(TestGame game, int from = 0)
+		{
+			Assert.DoesNotContain("exception:", game.Output.ToString().Substring(from));
+		}
+
+		[Fact]
+		public void EachStepShowsItsTipAndWaitsForItsGesture_TheLastStepCompletesTheTutorial_TheNextStartGoesToMainScene()
+		{
+			string data;
+			using (var game = StartTutorial())
+			{
+				data = game.Data;
+				int gold = Model.Wallet.Gold;
+				AtTip("Swipe left to change lane", 60);
+				game.Game.Run("swipe left");
+				AtTip("Swipe right to change lane");
+				game.Game.Run("swipe right");
+				AtTip("Swipe up to jump");
+				game.Game.Run("swipe up");
+				AtTip("Swipe down to slide");
+				game.Game.Run("swipe down");
+				AtTip("Tap to continue");
+				game.Game.Run("touch");
+				AtTip("The bar is full: tap to fly!", 500);
+				Assert.Equal(100, Hud.Model.HonestlyCrystalsCollected);
+				game.Game.Run("tap CampaignHUDController.OnBtnFlyClick");
+				Assert.True(Player.Model.IsFlight);
+				Assert.False(Tip.gameObject.activeSelf);
+				// The puzzle opens; without the fire ball the runner meets the wall and goes back to
+				// the puzzle's checkpoint, again and again, at no cost.
+				Engine.Step(60);
+				Assert.True(Player.Model.IsPuzzleMode);
+				Engine.Step(60);
+				Assert.True(TutorialManager.Instance.CollideCount > 0);
+				Assert.True(Player.transform.position.z < SceneTable.TutorialSteps[6] + 12f);
+				Assert.Equal(100, Hud.Model.HonestlyCrystalsCollected);
+				FireAtTheWall();
+				Engine.Step(500);
+
+				Assert.True(Hud.Model.IsGameFinished);
+				Assert.False(TutorialManager.IsTutorial);
+				Assert.Equal(1, PlayerPrefs.GetInt(typeof(ch_01_lvl_00).Name));
+				Assert.True(Hud.View.PanelGameFinish.gameObject.activeSelf);
+				Assert.Equal(gold + 100, Model.Wallet.Gold);
+				AssertNoExceptions(game);
+			}
+			using (var game = new TestGame(data).Start(200))
+			{
+				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+			}
+		}
+
+		[Fact]
+		public void AtATip_OtherGesturesDoNothing_TheAskedGestureRunsOnToTheNextStep()
+		{
+			using (var game = StartTutorial())
+			{
+				AtTip("Swipe left to change lane", 60);
+				game.Game.Run("swipe right");
+				game.Game.Run("swipe up");
+				game.Game.Run("swipe down");
+				game.Game.Run("touch");
+				AtTip("Swipe left to change lane", 30);
+				Assert.Equal(1, Player.Model.CurrentPlayerTrackOnRoadPart);
+				Assert.False(Player.Model.IsJump);
+
+				game.Game.Run("swipe left");
+				Assert.False(Tip.gameObject.activeSelf);
+				Assert.Equal(9f, Player.View.PlayerSplineAnimator.Speed);
+				Assert.Equal(0, Player.Model.CurrentPlayerTrackOnRoadPart);
+				AtTip("Swipe right to change lane");
+				Assert.Equal(0, TutorialManager.Instance.CollideCount);
+				AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void ACrash_SendsTheRunnerBackToTheCheckpointWithItsTipAgain_AndCostsNoCrystals()
+		{
+			using (var game = StartTutorial())
+			{
+				AtTip("Swipe left to change lane", 60);
+				Hud.Model.HonestlyCrystalsCollected = 10;
+				int gold = Model.Wallet.Gold;
+				// Past the tip every swipe is allowed again: back into the obstacle's lane.
+				game.Game.Run("swipe left");
+				Engine.Step(5);
+				game.Game.Run("swipe right");
+				Engine.Step(40);
+
+				Assert.Equal(1, TutorialManager.Instance.CollideCount);
+				AtTip("Swipe left to change lane", 40);
+				Assert.InRange(Player.transform.position.z, SceneTable.TutorialSteps[0] - 1.5f, SceneTable.TutorialSteps[0]);
+				Assert.False(TutorialManager.Instance.isBack);
+				Assert.Equal(10, Hud.Model.HonestlyCrystalsCollected);
+				Assert.Equal(gold, Model.Wallet.Gold);
+				Assert.Equal(0, CommonFacade.Instance.Controller.ObstaclesCrashCount);
+
+				// The step is asked again, and passes.
+				game.Game.Run("swipe left");
+				AtTip("Swipe right to change lane");
+				Assert.Equal(1, TutorialManager.Instance.CollideCount);
+				AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void SettingsReplayTutorialLoadsItAgain_ItsStepsRunAsOnTheFirstStart_LeavingItEndsTutorialMode()
+		{
+			string data;
+			using (var game = new TestGame().Start(1))
+			{
+				data = game.Data;
+				PlayerPrefs.SetInt(typeof(ch_01_lvl_00).Name, 1);
+			}
+			using (var game = new TestGame(data).Start(200))
+			{
+				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+				var holder = new GameObject("SettingsPanel holder");
+				holder.SetActive(false);
+				var settings = SceneTable.Add(holder, "SettingsPanel", typeof(SettingsPanelView)).GetComponent<SettingsPanelView>();
+				Engine.Wire(holder);
+				holder.SetActive(true);
+				typeof(SettingsPanelView).GetMethod("OnBtnTutorial", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(settings, null);
+				Engine.Step(200);
+				Assert.Equal("ch_01_lvl_00", SceneManager.GetActiveScene().name);
+				Assert.True(TutorialManager.IsTutorial);
+				// (What the settings panel logs outside the menu is not this test's.)
+				int from = game.Output.ToString().Length;
+
+				// A crash on the replay costs no run either.
+				game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+				AtTip("Swipe left to change lane", 60);
+				game.Game.Run("swipe left");
+				Engine.Step(5);
+				game.Game.Run("swipe right");
+				Engine.Step(40);
+				AtTip("Swipe left to change lane", 40);
+				Assert.Equal(1, TutorialManager.Instance.CollideCount);
+
+				AssertNoExceptions(game, from);
+				SceneLoader.LoadScene<MainSceneController>(true);
+				Engine.Step(200);
+				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+				Assert.False(TutorialManager.IsTutorial);
+			}
+		}
+	}
+}
