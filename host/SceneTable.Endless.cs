@@ -39,9 +39,7 @@ namespace BloomixQuest.Host
 			Set(hud.GetComponent<MenuHudView>(), "_shadowHudTitle", MapLabel(hud, "title shadow"));
 			Add(root, "MenuInterrior", typeof(MenuInterriorGUIView));
 			// The player shown in the showroom (the appearance tab dresses it and puts it on the bike).
-			var showroom = Add(root, "ShowroomPlayer", typeof(Animator), typeof(PlayerBuilder), typeof(PlayerAnimatorController));
-			Set(showroom.GetComponent<PlayerBuilder>(), "_animator", showroom.GetComponent<Animator>());
-			Set(showroom.GetComponent<PlayerAnimatorController>(), "_animator", showroom.GetComponent<Animator>());
+			AddEquipPlayer(root);
 
 			var templates = Add(root, "EquipTemplates");
 			templates.SetActive(false);
@@ -60,6 +58,35 @@ namespace BloomixQuest.Host
 				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
 		}
 
+		/// <summary>
+		/// The player as the showroom holds it (controller, view, builder, animator); the run's
+		/// spline mover, crystal dropper and boss-battle behaviour slots stay empty (a removed
+		/// component, which the code sees as null and the engine does not fill).
+		/// </summary>
+		private static void AddEquipPlayer(GameObject root)
+		{
+			var player = Add(root, "Player", typeof(PlayerController), typeof(PlayerView), typeof(PlayerAnimatorController), typeof(BonusController));
+			var model = Add(player, "Model", typeof(PlayerBuilder), typeof(Animator));
+			var bike = Add(model, "Bike", typeof(Animator)).GetComponent<Animator>();
+			var builder = model.GetComponent<PlayerBuilder>();
+			var view = player.GetComponent<PlayerView>();
+			var animator = player.GetComponent<PlayerAnimatorController>();
+			Set(builder, "_animator", model.GetComponent<Animator>());
+			Set(builder, "_bikeAnimator", bike);
+			Set(player.GetComponent<PlayerController>(), "_view", view);
+			Set(view, "_builder", builder);
+			Set(view, "_animator", animator);
+			Set(view, "_bonusController", player.GetComponent<BonusController>());
+			Set(animator, "_controller", player.GetComponent<PlayerController>());
+			Set(animator, "_animator", model.GetComponent<Animator>());
+			Set(animator, "_bikeAnimator", bike);
+			var empty = new GameObject("empty", typeof(PlayerSplineAnimator), typeof(CrystalDropper), typeof(PlayerBehaviour));
+			Set(view, "_playerSplineAnimator", empty.GetComponent<PlayerSplineAnimator>());
+			Set(view, "_crystalDropper", empty.GetComponent<CrystalDropper>());
+			Set(animator, "_playerBehaviour", empty.GetComponent<PlayerBehaviour>());
+			UnityEngine.Object.DestroyImmediate(empty);
+		}
+
 		private static void Scene_EndlessLevel01(GameObject root)
 		{
 			AddLevel(root);
@@ -69,7 +96,10 @@ namespace BloomixQuest.Host
 			var view = hud.GetComponent<EndlessHUDView>();
 			Set(game.GetComponent<GameView>(), "_endlessHUDController", hud.GetComponent<EndlessHUDController>());
 			Set(view, "_fadeTexture", Add(hud, "Fade", typeof(tk2dSprite)).GetComponent<tk2dSprite>());
-			Set(view, "_panelStartController", root.GetComponentInChildren<PanelStartController>(true));
+			var start = Add(hud, "PanelStart", typeof(PanelStartController), typeof(PanelStartView));
+			Add(start, "Countdown", typeof(StartCountdownController), typeof(StartCountdownView), typeof(Animator));
+			Set(start.GetComponent<PanelStartView>(), "_countdownController", start.GetComponentInChildren<StartCountdownController>());
+			Set(view, "_panelStartController", start.GetComponent<PanelStartController>());
 
 			var inGame = Add(hud, "EndlessPanelInGame", typeof(EndlessPanelInGameController), typeof(EndlessPanelInGameView));
 			EndlessLabels(inGame.GetComponent<EndlessPanelInGameView>());
@@ -101,10 +131,20 @@ namespace BloomixQuest.Host
 
 			// The first track (AddLevel's) hands on to chunks like a chunk does; the chunk prefab
 			// waits under the inactive holder.
+			// What a crash drops: crystals of this prefab.
+			var dropped = Add(templates, "DroppedCrystal", typeof(BoxCollider), typeof(Crystal));
+			dropped.GetComponent<Collider>().isTrigger = true;
+			Set(root.GetComponentInChildren<CrystalDropper>(), "_crystalPrefab", dropped.transform);
+
 			var chunk = AddChunk(templates);
+			// The chunks' pool belongs to the scene (it goes with it).
+			Add(root, "EndlessPool", typeof(PathologicalGames.SpawnPool));
 			var runner = Add(root, "EndlessRunner", typeof(EndlessRunnerBehaviour)).GetComponent<EndlessRunnerBehaviour>();
 			runner.trackChunks = new[] { chunk.transform };
-			AddChunkTriggers(root.transform.Find("Track").gameObject);
+			var track = root.transform.Find("Track").gameObject;
+			AddChunkTriggers(track);
+			// The player stands on the first track in the scene file (no campaign HUD puts it there).
+			Set(root.GetComponentInChildren<PlayerSplineAnimator>(), "spline", track.GetComponentInChildren<TrackDescription>().resultSpline);
 		}
 
 		/// <summary>
@@ -113,7 +153,9 @@ namespace BloomixQuest.Host
 		/// </summary>
 		private static GameObject AddChunk(GameObject parent)
 		{
-			var chunk = Add(parent, "Chunk", typeof(TrackDescription));
+			// Its lanes are joined while it is active (inactive parts are not found), then it goes
+			// under the holder.
+			var chunk = new GameObject("Chunk", typeof(TrackDescription));
 			var description = chunk.GetComponent<TrackDescription>();
 			description.localPos = new[] { new Vector3(-LaneWidth, 0, 0), Vector3.zero, new Vector3(LaneWidth, 0, 0) };
 			var part = Add(chunk, "Part", typeof(TrackPart)).GetComponent<TrackPart>();
@@ -125,6 +167,7 @@ namespace BloomixQuest.Host
 			for (int i = 0; i <= 4; i++)
 				Add(spline, "Node" + i, typeof(SplineNode)).transform.localPosition = new Vector3(0, 0, ChunkLength * i / 4);
 			description.Initialize();
+			chunk.transform.SetParent(parent.transform, false);
 
 			foreach (float z in ChunkCrystalsZ)
 				AddCrystal(chunk, 1, z);

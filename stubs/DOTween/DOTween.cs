@@ -65,6 +65,15 @@ namespace DG.Tweening
         }
     }
 
+    // Kill is an extension, as in the library: on a tween never made (null) it does nothing.
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (t != null) t.KillTween(complete);
+        }
+    }
+
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween

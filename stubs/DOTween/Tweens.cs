@@ -52,7 +52,7 @@ namespace DG.Tweening
 
         public void Pause() { playing = false; }
 
-        public void Kill(bool complete = false)
+        internal void KillTween(bool complete)
         {
             if (killed) return;
             if (complete && !this.complete && !float.IsInfinity(FullDuration)) GoTo(FullDuration);
@@ -186,7 +186,7 @@ namespace DG.Tweening
         {
             if (TargetDestroyed())
             {
-                Kill();
+                KillTween(false);
                 return;
             }
             float progress = 1f;

@@ -252,9 +252,11 @@ namespace BloomixQuest.UI.Game.Endless
 		private void LoadMainMenu()
 		{
 			// Unpause and reset Time.timeScale, which persists across scene loads, so the menu
-			// does not open frozen. Negative gold is clamped to zero before leaving.
+			// does not open frozen. The run's crystals go to the wallet, as on restart; negative
+			// gold is clamped to zero before leaving.
 			CommonFacade.Instance.View.PauseController.Pause(false);
 			Time.timeScale = 1f;
+			CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold = _model.CrystalsCollected + CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold;
 			if (CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold < 0) CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold = 0;
 			SceneLoader.LoadScene(typeof(MainSceneController)); 
 					

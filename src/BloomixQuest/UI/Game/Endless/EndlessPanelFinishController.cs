@@ -54,7 +54,10 @@ namespace BloomixQuest.UI.Game.Endless
 
         private void OnBtnComplete()
         {
-			// The false argument is passed as-is to SceneLoader; its meaning is defined there.
+			// The run's crystals go to the wallet, as on restart. The false argument is passed
+			// as-is to SceneLoader; its meaning is defined there.
+			var wallet = BloomixQuest.App.AppController.Instance.Model.Wallet;
+			wallet.Gold = _hudController.Model.CrystalsCollected + wallet.Gold;
 			BloomixQuest.Scene.SceneLoader.LoadScene<BloomixQuest.Scene.MainSceneController>(false);
         }
 
