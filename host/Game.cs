@@ -34,6 +34,7 @@ namespace BloomixQuest.Host
 			Engine.Reset(_data, Path.Combine(AppContext.BaseDirectory, "Resources"));
 			GooglePlayGames.PlayGamesPlatform.Reset();
 			Facebook.Unity.FB.Reset();
+			AndroidInAppPurchaseManager.Reset();
 			Engine.SceneLoaded += name => _out.WriteLine("scene loaded: " + name);
 			Engine.LogMessage += (type, message) =>
 			{
@@ -68,6 +69,7 @@ namespace BloomixQuest.Host
 					break;
 				case "touch":
 					FingerGestures.SimulateTap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+					Engine.Touch(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
 					Engine.Step(1);
 					break;
 				case "key":
@@ -211,6 +213,10 @@ namespace BloomixQuest.Host
 				_out.WriteLine("  achievement " + achievement.Key + ": " + achievement.Value + "%");
 			foreach (var share in Facebook.Unity.FB.Shares)
 				_out.WriteLine("  facebook " + share.Kind + " share: " + share.Title + " / " + share.Description + " / " + share.Link);
+			foreach (var answer in AndroidInAppPurchaseManager.Client.PurchaseAnswers)
+				_out.WriteLine("  store purchase " + answer.Purchase.SKU + ": " + (answer.IsSuccess ? "paid" : "not paid (response " + answer.Response + ")"));
+			if (AndroidMessage.Last != null)
+				_out.WriteLine("  android message: " + AndroidMessage.Last.Message);
 		}
 
 		private Dictionary<string, DateTime> SnapshotFiles()
