@@ -8,7 +8,6 @@ using BloomixQuest.Pathes;
 using BloomixQuest.UI;
 using BloomixQuest.UI.Game;
 using BloomixQuest.UI.Game.Endless;
-using BloomixQuest.UI.Game.Pause;
 using BloomixQuest.UI.MenuHud;
 using BloomixQuest.UI.Popup;
 using BloomixQuest.UI.Shops;
@@ -25,7 +24,7 @@ namespace BloomixQuest.Host
 	public static partial class SceneTable
 	{
 		/// <summary>
-		/// Length (z) of the first track and of each chunk; where in a chunk the next one is
+		/// Length (z) of each chunk (as of the first track); where in a chunk the next one is
 		/// spawned, where the player is handed on to it, and where its crystals and its obstacle
 		/// stand (crystals in the middle lane, the obstacle in the left lane).
 		/// </summary>
