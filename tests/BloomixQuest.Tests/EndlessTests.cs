@@ -156,15 +156,15 @@ namespace BloomixQuest.Tests
 			{
 				Assert.Equal(0f, Time.timeScale);
 				Assert.Equal(1, Hud.Model.Collides);
-				Assert.Equal("200", GameObjectLabel("priceForContinue"));
+				Assert.Equal("100", GameObjectLabel("priceForContinue"));
 				int left = int.Parse(GameObjectLabel("countdown"));
 				Assert.InRange(left, 3, 4);
 				Engine.Step(45);
 				Assert.True(int.Parse(GameObjectLabel("countdown")) < left);
 
 				game.Game.Run("tap PopupContinueEndlessView.OnBtnContinueByCrystalsClick");
-				Assert.Equal(800, Model.Wallet.Gold);
-				Assert.Equal(800, SavedGold);
+				Assert.Equal(900, Model.Wallet.Gold);
+				Assert.Equal(900, SavedGold);
 				Assert.False(ContinuePopup.gameObject.activeSelf);
 				Assert.Equal(1f, Time.timeScale);
 				float z = Rider.transform.position.z;
@@ -178,11 +178,11 @@ namespace BloomixQuest.Tests
 		[Fact]
 		public void CrashWithTooFewCrystals_ContinueOpensTheRefillPopup()
 		{
-			using (var game = Crash(new TestGame(), 150))
+			using (var game = Crash(new TestGame(), 50))
 			{
 				game.Game.Run("tap PopupContinueEndlessView.OnBtnContinueByCrystalsClick");
 				Assert.True(PopupManager.Instance.GetRegisteredPopup<PopupRefillCrystalsView>().gameObject.activeSelf);
-				Assert.Equal(150, Model.Wallet.Gold);
+				Assert.Equal(50, Model.Wallet.Gold);
 				AssertNoExceptions(game);
 			}
 		}
@@ -253,12 +253,12 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
-		public void ContinuePriceRule_TheFirstCrashCostsTheSecondPrice_PastTheLastPriceItHolds()
+		public void ContinuePriceRule_TheFirstCrashCostsTheFirstPrice_PastTheLastPriceItHolds()
 		{
 			using (var game = Crash(new TestGame()))
 			{
 				var model = Hud.Model;
-				Assert.Equal("200", GameObjectLabel("priceForContinue"));
+				Assert.Equal("100", GameObjectLabel("priceForContinue"));
 				model.Collides = model.CollidePrices.Length + 3;
 				ContinuePopup.ApplyModel(model);
 				Assert.Equal("5000", GameObjectLabel("priceForContinue"));

@@ -78,8 +78,9 @@ namespace BloomixQuest.UI.Popup
         }
 
         /// <summary>
-        /// The price grows with each collision and holds at the last entry. Example: prices
-        /// {5,10,20} with 4 collisions gives 20. An empty CollidePrices array throws.
+        /// The n-th collision costs the n-th price, and the price holds at the last entry. Example:
+        /// prices {5,10,20}: the first collision costs 5, the fourth 20. An empty CollidePrices array
+        /// throws.
         /// </summary>
         protected override void OnApplyModel(object model)
         {
@@ -88,13 +89,13 @@ namespace BloomixQuest.UI.Popup
             {
                 var p = model as EndlessRunnerModel;
                 var collideCount = p.Collides;
-                if (collideCount >= p.CollidePrices.Length)
+                if (collideCount > p.CollidePrices.Length)
                 {
                     penalty = p.CollidePrices[p.CollidePrices.Length - 1];
                 }
                 else
                 {
-                    penalty = p.CollidePrices[collideCount];
+                    penalty = p.CollidePrices[collideCount <= 0 ? 0 : collideCount - 1];
                 }
                 _shadowPriceForContinue.text = _priceForContinue.text = penalty.ToString();
             }
