@@ -82,12 +82,12 @@ namespace UnityEngine
             for (int i = 0; i < all.Count; i++) result[i] = (T)all[i];
             return result;
         }
-        // As in the engine, the array is of the type asked for, so callers may cast it (`as T[]`).
+        // The array is made of the type asked for, so callers may cast it to that array type.
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> all = Engine.FindAll(type, false);
             Object[] result = (Object[])Array.CreateInstance(type, all.Count);
-            all.CopyTo(result);
+            for (int i = 0; i < all.Count; i++) result[i] = all[i];
             return result;
         }
     }

@@ -3,9 +3,9 @@ using UnityEngine;
 namespace BloomixQuest.Game
 {
 	/// <summary>
-	/// The fireball a solved puzzle fires: from the player's place on the spline (passedTime) it
-	/// flies on at speed (a share of the spline per second) until the puzzle wall it hits sends
-	/// DestroySelf.
+	/// The fire ball a solved Puzzle sends ahead of the player: once active it runs along the spline
+	/// from passedTime at speed (spline fraction per second) until the spline's end, where it is
+	/// destroyed. A PuzzleWall it reaches on the way knows it by its "PuzzleFireBall" tag.
 	/// </summary>
 	public class PuzzleFireBall : MonoBehaviour
 	{
@@ -15,18 +15,19 @@ namespace BloomixQuest.Game
 
 		public bool IsActive { get; set; }
 
-		private void Update()
+		void Update()
 		{
-			if (!IsActive)
+			if (!IsActive || spline == null)
 				return;
 
 			passedTime += speed * Time.deltaTime;
-			transform.position = spline.GetPositionOnSpline(passedTime);
-		}
+			transform.position = spline.GetPositionOnSpline(Mathf.Clamp01(passedTime));
 
-		private void DestroySelf()
-		{
-			Destroy(gameObject);
+			if (passedTime >= 1f)
+			{
+				IsActive = false;
+				Destroy(gameObject);
+			}
 		}
 	}
 }
