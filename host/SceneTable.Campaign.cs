@@ -42,7 +42,7 @@ namespace BloomixQuest.Host
 		/// <summary>
 		/// What every campaign level scene holds besides its track contents.
 		/// </summary>
-		private static void AddLevel(GameObject root)
+		private static void AddLevel(GameObject root, float trackLength = TrackLength)
 		{
 			// The labels the table does not name share this blank one.
 			Add(root, "Label", typeof(TextMesh));
@@ -52,7 +52,7 @@ namespace BloomixQuest.Host
 			var camera = Add(root, "Camera", typeof(CameraController), typeof(CameraView));
 			Set(camera.GetComponent<CameraView>(), "_cameraAnimator", Add(camera, "CameraAnimator", typeof(Animator)).GetComponent<Animator>());
 			AddPlayer(root);
-			AddTrack(root);
+			AddTrack(root, trackLength);
 
 			var game = Add(root, "Game", typeof(GameController), typeof(GameView));
 			var hud = Add(game, "CampaignHUD", typeof(CampaignHUDController), typeof(CampaignHUDView));
@@ -156,7 +156,7 @@ namespace BloomixQuest.Host
 		/// <summary>
 		/// One road of one track description: three lanes (localPos) over a straight spline along z.
 		/// </summary>
-		private static void AddTrack(GameObject root)
+		private static void AddTrack(GameObject root, float length)
 		{
 			var manager = Add(root, "Track", typeof(TrackManager));
 			var description = Add(manager, "Road", typeof(TrackDescription)).GetComponent<TrackDescription>();
@@ -168,7 +168,7 @@ namespace BloomixQuest.Host
 			Add(part.gameObject, "Connection", typeof(PathConnection));
 			var spline = Add(part.gameObject, "Spline", typeof(Spline));
 			for (int i = 0; i <= 4; i++)
-				Add(spline, "Node" + i, typeof(SplineNode)).transform.position = new Vector3(0, 0, TrackLength * i / 4);
+				Add(spline, "Node" + i, typeof(SplineNode)).transform.position = new Vector3(0, 0, length * i / 4);
 			// The road's joined spline (resultSpline) is empty in the scene file and made when the
 			// manager wakes; the stand-in fills empty references, so it is joined here already.
 			description.Initialize();

@@ -647,8 +647,8 @@ public class PursuitMonsterMecanim : MonoBehaviour
 			);
 
             // The end of defence allows for catching up at speedRate, using _distanceCurrent as it
-            // is now. At the default distance, 8 − 8 = 0, so defence ends after exactly
-            // timeDefend, 10 seconds.
+            // is now: the wait above has already set it to distanceDefend, so with 18 and 8 the
+            // defence ends 10 + 10 / 4 = 12.5 seconds after it began.
             StartCoroutine(GameUtils.Waiting(timeDefend + (_distanceCurrent - distanceDefault) / speedRate, delegate
 			{
 				

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): Animator (Mecanim), its controller and state machine behaviours.
 // Nothing moves. The Animator keeps its parameters and the name of the state it is in. The controller
 // asset is not here, so its graph is a small table the host may fill: the behaviours on a state, the
-// state a trigger leads to, and states that move on by themselves after a time. With no table, the
-// state is simply the last one played or the last trigger set.
+// state a trigger leads to, states that move on by themselves after a time, and the clips' events (a
+// message sent once a state has run so long). With no table, the state is simply the last one played
+// or the last trigger set.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -38,6 +39,7 @@ namespace UnityEngine
         internal readonly Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
         internal readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
         internal readonly Dictionary<string, KeyValuePair<float, string>> exits = new Dictionary<string, KeyValuePair<float, string>>();
+        internal readonly List<AnimatorEvent> events = new List<AnimatorEvent>();
 
         public RuntimeAnimatorController() { }
         public RuntimeAnimatorController(string name) { this.name = name; }
@@ -60,6 +62,20 @@ namespace UnityEngine
         {
             exits[state] = new KeyValuePair<float, string>(seconds, next);
         }
+
+        // After the given seconds in the state, the clip's event sends the message to the scripts on
+        // the receiver (with none, on the animator's own object).
+        public void AddEvent(string state, float seconds, string function, GameObject receiver = null)
+        {
+            events.Add(new AnimatorEvent { state = state, seconds = seconds, function = function, receiver = receiver });
+        }
+    }
+
+    internal class AnimatorEvent
+    {
+        public string state, function;
+        public float seconds;
+        public GameObject receiver;
     }
 
     public class Animator : Behaviour
@@ -73,6 +89,7 @@ namespace UnityEngine
 
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly HashSet<string> triggers = new HashSet<string>();
+        readonly List<AnimatorEvent> fired = new List<AnimatorEvent>();
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -138,6 +155,7 @@ namespace UnityEngine
         {
             if (!enabled || state == null) return;
             Advance();
+            FireEvents();
             List<StateMachineBehaviour> list;
             if (state != null && controller != null && controller.behaviours.TryGetValue(state, out list))
             {
@@ -160,6 +178,7 @@ namespace UnityEngine
 
         void ChangeState(string to)
         {
+            FireEvents();
             ExitState();
             EnterState(to);
         }
@@ -179,11 +198,25 @@ namespace UnityEngine
         {
             state = to;
             stateStartedAt = Now;
+            fired.Clear();
             List<StateMachineBehaviour> list;
             if (controller != null && controller.behaviours.TryGetValue(to, out list))
             {
                 AnimatorStateInfo info = Info();
                 foreach (StateMachineBehaviour b in list.ToArray()) b.OnStateEnter(this, info, 0);
+            }
+        }
+
+        // Events of the current state that have come due and not fired since it was entered.
+        void FireEvents()
+        {
+            if (controller == null || state == null || speed <= 0f) return;
+            foreach (AnimatorEvent e in controller.events.ToArray())
+            {
+                if (e.state != state || fired.Contains(e) || (Now - stateStartedAt) * speed < e.seconds) continue;
+                fired.Add(e);
+                GameObject receiver = e.receiver != null ? e.receiver : gameObject;
+                if (receiver != null) receiver.SendMessage(e.function, SendMessageOptions.DontRequireReceiver);
             }
         }
 
