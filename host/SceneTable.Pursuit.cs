@@ -77,7 +77,6 @@ namespace BloomixQuest.Host
 			mecanim.runAnimation = new AnimationClip { name = "run" };
 			mecanim.runBackAnimation = new AnimationClip { name = "runBack" };
 			mecanim.BossIconName = "icon_boss_pursuit";
-			mecanim.BossLocalizeName = "monster_pursuit";
 			var ball = Add(monster, "FireBall", typeof(PursuitAttackBall));
 			mecanim.fireBall = ball.GetComponent<PursuitAttackBall>();
 			mecanim.fireBall.paticle1 = Add(ball, "Particles1", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
@@ -90,11 +89,14 @@ namespace BloomixQuest.Host
 			attack.GetComponent<PursuitPlayerAttack>().prepareAttackEffectPrefab = prefabs.transform.Find("PrepareAttack");
 			mecanim.attackPlayer = attack;
 			mecanim.attackMonsterEasy = MonsterAttack(prefabs, objects, "AttackEasy");
-			mecanim.attackMonsterMiddle = MonsterAttack(prefabs, objects, "AttackMiddle");
-			mecanim.attackMonsterMiddle.AddComponent<SplineAnimatorSimple>();
+			// The middle ball flies down the monster's track at about 6.5 units a second; its ball
+			// is a child that the monster moves to the player's lane.
+			mecanim.attackMonsterMiddle = Add(prefabs, "AttackMiddle", typeof(SplineAnimatorSimple));
+			MonsterAttack(mecanim.attackMonsterMiddle, null, "Ball");
+			objects.CreatePrefabPool(new PrefabPool(mecanim.attackMonsterMiddle.transform) { preloadAmount = 0 });
+			Set(mecanim, "speedFlyAttackMiddle", 6.5f / PursuitTrackLength);
 			mecanim.attackMonsterHeavy = MonsterAttack(prefabs, objects, "AttackHeavy");
 			mecanim.attackHeavyTemplates = new[] { HeavyTemplate(monster, "101010101"), HeavyTemplate(monster, "010101010") };
-			mecanim.questItemDropper = new QuestItemDropper { questItems = new GameObject[0], damageBorders = new float[0], isFollow = new bool[0] };
 
 			var crystal = Add(prefabs, "PursuitCrystal", typeof(BoxCollider), typeof(Crystal));
 			crystal.GetComponent<BoxCollider>().isTrigger = true;
@@ -146,8 +148,8 @@ namespace BloomixQuest.Host
 		}
 
 		/// <summary>
-		/// A ball the monster throws: the player running into it loses crystals; it goes back to the
-		/// objects pool on contact.
+		/// A ball the monster throws: the player running into it loses crystals. One the pool hands
+		/// out goes back to it on contact; one inside another pooled attack (pool null) stays.
 		/// </summary>
 		private static GameObject MonsterAttack(GameObject prefabs, SpawnPool pool, string name)
 		{
@@ -155,8 +157,9 @@ namespace BloomixQuest.Host
 			attack.tag = "AttackItem";
 			attack.GetComponent<BoxCollider>().isTrigger = true;
 			attack.GetComponent<TriggerObject>().actionObjects = new Component[] { attack.GetComponent<ActionCollideWithAttack>() };
-			attack.GetComponent<ActionCollideWithAttack>().isDestroyAfterCollide = true;
-			pool.CreatePrefabPool(new PrefabPool(attack.transform) { preloadAmount = 0 });
+			attack.GetComponent<ActionCollideWithAttack>().isDestroyAfterCollide = pool != null;
+			if (pool != null)
+				pool.CreatePrefabPool(new PrefabPool(attack.transform) { preloadAmount = 0 });
 			return attack;
 		}
 
