@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Holoville.HOTween;
 
-namespace BossBattle {
+namespace BloomixQuest.Game.BossBattle {
 	/// <summary>
 	/// Ring timing puzzle. For 1 s the rings converge, then for 1 s they swap scale and spin; after
 	/// a further 2 s delay the rings turn green and fade over 1 s. Tapping during that fade counts

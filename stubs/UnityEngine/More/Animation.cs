@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the legacy Animation component, its states and clips.
 // Nothing moves; the component remembers what plays, and a state ends by itself once its length has run.
+// Events added to a clip call their function on the component's object when the state's time passes them.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -7,12 +8,25 @@ namespace UnityEngine
 {
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+    }
+
     public class AnimationClip : Object
     {
         public float length = 1f;
 
+        internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+
         public AnimationClip() { }
         public AnimationClip(string name) { this.name = name; }
+
+        public void AddEvent(AnimationEvent evt)
+        {
+            events.Add(evt);
+        }
     }
 
     public class AnimationState
@@ -26,6 +40,7 @@ namespace UnityEngine
 
         internal float startedAt;
         internal float startTime;
+        internal float eventsDoneTo;
 
         internal AnimationState(AnimationClip clip)
         {
@@ -61,6 +76,7 @@ namespace UnityEngine
 
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         readonly Queue<string> queued = new Queue<string>();
+        bool autoPlayed;
 
         // A state is kept per name; one asked for before it was played is made with a one-second clip.
         public AnimationState this[string name]
@@ -144,24 +160,44 @@ namespace UnityEngine
             return new List<AnimationState>(states.Values).GetEnumerator();
         }
 
+        // The default clip starts by itself in the first frame the component runs.
         internal override void EngineFrame()
         {
+            if (!autoPlayed && playAutomatically && clip != null)
+            {
+                autoPlayed = true;
+                Play();
+            }
             Advance();
         }
 
         static void Start(AnimationState state)
         {
             state.startTime = 0f;
+            state.eventsDoneTo = -1f;
             state.startedAt = Time.time;
             state.enabled = true;
+        }
+
+        // The clip's events whose time has come since the last look, up to the clip's end.
+        void FireEvents(AnimationState state)
+        {
+            float now = Mathf.Min(state.time, state.length), started = state.startedAt;
+            foreach (AnimationEvent e in state.clip.events.ToArray())
+            {
+                if (e.time > state.eventsDoneTo && e.time <= now && state.enabled)
+                    gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+            }
+            if (state.enabled && state.startedAt == started) state.eventsDoneTo = Mathf.Max(state.eventsDoneTo, now);
         }
 
         // Ends the states whose time has run out and starts what was queued behind them.
         void Advance()
         {
             bool any = false;
-            foreach (AnimationState s in states.Values)
+            foreach (AnimationState s in new List<AnimationState>(states.Values))
             {
+                if (s.enabled) FireEvents(s);
                 if (s.enabled && s.Finished) s.enabled = false;
                 any |= s.enabled;
             }

@@ -1,0 +1,338 @@
+using System.Collections.Generic;
+using BloomixQuest.Game;
+using BloomixQuest.Game.BossBattle;
+using BloomixQuest.Game.CutScene;
+using BloomixQuest.UI;
+using BloomixQuest.UI.Game;
+using BloomixQuest.UI.Game.BossBattle;
+using BloomixQuest.UI.Game.Pause;
+using BloomixQuest.UI.Popup;
+using BloomixQuest.UI.Shops;
+using CytaVan.Game;
+using UnityEngine;
+
+namespace BloomixQuest.Host
+{
+	/// <summary>
+	/// Boss levels: the arena (three battle nodes round the boss, the player on node 0), the boss
+	/// with its animator, bullet and crystal templates, the crystal paths from the boss to the
+	/// nodes, the seal, the ring puzzle template, the HUD with its panels and popups, and the
+	/// opening cut scene. The clips' events that the game relies on (the player's fireball, the
+	/// seal's tap window, the cut scene's steps) are added to the animator tables and clips here.
+	/// </summary>
+	public static partial class SceneTable
+	{
+		/// <summary>
+		/// Where the battle nodes stand (the player starts on node 0) and where the boss stands.
+		/// </summary>
+		public static readonly Vector3[] BossNodes = { new Vector3(0, 0, 0), new Vector3(6, 0, 6), new Vector3(-6, 0, 6) };
+		public static readonly Vector3 BossPosition = new Vector3(0, 0, 12);
+
+		/// <summary>
+		/// Seconds: the seal's appear clip and when in it the tap window opens; the opening and
+		/// the win cut scenes' lengths.
+		/// </summary>
+		public const float SealAppear = 1f, SealCheckStart = 0.3f, BossCutScene = 4f, BossWinCutScene = 2f;
+
+		private static void Scene_ch_01_lvl_09(GameObject root)
+		{
+			AddBossBattle(root, typeof(BBPrickleMonster), BossBattleType.PrickleMonster);
+			AddBossCutScene(root, typeof(CutScene_1_9_0));
+			AddBossWinCutScene(root, typeof(CutScene_1_9_end));
+		}
+
+		private static void AddBossBattle(GameObject root, System.Type bossType, BossBattleType type)
+		{
+			// The player's fireballs (each character's three sizes), which the builder loads.
+			foreach (string character in new[] { "Bloom", "Flora", "Musa", "Roxy", "Stella", "Tecna" })
+				foreach (string size in new[] { "Small", "Middle", "Large" })
+					Engine.RegisterPrefab("PlayerAssembly/Prefabs/" + character + "FireBall" + size, prefab => prefab.AddComponent<ParticleSystem>());
+			Add(root, "Label", typeof(TextMesh));
+			Add(root, "Input", typeof(InputController));
+			Add(root, "Pause", typeof(PauseController)).tag = "PauseController";
+			// What other level types hold; present but off in a boss level.
+			Add(root, "OtherLevelTypes", typeof(PursuitMonsterMecanim)).SetActive(false);
+			var templates = Add(root, "BossTemplates");
+			templates.SetActive(false);
+
+			var battle = Add(root, "BossBattle", typeof(BossBattleFacade), typeof(BossBattleController), typeof(BossBattleView));
+			var view = battle.GetComponent<BossBattleView>();
+			view.BossBattleType = type;
+
+			// The arena: battle nodes and the moving manager.
+			var nodes = new List<BossBattle.BattleNode>();
+			var manager = Add(root, "MovingManager", typeof(BossBattleMovingManager));
+			for (int i = 0; i < BossNodes.Length; i++)
+			{
+				var node = Add(manager, "Node" + i, typeof(BossBattle.BattleNode));
+				node.transform.position = BossNodes[i];
+				Set(node.GetComponent<BossBattle.BattleNode>(), "_node", node.transform);
+				nodes.Add(node.GetComponent<BossBattle.BattleNode>());
+			}
+			Set(manager.GetComponent<BossBattleMovingManager>(), "_nodes", nodes.ToArray());
+			Set(view, "_movingManager", manager.GetComponent<BossBattleMovingManager>());
+
+			// The player: stands on node 0; the body holds the animator (boss battle states) and
+			// the handler of its clips' events.
+			var player = Add(root, "Player", typeof(PlayerController), typeof(PlayerView), typeof(PlayerBehaviour), typeof(BoxCollider), typeof(Animation));
+			player.tag = "Player";
+			player.transform.position = BossNodes[0];
+			var playerCollider = player.GetComponent<BoxCollider>();
+			playerCollider.isTrigger = true;
+			playerCollider.center = new Vector3(0, 1, 0);
+			playerCollider.size = new Vector3(1, 2, 1);
+			var body = Add(player, "Body", typeof(Animator), typeof(PlayerAnimatorController), typeof(PlayerBuilder));
+			var bike = Add(player, "Bike", typeof(Animator));
+			var hand = Add(body, "RightHand");
+			var playerView = player.GetComponent<PlayerView>();
+			Set(playerView, "_rightHand", hand.transform);
+			Set(playerView, "_builder", body.GetComponent<PlayerBuilder>());
+			Set(body.GetComponent<PlayerAnimatorController>(), "_controller", player.GetComponent<PlayerController>());
+			Set(body.GetComponent<PlayerAnimatorController>(), "_animator", body.GetComponent<Animator>());
+			Set(body.GetComponent<PlayerAnimatorController>(), "_bikeAnimator", bike.GetComponent<Animator>());
+			Set(body.GetComponent<PlayerBuilder>(), "_animator", body.GetComponent<Animator>());
+			Set(body.GetComponent<PlayerBuilder>(), "_bikeAnimator", bike.GetComponent<Animator>());
+			Set(body.GetComponent<PlayerBuilder>(), "_bossbattleController", BossPlayerAnimatorController());
+			Set(player.GetComponent<PlayerBehaviour>(), "_camera", Add(player, "PlayerCamera", typeof(Camera)).GetComponent<Camera>());
+			Set(view, "_player", player.GetComponent<PlayerBehaviour>());
+
+			// The boss: its body (the fireballs' target, where bullets and crystals start) and
+			// its animator.
+			var boss = Add(root, "Boss", bossType);
+			boss.transform.position = BossPosition;
+			var bossBody = Add(boss, "BossBody", typeof(Animator));
+			bossBody.GetComponent<Animator>().runtimeAnimatorController = BossAnimatorController();
+			var behaviour = boss.GetComponent<BossBehaviour>();
+			Set(behaviour, "_boss", bossBody.transform);
+			Set(behaviour, "_animator", bossBody.GetComponent<Animator>());
+			Set(behaviour, "bulletSpawnPoint", bossBody.transform);
+			Set(behaviour, "_lookAtTarget", player.transform);
+			var bullet = Add(templates, "Bullet", typeof(BoxCollider));
+			bullet.tag = "bullet";
+			bullet.GetComponent<Collider>().isTrigger = true;
+			Set(behaviour, "_bullet", bullet);
+			Set(view, "_boss", behaviour);
+			Set(player.GetComponent<PlayerBehaviour>(), "_lookAtTarget", boss.transform);
+
+			// Crystals and quest items fly from the boss along the paths 1..9, each ending at a
+			// node (path n at node (n - 1) % 3, past it by 2 units). Their colliders are solid, so
+			// they meet the player's trigger and not each other.
+			var crystal = Add(templates, "CrystalBB", typeof(CrystalBB), typeof(BoxCollider));
+			crystal.tag = "Item";
+			Set(crystal.GetComponent<CrystalBB>(), "_crystal", Add(crystal, "Mesh").transform);
+			Set(view, "_crystalPrefab", crystal);
+			var questItem = Add(templates, "QuestItem", typeof(QuestItem), typeof(BoxCollider));
+			questItem.tag = "questItem";
+			Set(view, "_questObjectPrefabs", new[] { questItem });
+			var paths = Add(root, "CrystalPaths");
+			for (int n = 1; n <= 9; n++)
+			{
+				var path = Add(paths, "Path" + n, typeof(iTweenPath)).GetComponent<iTweenPath>();
+				path.pathName = n.ToString();
+				Vector3 end = BossNodes[(n - 1) % BossNodes.Length] + Vector3.up;
+				path.nodes = new List<Vector3> { BossPosition + Vector3.up, end, end + (end - BossPosition).normalized * 2f };
+			}
+
+			// The seal over the boss: appear (its tap window opens part way), solve, disappear.
+			var seal = Add(root, "BossSeal", typeof(BossSeal), typeof(Animation), typeof(Camera));
+			var animation = seal.GetComponent<Animation>();
+			animation["bs_appear"].clip.length = SealAppear;
+			animation["bs_appear"].clip.AddEvent(new AnimationEvent { time = SealCheckStart, functionName = "OnSealCheckStart" });
+			animation["bs_solve"].clip.length = 0.5f;
+			animation["bs_disappear"].clip.length = 0.5f;
+			Set(seal.GetComponent<BossSeal>(), "_anim", animation);
+			Set(seal.GetComponent<BossSeal>(), "_camera", seal.GetComponent<Camera>());
+			Set(seal.GetComponent<BossSeal>(), "_sealDisappearDelay", 1f);
+			seal.SetActive(false);
+			Set(view, "_bossSeal", seal.GetComponent<BossSeal>());
+
+			// The ring puzzle template (shown over the boss in the in-game panel).
+			var puzzle = Add(templates, "BossPuzzle", typeof(BossPuzzle));
+			Set(puzzle.GetComponent<BossPuzzle>(), "_innerRing", Add(puzzle, "InnerRing", typeof(UITexture)).GetComponent<UITexture>());
+			Set(puzzle.GetComponent<BossPuzzle>(), "_outerRing", Add(puzzle, "OuterRing", typeof(UITexture)).GetComponent<UITexture>());
+			Set(view, "_bossPuzzlePrefab", puzzle);
+
+			AddBossHud(root, view);
+			Add(root, "PopupConfirm", typeof(PopupConfirmController), typeof(PopupConfirmView));
+		}
+
+		/// <summary>
+		/// The campaign HUD as a boss level has it: start, in-game (with the attack button),
+		/// tutorial tips, pause, finish (boss results) and defeat panels, and the boss HP bar.
+		/// </summary>
+		private static void AddBossHud(GameObject root, BossBattleView battle)
+		{
+			var game = Add(root, "Game", typeof(GameController), typeof(GameView));
+			var hud = Add(game, "CampaignHUD", typeof(CampaignHUDController), typeof(CampaignHUDView));
+			var hudView = hud.GetComponent<CampaignHUDView>();
+			var hpFill = Add(Add(Add(hud, "BossHP"), "BossHPFrame"), "BossHPFill", typeof(tk2dSlicedSprite));
+			Set(hudView, "_bossHPFill", hpFill.GetComponent<tk2dSlicedSprite>());
+			Set(hudView, "_bossBattleAttackCollider", Add(hud, "BossBattleAttackCollider"));
+			var flightBar = Add(Add(Add(hud, "FlightPanel"), "FlightBarFrame"), "FlightBar", typeof(tk2dSlicedSprite));
+			Set(hudView, "_flightBar", flightBar.GetComponent<tk2dSlicedSprite>());
+			var start = Add(hud, "PanelStart", typeof(PanelStartController), typeof(PanelStartView));
+			Add(start, "Countdown", typeof(StartCountdownController), typeof(StartCountdownView), typeof(Animator));
+			Set(start.GetComponent<PanelStartView>(), "_countdownController", start.GetComponentInChildren<StartCountdownController>());
+			var inGame = Add(hud, "PanelInGame", typeof(PanelInGameController), typeof(PanelInGameView));
+			Add(inGame, "BonusBar", typeof(BonusTimerController), typeof(BonusTimerView));
+			Set(inGame.GetComponent<PanelInGameView>(), "_lblCrystalCount", Add(inGame, "Crystals", typeof(TextMesh)).GetComponent<TextMesh>());
+			Set(inGame.GetComponent<PanelInGameView>(), "_lblLevelTimer", Add(inGame, "Timer", typeof(TextMesh)).GetComponent<TextMesh>());
+			Set(inGame.GetComponent<PanelInGameView>(), "_lblQuestObjectsCount", Add(inGame, "QuestItems", typeof(TextMesh)).GetComponent<TextMesh>());
+			var tutorial = Add(hud, "PanelTutorial", typeof(PanelTutorialController), typeof(PanelTutorialView));
+			Set(tutorial.GetComponent<PanelTutorialView>(), "_tipLabel", Add(tutorial, "Tip", typeof(TextMesh)).GetComponent<TextMesh>());
+			Set(tutorial.GetComponent<PanelTutorialView>(), "_hand", Add(tutorial, "Hand", typeof(Animation)));
+			Set(hudView, "_panelGameTutorial", tutorial.GetComponent<PanelTutorialController>());
+			var pause = Add(hud, "PanelPause", typeof(PanelPauseController), typeof(PanelPauseView));
+			var upgrades = Add(pause, "UpgradeStore", typeof(UpgradeStoreController), typeof(UpgradeStoreView));
+			Add(Add(upgrades, "MagicTab", typeof(ShopTabController), typeof(ShopTabView)), "TabIcon", typeof(TabIconController), typeof(TabIconView));
+			upgrades.SetActive(false);
+			Add(pause, "ShopInGame", typeof(ShopInGameController), typeof(ShopInGameView)).SetActive(false);
+			Set(pause.GetComponent<PanelPauseView>(), "_levelTask", AddBossLevelTask(pause, "PauseTask"));
+			var finish = Add(hud, "PanelFinish", typeof(PanelFinishController), typeof(PanelFinishView));
+			Set(finish.GetComponent<PanelFinishView>(), "_bossBeatenResultsPanel", AddBossLevelTask(finish, "BossResults"));
+			Set(finish.GetComponent<PanelFinishView>(), "_bossBeatenNewBestResultsPanel", AddBossLevelTask(finish, "BossNewBestResults"));
+			Set(finish.GetComponent<PanelFinishView>(), "_btnComplete", Add(finish, "BtnComplete"));
+			Set(finish.GetComponent<PanelFinishView>(), "_btnNextMission", Add(finish, "BtnNextMission"));
+			var defeat = Add(hud, "PanelDefeat", typeof(PanelDefeatController), typeof(PanelDefeatView));
+			Set(defeat.GetComponent<PanelDefeatView>(), "_levelTask", AddBossLevelTask(defeat, "DefeatTask"));
+			Add(hud, "PauseHud", typeof(PauseHudController), typeof(PauseHudView));
+			battle.HUDView = hudView;
+		}
+
+		/// <summary>
+		/// A boss level's goals: crystals, the beaten boss and time, each with its star.
+		/// </summary>
+		private static LevelTaskController AddBossLevelTask(GameObject parent, string name)
+		{
+			var task = Add(parent, name, typeof(LevelTaskController), typeof(LevelTaskView));
+			var view = task.GetComponent<LevelTaskView>();
+			foreach (string goal in new[] { "crystal", "questObject", "time" })
+			{
+				Set(view, "_" + goal, Add(task, goal + "Star", typeof(tk2dSprite)).GetComponent<tk2dSprite>());
+				Set(view, "_" + goal + (goal == "time" ? "Need" : "sNeed"), Add(task, goal + "Need", typeof(TextMesh)).GetComponent<TextMesh>());
+			}
+			return task.GetComponent<LevelTaskController>();
+		}
+
+		/// <summary>
+		/// The opening cut scene: its clip's events turn the player, show the boss, switch the
+		/// cameras and fade in, which hands over to the HUD's wait for the start tap.
+		/// </summary>
+		private static void AddBossCutScene(GameObject root, System.Type cutScene)
+		{
+			var scene = Add(root, "CutSceneBegin", cutScene, typeof(Animation));
+			var clip = new AnimationClip("CutSceneBegin") { length = BossCutScene };
+			clip.AddEvent(new AnimationEvent { time = 1f, functionName = "SirenixTransformation" });
+			clip.AddEvent(new AnimationEvent { time = 1.5f, functionName = "PrickleMonster_Enable" });
+			clip.AddEvent(new AnimationEvent { time = 2.5f, functionName = "SwitchCameras" });
+			clip.AddEvent(new AnimationEvent { time = 3f, functionName = "FadeIn" });
+			scene.GetComponent<Animation>().clip = clip;
+			Set(scene.GetComponent(cutScene), "CutSceneCustom", scene);
+			Set(scene.GetComponent(cutScene), "campaign", root.GetComponentInChildren<CampaignHUDController>().gameObject);
+			// The cut scene's own player model: builder, view, animator and the clip it plays.
+			var model = Add(scene, "PlayerCustomization", typeof(PlayerView), typeof(PlayerBuilder), typeof(Animator), typeof(Animation));
+			Set(model.GetComponent<PlayerView>(), "_builder", model.GetComponent<PlayerBuilder>());
+			Set(model.GetComponent<PlayerBuilder>(), "_animator", model.GetComponent<Animator>());
+			Set(model.GetComponent<PlayerBuilder>(), "_bikeAnimator", Add(model, "Bike", typeof(Animator)).GetComponent<Animator>());
+			Set(scene.GetComponent(cutScene), "playerCustomization", model);
+			Set(scene.GetComponent(cutScene), "playerAnimator", model.GetComponent<Animator>());
+			Set(scene.GetComponent(cutScene), "bossBattleController", root.GetComponentInChildren<BossBattleController>().gameObject);
+			Set(scene.GetComponent(cutScene), "prickleMonster", root.GetComponentInChildren<BossBehaviour>().gameObject);
+			Set(scene.GetComponent(cutScene), "cameraPlayer", root.GetComponentInChildren<PlayerBehaviour>().PlayerCamera);
+			Set(scene.GetComponent(cutScene), "cameraCutscene", Add(scene, "CutSceneCamera", typeof(Camera)).GetComponent<Camera>());
+			scene.SetActive(false);
+			Set(root.GetComponentInChildren<BossBattleView>(), "_cutSceneBegin", scene);
+		}
+
+		/// <summary>
+		/// The win cut scene: its clip's events play the player's win and, at its end, hand back
+		/// to the battle controller, which shows the finish panel.
+		/// </summary>
+		private static void AddBossWinCutScene(GameObject root, System.Type cutScene)
+		{
+			var scene = Add(root, "CutSceneEnd", cutScene, typeof(Animation));
+			var clip = new AnimationClip("CutSceneEnd") { length = BossWinCutScene };
+			clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "PlayerCustomization_BBEndWin" });
+			clip.AddEvent(new AnimationEvent { time = BossWinCutScene, functionName = "OnCutSceneWinEndEvent" });
+			scene.GetComponent<Animation>().clip = clip;
+			Set(scene.GetComponent(cutScene), "playerAnimator", root.GetComponentInChildren<PlayerBuilder>().GetComponent<Animator>());
+			Set(scene.GetComponent(cutScene), "bossBattleController", root.GetComponentInChildren<BossBattleController>().gameObject);
+			scene.SetActive(false);
+			Set(root.GetComponentInChildren<BossBattleView>(), "_cutSceneEnd", scene);
+		}
+
+		/// <summary>
+		/// The player's boss battle states: an attack trigger leads to its state, whose clip
+		/// throws the fireball half way (the event the player's clip calls), then back to Idle.
+		/// </summary>
+		private static RuntimeAnimatorController BossPlayerAnimatorController()
+		{
+			var controller = new RuntimeAnimatorController("BossBattle");
+			controller.defaultState = "Idle";
+			foreach (string attack in new[] { "BBAttack1", "BBAttack2" })
+			{
+				controller.AddTransition(attack, attack);
+				controller.AddBehaviour(attack, new ClipEvent(0.5f, attack == "BBAttack1" ? "OnStrongAttackEvent" : "OnRegularAttackEvent"));
+				controller.AddExit(attack, 1f, "Idle");
+			}
+			foreach (string state in new[] { "BBTakingDamage", "BBSwipeL1", "BBSwipeL2", "BBSwipeR1", "BBSwipeR2" })
+			{
+				controller.AddTransition(state, state);
+				controller.AddExit(state, 0.5f, "Idle");
+			}
+			return controller;
+		}
+
+		/// <summary>
+		/// The boss's states: attacks and hit reactions return to Idle; IsDead ends in Dead.
+		/// </summary>
+		private static RuntimeAnimatorController BossAnimatorController()
+		{
+			var controller = new RuntimeAnimatorController("Boss");
+			controller.defaultState = "Idle";
+			controller.AddTransition("Attack1", "Attack_1");
+			controller.AddTransition("Attack2", "Attack_2");
+			controller.AddExit("Attack_1", 1f, "Idle");
+			controller.AddExit("Attack_2", 1f, "Idle");
+			foreach (string hit in new[] { "TakingDamageLight", "TakingDamageMedium", "TakingDamageHard" })
+			{
+				controller.AddTransition(hit, hit);
+				controller.AddExit(hit, 0.5f, "Idle");
+			}
+			controller.AddTransition("IsDead", "Dead");
+			return controller;
+		}
+
+		/// <summary>
+		/// An event in a state's clip: the function is called on the animator's object once the
+		/// state has played the given seconds.
+		/// </summary>
+		private sealed class ClipEvent : StateMachineBehaviour
+		{
+			private readonly float _time;
+			private readonly string _function;
+			private float _enteredAt;
+			private bool _done;
+
+			public ClipEvent(float time, string function)
+			{
+				_time = time;
+				_function = function;
+			}
+
+			public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+			{
+				_enteredAt = Time.time;
+				_done = false;
+			}
+
+			public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+			{
+				if (_done || Time.time - _enteredAt < _time)
+					return;
+				_done = true;
+				animator.SendMessage(_function, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
+}
