@@ -77,6 +77,9 @@ namespace BloomixQuest.Host
 				case "show":
 					Show();
 					break;
+				case "play":
+					Play(words[1]);
+					break;
 				case "pause":
 					Pause(words.Length < 2 || words[1] != "off");
 					break;
@@ -136,6 +139,26 @@ namespace BloomixQuest.Host
 			{
 				_out.WriteLine("exception: " + e.InnerException);
 			}
+		}
+
+		/// <summary>
+		/// What the map's play button does for the named level (a locked one too): it becomes the
+		/// mission and the current level, and its scene loads.
+		/// </summary>
+		public void Play(string level)
+		{
+			var model = BloomixQuest.App.AppController.Instance.Model;
+			var item = model.Levels.Find(l => l.Scene.Name == level);
+			if (item == null)
+			{
+				_out.WriteLine("no level " + level);
+				return;
+			}
+			model.MissionSetting.Mission = item.Scene;
+			BloomixQuest.Domain.Game.UI.LevelItem.Current = item.Order;
+			BloomixQuest.Domain.Game.UI.LevelItem.Last = item.Order;
+			BloomixQuest.Scene.SceneLoader.LoadScene(item.Scene, true);
+			Engine.Step(1);
 		}
 
 		/// <summary>
