@@ -34,11 +34,30 @@ namespace BloomixQuest.Host
 		/// </summary>
 		public const float SealAppear = 1f, SealCheckStart = 0.3f, BossCutScene = 4f, BossWinCutScene = 2f;
 
+		/// <summary>
+		/// Chapter 1's boss, the Prickle Monster.
+		/// </summary>
 		private static void Scene_ch_01_lvl_09(GameObject root)
 		{
 			AddBossBattle(root, typeof(BBPrickleMonster), BossBattleType.PrickleMonster);
-			AddBossCutScene(root, typeof(CutScene_1_9_0));
+			var begin = AddBossCutScene(root, typeof(CutScene_1_9_0), "SirenixTransformation", "PrickleMonster_Enable", "SwitchCameras");
+			Set(begin, "prickleMonster", root.GetComponentInChildren<BossBehaviour>().gameObject);
 			AddBossWinCutScene(root, typeof(CutScene_1_9_end));
+		}
+
+		/// <summary>
+		/// Chapter 2's first boss, the Red Willow.
+		/// </summary>
+		private static void Scene_ch_02_lvl_07(GameObject root)
+		{
+			AddBossBattle(root, typeof(BBRedWillow), BossBattleType.RedWillow);
+			var begin = AddBossCutScene(root, typeof(CutScene_2_7_0), "SirenixTransformation", "Boss_Appearing", "PlayerAnimator_SetBossBattleControlle");
+			Set(begin, "prf_Red_willow", root.GetComponentInChildren<BossBehaviour>().GetComponentInChildren<Animator>());
+			var end = AddBossWinCutScene(root, typeof(CutScene_2_7_end));
+			var camera = Add(end.gameObject, "CameraPlayer", typeof(Animation));
+			Set(end, "player", root.GetComponentInChildren<PlayerBehaviour>().transform);
+			Set(end, "camera_Player", camera);
+			Set(end, "camera_Animation", camera.GetComponent<Animation>());
 		}
 
 		private static void AddBossBattle(GameObject root, System.Type bossType, BossBattleType type)
@@ -215,40 +234,41 @@ namespace BloomixQuest.Host
 		}
 
 		/// <summary>
-		/// The opening cut scene: its clip's events turn the player, show the boss, switch the
-		/// cameras and fade in, which hands over to the HUD's wait for the start tap.
+		/// The opening cut scene: its clip's events (one every half second from the first second:
+		/// turn the player, show the boss...) end with FadeIn, which hands over to the HUD's wait
+		/// for the start tap.
 		/// </summary>
-		private static void AddBossCutScene(GameObject root, System.Type cutScene)
+		private static Component AddBossCutScene(GameObject root, System.Type cutScene, params string[] events)
 		{
 			var scene = Add(root, "CutSceneBegin", cutScene, typeof(Animation));
 			var clip = new AnimationClip("CutSceneBegin") { length = BossCutScene };
-			clip.AddEvent(new AnimationEvent { time = 1f, functionName = "SirenixTransformation" });
-			clip.AddEvent(new AnimationEvent { time = 1.5f, functionName = "PrickleMonster_Enable" });
-			clip.AddEvent(new AnimationEvent { time = 2.5f, functionName = "SwitchCameras" });
-			clip.AddEvent(new AnimationEvent { time = 3f, functionName = "FadeIn" });
+			for (int i = 0; i < events.Length; i++)
+				clip.AddEvent(new AnimationEvent { time = 1f + i * 0.5f, functionName = events[i] });
+			clip.AddEvent(new AnimationEvent { time = BossCutScene - 1f, functionName = "FadeIn" });
 			scene.GetComponent<Animation>().clip = clip;
-			Set(scene.GetComponent(cutScene), "CutSceneCustom", scene);
-			Set(scene.GetComponent(cutScene), "campaign", root.GetComponentInChildren<CampaignHUDController>().gameObject);
+			var component = scene.GetComponent(cutScene);
+			Set(component, "CutSceneCustom", scene);
+			Set(component, "campaign", root.GetComponentInChildren<CampaignHUDController>().gameObject);
 			// The cut scene's own player model: builder, view, animator and the clip it plays.
 			var model = Add(scene, "PlayerCustomization", typeof(PlayerView), typeof(PlayerBuilder), typeof(Animator), typeof(Animation));
 			Set(model.GetComponent<PlayerView>(), "_builder", model.GetComponent<PlayerBuilder>());
 			Set(model.GetComponent<PlayerBuilder>(), "_animator", model.GetComponent<Animator>());
 			Set(model.GetComponent<PlayerBuilder>(), "_bikeAnimator", Add(model, "Bike", typeof(Animator)).GetComponent<Animator>());
-			Set(scene.GetComponent(cutScene), "playerCustomization", model);
-			Set(scene.GetComponent(cutScene), "playerAnimator", model.GetComponent<Animator>());
-			Set(scene.GetComponent(cutScene), "bossBattleController", root.GetComponentInChildren<BossBattleController>().gameObject);
-			Set(scene.GetComponent(cutScene), "prickleMonster", root.GetComponentInChildren<BossBehaviour>().gameObject);
-			Set(scene.GetComponent(cutScene), "cameraPlayer", root.GetComponentInChildren<PlayerBehaviour>().PlayerCamera);
-			Set(scene.GetComponent(cutScene), "cameraCutscene", Add(scene, "CutSceneCamera", typeof(Camera)).GetComponent<Camera>());
+			Set(component, "playerCustomization", model);
+			Set(component, "playerAnimator", model.GetComponent<Animator>());
+			Set(component, "bossBattleController", root.GetComponentInChildren<BossBattleController>().gameObject);
+			Set(component, "cameraPlayer", root.GetComponentInChildren<PlayerBehaviour>().PlayerCamera);
+			Set(component, "cameraCutscene", Add(scene, "CutSceneCamera", typeof(Camera)).GetComponent<Camera>());
 			scene.SetActive(false);
 			Set(root.GetComponentInChildren<BossBattleView>(), "_cutSceneBegin", scene);
+			return component;
 		}
 
 		/// <summary>
 		/// The win cut scene: its clip's events play the player's win and, at its end, hand back
 		/// to the battle controller, which shows the finish panel.
 		/// </summary>
-		private static void AddBossWinCutScene(GameObject root, System.Type cutScene)
+		private static Component AddBossWinCutScene(GameObject root, System.Type cutScene)
 		{
 			var scene = Add(root, "CutSceneEnd", cutScene, typeof(Animation));
 			var clip = new AnimationClip("CutSceneEnd") { length = BossWinCutScene };
@@ -259,6 +279,7 @@ namespace BloomixQuest.Host
 			Set(scene.GetComponent(cutScene), "bossBattleController", root.GetComponentInChildren<BossBattleController>().gameObject);
 			scene.SetActive(false);
 			Set(root.GetComponentInChildren<BossBattleView>(), "_cutSceneEnd", scene);
+			return scene.GetComponent(cutScene);
 		}
 
 		/// <summary>

@@ -38,17 +38,17 @@ namespace BloomixQuest.Tests
 		/// Picks the level as the map's play button does, lets the opening cut scene run and taps
 		/// the start panel.
 		/// </summary>
-		private static TestGame PlayBoss(int gold)
+		private static TestGame PlayBoss(int gold, Type level = null)
 		{
 			var game = new TestGame().Start(120);
 			Model.Wallet.Gold = gold;
-			LevelItem item = Model.GetLevelItem(typeof(ch_01_lvl_09));
+			LevelItem item = Model.GetLevelItem(level ?? typeof(ch_01_lvl_09));
 			Model.MissionSetting.Mission = item.Scene;
 			LevelItem.Current = item.Order;
 			LevelItem.Last = item.Order;
 			SceneLoader.LoadScene(item.Scene, true);
 			Engine.Step(270);
-			Assert.Equal("ch_01_lvl_09", SceneManager.GetActiveScene().name);
+			Assert.Equal(item.Scene.Name, SceneManager.GetActiveScene().name);
 			Assert.Equal(State.None, Battle.Model.CurrentState);
 			game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
 			Assert.Equal(State.Play, Battle.Model.CurrentState);
@@ -140,6 +140,25 @@ namespace BloomixQuest.Tests
 				Assert.Equal(0, Model.Wallet.Gold);
 				Assert.Equal(2, game.Output.ToString().Split("scene loaded: ch_01_lvl_09").Length - 1);
 				Assert.Equal(State.None, Battle.Model.CurrentState);
+				AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void RedWillowBattle_ARestOfSealsTakesItsHP_TheLastHitWins()
+		{
+			using (var game = PlayBoss(500, typeof(ch_02_lvl_07)))
+			{
+				Assert.IsType<BBRedWillow>(Battle.View.Boss);
+				RunUntil(game, () => Battle.Model.CurrentState == State.Rest, 30);
+				RunUntil(game, () => Battle.Model.CurrentState == State.Play, 10);
+				Assert.Equal(290, Battle.View.Boss.HP);
+
+				// The last hit wins; the willow's win cut scene hands over to the finish panel.
+				Battle.View.Boss.HP = 10;
+				RunUntil(game, () => Battle.Model.CurrentState == State.Completed, 40);
+				Engine.Step(150);
+				Assert.True(Battle.View.HUDView.PanelGameFinish.gameObject.activeSelf);
 				AssertNoExceptions(game);
 			}
 		}
