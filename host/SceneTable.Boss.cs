@@ -60,6 +60,19 @@ namespace BloomixQuest.Host
 			Set(end, "camera_Animation", camera.GetComponent<Animation>());
 		}
 
+		/// <summary>
+		/// Chapter 2's last boss, the Rookie Witch.
+		/// </summary>
+		private static void Scene_ch_02_lvl_09(GameObject root)
+		{
+			AddBossBattle(root, typeof(BBRookieWitch), BossBattleType.RookieWitch);
+			var begin = AddBossCutScene(root, typeof(CutScene_2_9_0), "SirenixTransformation", "WitchEnable");
+			Set(begin, "witch", root.GetComponentInChildren<BossBehaviour>().gameObject);
+			var end = AddBossWinCutScene(root, typeof(CutScene_2_9_end));
+			Set(end, "cameraPlayer", Add(end.gameObject, "CameraPlayer", typeof(Camera), typeof(Animation)).GetComponent<Camera>());
+			Set(end, "rookie_witch", root.GetComponentInChildren<BossBehaviour>().gameObject);
+		}
+
 		private static void AddBossBattle(GameObject root, System.Type bossType, BossBattleType type)
 		{
 			// The player's fireballs (each character's three sizes), which the builder loads.

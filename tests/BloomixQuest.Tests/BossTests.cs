@@ -144,17 +144,19 @@ namespace BloomixQuest.Tests
 			}
 		}
 
-		[Fact]
-		public void RedWillowBattle_ARestOfSealsTakesItsHP_TheLastHitWins()
+		[Theory]
+		[InlineData(typeof(ch_02_lvl_07), typeof(BBRedWillow))]
+		[InlineData(typeof(ch_02_lvl_09), typeof(BBRookieWitch))]
+		public void ChapterTwoBosses_ARestOfSealsTakesTheirHP_TheLastHitWins(Type level, Type boss)
 		{
-			using (var game = PlayBoss(500, typeof(ch_02_lvl_07)))
+			using (var game = PlayBoss(500, level))
 			{
-				Assert.IsType<BBRedWillow>(Battle.View.Boss);
+				Assert.IsType(boss, Battle.View.Boss);
 				RunUntil(game, () => Battle.Model.CurrentState == State.Rest, 30);
 				RunUntil(game, () => Battle.Model.CurrentState == State.Play, 10);
 				Assert.Equal(290, Battle.View.Boss.HP);
 
-				// The last hit wins; the willow's win cut scene hands over to the finish panel.
+				// The last hit wins; the boss's win cut scene hands over to the finish panel.
 				Battle.View.Boss.HP = 10;
 				RunUntil(game, () => Battle.Model.CurrentState == State.Completed, 40);
 				Engine.Step(150);
