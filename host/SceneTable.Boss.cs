@@ -17,8 +17,8 @@ namespace BloomixQuest.Host
 	/// Boss levels: the arena (three battle nodes round the boss, the player on node 0), the boss
 	/// with its animator, bullet and crystal templates, the crystal paths from the boss to the
 	/// nodes, the seal, the ring puzzle template, the HUD with its panels and popups, and the
-	/// opening cut scene. The clips' events that the game relies on (the player's fireball, the
-	/// seal's tap window, the cut scene's steps) are added to the animator tables and clips here.
+	/// opening and win cut scenes. The clips' events that the game relies on (the player's fireball, the
+	/// seal's tap window, the cut scenes' steps) are added to the animator tables and clips here.
 	/// </summary>
 	public static partial class SceneTable
 	{
@@ -105,8 +105,8 @@ namespace BloomixQuest.Host
 			Set(view, "_movingManager", manager.GetComponent<BossBattleMovingManager>());
 
 			// The player: stands on node 0; the body holds the animator (boss battle states) and
-			// the handler of its clips' events.
-			var player = Add(root, "Player", typeof(PlayerController), typeof(PlayerView), typeof(PlayerBehaviour), typeof(BoxCollider), typeof(Animation));
+			// its controller, which receives the clips' events.
+			var player = Add(root, "Player", typeof(PlayerController), typeof(PlayerView), typeof(PlayerBehaviour), typeof(BoxCollider));
 			player.tag = "Player";
 			player.transform.position = BossNodes[0];
 			var playerCollider = player.GetComponent<BoxCollider>();

@@ -185,7 +185,7 @@ namespace UnityEngine
             float now = Mathf.Min(state.time, state.length), started = state.startedAt;
             foreach (AnimationEvent e in state.clip.events.ToArray())
             {
-                if (e.time > state.eventsDoneTo && e.time <= now && state.enabled)
+                if (e.time > state.eventsDoneTo && e.time <= now && state.enabled && state.startedAt == started)
                     gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
             }
             if (state.enabled && state.startedAt == started) state.eventsDoneTo = Mathf.Max(state.eventsDoneTo, now);
