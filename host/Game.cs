@@ -34,6 +34,7 @@ namespace BloomixQuest.Host
 			Engine.Reset(_data, Path.Combine(AppContext.BaseDirectory, "Resources"));
 			GooglePlayGames.PlayGamesPlatform.Reset();
 			Facebook.Unity.FB.Reset();
+			AndroidInAppPurchaseManager.Reset();
 			Engine.SceneLoaded += name => _out.WriteLine("scene loaded: " + name);
 			Engine.LogMessage += (type, message) =>
 			{
@@ -68,6 +69,7 @@ namespace BloomixQuest.Host
 					break;
 				case "touch":
 					FingerGestures.SimulateTap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+					Engine.Touch(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
 					Engine.Step(1);
 					break;
 				case "key":
@@ -107,6 +109,14 @@ namespace BloomixQuest.Host
 		/// </summary>
 		public void Tap(string target)
 		{
+			// Type.Method@name: the instance on the object of that name or below it (one tile of many).
+			string owner = null;
+			int at = target.IndexOf('@');
+			if (at >= 0)
+			{
+				owner = target.Substring(at + 1);
+				target = target.Substring(0, at);
+			}
 			int dot = target.LastIndexOf('.');
 			string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
 			Type type = GameAssembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
@@ -115,10 +125,10 @@ namespace BloomixQuest.Host
 				_out.WriteLine("no type " + typeName);
 				return;
 			}
-			UnityEngine.Object instance = UnityEngine.Object.FindObjectOfType(type);
+			UnityEngine.Object instance = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault(o => owner == null || Named((Component)o, owner));
 			if (instance == null)
 			{
-				_out.WriteLine("no active " + typeName);
+				_out.WriteLine("no active " + typeName + (owner == null ? "" : " at " + owner));
 				return;
 			}
 			MethodInfo method = null;
@@ -139,6 +149,14 @@ namespace BloomixQuest.Host
 			{
 				_out.WriteLine("exception: " + e.InnerException);
 			}
+		}
+
+		private static bool Named(Component component, string name)
+		{
+			for (Transform t = component.transform; t != null; t = t.parent)
+				if (t.gameObject.name == name)
+					return true;
+			return false;
 		}
 
 		/// <summary>
@@ -218,6 +236,10 @@ namespace BloomixQuest.Host
 				_out.WriteLine("  achievement " + achievement.Key + ": " + achievement.Value + "%");
 			foreach (var share in Facebook.Unity.FB.Shares)
 				_out.WriteLine("  facebook " + share.Kind + " share: " + share.Title + " / " + share.Description + " / " + share.Link);
+			foreach (var answer in AndroidInAppPurchaseManager.Client.PurchaseAnswers)
+				_out.WriteLine("  store purchase " + answer.Purchase.SKU + ": " + (answer.IsSuccess ? "paid" : "not paid (response " + answer.Response + ")"));
+			if (AndroidMessage.Last != null)
+				_out.WriteLine("  android message: " + AndroidMessage.Last.Message);
 		}
 
 		private Dictionary<string, DateTime> SnapshotFiles()
