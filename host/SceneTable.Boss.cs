@@ -219,31 +219,16 @@ namespace BloomixQuest.Host
 			Add(Add(upgrades, "MagicTab", typeof(ShopTabController), typeof(ShopTabView)), "TabIcon", typeof(TabIconController), typeof(TabIconView));
 			upgrades.SetActive(false);
 			Add(pause, "ShopInGame", typeof(ShopInGameController), typeof(ShopInGameView)).SetActive(false);
-			Set(pause.GetComponent<PanelPauseView>(), "_levelTask", AddBossLevelTask(pause, "PauseTask"));
+			Set(pause.GetComponent<PanelPauseView>(), "_levelTask", AddLevelTask(pause, "PauseTask"));
 			var finish = Add(hud, "PanelFinish", typeof(PanelFinishController), typeof(PanelFinishView));
-			Set(finish.GetComponent<PanelFinishView>(), "_bossBeatenResultsPanel", AddBossLevelTask(finish, "BossResults"));
-			Set(finish.GetComponent<PanelFinishView>(), "_bossBeatenNewBestResultsPanel", AddBossLevelTask(finish, "BossNewBestResults"));
+			Set(finish.GetComponent<PanelFinishView>(), "_bossBeatenResultsPanel", AddLevelTask(finish, "BossResults"));
+			Set(finish.GetComponent<PanelFinishView>(), "_bossBeatenNewBestResultsPanel", AddLevelTask(finish, "BossNewBestResults"));
 			Set(finish.GetComponent<PanelFinishView>(), "_btnComplete", Add(finish, "BtnComplete"));
 			Set(finish.GetComponent<PanelFinishView>(), "_btnNextMission", Add(finish, "BtnNextMission"));
 			var defeat = Add(hud, "PanelDefeat", typeof(PanelDefeatController), typeof(PanelDefeatView));
-			Set(defeat.GetComponent<PanelDefeatView>(), "_levelTask", AddBossLevelTask(defeat, "DefeatTask"));
+			Set(defeat.GetComponent<PanelDefeatView>(), "_levelTask", AddLevelTask(defeat, "DefeatTask"));
 			Add(hud, "PauseHud", typeof(PauseHudController), typeof(PauseHudView));
 			battle.HUDView = hudView;
-		}
-
-		/// <summary>
-		/// A boss level's goals: crystals, the beaten boss and time, each with its star.
-		/// </summary>
-		private static LevelTaskController AddBossLevelTask(GameObject parent, string name)
-		{
-			var task = Add(parent, name, typeof(LevelTaskController), typeof(LevelTaskView));
-			var view = task.GetComponent<LevelTaskView>();
-			foreach (string goal in new[] { "crystal", "questObject", "time" })
-			{
-				Set(view, "_" + goal, Add(task, goal + "Star", typeof(tk2dSprite)).GetComponent<tk2dSprite>());
-				Set(view, "_" + goal + (goal == "time" ? "Need" : "sNeed"), Add(task, goal + "Need", typeof(TextMesh)).GetComponent<TextMesh>());
-			}
-			return task.GetComponent<LevelTaskController>();
 		}
 
 		/// <summary>
