@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): Animator (Mecanim), its controller and state machine behaviours.
 // Nothing moves. The Animator keeps its parameters and the name of the state it is in. The controller
 // asset is not here, so its graph is a small table the host may fill: the behaviours on a state, the
-// state a trigger leads to, and states that move on by themselves after a time. With no table, the
-// state is simply the last one played or the last trigger set.
+// state a trigger leads to, states that move on by themselves after a time, and the clips' events (a
+// message sent once a state has run so long). With no table, the state is simply the last one played
+// or the last trigger set.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -38,7 +39,7 @@ namespace UnityEngine
         internal readonly Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
         internal readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
         internal readonly Dictionary<string, KeyValuePair<float, string>> exits = new Dictionary<string, KeyValuePair<float, string>>();
-        internal readonly Dictionary<string, KeyValuePair<float, string>> events = new Dictionary<string, KeyValuePair<float, string>>();
+        internal readonly List<AnimatorEvent> events = new List<AnimatorEvent>();
 
         public RuntimeAnimatorController() { }
         public RuntimeAnimatorController(string name) { this.name = name; }
@@ -62,12 +63,19 @@ namespace UnityEngine
             exits[state] = new KeyValuePair<float, string>(seconds, next);
         }
 
-        // An animation event: after the given seconds in the state, the function is called on the
-        // animator's object, once each time the state is entered.
-        public void AddEvent(string state, float seconds, string function)
+        // After the given seconds in the state, the clip's event sends the message to the scripts on
+        // the receiver (with none, on the animator's own object).
+        public void AddEvent(string state, float seconds, string function, GameObject receiver = null)
         {
-            events[state] = new KeyValuePair<float, string>(seconds, function);
+            events.Add(new AnimatorEvent { state = state, seconds = seconds, function = function, receiver = receiver });
         }
+    }
+
+    internal class AnimatorEvent
+    {
+        public string state, function;
+        public float seconds;
+        public GameObject receiver;
     }
 
     public class Animator : Behaviour
@@ -78,10 +86,10 @@ namespace UnityEngine
         RuntimeAnimatorController controller;
         string state;
         float stateStartedAt;
-        bool eventSent;
 
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly HashSet<string> triggers = new HashSet<string>();
+        readonly List<AnimatorEvent> fired = new List<AnimatorEvent>();
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -142,17 +150,12 @@ namespace UnityEngine
             return Info();
         }
 
-        // Each frame: timed exits, the state's animation event, then OnStateUpdate of its behaviours.
+        // Each frame: timed exits, then OnStateUpdate of the current state's behaviours.
         internal override void EngineFrame()
         {
             if (!enabled || state == null) return;
             Advance();
-            KeyValuePair<float, string> ev;
-            if (!eventSent && state != null && controller != null && controller.events.TryGetValue(state, out ev) && (Now - stateStartedAt) * speed >= ev.Key)
-            {
-                eventSent = true;
-                SendMessage(ev.Value, SendMessageOptions.DontRequireReceiver);
-            }
+            FireEvents();
             List<StateMachineBehaviour> list;
             if (state != null && controller != null && controller.behaviours.TryGetValue(state, out list))
             {
@@ -175,6 +178,7 @@ namespace UnityEngine
 
         void ChangeState(string to)
         {
+            FireEvents();
             ExitState();
             EnterState(to);
         }
@@ -194,12 +198,25 @@ namespace UnityEngine
         {
             state = to;
             stateStartedAt = Now;
-            eventSent = false;
+            fired.Clear();
             List<StateMachineBehaviour> list;
             if (controller != null && controller.behaviours.TryGetValue(to, out list))
             {
                 AnimatorStateInfo info = Info();
                 foreach (StateMachineBehaviour b in list.ToArray()) b.OnStateEnter(this, info, 0);
+            }
+        }
+
+        // Events of the current state that have come due and not fired since it was entered.
+        void FireEvents()
+        {
+            if (controller == null || state == null || speed <= 0f) return;
+            foreach (AnimatorEvent e in controller.events.ToArray())
+            {
+                if (e.state != state || fired.Contains(e) || (Now - stateStartedAt) * speed < e.seconds) continue;
+                fired.Add(e);
+                GameObject receiver = e.receiver != null ? e.receiver : gameObject;
+                if (receiver != null) receiver.SendMessage(e.function, SendMessageOptions.DontRequireReceiver);
             }
         }
 
