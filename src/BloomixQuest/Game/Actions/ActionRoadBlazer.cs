@@ -38,10 +38,10 @@ namespace BloomixQuest.Game.Actions
                 // from the new lane.
                 playerController.Model.CurrentPlayerTrackOnRoadPart = RoadNumber;
 
-                // Moves the player to the chosen lane's local position on the current spline over
-                // timeMoving seconds.
+                // Moves the player's lane pivot (as a swipe does) to the chosen lane's local
+                // position on the current spline over timeMoving seconds.
                 base.StartCoroutine(
-                    GameUtils.MoveObjectToPosition(CommonFacade.Instance.View.PlayerController.transform,
+                    GameUtils.MoveObjectToPosition(playerController.View.PivotHorizontal,
                         timeMoving, TrackManager.Instance().GetTrackDescripton(playerSplineAnimator.currentSpline)
                             .localPos[playerController.Model.CurrentPlayerTrackOnRoadPart]));
             }
