@@ -182,9 +182,9 @@ namespace BloomixQuest.Host
 		}
 
 		/// <summary>
-		/// Road enemies that run down the left lane toward the player once their trigger starts
-		/// them; one that reaches her takes crystals. The player's collider holds a crystal dropper
-		/// for them.
+		/// Road enemies (an araknokulos) that run down the left lane toward the player once their
+		/// trigger starts them; one that reaches her stops, takes crystals and goes no further. The
+		/// player's collider holds a crystal dropper for them.
 		/// </summary>
 		private static void AddRunners(GameObject root)
 		{
@@ -192,8 +192,9 @@ namespace BloomixQuest.Host
 			var dropper = Add(body, "CrystalDropper", typeof(CrystalDropper)).GetComponent<CrystalDropper>();
 			Set(dropper, "_crystalPrefab", root.transform.Find("PoolTemplates/prf_Crystal"));
 
-			var runner = AddAt(root, "RoadEnemy", 0, RunnersFromZ, typeof(BoxCollider), typeof(Animation), typeof(hoMove), typeof(RoadEnemies));
+			var runner = AddAt(root, "RoadEnemy", 0, RunnersFromZ, typeof(BoxCollider), typeof(Animation), typeof(hoMove), typeof(AraknokulosController), typeof(RoadEnemies));
 			runner.GetComponent<Collider>().isTrigger = true;
+			Set(runner.GetComponent<AraknokulosController>(), "_animator", AddMonsterAnimator(runner, "Run"));
 			var mover = runner.GetComponent<hoMove>();
 			mover.pathContainer = AddPath(root, "RunnersPath", 0, RunnersFromZ, RunnersZ - 20f);
 			mover.speed = 6f;

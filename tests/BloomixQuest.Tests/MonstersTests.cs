@@ -238,7 +238,7 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
-		public void RoadEnemiesRunDownTheLaneAtTheirTrigger_OneReachingThePlayerTakes20Crystals()
+		public void RoadEnemiesRunDownTheLaneAtTheirTrigger_OneReachingThePlayerStopsAndTakes20Crystals()
 		{
 			using (var game = PlayLevel())
 			{
@@ -251,6 +251,11 @@ namespace BloomixQuest.Tests
 				Assert.Equal(80, Model.Wallet.Gold);
 				Assert.Equal(0, Crashes);
 				Assert.True(runner.GetComponent<Animation>()["getDamage"].enabled);
+				Assert.Equal("Collide", runner.GetComponent<Animator>().CurrentState);
+				Assert.False(runner.GetComponent<Collider>().enabled);
+				float z = runner.transform.position.z;
+				Engine.Step(30);
+				Assert.Equal(z, runner.transform.position.z);
 				AssertNoExceptions(game);
 			}
 		}
