@@ -67,6 +67,10 @@ namespace BloomixQuest.Host
 					FingerGestures.SimulateSwipe((FingerGestures.SwipeDirection)Enum.Parse(typeof(FingerGestures.SwipeDirection), words[1], true));
 					Engine.Step(1);
 					break;
+				case "drag":
+					FingerGestures.SimulateDrag(new Vector2(float.Parse(words[1]), float.Parse(words[2])), new Vector2(float.Parse(words[3]), float.Parse(words[4])));
+					Engine.Step(1);
+					break;
 				case "touch":
 					FingerGestures.SimulateTap(new Vector2(Screen.width / 2f, Screen.height / 2f));
 					Engine.Touch(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));

@@ -96,8 +96,10 @@ namespace BloomixQuest.Host
 
 		/// <summary>
 		/// The puzzle's start trigger, its wall further on, and the puzzle seen through the puzzle
-		/// camera: a background with its three animations and one piece to drag along its spline.
-		/// The puzzle is on when the scene starts, and hides itself.
+		/// camera: a background with its three animations and one piece to drag along its spline
+		/// (PuzzlePieceFrom to PuzzlePieceTo, in front of the camera), picked through the input's
+		/// raycaster, which looks through the puzzle camera first. The fire ball is a prefab (kept
+		/// under an inactive holder). The puzzle is on when the scene starts, and hides itself.
 		/// </summary>
 		private static void AddPuzzle(GameObject root, int lane, float z, float wallZ)
 		{
@@ -110,22 +112,49 @@ namespace BloomixQuest.Host
 			puzzleWall.wallModel = model;
 			Set(start.GetComponent<ActionActivatePuzzle>(), "puzzleWall", puzzleWall);
 
-			Add(root, "PuzzleCamera", typeof(Camera)).tag = "PuzzleCamera";
+			AddPuzzleCamera(root);
+			AddPuzzlePieces(root, start.GetComponent<ActionActivatePuzzle>());
+		}
+
+		/// <summary>
+		/// Where the piece's spline runs (world), and the camera it is seen through: ten units in
+		/// front of its middle.
+		/// </summary>
+		public static readonly Vector3 PuzzlePieceFrom = new Vector3(500f, 0f, 0f), PuzzlePieceTo = new Vector3(504f, 0f, 0f);
+
+		private static Camera AddPuzzleCamera(GameObject root)
+		{
+			var camera = Add(root, "PuzzleCamera", typeof(Camera));
+			camera.tag = "PuzzleCamera";
+			camera.transform.position = (PuzzlePieceFrom + PuzzlePieceTo) * 0.5f + new Vector3(0f, 0f, -10f);
+			Set(root.GetComponentInChildren<InputController>().GetComponent<ScreenRaycaster>(), "Cameras",
+				new[] { camera.GetComponent<Camera>(), Camera.main });
+			return camera.GetComponent<Camera>();
+		}
+
+		/// <summary>
+		/// The puzzle that the start trigger opens: background, fire ball prefab and one drag piece.
+		/// </summary>
+		private static GameObject AddPuzzlePieces(GameObject root, ActionActivatePuzzle start)
+		{
 			var puzzle = Add(root, "Puzzle", typeof(Puzzle));
 			Set(puzzle.GetComponent<Puzzle>(), "backgroundObject", Add(puzzle, "Background", typeof(Animation)));
 			Set(puzzle.GetComponent<Puzzle>(), "_animationBackground", new[] { "Open", "Idle", "Success" });
-			var fireBall = Add(root, "PuzzleFireBall", typeof(BoxCollider), typeof(PuzzleFireBall));
+			var templates = Add(root, "PuzzleTemplates");
+			templates.SetActive(false);
+			var fireBall = Add(templates, "PuzzleFireBall", typeof(BoxCollider), typeof(PuzzleFireBall));
 			fireBall.tag = "PuzzleFireBall";
 			fireBall.GetComponent<Collider>().isTrigger = true;
-			fireBall.SetActive(false);
 			Set(puzzle.GetComponent<Puzzle>(), "puzzleFireBall", fireBall.GetComponent<PuzzleFireBall>());
-			var piece = Add(puzzle, "Piece", typeof(BoxCollider), typeof(DraggingObject));
-			var spline = Add(piece, "Spline", typeof(Spline));
-			for (int i = 0; i <= 1; i++)
-				Add(spline, "Node" + i, typeof(SplineNode)).transform.position = new Vector3(500f + 4f * i, 0, 0);
+			var piece = Add(puzzle, "Piece", typeof(BoxCollider), typeof(DraggingObject), typeof(DragRecognizer));
+			var spline = Add(puzzle, "PieceSpline", typeof(Spline));
+			Add(spline, "Node0", typeof(SplineNode)).transform.position = PuzzlePieceFrom;
+			Add(spline, "Node1", typeof(SplineNode)).transform.position = PuzzlePieceTo;
 			piece.GetComponent<DraggingObject>().spline = spline.GetComponent<Spline>();
 			Set(piece.GetComponent<DraggingObject>(), "keyPoints", new KeyPoint[0]);
-			Set(start.GetComponent<ActionActivatePuzzle>(), "puzzleObject", puzzle);
+			piece.GetComponent<DragRecognizer>().Raycaster = root.GetComponentInChildren<InputController>().GetComponent<ScreenRaycaster>();
+			Set(start, "puzzleObject", puzzle);
+			return puzzle;
 		}
 
 		/// <summary>

@@ -38,9 +38,7 @@ namespace BloomixQuest.Host
 			controller.AddBehaviour("Transformation", ScriptableObject.CreateInstance<TransformationsBehaviour>());
 			Add(root, "TutorialManager", typeof(TutorialManager));
 			Add(root, "HUDCamera", typeof(Camera), typeof(tk2dCamera));
-			var puzzleCamera = Add(root, "PuzzleCamera", typeof(Camera));
-			puzzleCamera.tag = "PuzzleCamera";
-			puzzleCamera.GetComponent<Camera>().enabled = false;
+			AddPuzzleCamera(root).enabled = false;
 
 			// The tip panel: its label and the pointing hand with its clips.
 			var hud = root.GetComponentInChildren<BloomixQuest.UI.Game.CampaignHUDView>().gameObject;
@@ -81,10 +79,9 @@ namespace BloomixQuest.Host
 			var fly = Checkpoint(root, cp[5], typeof(ActionTutorialFly), "tutorial_fly");
 			Set(fly, "tapPosition", Add(hud, "FlyTapPosition").transform);
 
-			// The puzzle: its checkpoint rearms the wall, the next trigger opens the puzzle, and
-			// the wall stands across the lanes; running into it sends the runner back.
-			var puzzle = Add(root, "Puzzle");
-			puzzle.SetActive(false);
+			// The puzzle (as on the hazards level): its checkpoint rearms the wall, the next trigger
+			// opens the puzzle, and the wall stands across the lanes; running into it sends the
+			// runner back, the fire ball of the solved puzzle breaks it.
 			var wall = Add(root, "PuzzleWall", typeof(BoxCollider), typeof(PuzzleWall));
 			wall.GetComponent<Collider>().isTrigger = true;
 			wall.transform.position = new Vector3(0, 0.5f, cp[6] + 12f);
@@ -93,10 +90,9 @@ namespace BloomixQuest.Host
 			Set(wall.GetComponent<PuzzleWall>(), "wallModel", model);
 			Set(wall.GetComponent<PuzzleWall>(), "_isDestroyAfterCollide", false);
 			var step = (ActionTutorialPuzzle)Checkpoint(root, cp[6], typeof(ActionTutorialPuzzle), null);
-			step.puzzle = puzzle;
-			step.puzzleWall = wall;
 			var open = Across(AddTrigger(root, "OpenPuzzle", 1, cp[6] + 2f, typeof(ActionActivatePuzzle)));
-			Set(open.GetComponent<ActionActivatePuzzle>(), "puzzleObject", puzzle);
+			step.puzzle = AddPuzzlePieces(root, open.GetComponent<ActionActivatePuzzle>());
+			step.puzzleWall = wall;
 			Set(open.GetComponent<ActionActivatePuzzle>(), "puzzleWall", wall.GetComponent<PuzzleWall>());
 
 			Across(AddTrigger(root, "TutorialComplete", 1, TutorialCompleteZ, typeof(ActionTutorialComplete)));

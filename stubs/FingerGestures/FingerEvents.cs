@@ -151,6 +151,8 @@ public class DragGesture : Gesture
 public abstract class GestureRecognizer : MonoBehaviour
 {
     public string EventMessageName;
+    // Where its selection is picked (see ScreenRaycaster); none: the main camera.
+    public ScreenRaycaster Raycaster;
 }
 
 // Sends "OnTap" (TapGesture) to its own object for each tap.

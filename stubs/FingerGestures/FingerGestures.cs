@@ -1,9 +1,10 @@
 // Stand-in for FingerGestures 3 (global namespace): the FingerGestures singleton, its fingers and
 // cluster manager, and the host-facing input simulation. There is no touch screen: the host calls
-// SimulateSwipe / SimulateTap, which raise the same detector events and recognizer messages the
-// plug-in raises for a real finger (FingerDown, FingerMotion Started/Updated/Ended, FingerUp; "OnDrag"
-// from DragRecognizers during a swipe, "OnTap" from TapRecognizers on a tap). Selections come from a
-// ray through the main camera against the enabled colliders.
+// SimulateSwipe / SimulateDrag / SimulateTap, which raise the same detector events and recognizer
+// messages the plug-in raises for a real finger (FingerDown, FingerMotion Started/Updated/Ended,
+// FingerUp; "OnDrag" from DragRecognizers during a swipe or drag, "OnTap" from TapRecognizers on a
+// tap). Each recognizer picks its selection through its Raycaster (ScreenRaycaster) at the point
+// where the finger went down.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -38,6 +39,9 @@ public class FingerGestures : MonoBehaviour
     // A simulated swipe covers this share of the shorter screen side in this many seconds.
     const float SwipeScreenShare = 0.25f;
     const float SwipeSeconds = 0.1f;
+    // A simulated drag reports the finger's move every this many pixels, one report a frame.
+    const float DragStepPixels = 10f;
+    const float DragStepSeconds = 1f / 30f;
 
     static FingerGestures instance;
     static readonly List<Finger> touches = new List<Finger>();
@@ -84,18 +88,34 @@ public class FingerGestures : MonoBehaviour
     {
         Vector2 start = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
         Vector2 end = start + Offset(direction) * (Mathf.Min(Screen.width, Screen.height) * SwipeScreenShare);
+        Move(start, new[] { end }, SwipeSeconds);
+    }
+
+    // One finger put down at from, moved in small steps to to and lifted.
+    public static void SimulateDrag(Vector2 from, Vector2 to)
+    {
+        int steps = Mathf.Max(1, Mathf.CeilToInt(Vector2.Distance(from, to) / DragStepPixels));
+        Vector2[] path = new Vector2[steps];
+        for (int i = 1; i <= steps; i++) path[i - 1] = Vector2.Lerp(from, to, (float)i / steps);
+        Move(from, path, steps * DragStepSeconds);
+    }
+
+    static void Move(Vector2 start, Vector2[] path, float seconds)
+    {
         Finger finger = Press(start);
-        ScreenRaycastData hit = Raycast(start);
 
         finger.IsMoving = true;
         Raise<FingerMotionDetector, FingerMotionEvent>(new FingerMotionEvent(finger, start, FingerGesturesPhase.Started, 0f));
-        SendDrag(finger, start, hit, FingerGesturesPhase.Started);
-        finger.Position = end;
-        Raise<FingerMotionDetector, FingerMotionEvent>(new FingerMotionEvent(finger, end, FingerGesturesPhase.Updated, SwipeSeconds));
-        SendDrag(finger, end, hit, FingerGesturesPhase.Updated);
+        SendDrag(finger, start, start, FingerGesturesPhase.Started);
+        for (int i = 0; i < path.Length; i++)
+        {
+            finger.Position = path[i];
+            Raise<FingerMotionDetector, FingerMotionEvent>(new FingerMotionEvent(finger, path[i], FingerGesturesPhase.Updated, seconds * (i + 1) / path.Length));
+            SendDrag(finger, start, path[i], FingerGesturesPhase.Updated);
+        }
         finger.IsMoving = false;
-        Raise<FingerMotionDetector, FingerMotionEvent>(new FingerMotionEvent(finger, end, FingerGesturesPhase.Ended, SwipeSeconds));
-        SendDrag(finger, end, hit, FingerGesturesPhase.Ended);
+        Raise<FingerMotionDetector, FingerMotionEvent>(new FingerMotionEvent(finger, finger.Position, FingerGesturesPhase.Ended, seconds));
+        SendDrag(finger, start, finger.Position, FingerGesturesPhase.Ended);
 
         Release(finger);
     }
@@ -105,12 +125,11 @@ public class FingerGestures : MonoBehaviour
     {
         Finger finger = Press(position);
         Release(finger);
-        ScreenRaycastData hit = Raycast(position);
         foreach (TapRecognizer recognizer in Object.FindObjectsOfType<TapRecognizer>())
         {
             if (!recognizer.isActiveAndEnabled) continue;
             TapGesture gesture = new TapGesture();
-            gesture.Fill(finger, position, hit);
+            gesture.Fill(finger, position, Raycast(recognizer, position));
             recognizer.gameObject.SendMessage(recognizer.EventMessageName, gesture, SendMessageOptions.DontRequireReceiver);
         }
     }
@@ -130,13 +149,13 @@ public class FingerGestures : MonoBehaviour
         touches.Remove(finger);
     }
 
-    static void SendDrag(Finger finger, Vector2 position, ScreenRaycastData hit, FingerGesturesPhase phase)
+    static void SendDrag(Finger finger, Vector2 start, Vector2 position, FingerGesturesPhase phase)
     {
         foreach (DragRecognizer recognizer in Object.FindObjectsOfType<DragRecognizer>())
         {
             if (!recognizer.isActiveAndEnabled) continue;
             DragGesture gesture = new DragGesture(phase);
-            gesture.Fill(finger, position, hit);
+            gesture.Fill(finger, position, Raycast(recognizer, start));
             recognizer.gameObject.SendMessage(recognizer.EventMessageName, gesture, SendMessageOptions.DontRequireReceiver);
         }
     }
@@ -164,21 +183,28 @@ public class FingerGestures : MonoBehaviour
         }
     }
 
-    // The nearest enabled collider on the ray through the main camera at that screen point.
-    static ScreenRaycastData Raycast(Vector2 position)
+    // The recognizer's pick: through the cameras of its Raycaster in their order, the first enabled
+    // one whose ray at that screen point meets an enabled collider; with no Raycaster or no cameras
+    // listed, through the main camera.
+    static ScreenRaycastData Raycast(GestureRecognizer recognizer, Vector2 position)
     {
         ScreenRaycastData data = new ScreenRaycastData();
-        Camera camera = Camera.main;
-        if (camera == null) return data;
-        Ray ray = camera.ScreenPointToRay(position);
-        float nearest = float.MaxValue;
-        foreach (Collider collider in Object.FindObjectsOfType<Collider>())
+        Camera[] cameras = recognizer.Raycaster != null ? recognizer.Raycaster.Cameras : null;
+        if (cameras == null || cameras.Length == 0) cameras = new Camera[] { Camera.main };
+        foreach (Camera camera in cameras)
         {
-            RaycastHit hit;
-            if (!collider.enabled || !collider.Raycast(ray, out hit, nearest) || hit.distance >= nearest) continue;
-            nearest = hit.distance;
-            data.Hit3D = hit;
-            data.GameObject = collider.gameObject;
+            if (camera == null || !camera.enabled || !camera.gameObject.activeInHierarchy) continue;
+            Ray ray = camera.ScreenPointToRay(position);
+            float nearest = float.MaxValue;
+            foreach (Collider collider in Object.FindObjectsOfType<Collider>())
+            {
+                RaycastHit hit;
+                if (!collider.enabled || !collider.Raycast(ray, out hit, nearest) || hit.distance >= nearest) continue;
+                nearest = hit.distance;
+                data.Hit3D = hit;
+                data.GameObject = collider.gameObject;
+            }
+            if (data.GameObject != null) return data;
         }
         return data;
     }
@@ -206,8 +232,10 @@ public struct ScreenRaycastData
     public GameObject GameObject;
 }
 
+// What the recognizers that name it pick through: these cameras in order (none listed: the main camera).
 public class ScreenRaycaster : MonoBehaviour
 {
+    public Camera[] Cameras;
 }
 
 // FingerGestures Toolbox: drag to rotate a view. Drags are not modelled; the game only switches it on and off.

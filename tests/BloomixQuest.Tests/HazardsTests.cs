@@ -232,6 +232,47 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
+		public void APuzzleSolvedBreaksTheWall_AndTheRunGoesOn()
+		{
+			using (var game = PlayLevel(new TestGame(), 100))
+			{
+				RunTo(Track.PuzzleZ + 0.5f);
+				Assert.True(Player.Model.IsPuzzleMode);
+				int run = Hud.Model.HonestlyCrystalsCollected;
+				int crashes = CommonFacade.Instance.Controller.ObstaclesCrashCount;
+				// The piece dragged along its spline, as seen through the puzzle camera.
+				Drag(game, Hud.View.PuzzleCamera, Track.PuzzlePieceFrom, Track.PuzzlePieceTo);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<Puzzle>());
+				Assert.False(Hud.View.PuzzleCamera.enabled);
+				Assert.NotNull(UnityEngine.Object.FindObjectOfType<PuzzleFireBall>());
+
+				// The fire ball runs ahead and breaks the wall before the player gets there.
+				StepUntil(() => !Player.Model.IsPuzzleMode);
+				Assert.True(Player.transform.position.z < Track.PuzzleWallZ - 5f);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<PuzzleFireBall>());
+				Assert.False(UnityEngine.Object.FindObjectOfType<PuzzleWall>().GetComponent<Collider>().enabled);
+				Engine.Step(40);
+				Assert.Equal(9f, Player.View.PlayerSplineAnimator.Speed);
+				game.Game.Run("swipe left");
+				Assert.Equal(0, Player.Model.CurrentPlayerTrackOnRoadPart);
+				RunTo(Track.PuzzleWallZ + 2f);
+				Assert.Equal(run, Hud.Model.HonestlyCrystalsCollected);
+				Assert.Equal(crashes, CommonFacade.Instance.Controller.ObstaclesCrashCount);
+				Assert.False(Player.Model.IsInvulnerable);
+				AssertNoExceptions(game);
+			}
+		}
+
+		/// <summary>
+		/// The host's drag between two world points as the camera shows them.
+		/// </summary>
+		private static void Drag(TestGame game, Camera camera, Vector3 from, Vector3 to)
+		{
+			Vector3 a = camera.WorldToScreenPoint(from), b = camera.WorldToScreenPoint(to);
+			game.Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y));
+		}
+
+		[Fact]
 		public void TheBonusRoadTakesThePlayerAfterTheRabbitThatSpawnsCrystals_ThenBackToTheMainRoad()
 		{
 			using (var game = PlayLevel(new TestGame(), 100))

@@ -64,15 +64,18 @@ namespace BloomixQuest.Tests
 		}
 
 		/// <summary>
-		/// What the puzzle fires once its pieces are dragged into place (Puzzle.cs, not in the
-		/// build yet): a fire ball that meets the wall.
+		/// Runs until the puzzle is open, then drags its piece along its spline as the puzzle camera
+		/// shows it.
 		/// </summary>
-		private static void FireAtTheWall()
+		private static void SolveThePuzzle(TestGame game)
 		{
-			var ball = new GameObject("PuzzleFireBall", typeof(BoxCollider));
-			ball.tag = "PuzzleFireBall";
-			ball.GetComponent<Collider>().isTrigger = true;
-			ball.transform.position = Object.FindObjectOfType<PuzzleWall>().transform.position;
+			for (int i = 0; i < 300 && Object.FindObjectOfType<Puzzle>() == null; i++)
+				Engine.Step(1);
+			Camera camera = Hud.View.PuzzleCamera;
+			Vector3 a = camera.WorldToScreenPoint(SceneTable.PuzzlePieceFrom), b = camera.WorldToScreenPoint(SceneTable.PuzzlePieceTo);
+			game.Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y));
+			Assert.Null(Object.FindObjectOfType<Puzzle>());
+			Assert.NotNull(Object.FindObjectOfType<PuzzleFireBall>());
 		}
 
 		private static void AssertNoExceptions(TestGame game, int from = 0)
@@ -103,15 +106,15 @@ namespace BloomixQuest.Tests
 				game.Game.Run("tap CampaignHUDController.OnBtnFlyClick");
 				Assert.True(Player.Model.IsFlight);
 				Assert.False(Tip.gameObject.activeSelf);
-				// The puzzle opens; without the fire ball the runner meets the wall and goes back to
-				// the puzzle's checkpoint, again and again, at no cost.
+				// The puzzle opens; unsolved, the runner meets the wall and goes back to the puzzle's
+				// checkpoint at no cost. Solved, its fire ball breaks the wall and the run goes on.
 				Engine.Step(60);
 				Assert.True(Player.Model.IsPuzzleMode);
 				Engine.Step(60);
 				Assert.True(TutorialManager.Instance.CollideCount > 0);
 				Assert.True(Player.transform.position.z < SceneTable.TutorialSteps[6] + 12f);
 				Assert.Equal(100, Hud.Model.HonestlyCrystalsCollected);
-				FireAtTheWall();
+				SolveThePuzzle(game);
 				Engine.Step(500);
 
 				Assert.True(Hud.Model.IsGameFinished);

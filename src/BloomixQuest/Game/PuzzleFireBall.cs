@@ -5,7 +5,8 @@ namespace BloomixQuest.Game
 	/// <summary>
 	/// The fire ball a solved Puzzle sends ahead of the player: once active it runs along the spline
 	/// from passedTime at speed (spline fraction per second) until the spline's end, where it is
-	/// destroyed. A PuzzleWall it reaches on the way knows it by its "PuzzleFireBall" tag.
+	/// destroyed. A PuzzleWall it reaches on the way knows it by its "PuzzleFireBall" tag, breaks,
+	/// and sends it DestroySelf.
 	/// </summary>
 	public class PuzzleFireBall : MonoBehaviour
 	{
@@ -24,10 +25,13 @@ namespace BloomixQuest.Game
 			transform.position = spline.GetPositionOnSpline(Mathf.Clamp01(passedTime));
 
 			if (passedTime >= 1f)
-			{
-				IsActive = false;
-				Destroy(gameObject);
-			}
+				DestroySelf();
+		}
+
+		public void DestroySelf()
+		{
+			IsActive = false;
+			Destroy(gameObject);
 		}
 	}
 }
