@@ -73,6 +73,106 @@ namespace BloomixQuest.Host
 			Set(end, "rookie_witch", root.GetComponentInChildren<BossBehaviour>().gameObject);
 		}
 
+		/// <summary>
+		/// Chapter 3's boss, the Fire Hydra: five heads on the body, each firing from its own event
+		/// in the attack clips; below 60 percent it sinks and the nodes and crystal paths (11..19)
+		/// with it.
+		/// </summary>
+		private static void Scene_ch_03_lvl_06(GameObject root)
+		{
+			AddBossBattle(root, typeof(BBFireHydra), BossBattleType.FireHydra);
+			var hydra = root.GetComponentInChildren<BBFireHydra>();
+			var body = hydra.BossObject.gameObject;
+			var heads = new[] { "_headLeft", "_headRight", "_headBackLeft", "_headBackRight", "_headCentral" };
+			for (int i = 0; i < heads.Length; i++)
+			{
+				var head = Add(body, heads[i].Substring(1));
+				head.transform.position = BossPosition + new Vector3(i * 2 - 4, 3, 0);
+				Set(hydra, heads[i], head.transform);
+			}
+			Set(hydra, "_bodyCenter", body.transform);
+			Set(body.AddComponent<FireHydraAnimationHandler>(), "_bossBehaviour", hydra);
+			var controller = BossAnimatorController();
+			controller.AddEvent("Attack_1", 0.3f, "OnLeftHeadAttackEvent");
+			controller.AddEvent("Attack_1", 0.6f, "OnBackLeftHeadAttackEvent");
+			controller.AddEvent("Attack_2", 0.3f, "OnRightHeadAttackEvent");
+			controller.AddEvent("Attack_2", 0.5f, "OnBackRightHeadAttackEvent");
+			controller.AddEvent("Attack_2", 0.7f, "OnCentralHeadAttackEvent");
+			foreach (string death in new[] { "DeathHeadLeft", "DeathHeadRight", "DeathHeadBackLeft", "DeathHeadBackRight" })
+			{
+				controller.AddTransition(death, death);
+				controller.AddExit(death, 1f, "Idle");
+			}
+			body.GetComponent<Animator>().runtimeAnimatorController = controller;
+			var paths = root.transform.Find("CrystalPaths").gameObject;
+			for (int n = 11; n <= 19; n++)
+			{
+				var path = Add(paths, "Path" + n, typeof(iTweenPath)).GetComponent<iTweenPath>();
+				path.pathName = n.ToString();
+				Vector3 start = BossPosition + Vector3.up * -38f;
+				Vector3 end = BossNodes[(n - 11) % BossNodes.Length] + Vector3.up * -34f;
+				path.nodes = new List<Vector3> { start, end, end + (end - start).normalized * 2f };
+			}
+
+			var begin = AddBossCutScene(root, typeof(CutScene_3_6_begin), "FireHydra_WakeUp", "FireHydra_IsMoving", "FireHydra_IsMoving_Disable");
+			Set(begin, "boss_FireHydra_anims", body.GetComponent<Animator>());
+			Set(begin, "fadeTexture", Add(begin.gameObject, "Fade", typeof(tk2dSprite)).GetComponent<tk2dSprite>());
+			Set(begin, "playerPosition", Add(begin.gameObject, "PlayerPosition").transform);
+			AddBossWinCutScene(root, typeof(CutScene_3_6_end));
+		}
+
+		/// <summary>
+		/// Chapter 4's boss, the Big Boiler: its bullets follow the paths 1b..3b to the player's
+		/// node, and its attack and hit sounds are sound actions. The opener is the older
+		/// CutScene_4_9_0 (a timed sequence, no clip) and there is no win cut scene.
+		/// </summary>
+		private static void Scene_ch_04_lvl_09(GameObject root)
+		{
+			AddBossBattle(root, typeof(BBBigBoiler), BossBattleType.BigBoiler);
+			var boiler = root.GetComponentInChildren<BBBigBoiler>();
+			foreach (string sound in new[] { "_attackSound", "_getDamageSound" })
+			{
+				var action = Add(boiler.gameObject, sound.Substring(1), typeof(ActionPlaySounds));
+				action.GetComponent<ActionPlaySounds>().sounds = new AudioSource[0];
+				Set(boiler, sound, action.transform);
+			}
+			var paths = root.transform.Find("CrystalPaths").gameObject;
+			for (int i = 0; i < BossNodes.Length; i++)
+			{
+				var path = Add(paths, "BulletPath" + (i + 1), typeof(iTweenPath)).GetComponent<iTweenPath>();
+				path.pathName = (i + 1) + "b";
+				Vector3 end = BossNodes[i] + Vector3.up;
+				path.nodes = new List<Vector3> { BossPosition + Vector3.up, end, end + (end - BossPosition).normalized * 4f };
+			}
+
+			var scene = Add(root, "CutSceneBegin", typeof(CutScene_4_9_0));
+			var begin = scene.GetComponent<CutScene_4_9_0>();
+			begin.CameraForSequence = Add(scene, "SequenceCamera", typeof(Camera)).GetComponent<Camera>();
+			begin.soundMediator = Add(scene, "SoundMediator", typeof(SoundMediatorForUSequencer));
+			begin.player = Add(scene, "PlayerSequence", typeof(Animation)).GetComponent<Animation>();
+			begin.playerAnimator = root.GetComponentInChildren<PlayerAnimatorController>().gameObject;
+			begin.flashTransformation = Add(scene, "FlashTransformation");
+			begin.flashTransformation.SetActive(false);
+			begin.playerCamera = root.GetComponentInChildren<PlayerBehaviour>().PlayerCamera.gameObject;
+			begin.uiCamera = Add(scene, "UICamera", typeof(Camera));
+			begin.bossBattleController = root.GetComponentInChildren<BossBattleController>().gameObject;
+			scene.SetActive(false);
+			Set(root.GetComponentInChildren<BossBattleView>(), "_cutSceneBegin", scene);
+			root.GetComponentInChildren<BossBattleView>().gameObject.AddComponent<NoWinCutScene>();
+		}
+
+		/// <summary>
+		/// A level without a win cut scene: the battle view's reference stays empty (Engine.Wire
+		/// fills every empty reference, so it is cleared again on Awake, before the battle starts).
+		/// </summary>
+		private sealed class NoWinCutScene : MonoBehaviour
+		{
+			private void Awake()
+			{
+				Set(GetComponent<BossBattleView>(), "_cutSceneEnd", null);
+			}
+		}
+
 		private static void AddBossBattle(GameObject root, System.Type bossType, BossBattleType type)
 		{
 			// The player's fireballs (each character's three sizes), which the builder loads.

@@ -641,6 +641,16 @@ namespace UnityEngine
             return found;
         }
 
+        // Of the overloads taking one argument, the one that takes a value of this type.
+        static MethodInfo FindMethodTaking(Type type, string name, Type argType)
+        {
+            for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (m.Name == name && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsAssignableFrom(argType))
+                        return m;
+            return null;
+        }
+
         // Sends a message to one script: the method with that name taking the given arguments (or none when it takes none).
         internal static bool Send(MonoBehaviour mb, string name, params object[] args)
         {
@@ -675,6 +685,8 @@ namespace UnityEngine
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb == null || mb.m_destroyed) continue;
                 MethodInfo m = hasValue ? FindMethod(mb.GetType(), name, 1) : null;
+                if (m != null && value != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value))
+                    m = FindMethodTaking(mb.GetType(), name, value.GetType()) ?? m;
                 object[] args = new object[] { value };
                 if (m == null) { m = FindMethod(mb.GetType(), name, 0); args = new object[0]; }
                 if (m == null && !hasValue) { m = FindMethod(mb.GetType(), name, 1); args = new object[] { null }; }

@@ -147,7 +147,9 @@ namespace BloomixQuest.Tests
 		[Theory]
 		[InlineData(typeof(ch_02_lvl_07), typeof(BBRedWillow))]
 		[InlineData(typeof(ch_02_lvl_09), typeof(BBRookieWitch))]
-		public void ChapterTwoBosses_ARestOfSealsTakesTheirHP_TheLastHitWins(Type level, Type boss)
+		[InlineData(typeof(ch_03_lvl_06), typeof(BBFireHydra))]
+		[InlineData(typeof(ch_04_lvl_09), typeof(BBBigBoiler))]
+		public void LaterBosses_ARestOfSealsTakesTheirHP_TheLastHitWins(Type level, Type boss)
 		{
 			using (var game = PlayBoss(500, level))
 			{
@@ -161,6 +163,39 @@ namespace BloomixQuest.Tests
 				RunUntil(game, () => Battle.Model.CurrentState == State.Completed, 40);
 				Engine.Step(150);
 				Assert.True(Battle.View.HUDView.PanelGameFinish.gameObject.activeSelf);
+				AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void FireHydra_BelowSixtyPercentItSinksWithTheNodesAtTheNextAttackPhase_DeadHeadsFireNoMore()
+		{
+			using (var game = PlayBoss(500, typeof(ch_03_lvl_06)))
+			{
+				var hydra = (BBFireHydra)Battle.View.Boss;
+				float hydraY = hydra.transform.position.y, nodeY = Battle.View.MovingManager.GetCurrentNode().Node.position.y;
+				RunUntil(game, () => Battle.Model.CurrentState == State.Rest, 30);
+				hydra.HP = 250;
+				RunUntil(game, () => Battle.Model.CurrentState == State.Play, 10);
+				Assert.Equal(140, hydra.HP);
+				Assert.True(hydra.IsFireHydraLow);
+				Assert.True(Battle.Model.IsInputBlocked);
+				RunUntil(game, () => !Battle.Model.IsInputBlocked, 5, false);
+				Assert.Equal(hydraY - 39f, hydra.transform.position.y, 2);
+				Assert.Equal(nodeY - 35f, Battle.View.MovingManager.GetCurrentNode().Node.position.y, 2);
+				Assert.Equal(nodeY - 35f, Battle.View.Player.transform.position.y, 2);
+
+				// At 35 percent the heads past 80, 60 and 40 (back left, back right, right) fire no
+				// more; the left one and the centre one still do.
+				var heads = hydra.BossObject.GetComponent<FireHydraAnimationHandler>();
+				int bullets = GameObject.FindGameObjectsWithTag("bullet").Length;
+				heads.OnBackLeftHeadAttackEvent();
+				heads.OnBackRightHeadAttackEvent();
+				heads.OnRightHeadAttackEvent();
+				Assert.Equal(bullets, GameObject.FindGameObjectsWithTag("bullet").Length);
+				heads.OnLeftHeadAttackEvent();
+				heads.OnCentralHeadAttackEvent();
+				Assert.Equal(bullets + 2, GameObject.FindGameObjectsWithTag("bullet").Length);
 				AssertNoExceptions(game);
 			}
 		}

@@ -324,8 +324,9 @@ namespace BloomixQuest.Game.BossBattle
             tp.Ease(EaseType.EaseInOutSine);
             tp.OnComplete(() =>
             {
-                // Attacking ends only when one bullet is left in the list at the moment a tween
-                // completes.
+                // Bullets already destroyed are dropped first, so attacking ends when the last
+                // bullet in flight arrives (this one, destroyed 0.1 seconds later).
+                ManageBullets();
                 if (_bullets.Count == 1)
                 {
                     _isAttacking = false;

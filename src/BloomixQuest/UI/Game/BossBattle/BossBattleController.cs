@@ -140,6 +140,15 @@ namespace BloomixQuest.UI.Game.BossBattle
       		}
         }
 
+        /// <summary>
+        /// The older chapter 4 opener (CutScene_4_9_0) hands over with this message instead of
+        /// starting the HUD's wait for the start tap itself, as the newer openers do.
+        /// </summary>
+        private void OnCutSceneEndEvent()
+        {
+            FindObjectOfType<GameController>().View.CampaignHUDController.StartWaitForTap();
+        }
+
         public void TransformToRegal()
         {
             _view.Player.PlayerController.View.Builder.SetSuit(SuitType.Regal, LevelType.Collect);
