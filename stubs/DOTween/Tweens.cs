@@ -4,6 +4,7 @@
 // and then writes the eased value through a setter.
 using System;
 using System.Collections.Generic;
+using Stubs;
 
 namespace DG.Tweening
 {
@@ -40,8 +41,7 @@ namespace DG.Tweening
         {
             get
             {
-                if (loopDuration <= 0f) return 0f;
-                return loops < 0 ? float.PositiveInfinity : loopDuration * Math.Max(loops, 1);
+                return TweenTime.FullDuration(loopDuration, loops);
             }
         }
 
@@ -141,20 +141,7 @@ namespace DG.Tweening
 
         internal void LoopAt(float t, out int loop, out float local)
         {
-            if (loopDuration <= 0f)
-            {
-                loop = 0;
-                local = 0f;
-                return;
-            }
-            if (loops >= 0 && t >= FullDuration)
-            {
-                loop = Math.Max(loops, 1) - 1;
-                local = loopDuration;
-                return;
-            }
-            loop = (int)(t / loopDuration);
-            local = t - loop * loopDuration;
+            TweenTime.LoopAt(t, loopDuration, loops, out loop, out local);
         }
 
         internal abstract void Startup();
@@ -189,15 +176,7 @@ namespace DG.Tweening
                 KillTween(false);
                 return;
             }
-            float progress = 1f;
-            if (loopDuration > 0f)
-            {
-                int loop;
-                float local;
-                LoopAt(t, out loop, out local);
-                progress = local / loopDuration;
-                if (loopType == LoopType.Yoyo && loop % 2 == 1) progress = 1f - progress;
-            }
+            float progress = TweenTime.Progress(t, loopDuration, loops, loopType == LoopType.Yoyo);
             if (setter != null) setter(Easing.Evaluate(ease, progress));
         }
 
@@ -235,18 +214,7 @@ namespace DG.Tweening
 
         internal override void Apply(float t)
         {
-            int loop;
-            float local;
-            LoopAt(t, out loop, out local);
-            bool backwards = loopType == LoopType.Yoyo && loop % 2 == 1;
-            if (loop != currentLoop)
-            {
-                if (currentLoop >= 0 && loop > currentLoop)
-                    MoveTo(loopType == LoopType.Yoyo && currentLoop % 2 == 1 ? 0f : loopDuration);
-                currentLoop = loop;
-                if (!backwards) RewindItems();
-            }
-            MoveTo(backwards ? loopDuration - local : local);
+            TweenTime.SequenceApply(t, loopDuration, loops, loopType == LoopType.Yoyo, ref currentLoop, MoveTo, RewindItems);
         }
 
         internal override void ApplyStart()

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Holoville.HOTween.Core;
+using Stubs;
 using UnityEngine;
 
 namespace Holoville.HOTween
@@ -40,8 +41,7 @@ namespace Holoville.HOTween
         {
             get
             {
-                if (loopDuration <= 0f) return 0f;
-                return loopsCount < 0 ? float.PositiveInfinity : loopDuration * Math.Max(loopsCount, 1);
+                return TweenTime.FullDuration(loopDuration, loopsCount);
             }
         }
 
@@ -126,20 +126,7 @@ namespace Holoville.HOTween
         // Splits a total time into the loop index and the time inside that loop.
         internal void LoopAt(float t, out int loop, out float local)
         {
-            if (loopDuration <= 0f)
-            {
-                loop = 0;
-                local = 0f;
-                return;
-            }
-            if (loopsCount >= 0 && t >= fullDuration)
-            {
-                loop = Math.Max(loopsCount, 1) - 1;
-                local = loopDuration;
-                return;
-            }
-            loop = (int)(t / loopDuration);
-            local = t - loop * loopDuration;
+            TweenTime.LoopAt(t, loopDuration, loopsCount, out loop, out local);
         }
 
         internal abstract void Startup();
@@ -185,15 +172,7 @@ namespace Holoville.HOTween
                 Kill();
                 return;
             }
-            float progress = 1f;
-            if (loopDuration > 0f)
-            {
-                int loop;
-                float local;
-                LoopAt(t, out loop, out local);
-                progress = local / loopDuration;
-                if (loopType == LoopType.Yoyo && loop % 2 == 1) progress = 1f - progress;
-            }
+            float progress = TweenTime.Progress(t, loopDuration, loopsCount, loopType == LoopType.Yoyo);
             float eased = easeCurve != null ? easeCurve.Evaluate(progress) : Easing.Evaluate(ease, progress);
             foreach (PropTween p in props) p.Apply(target, eased);
         }
@@ -259,18 +238,7 @@ namespace Holoville.HOTween
 
         internal override void Apply(float t)
         {
-            int loop;
-            float local;
-            LoopAt(t, out loop, out local);
-            bool backwards = loopType == LoopType.Yoyo && loop % 2 == 1;
-            if (loop != currentLoop)
-            {
-                if (currentLoop >= 0 && loop > currentLoop)
-                    MoveTo(loopType == LoopType.Yoyo && currentLoop % 2 == 1 ? 0f : loopDuration);
-                currentLoop = loop;
-                if (!backwards) RewindItems();
-            }
-            MoveTo(backwards ? loopDuration - local : local);
+            TweenTime.SequenceApply(t, loopDuration, loopsCount, loopType == LoopType.Yoyo, ref currentLoop, MoveTo, RewindItems);
         }
 
         internal override void Rewind()
