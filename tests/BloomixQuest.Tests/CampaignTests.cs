@@ -42,22 +42,12 @@ namespace BloomixQuest.Tests
 		private static TestGame PlayLevel(TestGame game, Type level = null)
 		{
 			game.Start(120);
-			LevelItem item = Model.GetLevelItem(level ?? typeof(ch_01_lvl_01));
-			Model.MissionSetting.Mission = item.Scene;
-			LevelItem.Current = item.Order;
-			LevelItem.Last = item.Order;
-			SceneLoader.LoadScene(item.Scene, true);
-			Engine.Step(120);
+			LevelItem item = Levels.Enter(level ?? typeof(ch_01_lvl_01));
 			Assert.Equal(SceneLoader.GetSceneName(item.Scene), SceneManager.GetActiveScene().name);
 			Assert.True(Hud.View.PanelStart.gameObject.activeSelf);
 			Assert.Equal(0f, Player.View.PlayerSplineAnimator.Speed);
 			game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
 			return game;
-		}
-
-		private static void AssertNoExceptions(TestGame game)
-		{
-			Assert.DoesNotContain("exception:", game.Output.ToString());
 		}
 
 		[Fact]
@@ -89,7 +79,7 @@ namespace BloomixQuest.Tests
 				Assert.True(Player.Model.IsSlide);
 				Engine.Step(30);
 				Assert.False(Player.Model.IsSlide);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -120,7 +110,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(level.Order + 1, LevelItem.Current);
 				// Stars: quest items and time met, crystals (3 of 110) not.
 				Assert.Contains("label questObjectNeed: <color=#21E043FF>3</color>/3", ShowText(game));
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 			using (var game = new TestGame(data).Start(1))
 			{
@@ -151,7 +141,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(gold + 4, Model.Wallet.Gold);
 				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_01)).Status);
 				Assert.Equal(LevelStatus.Locked, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -181,7 +171,7 @@ namespace BloomixQuest.Tests
 				game.Game.Run("tap CampaignHUDController.OnBtnBackToMainMenu");
 				Assert.Equal("ch_01_lvl_01", SceneManager.GetActiveScene().name);
 				// (What the main scene logs is not this test's.)
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 				game.Game.Run("tap PopupConfirmView.OnBtnYesClick");
 				Engine.Step(5);
 				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
@@ -218,7 +208,7 @@ namespace BloomixQuest.Tests
 				finish.UpdateUI(Hud.Model);
 				Assert.Equal(last, LevelItem.Current);
 				Assert.Contains("PanelFinishView", ShowText(game));
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 

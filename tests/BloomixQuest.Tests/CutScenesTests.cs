@@ -68,11 +68,6 @@ namespace BloomixQuest.Tests
 			return Mathf.CeilToInt((time - Sequence.RunningTime) / speed / Engine.FrameDelta);
 		}
 
-		private static void AssertNoExceptions(TestGame game)
-		{
-			Assert.DoesNotContain("exception:", game.Output.ToString());
-		}
-
 		[Fact]
 		public void EnteringTheTriggerPlaysTheCutScene_AtItsEndCameraAndControlReturnAndTheRunGoesOn()
 		{
@@ -106,7 +101,7 @@ namespace BloomixQuest.Tests
 				game.Game.Run("swipe right");
 				Engine.Step(15);
 				Assert.Equal(2, Player.Model.CurrentPlayerTrackOnRoadPart);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -128,7 +123,7 @@ namespace BloomixQuest.Tests
 				Assert.False(Hud.IsCutSceneWork);
 				Assert.True(PlayerCamera.enabled);
 				Assert.Equal(1f, Time.timeScale);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -161,7 +156,7 @@ namespace BloomixQuest.Tests
 				Engine.Step(30);
 				Assert.Equal(0f, Sequence.RunningTime);
 				Assert.True(Hud.IsCutSceneWork);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 	}

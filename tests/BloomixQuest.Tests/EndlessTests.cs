@@ -91,11 +91,6 @@ namespace BloomixQuest.Tests
 			return game;
 		}
 
-		private static void AssertNoExceptions(TestGame game)
-		{
-			Assert.DoesNotContain("exception:", game.Output.ToString());
-		}
-
 		// The wallet as saved in Wallet.cfg.
 		private static int SavedGold
 		{
@@ -119,7 +114,7 @@ namespace BloomixQuest.Tests
 				Engine.Step(120);
 				Assert.Equal("EndlessLevel01", SceneManager.GetActiveScene().name);
 				Assert.True(Hud.gameObject.activeInHierarchy);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -145,7 +140,7 @@ namespace BloomixQuest.Tests
 				// Only the two newest chunks stay out of the pool.
 				Assert.Equal(2, EndlessRunnerBehaviour.Instance().allTrackDescriptions.Count);
 				Assert.Contains("label topPanelScore: " + Hud.Model.Me.Score.FormattedValue, Show(game));
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -171,7 +166,7 @@ namespace BloomixQuest.Tests
 				Engine.Step(30);
 				Assert.True(Rider.transform.position.z > z + 5f);
 				Assert.False(Hud.View.EndlessPanelGameFinish.gameObject.activeSelf);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -183,7 +178,7 @@ namespace BloomixQuest.Tests
 				game.Game.Run("tap PopupContinueEndlessView.OnBtnContinueByCrystalsClick");
 				Assert.True(PopupManager.Instance.GetRegisteredPopup<PopupRefillCrystalsView>().gameObject.activeSelf);
 				Assert.Equal(50, Model.Wallet.Gold);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -198,7 +193,7 @@ namespace BloomixQuest.Tests
 				Assert.True(Hud.View.EndlessPanelGameFinish.gameObject.activeSelf);
 				Assert.Equal(score, PlayerPrefs.GetInt("previous_best"));
 				Assert.Contains("label best: " + score, Show(game));
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -227,7 +222,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
 				Assert.Equal(46, Model.Wallet.Gold);
 				Assert.Equal(46, SavedGold);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 

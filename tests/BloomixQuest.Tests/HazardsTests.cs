@@ -55,12 +55,7 @@ namespace BloomixQuest.Tests
 		{
 			game.Start(120);
 			Model.Wallet.Gold = gold;
-			LevelItem item = Model.GetLevelItem(typeof(ch_01_lvl_02));
-			Model.MissionSetting.Mission = item.Scene;
-			LevelItem.Current = item.Order;
-			LevelItem.Last = item.Order;
-			SceneLoader.LoadScene(item.Scene, true);
-			Engine.Step(120);
+			Levels.Enter(typeof(ch_01_lvl_02));
 			Assert.Equal("ch_01_lvl_02", SceneManager.GetActiveScene().name);
 			if (start)
 				game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
@@ -72,24 +67,7 @@ namespace BloomixQuest.Tests
 		/// </summary>
 		private static void RunTo(float z)
 		{
-			for (int i = 0; i < 2000 && Player.transform.position.z < z; i++)
-				Engine.Step(1);
-			Assert.True(Player.transform.position.z >= z);
-		}
-
-		/// <summary>
-		/// Runs frames until the condition holds (at most 300).
-		/// </summary>
-		private static void StepUntil(Func<bool> condition)
-		{
-			for (int i = 0; i < 300 && !condition(); i++)
-				Engine.Step(1);
-			Assert.True(condition());
-		}
-
-		private static void AssertNoExceptions(TestGame game)
-		{
-			Assert.DoesNotContain("exception:", game.Output.ToString());
+			Levels.RunTo(z, 2000);
 		}
 
 		[Fact]
@@ -99,7 +77,7 @@ namespace BloomixQuest.Tests
 			{
 				RunTo(Track.ObstacleZ - 2.5f);
 				Assert.Equal(7, Hud.Model.HonestlyCrystalsCollected);
-				StepUntil(() => CommonFacade.Instance.Controller.ObstaclesCrashCount == 1);
+				Levels.StepUntil(() => CommonFacade.Instance.Controller.ObstaclesCrashCount == 1);
 				// The first crash costs 5 (ch_01_lvl_02: 5, 10, 15): the run total pays, the wallet not.
 				Assert.Equal(2, Hud.Model.HonestlyCrystalsCollected);
 				Assert.Equal(100, Model.Wallet.Gold);
@@ -118,7 +96,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(run, Hud.Model.HonestlyCrystalsCollected);
 				Assert.Equal(1, CommonFacade.Instance.Controller.ObstaclesCrashCount);
 				Assert.Equal(9f, Player.View.PlayerSplineAnimator.Speed);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -163,7 +141,7 @@ namespace BloomixQuest.Tests
 				Engine.Step(150);
 				Assert.Equal(BonusController.BonusType.None, Bonuses.GetCurrentBonus());
 				Assert.False(Timer.gameObject.activeSelf);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -197,7 +175,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(0f, Player.View.PivotVertical.localPosition.y, 1);
 				Assert.Equal(9f, Player.View.PlayerSplineAnimator.Speed);
 				Assert.Equal(0f, Hud.flightBarValue, 2);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -219,7 +197,7 @@ namespace BloomixQuest.Tests
 				int penalty = UnityEngine.Object.FindObjectOfType<GameController>().GetPanishmentByCrashNumber(crashes);
 				int run = Hud.Model.HonestlyCrystalsCollected;
 				Assert.True(run > penalty);
-				StepUntil(() => !Player.Model.IsPuzzleMode);
+				Levels.StepUntil(() => !Player.Model.IsPuzzleMode);
 				Assert.Equal(run - penalty, Hud.Model.HonestlyCrystalsCollected);
 				Assert.True(Player.Model.IsInvulnerable);
 				Assert.Equal(crashes, CommonFacade.Instance.Controller.ObstaclesCrashCount);
@@ -227,7 +205,7 @@ namespace BloomixQuest.Tests
 				Assert.False(Hud.View.PuzzleCamera.enabled);
 				game.Game.Run("swipe left");
 				Assert.Equal(0, Player.Model.CurrentPlayerTrackOnRoadPart);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -247,7 +225,7 @@ namespace BloomixQuest.Tests
 				Assert.NotNull(UnityEngine.Object.FindObjectOfType<PuzzleFireBall>());
 
 				// The fire ball runs ahead and breaks the wall before the player gets there.
-				StepUntil(() => !Player.Model.IsPuzzleMode);
+				Levels.StepUntil(() => !Player.Model.IsPuzzleMode);
 				Assert.True(Player.transform.position.z < Track.PuzzleWallZ - 5f);
 				Assert.Null(UnityEngine.Object.FindObjectOfType<PuzzleFireBall>());
 				Assert.False(UnityEngine.Object.FindObjectOfType<PuzzleWall>().GetComponent<Collider>().enabled);
@@ -259,7 +237,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(run, Hud.Model.HonestlyCrystalsCollected);
 				Assert.Equal(crashes, CommonFacade.Instance.Controller.ObstaclesCrashCount);
 				Assert.False(Player.Model.IsInvulnerable);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -279,7 +257,7 @@ namespace BloomixQuest.Tests
 			{
 				RunTo(Track.BonusRoadZ - 0.5f);
 				float z = Player.transform.position.z;
-				StepUntil(() => TrackManager.Instance().currentRoadIndex == 1);
+				Levels.StepUntil(() => TrackManager.Instance().currentRoadIndex == 1);
 				Assert.Equal(Track.BonusRoadX, Player.transform.position.x, 1);
 				Assert.Equal(1, Player.Model.CurrentPlayerTrackOnRoadPart);
 				Engine.Step(60);
@@ -287,13 +265,13 @@ namespace BloomixQuest.Tests
 
 				// 15 s of crystals, 2 s more, then a fade back to where the player left the main road.
 				Engine.Step(15 * 30);
-				StepUntil(() => TrackManager.Instance().currentRoadIndex == 0);
+				Levels.StepUntil(() => TrackManager.Instance().currentRoadIndex == 0);
 				Assert.Equal(0f, Player.transform.position.x, 1);
 				Assert.InRange(Player.transform.position.z, z, z + 3f);
 				Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Crystal>(), c => c.transform.position.x > Track.BonusRoadX - 5f);
 				Engine.Step(60);
 				Assert.Equal(9f, Player.View.PlayerSplineAnimator.Speed);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -307,7 +285,7 @@ namespace BloomixQuest.Tests
 				// In the left lane before the first crystal: the run total is 0 at the obstacle.
 				Engine.Step(2);
 				game.Game.Run("swipe left");
-				StepUntil(() => CommonFacade.Instance.Controller.ObstaclesCrashCount == 1);
+				Levels.StepUntil(() => CommonFacade.Instance.Controller.ObstaclesCrashCount == 1);
 				Assert.Equal(0, Hud.Model.HonestlyCrystalsCollected);
 				// 3 - 5 is below 0: the run ends, the wallet is set to 0, the popup shows a second later.
 				Assert.Equal(0, Model.Wallet.Gold);
@@ -334,7 +312,7 @@ namespace BloomixQuest.Tests
 				Engine.Step(30);
 				Assert.True(Player.transform.position.z > z + 5f);
 				Assert.Equal(20, Model.Wallet.Gold);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 			using (var game = new TestGame(data).Start(1))
 				Assert.Equal(20, Model.Wallet.Gold);
@@ -388,7 +366,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(BonusController.BonusType.Shield, Bonuses.GetCurrentBonus());
 				Bonuses.LostShield();
 				Assert.Equal(BonusController.BonusType.None, Bonuses.GetCurrentBonus());
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -410,7 +388,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(0.98f, Hud.flightBarValue, 4);
 				Engine.Step(30);
 				Assert.False(Player.Model.IsFlight);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 	}

@@ -68,12 +68,7 @@ namespace BloomixQuest.Tests
 		{
 			var game = new TestGame().Start(120);
 			Model.Wallet.Gold = gold;
-			LevelItem item = Model.GetLevelItem(typeof(ch_01_lvl_03));
-			Model.MissionSetting.Mission = item.Scene;
-			LevelItem.Current = item.Order;
-			LevelItem.Last = item.Order;
-			SceneLoader.LoadScene(item.Scene, true);
-			Engine.Step(120);
+			Levels.Enter(typeof(ch_01_lvl_03));
 			Assert.Equal("ch_01_lvl_03", SceneManager.GetActiveScene().name);
 			game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
 			return game;
@@ -84,9 +79,7 @@ namespace BloomixQuest.Tests
 		/// </summary>
 		private static void RunTo(float z)
 		{
-			for (int i = 0; i < 3000 && Player.transform.position.z < z; i++)
-				Engine.Step(1);
-			Assert.True(Player.transform.position.z >= z);
+			Levels.RunTo(z, 3000);
 		}
 
 		/// <summary>
@@ -99,18 +92,6 @@ namespace BloomixQuest.Tests
 			Engine.Step(10);
 		}
 
-		private static void StepUntil(Func<bool> condition, int frames = 300)
-		{
-			for (int i = 0; i < frames && !condition(); i++)
-				Engine.Step(1);
-			Assert.True(condition());
-		}
-
-		private static void AssertNoExceptions(TestGame game)
-		{
-			Assert.DoesNotContain("exception:", game.Output.ToString());
-		}
-
 		[Fact]
 		public void AnImpassableObjectCostsTheCrashPenaltyFromTheRunTotal_WithoutCountingACrash()
 		{
@@ -119,12 +100,12 @@ namespace BloomixQuest.Tests
 				SwipeAt(game, 1f, "left");
 				RunTo(Track.ImpassableZ - 2.5f);
 				Assert.Equal(10, Hud.Model.HonestlyCrystalsCollected);
-				StepUntil(() => Player.Model.IsInvulnerable);
+				Levels.StepUntil(() => Player.Model.IsInvulnerable);
 				// The first crash penalty of ch_01_lvl_03 is 5; the crash count stays at 0.
 				Assert.Equal(5, Hud.Model.HonestlyCrystalsCollected);
 				Assert.Equal(100, Model.Wallet.Gold);
 				Assert.Equal(0, Crashes);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -138,7 +119,7 @@ namespace BloomixQuest.Tests
 				SwipeAt(game, Track.InsectZ - 6f, "right");
 				RunTo(Track.InsectZ + 1f);
 				Assert.True(cocon.gameObject.activeInHierarchy);
-				StepUntil(() => Speed < 9f);
+				Levels.StepUntil(() => Speed < 9f);
 				Engine.Step(15);
 				Assert.Equal(4.5f, Speed, 1);
 				Assert.True(Player.View.Builder.EPoison.gameObject.activeSelf);
@@ -148,7 +129,7 @@ namespace BloomixQuest.Tests
 				Engine.Step(30);
 				Assert.Equal(9f, Speed);
 				Assert.Equal(0, Crashes);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -165,7 +146,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(1, Player.Model.CurrentPlayerTrackOnRoadPart);
 				Assert.Equal(0f, Player.View.PivotHorizontal.position.x, 1);
 				Assert.Equal(0, Crashes);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -176,21 +157,21 @@ namespace BloomixQuest.Tests
 			{
 				SwipeAt(game, Track.PortalZ - 30f, "right");
 				RunTo(Track.PortalZ - 1f);
-				StepUntil(() => CommonFacade.Instance.View.InputController.SwipeBlocked);
+				Levels.StepUntil(() => CommonFacade.Instance.View.InputController.SwipeBlocked);
 				float z = Player.transform.position.z;
 				Engine.Step(30);
 				Assert.True(Player.transform.position.z < z - 5f);
-				StepUntil(() => Speed == 0f && Player.transform.position.z < z - 15f);
+				Levels.StepUntil(() => Speed == 0f && Player.transform.position.z < z - 15f);
 				Assert.InRange(Player.transform.position.z, z - Track.PortalDistance - 1f, z - Track.PortalDistance + 1f);
 				Assert.True(Find<Transform>("PortalOut").gameObject.activeSelf);
-				StepUntil(() => !CommonFacade.Instance.View.InputController.SwipeBlocked);
+				Levels.StepUntil(() => !CommonFacade.Instance.View.InputController.SwipeBlocked);
 				// Out of the portal: the run goes on (from the middle lane, past the portal).
 				game.Game.Run("swipe left");
 				Engine.Step(30);
 				Assert.Equal(9f, Speed);
 				RunTo(Track.PortalZ + 3f);
 				Assert.Equal(0, Crashes);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -209,13 +190,13 @@ namespace BloomixQuest.Tests
 
 				RunTo(Track.MastiffAttackZ + 0.5f);
 				Assert.Equal(0.5f, Time.timeScale);
-				StepUntil(() => Crashes == 1);
+				Levels.StepUntil(() => Crashes == 1);
 				Assert.Equal(1f, Time.timeScale);
 				// The run total is 0, so the wallet pays the first penalty (5).
 				Assert.Equal(95, Model.Wallet.Gold);
 				Assert.True(Find<Transform>("Whirl").gameObject.activeSelf);
 				Assert.True(Player.Model.IsInvulnerable);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -226,14 +207,14 @@ namespace BloomixQuest.Tests
 			{
 				SwipeAt(game, Track.SpitZ - 10f, "right");
 				RunTo(Track.SpitZ + 0.5f);
-				StepUntil(() => UnityEngine.Object.FindObjectsOfType<ActionCollideWithAttack>().Length == 2);
-				StepUntil(() => Crashes == 1);
+				Levels.StepUntil(() => UnityEngine.Object.FindObjectsOfType<ActionCollideWithAttack>().Length == 2);
+				Levels.StepUntil(() => Crashes == 1);
 				Assert.Equal(95, Model.Wallet.Gold);
 				Assert.True(Player.Model.IsInvulnerable);
 				// The projectile ends its flight and is gone.
 				Engine.Step(150);
 				Assert.Single(UnityEngine.Object.FindObjectsOfType<ActionCollideWithAttack>());
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -247,7 +228,7 @@ namespace BloomixQuest.Tests
 				SwipeAt(game, Track.RunnersZ - 10f, "left");
 				RunTo(Track.RunnersZ + 0.5f);
 				Assert.True(runner.gameObject.activeSelf);
-				StepUntil(() => Player.Model.IsInvulnerable);
+				Levels.StepUntil(() => Player.Model.IsInvulnerable);
 				Assert.Equal(80, Model.Wallet.Gold);
 				Assert.Equal(0, Crashes);
 				Assert.True(runner.GetComponent<Animation>()["getDamage"].enabled);
@@ -256,7 +237,7 @@ namespace BloomixQuest.Tests
 				float z = runner.transform.position.z;
 				Engine.Step(30);
 				Assert.Equal(z, runner.transform.position.z);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -271,10 +252,10 @@ namespace BloomixQuest.Tests
 				Assert.False(ball.gameObject.activeSelf);
 				Engine.Step(10);
 				Assert.True(ball.gameObject.activeSelf);
-				StepUntil(() => Crashes == 1);
+				Levels.StepUntil(() => Crashes == 1);
 				Assert.True(ball.position.z < Track.RollingFromZ);
 				Assert.Equal(95, Model.Wallet.Gold);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -286,7 +267,7 @@ namespace BloomixQuest.Tests
 				var barrier = Find<ActionCollideWithObsctacle>("ElectricBarrier");
 				Assert.True(barrier.CanBeSlidedUnder);
 				Assert.False(barrier.CanBeJumpedOver);
-				StepUntil(() => barrier.CanBeJumpedOver, 200);
+				Levels.StepUntil(() => barrier.CanBeJumpedOver, 200);
 				Assert.False(barrier.CanBeSlidedUnder);
 				Assert.Equal(0f, barrier.transform.position.y, 1);
 
@@ -297,7 +278,7 @@ namespace BloomixQuest.Tests
 				RunTo(Track.BarrierZ + 2f);
 				Assert.Equal(jump, barrier.CanBeJumpedOver);
 				Assert.Equal(0, Crashes);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -329,7 +310,7 @@ namespace BloomixQuest.Tests
 				Assert.True(scarablatta.transform.position.z < from);
 				Assert.True(monster.GetComponent<Animation>()["attack_sting"].enabled);
 				Assert.Equal(0, Crashes);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -361,7 +342,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(0f, chunk.Find("Insect").GetComponent<Animator>().speed);
 				Engine.Step(30);
 				Assert.Equal(-Track.LaneWidth + 1f, crosser.position.x, 1);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 	}

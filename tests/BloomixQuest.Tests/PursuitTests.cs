@@ -58,14 +58,7 @@ namespace BloomixQuest.Tests
 
 		private static void StepUntil(Func<bool> condition, int seconds)
 		{
-			for (int i = 0; i < seconds * 30 && !condition(); i++)
-				Engine.Step(1);
-			Assert.True(condition());
-		}
-
-		private static void AssertNoExceptions(TestGame game)
-		{
-			Assert.DoesNotContain("exception:", game.Output.ToString());
+			Levels.StepUntil(condition, seconds * 30);
 		}
 
 		[Fact]
@@ -96,7 +89,7 @@ namespace BloomixQuest.Tests
 				Assert.True(bossBar.activeSelf);
 				Assert.Equal(1f, Hud.View.BossHPFill.scale.x);
 				Assert.Equal(100f, Hp);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -127,7 +120,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(LevelStatus.Completed, level.Status);
 				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_05)).Status);
 				Assert.Equal(level.Order + 1, LevelItem.Current);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -159,7 +152,7 @@ namespace BloomixQuest.Tests
 				Assert.True(Monster.isBattleEnd);
 				ball.ActionLogic();
 				Assert.Equal(left, Hud.Model.HonestlyCrystalsCollected);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -200,7 +193,7 @@ namespace BloomixQuest.Tests
 				StepUntil(() => !Monster.isDefend, (int)(Monster.timeDefend + (Monster.distanceDefend - Monster.distanceDefault) / Monster.speedRate) + 1);
 				Monster.Attacked(new Ray(), damage[0]);
 				Assert.True(Monster.isBattleEnd);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -224,7 +217,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(damage[3], ball.CheckDamage());
 				Engine.Step(15);
 				Assert.Equal(damage[2], ball.CheckDamage());
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 	}

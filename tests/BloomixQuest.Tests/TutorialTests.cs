@@ -78,11 +78,6 @@ namespace BloomixQuest.Tests
 			Assert.NotNull(Object.FindObjectOfType<PuzzleFireBall>());
 		}
 
-		private static void AssertNoExceptions(TestGame game, int from = 0)
-		{
-			Assert.DoesNotContain("exception:", game.Output.ToString().Substring(from));
-		}
-
 		[Fact]
 		public void EachStepShowsItsTipAndWaitsForItsGesture_TheLastStepCompletesTheTutorial_TheNextStartGoesToMainScene()
 		{
@@ -122,7 +117,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(1, PlayerPrefs.GetInt(typeof(ch_01_lvl_00).Name));
 				Assert.True(Hud.View.PanelGameFinish.gameObject.activeSelf);
 				Assert.Equal(gold + 100, Model.Wallet.Gold);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 			using (var game = new TestGame(data).Start(200))
 			{
@@ -150,7 +145,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(0, Player.Model.CurrentPlayerTrackOnRoadPart);
 				AtTip("Swipe right to change lane");
 				Assert.Equal(0, TutorialManager.Instance.CollideCount);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -180,7 +175,7 @@ namespace BloomixQuest.Tests
 				game.Game.Run("swipe left");
 				AtTip("Swipe right to change lane");
 				Assert.Equal(1, TutorialManager.Instance.CollideCount);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -218,7 +213,7 @@ namespace BloomixQuest.Tests
 				AtTip("Swipe left to change lane", 40);
 				Assert.Equal(1, TutorialManager.Instance.CollideCount);
 
-				AssertNoExceptions(game, from);
+				Levels.AssertNoExceptions(game, from);
 				SceneLoader.LoadScene<MainSceneController>(true);
 				Engine.Step(200);
 				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
