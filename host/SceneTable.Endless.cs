@@ -38,7 +38,7 @@ namespace BloomixQuest.Host
 			Set(hud.GetComponent<MenuHudView>(), "_shadowHudTitle", MapLabel(hud, "title shadow"));
 			Add(root, "MenuInterrior", typeof(MenuInterriorGUIView));
 			// The player shown in the showroom (the appearance tab dresses it and puts it on the bike).
-			AddEquipPlayer(root);
+			ShowroomPlayer(root);
 
 			var templates = Add(root, "EquipTemplates");
 			templates.SetActive(false);
@@ -55,35 +55,6 @@ namespace BloomixQuest.Host
 			var refill = Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
 			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
 				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
-		}
-
-		/// <summary>
-		/// The player as the showroom holds it (controller, view, builder, animator); the run's
-		/// spline mover, crystal dropper and boss-battle behaviour slots stay empty (a removed
-		/// component, which the code sees as null and the engine does not fill).
-		/// </summary>
-		private static void AddEquipPlayer(GameObject root)
-		{
-			var player = Add(root, "Player", typeof(PlayerController), typeof(PlayerView), typeof(PlayerAnimatorController), typeof(BonusController));
-			var model = Add(player, "Model", typeof(PlayerBuilder), typeof(Animator));
-			var bike = Add(model, "Bike", typeof(Animator)).GetComponent<Animator>();
-			var builder = model.GetComponent<PlayerBuilder>();
-			var view = player.GetComponent<PlayerView>();
-			var animator = player.GetComponent<PlayerAnimatorController>();
-			Set(builder, "_animator", model.GetComponent<Animator>());
-			Set(builder, "_bikeAnimator", bike);
-			Set(player.GetComponent<PlayerController>(), "_view", view);
-			Set(view, "_builder", builder);
-			Set(view, "_animator", animator);
-			Set(view, "_bonusController", player.GetComponent<BonusController>());
-			Set(animator, "_controller", player.GetComponent<PlayerController>());
-			Set(animator, "_animator", model.GetComponent<Animator>());
-			Set(animator, "_bikeAnimator", bike);
-			var empty = new GameObject("empty", typeof(PlayerSplineAnimator), typeof(CrystalDropper), typeof(PlayerBehaviour));
-			Set(view, "_playerSplineAnimator", empty.GetComponent<PlayerSplineAnimator>());
-			Set(view, "_crystalDropper", empty.GetComponent<CrystalDropper>());
-			Set(animator, "_playerBehaviour", empty.GetComponent<PlayerBehaviour>());
-			UnityEngine.Object.DestroyImmediate(empty);
 		}
 
 		private static void Scene_EndlessLevel01(GameObject root)
