@@ -59,18 +59,14 @@ namespace BloomixQuest.Host
 			var flightBar = Add(Add(Add(hud, "FlightPanel"), "FlightBarFrame"), "FlightBar", typeof(tk2dSlicedSprite));
 			Set(hud.GetComponent<CampaignHUDView>(), "_flightBar", flightBar.GetComponent<tk2dSlicedSprite>());
 			var start = Add(hud, "PanelStart", typeof(PanelStartController), typeof(PanelStartView));
-			Add(start, "Countdown", typeof(StartCountdownController), typeof(StartCountdownView), typeof(Animator));
-			Set(start.GetComponent<PanelStartView>(), "_countdownController", start.GetComponentInChildren<StartCountdownController>());
+			AddStartCountdown(start);
 			var inGame = Add(hud, "PanelInGame", typeof(PanelInGameController), typeof(PanelInGameView));
 			Add(inGame, "BonusBar", typeof(BonusTimerController), typeof(BonusTimerView));
 			Set(inGame.GetComponent<PanelInGameView>(), "_lblCrystalCount", Add(inGame, "Crystals", typeof(TextMesh)).GetComponent<TextMesh>());
 			Set(inGame.GetComponent<PanelInGameView>(), "_lblLevelTimer", Add(inGame, "Timer", typeof(TextMesh)).GetComponent<TextMesh>());
 			Set(inGame.GetComponent<PanelInGameView>(), "_lblQuestObjectsCount", Add(inGame, "QuestItems", typeof(TextMesh)).GetComponent<TextMesh>());
 			var pause = Add(hud, "PanelPause", typeof(PanelPauseController), typeof(PanelPauseView));
-			var upgrades = Add(pause, "UpgradeStore", typeof(UpgradeStoreController), typeof(UpgradeStoreView));
-			Add(Add(upgrades, "MagicTab", typeof(ShopTabController), typeof(ShopTabView)), "TabIcon", typeof(TabIconController), typeof(TabIconView));
-			upgrades.SetActive(false);
-			Add(pause, "ShopInGame", typeof(ShopInGameController), typeof(ShopInGameView)).SetActive(false);
+			AddPauseShops(pause);
 			Set(pause.GetComponent<PanelPauseView>(), "_levelTask", AddLevelTask(pause, "PauseTask"));
 			var finish = Add(hud, "PanelFinish", typeof(PanelFinishController), typeof(PanelFinishView));
 			Set(finish.GetComponent<PanelFinishView>(), "_defaultResultsPanel", AddLevelTask(finish, "Results"));
@@ -84,6 +80,26 @@ namespace BloomixQuest.Host
 
 			Add(root, "PopupConfirm", typeof(PopupConfirmController), typeof(PopupConfirmView));
 			Add(root, "PopupContinue", typeof(PopupContinueController), typeof(PopupContinueView));
+		}
+
+		/// <summary>
+		/// The start panel's countdown, wired into the panel's view.
+		/// </summary>
+		private static void AddStartCountdown(GameObject start)
+		{
+			Add(start, "Countdown", typeof(StartCountdownController), typeof(StartCountdownView), typeof(Animator));
+			Set(start.GetComponent<PanelStartView>(), "_countdownController", start.GetComponentInChildren<StartCountdownController>());
+		}
+
+		/// <summary>
+		/// The pause panel's upgrade store (its magic tab with the tab icon) and in-game shop, both hidden.
+		/// </summary>
+		private static void AddPauseShops(GameObject pause)
+		{
+			var upgrades = Add(pause, "UpgradeStore", typeof(UpgradeStoreController), typeof(UpgradeStoreView));
+			Add(Add(upgrades, "MagicTab", typeof(ShopTabController), typeof(ShopTabView)), "TabIcon", typeof(TabIconController), typeof(TabIconView));
+			upgrades.SetActive(false);
+			Add(pause, "ShopInGame", typeof(ShopInGameController), typeof(ShopInGameView)).SetActive(false);
 		}
 
 		/// <summary>

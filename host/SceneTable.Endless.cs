@@ -67,8 +67,7 @@ namespace BloomixQuest.Host
 			Set(game.GetComponent<GameView>(), "_endlessHUDController", hud.GetComponent<EndlessHUDController>());
 			Set(view, "_fadeTexture", Add(hud, "Fade", typeof(tk2dSprite)).GetComponent<tk2dSprite>());
 			var start = Add(hud, "PanelStart", typeof(PanelStartController), typeof(PanelStartView));
-			Add(start, "Countdown", typeof(StartCountdownController), typeof(StartCountdownView), typeof(Animator));
-			Set(start.GetComponent<PanelStartView>(), "_countdownController", start.GetComponentInChildren<StartCountdownController>());
+			AddStartCountdown(start);
 			Set(view, "_panelStartController", start.GetComponent<PanelStartController>());
 
 			var inGame = Add(hud, "EndlessPanelInGame", typeof(EndlessPanelInGameController), typeof(EndlessPanelInGameView));
@@ -77,10 +76,7 @@ namespace BloomixQuest.Host
 			Set(view, "_endlessPanelInGame", inGame.GetComponent<EndlessPanelInGameController>());
 
 			var pause = Add(hud, "EndlessPanelPause", typeof(EndlessPanelPauseController), typeof(EndlessPanelPauseView));
-			var upgrades = Add(pause, "UpgradeStore", typeof(UpgradeStoreController), typeof(UpgradeStoreView));
-			Add(Add(upgrades, "MagicTab", typeof(ShopTabController), typeof(ShopTabView)), "TabIcon", typeof(TabIconController), typeof(TabIconView));
-			upgrades.SetActive(false);
-			Add(pause, "ShopInGame", typeof(ShopInGameController), typeof(ShopInGameView)).SetActive(false);
+			AddPauseShops(pause);
 			Set(pause.GetComponent<EndlessPanelPauseView>(), "_playerScores", EndlessScores(pause, "PauseScores"));
 			Set(view, "_endlessPanelGamePause", pause.GetComponent<EndlessPanelPauseController>());
 
