@@ -4,7 +4,6 @@ using BloomixQuest.Game.Actions;
 using BloomixQuest.Game.Triggers;
 using BloomixQuest.Pathes;
 using BloomixQuest.UI.Game;
-using BloomixQuest.UI.Popup;
 using CytaVan;
 using PathologicalGames;
 using UnityEngine;
@@ -126,12 +125,7 @@ namespace BloomixQuest.Host
 			Set(tutorial.GetComponent<PanelTutorialView>(), "_tipLabel", Add(tutorial, "Tip", typeof(TextMesh)).GetComponent<TextMesh>());
 
 			// Beating the monster may complete a weekly mission, which shows this popup.
-			var popup = Add(root, "PopupWeeklyMissionsCompleted", typeof(PopupWeeklyMissionsCompletedController), typeof(PopupWeeklyMissionsCompletedView));
-			var popupView = popup.GetComponent<PopupWeeklyMissionsCompletedView>();
-			Set(popupView, "_missionDescription", WeeklyLabel(popup, "CompletedMission"));
-			Set(popupView, "_shadowMissionDescription", WeeklyLabel(popup, "CompletedMissionShadow"));
-			Set(popupView, "_reward", WeeklyLabel(popup, "CompletedMissionReward"));
-			Set(popupView, "_shadowReward", WeeklyLabel(popup, "CompletedMissionRewardShadow"));
+			AddWeeklyMissionsCompletedPopup(root);
 		}
 
 		/// <summary>

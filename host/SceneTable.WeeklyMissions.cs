@@ -37,6 +37,14 @@ namespace BloomixQuest.Host
 			}
 			Set(view, "weeklyMissionControllers", items);
 
+			AddWeeklyMissionsCompletedPopup(root);
+		}
+
+		/// <summary>
+		/// The popup a completed weekly mission shows: the mission and its reward, each with its shadow.
+		/// </summary>
+		private static void AddWeeklyMissionsCompletedPopup(GameObject root)
+		{
 			var popup = Add(root, "PopupWeeklyMissionsCompleted", typeof(PopupWeeklyMissionsCompletedController), typeof(PopupWeeklyMissionsCompletedView));
 			var popupView = popup.GetComponent<PopupWeeklyMissionsCompletedView>();
 			Set(popupView, "_missionDescription", WeeklyLabel(popup, "CompletedMission"));
