@@ -72,12 +72,7 @@ namespace BloomixQuest.Tests
 			using (var server = new LocalServer())
 			using (var game = new TestGame().Start(1))
 			{
-				Engine.NetworkServer = server.Url;
-				var service = CheckInternetService.Instance;
-				// The service runs from the splash scene on: the new setting is used from the next check.
-				service.CheckInternet(null, null, true);
-				Engine.Step(5);
-				Assert.True(service.IsInternetAvailable);
+				var service = CheckAgainst(server);
 				Assert.True(server.Requests > 0);
 
 				bool? online = null;
@@ -146,12 +141,7 @@ namespace BloomixQuest.Tests
 			using (var server = new LocalServer())
 			using (var game = new TestGame().Start(1))
 			{
-				Engine.NetworkServer = server.Url;
-				var service = CheckInternetService.Instance;
-				// The service runs from the splash scene on: the new setting is used from the next check.
-				service.CheckInternet(null, null, true);
-				Engine.Step(5);
-				Assert.True(service.IsInternetAvailable);
+				var service = CheckAgainst(server);
 				Application.internetReachability = NetworkReachability.NotReachable;
 				string error = null;
 				try
@@ -177,6 +167,20 @@ namespace BloomixQuest.Tests
 				Engine.Step(1);
 				Assert.Single(Scheduled);
 			}
+		}
+
+		/// <summary>
+		/// Points the network setting at the local server and checks again: the service (running
+		/// from the splash scene on) uses the new setting from that check on, and is online.
+		/// </summary>
+		private static CheckInternetService CheckAgainst(LocalServer server)
+		{
+			Engine.NetworkServer = server.Url;
+			var service = CheckInternetService.Instance;
+			service.CheckInternet(null, null, true);
+			Engine.Step(5);
+			Assert.True(service.IsInternetAvailable);
+			return service;
 		}
 
 		private static int FreePort()
