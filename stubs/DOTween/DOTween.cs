@@ -90,7 +90,7 @@ namespace DG.Tweening
 
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
-            t.loops = loops == 0 ? 1 : loops;
+            t.SetLoops(loops);
             t.loopType = loopType;
             return t;
         }
