@@ -109,7 +109,7 @@ namespace BloomixQuest.Host
 		/// Like Add, but the object is parented before its components are added, so nothing
 		/// under an inactive parent wakes early (tests add the shops to a loaded scene this way).
 		/// </summary>
-		private static GameObject AddUnder(GameObject parent, string name, params Type[] components)
+		public static GameObject AddUnder(GameObject parent, string name, params Type[] components)
 		{
 			var child = new GameObject(name);
 			child.transform.SetParent(parent.transform, false);

@@ -61,21 +61,9 @@ namespace BloomixQuest.Tests
 			view.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(view, arguments);
 		}
 
-		/// <summary>
-		/// A child of an asleep (inactive) root: nothing wakes until the root is activated.
-		/// </summary>
-		private static GameObject Add(GameObject root, string name, params Type[] components)
-		{
-			var child = new GameObject(name);
-			child.transform.SetParent(root.transform, false);
-			foreach (Type component in components)
-				child.AddComponent(component);
-			return child;
-		}
-
 		private static TextMesh Label(GameObject owner, string name)
 		{
-			return Add(owner, name, typeof(TextMesh)).GetComponent<TextMesh>();
+			return SceneTable.AddUnder(owner, name, typeof(TextMesh)).GetComponent<TextMesh>();
 		}
 
 		/// <summary>
@@ -86,7 +74,7 @@ namespace BloomixQuest.Tests
 		{
 			var root = new GameObject("Purchases");
 			root.SetActive(false);
-			T view = Add(root, typeof(T).Name, typeof(T)).GetComponent<T>();
+			T view = SceneTable.AddUnder(root, typeof(T).Name, typeof(T)).GetComponent<T>();
 			if (setup != null)
 				setup(root, view);
 			if (asleep)
@@ -104,9 +92,9 @@ namespace BloomixQuest.Tests
 			var tab = Build<CrystalsTabView>((root, view) =>
 			{
 				var controller = view.gameObject.AddComponent<CrystalsTabController>();
-				var icon = Add(root, "TabIcon", typeof(BloomixQuest.UI.TabIconView), typeof(BloomixQuest.UI.TabIconController));
+				var icon = SceneTable.AddUnder(root, "TabIcon", typeof(BloomixQuest.UI.TabIconView), typeof(BloomixQuest.UI.TabIconController));
 				SceneTable.Set(controller, "_tabIconController", icon.GetComponent<BloomixQuest.UI.TabIconController>());
-				var row = Add(root, "CrystalsItem", typeof(CrystalsItemView), typeof(CrystalsItemController));
+				var row = SceneTable.AddUnder(root, "CrystalsItem", typeof(CrystalsItemView), typeof(CrystalsItemController));
 				foreach (string label in new[] { "_lblPrice", "_lbbShadowPrice", "_lblCrystalCount", "_lblShadowCrystalCount" })
 					SceneTable.Set(row.GetComponent<CrystalsItemView>(), label, Label(row, label));
 				SceneTable.Set(view, "_item", row.GetComponent<CrystalsItemController>());
@@ -143,7 +131,7 @@ namespace BloomixQuest.Tests
 			MapMenuView map = Build<MapMenuView>((root, view) =>
 			{
 				priceLabel = Label(root, "lblPrice");
-				button = Add(root, "btnUnlockChapter");
+				button = SceneTable.AddUnder(root, "btnUnlockChapter");
 				SceneTable.Set(view, "_lblUnlockChapterPrice", priceLabel);
 				SceneTable.Set(view, "_lblShadowUnlockChapterPrice", Label(root, "lblShadowPrice"));
 				SceneTable.Set(view, "_lblChapterName", Label(root, "lblName"));
