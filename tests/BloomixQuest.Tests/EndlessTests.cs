@@ -47,7 +47,7 @@ namespace BloomixQuest.Tests
 		// What a button wired to that handler does.
 		private static void Tap(object target, string handler, params object[] args)
 		{
-			target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+			Handlers.Tap(target, handler, args);
 			Engine.Step(1);
 		}
 

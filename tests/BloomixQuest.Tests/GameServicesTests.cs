@@ -86,11 +86,6 @@ namespace BloomixQuest.Tests
 		}
 
 		// What a button wired to that handler does.
-		private static void Tap(object target, string handler)
-		{
-			target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, null);
-		}
-
 		// What the Play Games plug-in does when the player accepts gift requests.
 		private static void AcceptGifts(params string[] payloads)
 		{
@@ -128,7 +123,7 @@ namespace BloomixQuest.Tests
 		{
 			using (var game = new TestGame().Start(60))
 			{
-				Tap(AddToScene<SettingsPanelView>(), "OnBtnGameCenter");
+				Handlers.Tap(AddToScene<SettingsPanelView>(), "OnBtnGameCenter");
 				Assert.Equal("achievements", PlayGamesPlatform.LastUiShown);
 			}
 		}
@@ -189,7 +184,7 @@ namespace BloomixQuest.Tests
 			using (var game = new TestGame().Start(60))
 			{
 				FB.TestAnswerLoggedIn = true;
-				Tap(AddToScene<ShareButtons>(), "OnBtnShareClick");
+				Handlers.Tap(AddToScene<ShareButtons>(), "OnBtnShareClick");
 				FacebookShare share = Assert.Single(FB.Shares);
 				Assert.Equal("feed", share.Kind);
 				Assert.Equal("Bloomix Quest", share.Title);
@@ -257,11 +252,11 @@ namespace BloomixQuest.Tests
 			using (var game = new TestGame().Start(60))
 			{
 				var buttons = AddToScene<ShareButtons>();
-				Tap(buttons, "OnBtnShareClick");
+				Handlers.Tap(buttons, "OnBtnShareClick");
 				Assert.Empty(FB.Shares);
 
 				FB.TestAnswerLoggedIn = true;
-				Tap(buttons, "OnBtnShareClick");
+				Handlers.Tap(buttons, "OnBtnShareClick");
 				Assert.Single(FB.Shares);
 			}
 		}

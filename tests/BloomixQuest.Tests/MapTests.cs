@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using BloomixQuest.App;
 using BloomixQuest.Domain.App;
 using BloomixQuest.Domain.Game.UI;
@@ -39,7 +38,7 @@ namespace BloomixQuest.Tests
 
 		private static void Call(object target, string method)
 		{
-			target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, null);
+			Handlers.Tap(target, method);
 			Engine.Step(1);
 		}
 

@@ -56,11 +56,6 @@ namespace BloomixQuest.Tests
 			get { return AndroidInAppPurchaseManager.Client; }
 		}
 
-		private static void Tap(object view, string handler, params object[] arguments)
-		{
-			view.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(view, arguments);
-		}
-
 		private static TextMesh Label(GameObject owner, string name)
 		{
 			return SceneTable.AddUnder(owner, name, typeof(TextMesh)).GetComponent<TextMesh>();
@@ -157,7 +152,7 @@ namespace BloomixQuest.Tests
 			Assert.Equal(Store.Inventory.GetProductDetails(Crystals500).LocalizedPrice, PriceLabel(first).text);
 			Assert.Equal(Store.Inventory.GetProductDetails("com.cytavan.draretec.100000crystals").LocalizedPrice, PriceLabel(Row(tab, 7)).text);
 
-			Tap(first, "OnBtnBuyCrystalPack");
+			Handlers.Tap(first, "OnBtnBuyCrystalPack");
 
 			BillingResult answer = Store.PurchaseAnswers.Single();
 			Assert.Equal(Crystals500, answer.Purchase.SKU);
@@ -172,7 +167,7 @@ namespace BloomixQuest.Tests
 		{
 			AppearanceItemView tile = SuitTile(SuitType.ActionSuit);
 
-			Tap(tile, "OnBuyBtn");
+			Handlers.Tap(tile, "OnBuyBtn");
 
 			Assert.Equal(ActionSuit, Store.PurchaseAnswers.Single().Purchase.SKU);
 			Assert.False(Store.PurchaseAnswers.Single().IsSuccess);
@@ -189,10 +184,10 @@ namespace BloomixQuest.Tests
 			int locked = LockedInChapter(2);
 			Assert.True(locked > 0);
 
-			Tap(map, "OnEnterChapterRegion", Chapter2);
+			Handlers.Tap(map, "OnEnterChapterRegion", Chapter2);
 			Assert.Equal(Store.Inventory.GetProductDetails(Chapter2).LocalizedPrice, price.text);
 			Assert.True(unlockButton.activeSelf);
-			Tap(map, "OnUnlockChapter");
+			Handlers.Tap(map, "OnUnlockChapter");
 
 			Assert.Equal(Chapter2, Store.PurchaseAnswers.Single().Purchase.SKU);
 			Assert.False(Store.PurchaseAnswers.Single().IsSuccess);
@@ -204,7 +199,7 @@ namespace BloomixQuest.Tests
 		{
 			var settings = Build<SettingsPanelView>(null, true);
 
-			Tap(settings, "OnBtnRestore");
+			Handlers.Tap(settings, "OnBtnRestore");
 
 			Assert.Equal("Unable to restore any purchases", AndroidMessage.Last.Message);
 			Assert.Equal(0, Model.Wallet.Gold);
@@ -227,13 +222,13 @@ namespace BloomixQuest.Tests
 			string succeeded = string.Empty;
 			Context.onSuccessPurchaseProduct += id => succeeded += id + ";";
 
-			Tap(Row(CrystalsTab(), 0), "OnBtnBuyCrystalPack");
-			Tap(SuitTile(SuitType.ActionSuit), "OnBuyBtn");
+			Handlers.Tap(Row(CrystalsTab(), 0), "OnBtnBuyCrystalPack");
+			Handlers.Tap(SuitTile(SuitType.ActionSuit), "OnBuyBtn");
 			TextMesh price;
 			GameObject button;
 			MapMenuView map = ChapterPanel(out price, out button);
-			Tap(map, "OnEnterChapterRegion", Chapter2);
-			Tap(map, "OnUnlockChapter");
+			Handlers.Tap(map, "OnEnterChapterRegion", Chapter2);
+			Handlers.Tap(map, "OnUnlockChapter");
 
 			Assert.Equal(Crystals500 + ";" + ActionSuit + ";" + Chapter2 + ";", succeeded);
 			Assert.Equal(500, Model.Wallet.Gold);
