@@ -194,15 +194,24 @@ namespace BloomixQuest.Host
 		{
 			var description = Add(parent, "Road", typeof(TrackDescription)).GetComponent<TrackDescription>();
 			description.localPos = new[] { new Vector3(-laneWidth, 0, 0), Vector3.zero, new Vector3(laneWidth, 0, 0) };
-			var part = Add(description.gameObject, "Part", typeof(TrackPart)).GetComponent<TrackPart>();
+			var spline = AddTrackPart(description.gameObject);
+			for (int i = 0; i <= 4; i++)
+				Add(spline, "Node" + i, typeof(SplineNode)).transform.position = start + new Vector3(0, 0, length * i / 4);
+			return description;
+		}
+
+		/// <summary>
+		/// A road's one part (the first, three lanes) with its connection and its spline, which
+		/// the caller fills with nodes.
+		/// </summary>
+		private static GameObject AddTrackPart(GameObject road)
+		{
+			var part = Add(road, "Part", typeof(TrackPart)).GetComponent<TrackPart>();
 			part.IAmFirstElement = true;
 			part.trackPartInfo = new TrackPartInfo();
 			part.maxTrackIndex = 2;
 			Add(part.gameObject, "Connection", typeof(PathConnection));
-			var spline = Add(part.gameObject, "Spline", typeof(Spline));
-			for (int i = 0; i <= 4; i++)
-				Add(spline, "Node" + i, typeof(SplineNode)).transform.position = start + new Vector3(0, 0, length * i / 4);
-			return description;
+			return Add(part.gameObject, "Spline", typeof(Spline));
 		}
 
 		private static void AddCrystal(GameObject root, int lane, float z)

@@ -124,12 +124,7 @@ namespace BloomixQuest.Host
 			var chunk = new GameObject("Chunk", typeof(TrackDescription));
 			var description = chunk.GetComponent<TrackDescription>();
 			description.localPos = new[] { new Vector3(-LaneWidth, 0, 0), Vector3.zero, new Vector3(LaneWidth, 0, 0) };
-			var part = Add(chunk, "Part", typeof(TrackPart)).GetComponent<TrackPart>();
-			part.IAmFirstElement = true;
-			part.trackPartInfo = new TrackPartInfo();
-			part.maxTrackIndex = 2;
-			Add(part.gameObject, "Connection", typeof(PathConnection));
-			var spline = Add(part.gameObject, "Spline", typeof(Spline));
+			var spline = AddTrackPart(chunk);
 			for (int i = 0; i <= 4; i++)
 				Add(spline, "Node" + i, typeof(SplineNode)).transform.localPosition = new Vector3(0, 0, ChunkLength * i / 4);
 			description.Initialize();
