@@ -34,8 +34,8 @@ namespace BloomixQuest.Host
 		private static void Scene_EndlessEquipScene(GameObject root)
 		{
 			var hud = Add(root, "MenuHud", typeof(MenuHudController), typeof(MenuHudView));
-			Set(hud.GetComponent<MenuHudView>(), "_hudTitle", MapLabel(hud, "title"));
-			Set(hud.GetComponent<MenuHudView>(), "_shadowHudTitle", MapLabel(hud, "title shadow"));
+			Set(hud.GetComponent<MenuHudView>(), "_hudTitle", AddLabel(hud, "title"));
+			Set(hud.GetComponent<MenuHudView>(), "_shadowHudTitle", AddLabel(hud, "title shadow"));
 			Add(root, "MenuInterrior", typeof(MenuInterriorGUIView));
 			// The player shown in the showroom (the appearance tab dresses it and puts it on the bike).
 			ShowroomPlayer(root);

@@ -28,8 +28,8 @@ namespace BloomixQuest.Host
 			Set(root.GetComponent<MapSceneController>(), "_mapCamera", camera.GetComponent<MapCamera>());
 
 			var hud = Add(root, "MenuHud", typeof(MenuHudController), typeof(MenuHudView));
-			Set(hud.GetComponent<MenuHudView>(), "_hudTitle", MapLabel(hud, "title"));
-			Set(hud.GetComponent<MenuHudView>(), "_shadowHudTitle", MapLabel(hud, "title shadow"));
+			Set(hud.GetComponent<MenuHudView>(), "_hudTitle", AddLabel(hud, "title"));
+			Set(hud.GetComponent<MenuHudView>(), "_shadowHudTitle", AddLabel(hud, "title shadow"));
 			Add(root, "MenuInterrior", typeof(MenuInterriorGUIView));
 
 			// The map shop comes before the map window, so the map sets the HUD title last.
@@ -44,11 +44,11 @@ namespace BloomixQuest.Host
 			Set(goals.GetComponent<MissionGoalsView>(), "_mapShopController", shop);
 			var objectives = Add(goals, "Objectives", typeof(LevelTaskController), typeof(LevelTaskView));
 			var task = objectives.GetComponent<LevelTaskView>();
-			Set(task, "_chapterName", MapLabel(objectives, "chapter name"));
-			Set(task, "_levelNumber", MapLabel(objectives, "level number"));
-			Set(task, "_crystalsNeed", MapLabel(objectives, "goal crystals"));
-			Set(task, "_questObjectsNeed", MapLabel(objectives, "goal artifacts"));
-			Set(task, "_timeNeed", MapLabel(objectives, "goal time"));
+			Set(task, "_chapterName", AddLabel(objectives, "chapter name"));
+			Set(task, "_levelNumber", AddLabel(objectives, "level number"));
+			Set(task, "_crystalsNeed", AddLabel(objectives, "goal crystals"));
+			Set(task, "_questObjectsNeed", AddLabel(objectives, "goal artifacts"));
+			Set(task, "_timeNeed", AddLabel(objectives, "goal time"));
 
 			var map = Add(root, "MapMenu", typeof(MapMenuController), typeof(MapMenuView));
 			var mapView = map.GetComponent<MapMenuView>();
@@ -56,10 +56,10 @@ namespace BloomixQuest.Host
 			Set(mapView, "_mapShopController", shop);
 			var chapterButton = Add(map, "UnlockChapterButton");
 			Set(mapView, "_unlockChapterButton", chapterButton);
-			Set(mapView, "_lblChapterName", MapLabel(chapterButton, "chapter"));
-			Set(mapView, "_lblShadowChapterName", MapLabel(chapterButton, "chapter shadow"));
-			Set(mapView, "_lblUnlockChapterPrice", MapLabel(chapterButton, "chapter price"));
-			Set(mapView, "_lblShadowUnlockChapterPrice", MapLabel(chapterButton, "chapter price shadow"));
+			Set(mapView, "_lblChapterName", AddLabel(chapterButton, "chapter"));
+			Set(mapView, "_lblShadowChapterName", AddLabel(chapterButton, "chapter shadow"));
+			Set(mapView, "_lblUnlockChapterPrice", AddLabel(chapterButton, "chapter price"));
+			Set(mapView, "_lblShadowUnlockChapterPrice", AddLabel(chapterButton, "chapter price shadow"));
 
 			var tiles = Add(root, "Levels");
 			for (int chapter = 1; chapter <= MapChapterLevels.Length; chapter++)
@@ -68,10 +68,10 @@ namespace BloomixQuest.Host
 
 			var unlock = Add(root, "PopupUnlockLevel", typeof(PopupUnlockLevelController), typeof(PopupUnlockLevelView));
 			var unlockView = unlock.GetComponent<PopupUnlockLevelView>();
-			Set(unlockView, "_priceForLevelUnlock", MapLabel(unlock, "price"));
-			Set(unlockView, "_shadowPriceForLevelUnlock", MapLabel(unlock, "price shadow"));
-			Set(unlockView, "_messageLevelUnlock", MapLabel(unlock, "message"));
-			Set(unlockView, "_shadowMessageLevelUnlock", MapLabel(unlock, "message shadow"));
+			Set(unlockView, "_priceForLevelUnlock", AddLabel(unlock, "price"));
+			Set(unlockView, "_shadowPriceForLevelUnlock", AddLabel(unlock, "price shadow"));
+			Set(unlockView, "_messageLevelUnlock", AddLabel(unlock, "message"));
+			Set(unlockView, "_shadowMessageLevelUnlock", AddLabel(unlock, "message shadow"));
 			var refill = Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
 			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
 				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
@@ -117,15 +117,10 @@ namespace BloomixQuest.Host
 			for (Type t = itemView; t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
 					if (field.FieldType == typeof(TextMesh))
-						field.SetValue(item.GetComponent(itemView), MapLabel(item, field.Name));
+						field.SetValue(item.GetComponent(itemView), AddLabel(item, field.Name));
 			Set(tab.GetComponent(view), "_item", item.GetComponent(itemController));
 			Set(tab.GetComponent(controller), "_tabIconController", Add(tab, "TabIcon", typeof(TabIconController), typeof(TabIconView)).GetComponent<TabIconController>());
 			return (ShopTabController)tab.GetComponent(controller);
-		}
-
-		private static TextMesh MapLabel(GameObject parent, string name)
-		{
-			return Add(parent, name, typeof(TextMesh)).GetComponent<TextMesh>();
 		}
 
 		private static GameObject MapMarker(GameObject parent, string name, string text)
