@@ -52,9 +52,7 @@ namespace BloomixQuest.Host
 				tab.gameObject.SetActive(false);
 			Set(shop, "_tabs", tabs);
 
-			var refill = Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
-			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
-				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
+			AddRefillPopup(root, templates);
 		}
 
 		private static void Scene_EndlessLevel01(GameObject root)
@@ -91,9 +89,7 @@ namespace BloomixQuest.Host
 			EndlessLabels(popup.GetComponent<PopupContinueEndlessView>());
 			var templates = Add(root, "EndlessTemplates");
 			templates.SetActive(false);
-			var refill = Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
-			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
-				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
+			AddRefillPopup(root, templates);
 
 			// The first track (AddLevel's) hands on to chunks like a chunk does; the chunk prefab
 			// waits under the inactive holder.

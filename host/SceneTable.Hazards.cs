@@ -190,9 +190,7 @@ namespace BloomixQuest.Host
 		{
 			var templates = Add(root, "Templates");
 			templates.SetActive(false);
-			var refill = Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
-			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
-				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
+			AddRefillPopup(root, templates);
 			Add(root, "PopupContinueSuccess", typeof(PopupContinueSuccessController), typeof(PopupContinueSuccessView));
 		}
 	}

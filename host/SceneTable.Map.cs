@@ -72,9 +72,7 @@ namespace BloomixQuest.Host
 			Set(unlockView, "_shadowPriceForLevelUnlock", AddLabel(unlock, "price shadow"));
 			Set(unlockView, "_messageLevelUnlock", AddLabel(unlock, "message"));
 			Set(unlockView, "_shadowMessageLevelUnlock", AddLabel(unlock, "message shadow"));
-			var refill = Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
-			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
-				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
+			AddRefillPopup(root, templates);
 		}
 
 		/// <summary>
@@ -100,6 +98,16 @@ namespace BloomixQuest.Host
 			Set(view, "_crystal", MapMarker(score, scene + " star", "crystals"));
 			Set(view, "_artifact", MapMarker(score, scene + " star", "artifacts"));
 			Set(view, "_timer", MapMarker(score, scene + " star", "time"));
+		}
+
+		/// <summary>
+		/// The refill popup with its crystal packs list (its item template under the templates holder).
+		/// </summary>
+		private static void AddRefillPopup(GameObject root, GameObject templates)
+		{
+			var refill = Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
+			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
+				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
 		}
 
 		/// <summary>
