@@ -59,18 +59,14 @@ namespace BloomixQuest.Host
 			var flightBar = Add(Add(Add(hud, "FlightPanel"), "FlightBarFrame"), "FlightBar", typeof(tk2dSlicedSprite));
 			Set(hud.GetComponent<CampaignHUDView>(), "_flightBar", flightBar.GetComponent<tk2dSlicedSprite>());
 			var start = Add(hud, "PanelStart", typeof(PanelStartController), typeof(PanelStartView));
-			Add(start, "Countdown", typeof(StartCountdownController), typeof(StartCountdownView), typeof(Animator));
-			Set(start.GetComponent<PanelStartView>(), "_countdownController", start.GetComponentInChildren<StartCountdownController>());
+			AddStartCountdown(start);
 			var inGame = Add(hud, "PanelInGame", typeof(PanelInGameController), typeof(PanelInGameView));
 			Add(inGame, "BonusBar", typeof(BonusTimerController), typeof(BonusTimerView));
 			Set(inGame.GetComponent<PanelInGameView>(), "_lblCrystalCount", Add(inGame, "Crystals", typeof(TextMesh)).GetComponent<TextMesh>());
 			Set(inGame.GetComponent<PanelInGameView>(), "_lblLevelTimer", Add(inGame, "Timer", typeof(TextMesh)).GetComponent<TextMesh>());
 			Set(inGame.GetComponent<PanelInGameView>(), "_lblQuestObjectsCount", Add(inGame, "QuestItems", typeof(TextMesh)).GetComponent<TextMesh>());
 			var pause = Add(hud, "PanelPause", typeof(PanelPauseController), typeof(PanelPauseView));
-			var upgrades = Add(pause, "UpgradeStore", typeof(UpgradeStoreController), typeof(UpgradeStoreView));
-			Add(Add(upgrades, "MagicTab", typeof(ShopTabController), typeof(ShopTabView)), "TabIcon", typeof(TabIconController), typeof(TabIconView));
-			upgrades.SetActive(false);
-			Add(pause, "ShopInGame", typeof(ShopInGameController), typeof(ShopInGameView)).SetActive(false);
+			AddPauseShops(pause);
 			Set(pause.GetComponent<PanelPauseView>(), "_levelTask", AddLevelTask(pause, "PauseTask"));
 			var finish = Add(hud, "PanelFinish", typeof(PanelFinishController), typeof(PanelFinishView));
 			Set(finish.GetComponent<PanelFinishView>(), "_defaultResultsPanel", AddLevelTask(finish, "Results"));
@@ -84,6 +80,26 @@ namespace BloomixQuest.Host
 
 			Add(root, "PopupConfirm", typeof(PopupConfirmController), typeof(PopupConfirmView));
 			Add(root, "PopupContinue", typeof(PopupContinueController), typeof(PopupContinueView));
+		}
+
+		/// <summary>
+		/// The start panel's countdown, wired into the panel's view.
+		/// </summary>
+		private static void AddStartCountdown(GameObject start)
+		{
+			Add(start, "Countdown", typeof(StartCountdownController), typeof(StartCountdownView), typeof(Animator));
+			Set(start.GetComponent<PanelStartView>(), "_countdownController", start.GetComponentInChildren<StartCountdownController>());
+		}
+
+		/// <summary>
+		/// The pause panel's upgrade store (its magic tab with the tab icon) and in-game shop, both hidden.
+		/// </summary>
+		private static void AddPauseShops(GameObject pause)
+		{
+			var upgrades = Add(pause, "UpgradeStore", typeof(UpgradeStoreController), typeof(UpgradeStoreView));
+			Add(Add(upgrades, "MagicTab", typeof(ShopTabController), typeof(ShopTabView)), "TabIcon", typeof(TabIconController), typeof(TabIconView));
+			upgrades.SetActive(false);
+			Add(pause, "ShopInGame", typeof(ShopInGameController), typeof(ShopInGameView)).SetActive(false);
 		}
 
 		/// <summary>
@@ -178,15 +194,24 @@ namespace BloomixQuest.Host
 		{
 			var description = Add(parent, "Road", typeof(TrackDescription)).GetComponent<TrackDescription>();
 			description.localPos = new[] { new Vector3(-laneWidth, 0, 0), Vector3.zero, new Vector3(laneWidth, 0, 0) };
-			var part = Add(description.gameObject, "Part", typeof(TrackPart)).GetComponent<TrackPart>();
+			var spline = AddTrackPart(description.gameObject);
+			for (int i = 0; i <= 4; i++)
+				Add(spline, "Node" + i, typeof(SplineNode)).transform.position = start + new Vector3(0, 0, length * i / 4);
+			return description;
+		}
+
+		/// <summary>
+		/// A road's one part (the first, three lanes) with its connection and its spline, which
+		/// the caller fills with nodes.
+		/// </summary>
+		private static GameObject AddTrackPart(GameObject road)
+		{
+			var part = Add(road, "Part", typeof(TrackPart)).GetComponent<TrackPart>();
 			part.IAmFirstElement = true;
 			part.trackPartInfo = new TrackPartInfo();
 			part.maxTrackIndex = 2;
 			Add(part.gameObject, "Connection", typeof(PathConnection));
-			var spline = Add(part.gameObject, "Spline", typeof(Spline));
-			for (int i = 0; i <= 4; i++)
-				Add(spline, "Node" + i, typeof(SplineNode)).transform.position = start + new Vector3(0, 0, length * i / 4);
-			return description;
+			return Add(part.gameObject, "Spline", typeof(Spline));
 		}
 
 		private static void AddCrystal(GameObject root, int lane, float z)

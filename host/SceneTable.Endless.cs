@@ -34,11 +34,11 @@ namespace BloomixQuest.Host
 		private static void Scene_EndlessEquipScene(GameObject root)
 		{
 			var hud = Add(root, "MenuHud", typeof(MenuHudController), typeof(MenuHudView));
-			Set(hud.GetComponent<MenuHudView>(), "_hudTitle", MapLabel(hud, "title"));
-			Set(hud.GetComponent<MenuHudView>(), "_shadowHudTitle", MapLabel(hud, "title shadow"));
+			Set(hud.GetComponent<MenuHudView>(), "_hudTitle", AddLabel(hud, "title"));
+			Set(hud.GetComponent<MenuHudView>(), "_shadowHudTitle", AddLabel(hud, "title shadow"));
 			Add(root, "MenuInterrior", typeof(MenuInterriorGUIView));
 			// The player shown in the showroom (the appearance tab dresses it and puts it on the bike).
-			AddEquipPlayer(root);
+			ShowroomPlayer(root);
 
 			var templates = Add(root, "EquipTemplates");
 			templates.SetActive(false);
@@ -52,38 +52,7 @@ namespace BloomixQuest.Host
 				tab.gameObject.SetActive(false);
 			Set(shop, "_tabs", tabs);
 
-			var refill = Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
-			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
-				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
-		}
-
-		/// <summary>
-		/// The player as the showroom holds it (controller, view, builder, animator); the run's
-		/// spline mover, crystal dropper and boss-battle behaviour slots stay empty (a removed
-		/// component, which the code sees as null and the engine does not fill).
-		/// </summary>
-		private static void AddEquipPlayer(GameObject root)
-		{
-			var player = Add(root, "Player", typeof(PlayerController), typeof(PlayerView), typeof(PlayerAnimatorController), typeof(BonusController));
-			var model = Add(player, "Model", typeof(PlayerBuilder), typeof(Animator));
-			var bike = Add(model, "Bike", typeof(Animator)).GetComponent<Animator>();
-			var builder = model.GetComponent<PlayerBuilder>();
-			var view = player.GetComponent<PlayerView>();
-			var animator = player.GetComponent<PlayerAnimatorController>();
-			Set(builder, "_animator", model.GetComponent<Animator>());
-			Set(builder, "_bikeAnimator", bike);
-			Set(player.GetComponent<PlayerController>(), "_view", view);
-			Set(view, "_builder", builder);
-			Set(view, "_animator", animator);
-			Set(view, "_bonusController", player.GetComponent<BonusController>());
-			Set(animator, "_controller", player.GetComponent<PlayerController>());
-			Set(animator, "_animator", model.GetComponent<Animator>());
-			Set(animator, "_bikeAnimator", bike);
-			var empty = new GameObject("empty", typeof(PlayerSplineAnimator), typeof(CrystalDropper), typeof(PlayerBehaviour));
-			Set(view, "_playerSplineAnimator", empty.GetComponent<PlayerSplineAnimator>());
-			Set(view, "_crystalDropper", empty.GetComponent<CrystalDropper>());
-			Set(animator, "_playerBehaviour", empty.GetComponent<PlayerBehaviour>());
-			UnityEngine.Object.DestroyImmediate(empty);
+			AddRefillPopup(root, templates);
 		}
 
 		private static void Scene_EndlessLevel01(GameObject root)
@@ -96,8 +65,7 @@ namespace BloomixQuest.Host
 			Set(game.GetComponent<GameView>(), "_endlessHUDController", hud.GetComponent<EndlessHUDController>());
 			Set(view, "_fadeTexture", Add(hud, "Fade", typeof(tk2dSprite)).GetComponent<tk2dSprite>());
 			var start = Add(hud, "PanelStart", typeof(PanelStartController), typeof(PanelStartView));
-			Add(start, "Countdown", typeof(StartCountdownController), typeof(StartCountdownView), typeof(Animator));
-			Set(start.GetComponent<PanelStartView>(), "_countdownController", start.GetComponentInChildren<StartCountdownController>());
+			AddStartCountdown(start);
 			Set(view, "_panelStartController", start.GetComponent<PanelStartController>());
 
 			var inGame = Add(hud, "EndlessPanelInGame", typeof(EndlessPanelInGameController), typeof(EndlessPanelInGameView));
@@ -106,10 +74,7 @@ namespace BloomixQuest.Host
 			Set(view, "_endlessPanelInGame", inGame.GetComponent<EndlessPanelInGameController>());
 
 			var pause = Add(hud, "EndlessPanelPause", typeof(EndlessPanelPauseController), typeof(EndlessPanelPauseView));
-			var upgrades = Add(pause, "UpgradeStore", typeof(UpgradeStoreController), typeof(UpgradeStoreView));
-			Add(Add(upgrades, "MagicTab", typeof(ShopTabController), typeof(ShopTabView)), "TabIcon", typeof(TabIconController), typeof(TabIconView));
-			upgrades.SetActive(false);
-			Add(pause, "ShopInGame", typeof(ShopInGameController), typeof(ShopInGameView)).SetActive(false);
+			AddPauseShops(pause);
 			Set(pause.GetComponent<EndlessPanelPauseView>(), "_playerScores", EndlessScores(pause, "PauseScores"));
 			Set(view, "_endlessPanelGamePause", pause.GetComponent<EndlessPanelPauseController>());
 
@@ -124,9 +89,7 @@ namespace BloomixQuest.Host
 			EndlessLabels(popup.GetComponent<PopupContinueEndlessView>());
 			var templates = Add(root, "EndlessTemplates");
 			templates.SetActive(false);
-			var refill = Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
-			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
-				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
+			AddRefillPopup(root, templates);
 
 			// The first track (AddLevel's) hands on to chunks like a chunk does; the chunk prefab
 			// waits under the inactive holder.
@@ -157,12 +120,7 @@ namespace BloomixQuest.Host
 			var chunk = new GameObject("Chunk", typeof(TrackDescription));
 			var description = chunk.GetComponent<TrackDescription>();
 			description.localPos = new[] { new Vector3(-LaneWidth, 0, 0), Vector3.zero, new Vector3(LaneWidth, 0, 0) };
-			var part = Add(chunk, "Part", typeof(TrackPart)).GetComponent<TrackPart>();
-			part.IAmFirstElement = true;
-			part.trackPartInfo = new TrackPartInfo();
-			part.maxTrackIndex = 2;
-			Add(part.gameObject, "Connection", typeof(PathConnection));
-			var spline = Add(part.gameObject, "Spline", typeof(Spline));
+			var spline = AddTrackPart(chunk);
 			for (int i = 0; i <= 4; i++)
 				Add(spline, "Node" + i, typeof(SplineNode)).transform.localPosition = new Vector3(0, 0, ChunkLength * i / 4);
 			description.Initialize();

@@ -56,26 +56,9 @@ namespace BloomixQuest.Tests
 			get { return AndroidInAppPurchaseManager.Client; }
 		}
 
-		private static void Tap(object view, string handler, params object[] arguments)
-		{
-			view.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(view, arguments);
-		}
-
-		/// <summary>
-		/// A child of an asleep (inactive) root: nothing wakes until the root is activated.
-		/// </summary>
-		private static GameObject Add(GameObject root, string name, params Type[] components)
-		{
-			var child = new GameObject(name);
-			child.transform.SetParent(root.transform, false);
-			foreach (Type component in components)
-				child.AddComponent(component);
-			return child;
-		}
-
 		private static TextMesh Label(GameObject owner, string name)
 		{
-			return Add(owner, name, typeof(TextMesh)).GetComponent<TextMesh>();
+			return SceneTable.AddUnder(owner, name, typeof(TextMesh)).GetComponent<TextMesh>();
 		}
 
 		/// <summary>
@@ -86,7 +69,7 @@ namespace BloomixQuest.Tests
 		{
 			var root = new GameObject("Purchases");
 			root.SetActive(false);
-			T view = Add(root, typeof(T).Name, typeof(T)).GetComponent<T>();
+			T view = SceneTable.AddUnder(root, typeof(T).Name, typeof(T)).GetComponent<T>();
 			if (setup != null)
 				setup(root, view);
 			if (asleep)
@@ -104,9 +87,9 @@ namespace BloomixQuest.Tests
 			var tab = Build<CrystalsTabView>((root, view) =>
 			{
 				var controller = view.gameObject.AddComponent<CrystalsTabController>();
-				var icon = Add(root, "TabIcon", typeof(BloomixQuest.UI.TabIconView), typeof(BloomixQuest.UI.TabIconController));
+				var icon = SceneTable.AddUnder(root, "TabIcon", typeof(BloomixQuest.UI.TabIconView), typeof(BloomixQuest.UI.TabIconController));
 				SceneTable.Set(controller, "_tabIconController", icon.GetComponent<BloomixQuest.UI.TabIconController>());
-				var row = Add(root, "CrystalsItem", typeof(CrystalsItemView), typeof(CrystalsItemController));
+				var row = SceneTable.AddUnder(root, "CrystalsItem", typeof(CrystalsItemView), typeof(CrystalsItemController));
 				foreach (string label in new[] { "_lblPrice", "_lbbShadowPrice", "_lblCrystalCount", "_lblShadowCrystalCount" })
 					SceneTable.Set(row.GetComponent<CrystalsItemView>(), label, Label(row, label));
 				SceneTable.Set(view, "_item", row.GetComponent<CrystalsItemController>());
@@ -143,7 +126,7 @@ namespace BloomixQuest.Tests
 			MapMenuView map = Build<MapMenuView>((root, view) =>
 			{
 				priceLabel = Label(root, "lblPrice");
-				button = Add(root, "btnUnlockChapter");
+				button = SceneTable.AddUnder(root, "btnUnlockChapter");
 				SceneTable.Set(view, "_lblUnlockChapterPrice", priceLabel);
 				SceneTable.Set(view, "_lblShadowUnlockChapterPrice", Label(root, "lblShadowPrice"));
 				SceneTable.Set(view, "_lblChapterName", Label(root, "lblName"));
@@ -169,7 +152,7 @@ namespace BloomixQuest.Tests
 			Assert.Equal(Store.Inventory.GetProductDetails(Crystals500).LocalizedPrice, PriceLabel(first).text);
 			Assert.Equal(Store.Inventory.GetProductDetails("com.cytavan.draretec.100000crystals").LocalizedPrice, PriceLabel(Row(tab, 7)).text);
 
-			Tap(first, "OnBtnBuyCrystalPack");
+			Handlers.Tap(first, "OnBtnBuyCrystalPack");
 
 			BillingResult answer = Store.PurchaseAnswers.Single();
 			Assert.Equal(Crystals500, answer.Purchase.SKU);
@@ -184,7 +167,7 @@ namespace BloomixQuest.Tests
 		{
 			AppearanceItemView tile = SuitTile(SuitType.ActionSuit);
 
-			Tap(tile, "OnBuyBtn");
+			Handlers.Tap(tile, "OnBuyBtn");
 
 			Assert.Equal(ActionSuit, Store.PurchaseAnswers.Single().Purchase.SKU);
 			Assert.False(Store.PurchaseAnswers.Single().IsSuccess);
@@ -201,10 +184,10 @@ namespace BloomixQuest.Tests
 			int locked = LockedInChapter(2);
 			Assert.True(locked > 0);
 
-			Tap(map, "OnEnterChapterRegion", Chapter2);
+			Handlers.Tap(map, "OnEnterChapterRegion", Chapter2);
 			Assert.Equal(Store.Inventory.GetProductDetails(Chapter2).LocalizedPrice, price.text);
 			Assert.True(unlockButton.activeSelf);
-			Tap(map, "OnUnlockChapter");
+			Handlers.Tap(map, "OnUnlockChapter");
 
 			Assert.Equal(Chapter2, Store.PurchaseAnswers.Single().Purchase.SKU);
 			Assert.False(Store.PurchaseAnswers.Single().IsSuccess);
@@ -216,7 +199,7 @@ namespace BloomixQuest.Tests
 		{
 			var settings = Build<SettingsPanelView>(null, true);
 
-			Tap(settings, "OnBtnRestore");
+			Handlers.Tap(settings, "OnBtnRestore");
 
 			Assert.Equal("Unable to restore any purchases", AndroidMessage.Last.Message);
 			Assert.Equal(0, Model.Wallet.Gold);
@@ -239,13 +222,13 @@ namespace BloomixQuest.Tests
 			string succeeded = string.Empty;
 			Context.onSuccessPurchaseProduct += id => succeeded += id + ";";
 
-			Tap(Row(CrystalsTab(), 0), "OnBtnBuyCrystalPack");
-			Tap(SuitTile(SuitType.ActionSuit), "OnBuyBtn");
+			Handlers.Tap(Row(CrystalsTab(), 0), "OnBtnBuyCrystalPack");
+			Handlers.Tap(SuitTile(SuitType.ActionSuit), "OnBuyBtn");
 			TextMesh price;
 			GameObject button;
 			MapMenuView map = ChapterPanel(out price, out button);
-			Tap(map, "OnEnterChapterRegion", Chapter2);
-			Tap(map, "OnUnlockChapter");
+			Handlers.Tap(map, "OnEnterChapterRegion", Chapter2);
+			Handlers.Tap(map, "OnUnlockChapter");
 
 			Assert.Equal(Crystals500 + ";" + ActionSuit + ";" + Chapter2 + ";", succeeded);
 			Assert.Equal(500, Model.Wallet.Gold);
