@@ -303,8 +303,7 @@ namespace BloomixQuest.Host
 			var flightBar = Add(Add(Add(hud, "FlightPanel"), "FlightBarFrame"), "FlightBar", typeof(tk2dSlicedSprite));
 			Set(hudView, "_flightBar", flightBar.GetComponent<tk2dSlicedSprite>());
 			var start = Add(hud, "PanelStart", typeof(PanelStartController), typeof(PanelStartView));
-			Add(start, "Countdown", typeof(StartCountdownController), typeof(StartCountdownView), typeof(Animator));
-			Set(start.GetComponent<PanelStartView>(), "_countdownController", start.GetComponentInChildren<StartCountdownController>());
+			AddStartCountdown(start);
 			var inGame = Add(hud, "PanelInGame", typeof(PanelInGameController), typeof(PanelInGameView));
 			Add(inGame, "BonusBar", typeof(BonusTimerController), typeof(BonusTimerView));
 			Set(inGame.GetComponent<PanelInGameView>(), "_lblCrystalCount", Add(inGame, "Crystals", typeof(TextMesh)).GetComponent<TextMesh>());
@@ -315,10 +314,7 @@ namespace BloomixQuest.Host
 			Set(tutorial.GetComponent<PanelTutorialView>(), "_hand", Add(tutorial, "Hand", typeof(Animation)));
 			Set(hudView, "_panelGameTutorial", tutorial.GetComponent<PanelTutorialController>());
 			var pause = Add(hud, "PanelPause", typeof(PanelPauseController), typeof(PanelPauseView));
-			var upgrades = Add(pause, "UpgradeStore", typeof(UpgradeStoreController), typeof(UpgradeStoreView));
-			Add(Add(upgrades, "MagicTab", typeof(ShopTabController), typeof(ShopTabView)), "TabIcon", typeof(TabIconController), typeof(TabIconView));
-			upgrades.SetActive(false);
-			Add(pause, "ShopInGame", typeof(ShopInGameController), typeof(ShopInGameView)).SetActive(false);
+			AddPauseShops(pause);
 			Set(pause.GetComponent<PanelPauseView>(), "_levelTask", AddLevelTask(pause, "PauseTask"));
 			var finish = Add(hud, "PanelFinish", typeof(PanelFinishController), typeof(PanelFinishView));
 			Set(finish.GetComponent<PanelFinishView>(), "_bossBeatenResultsPanel", AddLevelTask(finish, "BossResults"));

@@ -74,11 +74,6 @@ namespace BloomixQuest.Tests
 			Assert.True(done());
 		}
 
-		private static void AssertNoExceptions(TestGame game)
-		{
-			Assert.DoesNotContain("exception:", game.Output.ToString());
-		}
-
 		[Fact]
 		public void BattleWon_CrystalsGoToTheWalletTheLevelIsCompletedTheNextUnlockedAndTheMonsterCounted()
 		{
@@ -110,7 +105,7 @@ namespace BloomixQuest.Tests
 				Assert.True(Battle.View.HUDView.PanelGameFinish.gameObject.activeSelf);
 				Assert.Equal(LevelStatus.Completed, Model.GetLevelItem(typeof(ch_01_lvl_09)).Status);
 				Assert.Equal("ch_01_lvl_09", MissionData.Load().monsterName);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 			using (var game = new TestGame(data).Start(1))
 			{
@@ -140,7 +135,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal(0, Model.Wallet.Gold);
 				Assert.Equal(2, game.Output.ToString().Split("scene loaded: ch_01_lvl_09").Length - 1);
 				Assert.Equal(State.None, Battle.Model.CurrentState);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -163,7 +158,7 @@ namespace BloomixQuest.Tests
 				RunUntil(game, () => Battle.Model.CurrentState == State.Completed, 40);
 				Engine.Step(150);
 				Assert.True(Battle.View.HUDView.PanelGameFinish.gameObject.activeSelf);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -196,7 +191,7 @@ namespace BloomixQuest.Tests
 				heads.OnLeftHeadAttackEvent();
 				heads.OnCentralHeadAttackEvent();
 				Assert.Equal(bullets + 2, GameObject.FindGameObjectsWithTag("bullet").Length);
-				AssertNoExceptions(game);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
