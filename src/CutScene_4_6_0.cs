@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain.Game.UI;
 
@@ -60,7 +59,7 @@ public class CutScene_4_6_0 : MonoBehaviour {
         float waitTime = 0.1f;
         yield return new WaitForSeconds(waitTime);
 
-        _view.Builder.SetSuit(AppController.Instance.Model.MissionSetting.Suit.Type);
+        _view.Builder.SetSuit((SuitType)CytaVan.Core.GameStatisticNew.Instance.Player.SelectedSuit);
 
 
 
@@ -117,7 +116,7 @@ public class CutScene_4_6_0 : MonoBehaviour {
         float waitTime = 0.9f;
         yield return new WaitForSeconds(waitTime);
         
-        playerBuilder.SetTransformation(TransformType.Serenix);
+        playerBuilder.SetTransformation((TransformType)Player.PTransformation.Serenix);
         playerTransformationEffect.SetActive(true);
         soundMediator.SendMessage("PlaySoundSFX", "Transformation");
         

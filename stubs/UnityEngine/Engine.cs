@@ -225,6 +225,7 @@ namespace UnityEngine
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && go.GetComponent(t) == null && !t.IsAbstract) AddComponent(go, t);
             Component c = (Component)Activator.CreateInstance(type, true);
+            EmptyCollections(c);
             Attach(go, c);
             if (c is MonoBehaviour) RefreshBehaviour((MonoBehaviour)c);
             return c;
@@ -948,6 +949,18 @@ namespace UnityEngine
             List<Component> scripts = new List<Component>();
             root.Collect(typeof(MonoBehaviour), scripts, true, true);
             foreach (Component c in scripts) WireFields(c, root.m_transform.root.m_gameObject, cache, 0);
+        }
+
+        // The serializer gives a new component's serialized arrays and lists an empty value.
+        static void EmptyCollections(Component c)
+        {
+            foreach (FieldInfo f in SerializedFields(c.GetType()))
+            {
+                if (f.GetValue(c) != null) continue;
+                Type ft = f.FieldType;
+                if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                else if (IsList(ft)) f.SetValue(c, Activator.CreateInstance(ft));
+            }
         }
 
         static void WireFields(object target, GameObject owner, Dictionary<Type, Component> cache, int depth)

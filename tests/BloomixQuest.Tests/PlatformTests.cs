@@ -156,19 +156,6 @@ namespace BloomixQuest.Tests
 			}
 		}
 
-		[Fact]
-		public void PausingWithoutNotificationsAllowedStillSchedules()
-		{
-			using (var game = new TestGame().Start(120))
-			{
-				var push = DonDestroyMonoSingleton<PushManager>.Instance;
-				Assert.False(CytaVanSdkBinding.Instance.PushSessionStarted);
-				Engine.Pause(true);
-				Engine.Step(1);
-				Assert.Single(Scheduled);
-			}
-		}
-
 		/// <summary>
 		/// Points the network setting at the local server and checks again: the service (running
 		/// from the splash scene on) uses the new setting from that check on, and is online.

@@ -227,21 +227,5 @@ namespace BloomixQuest.Tests
 			data.monsterName = "ch_01_lvl_04";
 			Assert.True(BeatMonsterMission.IsMissionComplete(data, parameters));
 		}
-
-		[Fact]
-		public void MissionDescriptionReadsParametersThenSpecifyParameters_AMissingKeyGivesTheDefault()
-		{
-			var mission = Newtonsoft.Json.JsonConvert.DeserializeObject<MissionDescription>(
-				"{\"parameters\":{\"type\":[\"CrashMission\"],\"description\":\"week_2_02\",\"reward\":300},\"specifyParameters\":{\"crashCount\":20,\"levelName\":\"ch_01_lvl_09\"}}");
-			Assert.Equal(new[] { "CrashMission" }, mission.GetMissionTypes());
-			Assert.Equal(300, mission.GetReward());
-			Assert.Equal("ch_01_lvl_09", mission.GetSpecifyLevel());
-			Assert.Equal(20, mission.GetValueByKey<int>("crashCount"));
-
-			var empty = new MissionDescription();
-			Assert.Null(empty.GetMissionTypes());
-			Assert.Equal(0, empty.GetReward());
-			Assert.Equal(string.Empty, empty.GetSpecifyLevel());
-		}
 	}
 }

@@ -1,3 +1,5 @@
+// Plain stand-in for the game's cloud save of its statistics (a sign-in service's saved games): no cloud
+// is reached; the last save is kept in memory.
 using UnityEngine;
 
 namespace CytaVan.Core

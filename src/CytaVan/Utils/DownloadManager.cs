@@ -55,7 +55,7 @@ namespace CytaVan.Utils
         public int bundlesToDownload;
         public int numberOfDownloadedBundles;
 
-        public List<string> taskForDownloads = new List<string>();
+        public List<string> taskForDownloads;
 
         /// <summary>
         /// Creates a LoadAssets child each time this component is enabled; every download and level
@@ -98,7 +98,8 @@ namespace CytaVan.Utils
         }
 
         /// <summary>
-        /// Replaces the pending list rather than appending to it.
+        /// Replaces the pending list rather than appending to it; taskForDownloads must already
+        /// exist, or Clear throws.
         /// </summary>
         public void LoadBundlesWithDownloadScene( string[] _bundlesToDownload, Type _nextScene) {
             taskForDownloads.Clear();

@@ -57,7 +57,7 @@ namespace BloomixQuest.UI.Popup
 		{
 			if (_showInGame)
 			{
-				// The endless continue price grows with the collide count and stays at the last
+				// The n-th collide costs the n-th endless continue price, which stays at the last
 				// entry of the table. For example, with 3 prices and 5 collides, prices[2] is
 				// used.
 				if (MonoSingleton<AppController>.Instance.GetCurrentGameLevel().Type == LevelType.Endless)
@@ -65,13 +65,13 @@ namespace BloomixQuest.UI.Popup
 					var price = 0;
 					var model = _gameController.View.EndlessHUDController.Model;
 					var colides = model.Collides;
-					if (colides >= model.CollidePrices.Length)
+					if (colides > model.CollidePrices.Length)
 					{
 						price = model.CollidePrices[model.CollidePrices.Length - 1];
 					}
 					else
 					{
-						price = model.CollidePrices[colides];
+						price = model.CollidePrices[colides <= 0 ? 0 : colides - 1];
 					}
 
 					if (_gameController.View.EndlessHUDController.Model.IsGameFinished)
