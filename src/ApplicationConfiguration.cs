@@ -19,21 +19,4 @@ public static class ApplicationConfiguration
 	{
 		get { return Application.version; }
 	}
-
-	/// <summary>
-	/// The bundle version as one number: its digits in order, so "1.2.5" is 125; 0 without digits.
-	/// </summary>
-	public static int applicationBundleVersionDigitalFormat
-	{
-		get
-		{
-			int result = 0;
-			foreach (char c in applicationBundleVersion)
-			{
-				if (c >= '0' && c <= '9')
-					result = result * 10 + (c - '0');
-			}
-			return result;
-		}
-	}
 }

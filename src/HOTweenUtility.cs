@@ -3,21 +3,10 @@ using Holoville.HOTween;
 using UnityEngine;
 
 /// <summary>
-/// Small HOTween recipes used by the menus and HUD: pulsing buttons, timers, sprite swaps and
-/// buttons that pop in and out.
+/// Small HOTween recipes used by the menus and HUD: pulsing buttons and timers.
 /// </summary>
 public static class HOTweenUtility
 {
-	/// <summary>
-	/// Length of each half of a FadeTo swap, in seconds.
-	/// </summary>
-	private const float SpriteFadeTime = 0.13f;
-
-	/// <summary>
-	/// Delay between two buttons of ShowButtons2 / HideButtons2, in seconds.
-	/// </summary>
-	private const float ButtonsStagger = 0.05f;
-
 	/// <summary>
 	/// Holds the value a timer tween runs on.
 	/// </summary>
@@ -65,55 +54,5 @@ public static class HOTweenUtility
 					onComplete();
 			});
 		return HOTween.To(new TimerTarget(), time, parms);
-	}
-
-	/// <summary>
-	/// Fades the sprite out, swaps it to spriteName and fades it back in.
-	/// </summary>
-	public static void FadeTo(UISprite sprite, string spriteName)
-	{
-		HOTween.Kill(sprite);
-		HOTween.To(sprite, SpriteFadeTime, new TweenParms().Prop("alpha", 0f).OnComplete(() =>
-		{
-			sprite.spriteName = spriteName;
-			HOTween.To(sprite, SpriteFadeTime, new TweenParms().Prop("alpha", 1f));
-		}));
-	}
-
-	/// <summary>
-	/// Activates the buttons and grows each from nothing to full size over time seconds, one
-	/// after another.
-	/// </summary>
-	public static void ShowButtons2(GameObject[] buttons, float time)
-	{
-		for (int i = 0; i < buttons.Length; i++)
-		{
-			GameObject button = buttons[i];
-			HOTween.Kill(button.transform);
-			button.SetActive(true);
-			button.transform.localScale = Vector3.zero;
-			HOTween.To(button.transform, time, new TweenParms()
-				.Prop("localScale", Vector3.one)
-				.Ease(EaseType.EaseOutBack)
-				.Delay(i * ButtonsStagger));
-		}
-	}
-
-	/// <summary>
-	/// Shrinks the buttons to nothing over time seconds, one after another, and deactivates each
-	/// when it is gone.
-	/// </summary>
-	public static void HideButtons2(GameObject[] buttons, float time)
-	{
-		for (int i = 0; i < buttons.Length; i++)
-		{
-			GameObject button = buttons[i];
-			HOTween.Kill(button.transform);
-			HOTween.To(button.transform, time, new TweenParms()
-				.Prop("localScale", Vector3.zero)
-				.Ease(EaseType.EaseInBack)
-				.Delay(i * ButtonsStagger)
-				.OnComplete(() => button.SetActive(false)));
-		}
 	}
 }

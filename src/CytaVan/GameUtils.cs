@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using System.Security.Cryptography;
 using Holoville.HOTween;
 using PathologicalGames;
 using UnityEngine;
@@ -302,54 +300,7 @@ namespace CytaVan
 
 		#endregion
 
-		#region Hash
-
-		/// <summary>
-		/// True when the MD5 of the file equals md5; false when the file cannot be read.
-		/// </summary>
-		public static bool CheckHash(string filePath, byte[] md5)
-		{
-			try
-			{
-				return CheckHash(File.ReadAllBytes(filePath), md5);
-			}
-			catch (Exception ex)
-			{
-				MonoLog.LogError(MonoLog.Channel.Exception, "GameUtils::CheckHash " + ex.Message);
-				return false;
-			}
-		}
-
-		public static bool CheckHash(byte[] data, byte[] md5)
-		{
-			if (data == null || md5 == null)
-				return false;
-
-			byte[] hash;
-			using (MD5 hasher = MD5.Create())
-			{
-				hash = hasher.ComputeHash(data);
-			}
-
-			if (hash.Length != md5.Length)
-				return false;
-
-			for (int i = 0; i < hash.Length; i++)
-			{
-				if (hash[i] != md5[i])
-					return false;
-			}
-			return true;
-		}
-
-		#endregion
-
 		#region Platform
-
-		public static bool IsAndroid()
-		{
-			return true;
-		}
 
 		public static bool IsAmazon()
 		{

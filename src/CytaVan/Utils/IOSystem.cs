@@ -83,15 +83,6 @@ namespace CytaVan.Utils
             }
         }
 
-
-        /// <summary>
-        /// Writes the bytes as given (no coding); same rules as SaveBytes.
-        /// </summary>
-        public static void SaveToFile(string path, string fileName, ref byte[] data, bool replaceIfExist = false)
-        {
-            SaveBytes(path, fileName, ref data, replaceIfExist, false);
-        }
-
         #endregion
 
         #region Helpers
@@ -233,29 +224,6 @@ namespace CytaVan.Utils
             string result = System.Text.Encoding.ASCII.GetString(loadedBytesArrayForDeserialize);
 
             return result;
-        }
-
-
-        /// <summary>
-        /// The file's bytes exactly as stored, without decoding; null for a missing file or a
-        /// read error. The caller decodes them.
-        /// </summary>
-        public static byte[] ReadFile(string path, string fileName)
-        {
-            string fullFileName = FullFileName(path, fileName);
-
-            try
-            {
-                if (!new FileInfo(fullFileName).Exists)
-                    return null;
-
-                return File.ReadAllBytes(fullFileName);
-            }
-            catch (System.Exception ex)
-            {
-                Debug.LogError("IOSystem::ReadFile(string path, string fileName) Exception " + ex.ToString());
-                return null;
-            }
         }
 
         #endregion
