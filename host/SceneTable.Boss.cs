@@ -300,15 +300,7 @@ namespace BloomixQuest.Host
 			var hpFill = Add(Add(Add(hud, "BossHP"), "BossHPFrame"), "BossHPFill", typeof(tk2dSlicedSprite));
 			Set(hudView, "_bossHPFill", hpFill.GetComponent<tk2dSlicedSprite>());
 			Set(hudView, "_bossBattleAttackCollider", Add(hud, "BossBattleAttackCollider"));
-			var flightBar = Add(Add(Add(hud, "FlightPanel"), "FlightBarFrame"), "FlightBar", typeof(tk2dSlicedSprite));
-			Set(hudView, "_flightBar", flightBar.GetComponent<tk2dSlicedSprite>());
-			var start = Add(hud, "PanelStart", typeof(PanelStartController), typeof(PanelStartView));
-			AddStartCountdown(start);
-			var inGame = Add(hud, "PanelInGame", typeof(PanelInGameController), typeof(PanelInGameView));
-			Add(inGame, "BonusBar", typeof(BonusTimerController), typeof(BonusTimerView));
-			Set(inGame.GetComponent<PanelInGameView>(), "_lblCrystalCount", Add(inGame, "Crystals", typeof(TextMesh)).GetComponent<TextMesh>());
-			Set(inGame.GetComponent<PanelInGameView>(), "_lblLevelTimer", Add(inGame, "Timer", typeof(TextMesh)).GetComponent<TextMesh>());
-			Set(inGame.GetComponent<PanelInGameView>(), "_lblQuestObjectsCount", Add(inGame, "QuestItems", typeof(TextMesh)).GetComponent<TextMesh>());
+			AddRunPanels(hud);
 			var tutorial = Add(hud, "PanelTutorial", typeof(PanelTutorialController), typeof(PanelTutorialView));
 			Set(tutorial.GetComponent<PanelTutorialView>(), "_tipLabel", Add(tutorial, "Tip", typeof(TextMesh)).GetComponent<TextMesh>());
 			Set(tutorial.GetComponent<PanelTutorialView>(), "_hand", Add(tutorial, "Hand", typeof(Animation)));

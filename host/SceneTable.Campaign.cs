@@ -56,15 +56,7 @@ namespace BloomixQuest.Host
 
 			var game = Add(root, "Game", typeof(GameController), typeof(GameView));
 			var hud = Add(game, "CampaignHUD", typeof(CampaignHUDController), typeof(CampaignHUDView));
-			var flightBar = Add(Add(Add(hud, "FlightPanel"), "FlightBarFrame"), "FlightBar", typeof(tk2dSlicedSprite));
-			Set(hud.GetComponent<CampaignHUDView>(), "_flightBar", flightBar.GetComponent<tk2dSlicedSprite>());
-			var start = Add(hud, "PanelStart", typeof(PanelStartController), typeof(PanelStartView));
-			AddStartCountdown(start);
-			var inGame = Add(hud, "PanelInGame", typeof(PanelInGameController), typeof(PanelInGameView));
-			Add(inGame, "BonusBar", typeof(BonusTimerController), typeof(BonusTimerView));
-			Set(inGame.GetComponent<PanelInGameView>(), "_lblCrystalCount", Add(inGame, "Crystals", typeof(TextMesh)).GetComponent<TextMesh>());
-			Set(inGame.GetComponent<PanelInGameView>(), "_lblLevelTimer", Add(inGame, "Timer", typeof(TextMesh)).GetComponent<TextMesh>());
-			Set(inGame.GetComponent<PanelInGameView>(), "_lblQuestObjectsCount", Add(inGame, "QuestItems", typeof(TextMesh)).GetComponent<TextMesh>());
+			AddRunPanels(hud);
 			var pause = Add(hud, "PanelPause", typeof(PanelPauseController), typeof(PanelPauseView));
 			AddPauseShops(pause);
 			Set(pause.GetComponent<PanelPauseView>(), "_levelTask", AddLevelTask(pause, "PauseTask"));
@@ -80,6 +72,23 @@ namespace BloomixQuest.Host
 
 			Add(root, "PopupConfirm", typeof(PopupConfirmController), typeof(PopupConfirmView));
 			Add(root, "PopupContinue", typeof(PopupContinueController), typeof(PopupContinueView));
+		}
+
+		/// <summary>
+		/// The level HUD's flight bar, start panel (with its countdown) and in-game panel (bonus
+		/// bar, crystals, timer and quest-item labels).
+		/// </summary>
+		private static void AddRunPanels(GameObject hud)
+		{
+			var flightBar = Add(Add(Add(hud, "FlightPanel"), "FlightBarFrame"), "FlightBar", typeof(tk2dSlicedSprite));
+			Set(hud.GetComponent<CampaignHUDView>(), "_flightBar", flightBar.GetComponent<tk2dSlicedSprite>());
+			var start = Add(hud, "PanelStart", typeof(PanelStartController), typeof(PanelStartView));
+			AddStartCountdown(start);
+			var inGame = Add(hud, "PanelInGame", typeof(PanelInGameController), typeof(PanelInGameView));
+			Add(inGame, "BonusBar", typeof(BonusTimerController), typeof(BonusTimerView));
+			Set(inGame.GetComponent<PanelInGameView>(), "_lblCrystalCount", Add(inGame, "Crystals", typeof(TextMesh)).GetComponent<TextMesh>());
+			Set(inGame.GetComponent<PanelInGameView>(), "_lblLevelTimer", Add(inGame, "Timer", typeof(TextMesh)).GetComponent<TextMesh>());
+			Set(inGame.GetComponent<PanelInGameView>(), "_lblQuestObjectsCount", Add(inGame, "QuestItems", typeof(TextMesh)).GetComponent<TextMesh>());
 		}
 
 		/// <summary>
