@@ -22,13 +22,8 @@ namespace BloomixQuest.Tests
 	/// The chapter 1 boss (ch_01_lvl_09) in the host's arena: three nodes round the Prickle
 	/// Monster, the player on node 0, the seal over the boss.
 	/// </summary>
-	public class BossTests
+	public class BossTests : GameTests
 	{
-		private static AppModel Model
-		{
-			get { return AppController.Instance.Model; }
-		}
-
 		private static BossBattleController Battle
 		{
 			get { return BossBattleFacade.Instance.Controller; }

@@ -18,23 +18,8 @@ namespace BloomixQuest.Tests
 	/// A campaign level (ch_01_lvl_01) on the host's short track: three crystals in the middle
 	/// lane, one in the right lane, the three quest items in the middle lane, the end trigger.
 	/// </summary>
-	public class CampaignTests
+	public class CampaignTests : GameTests
 	{
-		private static AppModel Model
-		{
-			get { return AppController.Instance.Model; }
-		}
-
-		private static CampaignHUDController Hud
-		{
-			get { return UnityEngine.Object.FindObjectOfType<CampaignHUDController>(); }
-		}
-
-		private static PlayerController Player
-		{
-			get { return UnityEngine.Object.FindObjectOfType<PlayerController>(); }
-		}
-
 		/// <summary>
 		/// Picks the level as the map's play button does, waits on the start panel and taps it
 		/// (what the start countdown ends with).

@@ -18,18 +18,8 @@ namespace BloomixQuest.Tests
 	/// trigger at the start, the trigger plays the sequence, the sequence's last event (FadeIn)
 	/// hands camera and control back and the level waits for the start tap.
 	/// </summary>
-	public class CutScenesTests
+	public class CutScenesTests : GameTests
 	{
-		private static CampaignHUDController Hud
-		{
-			get { return Object.FindObjectOfType<CampaignHUDController>(); }
-		}
-
-		private static PlayerController Player
-		{
-			get { return Object.FindObjectOfType<PlayerController>(); }
-		}
-
 		private static Camera PlayerCamera
 		{
 			get { return GameObject.Find("Main Camera").GetComponent<Camera>(); }

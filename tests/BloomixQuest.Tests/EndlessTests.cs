@@ -22,14 +22,9 @@ namespace BloomixQuest.Tests
 	/// of 60 m, each with three crystals in the middle lane and an obstacle in the left lane, and
 	/// each spawning the next one ahead.
 	/// </summary>
-	public class EndlessTests
+	public class EndlessTests : GameTests
 	{
-		private static AppModel Model
-		{
-			get { return AppController.Instance.Model; }
-		}
-
-		private static EndlessHUDController Hud
+		private static new EndlessHUDController Hud
 		{
 			get { return Object.FindObjectOfType<EndlessHUDController>(); }
 		}

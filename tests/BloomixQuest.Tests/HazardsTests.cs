@@ -20,23 +20,8 @@ namespace BloomixQuest.Tests
 	/// A campaign level (ch_01_lvl_02) with hazards and pick-ups on the host's track: see
 	/// SceneTable.Hazards for where each stands.
 	/// </summary>
-	public class HazardsTests
+	public class HazardsTests : GameTests
 	{
-		private static AppModel Model
-		{
-			get { return AppController.Instance.Model; }
-		}
-
-		private static CampaignHUDController Hud
-		{
-			get { return UnityEngine.Object.FindObjectOfType<CampaignHUDController>(); }
-		}
-
-		private static PlayerController Player
-		{
-			get { return UnityEngine.Object.FindObjectOfType<PlayerController>(); }
-		}
-
 		private static BonusController Bonuses
 		{
 			get { return Player.View.BonusController; }

@@ -15,11 +15,6 @@ namespace BloomixQuest.Tests
 	/// </summary>
 	internal static class Levels
 	{
-		private static PlayerController Player
-		{
-			get { return UnityEngine.Object.FindObjectOfType<PlayerController>(); }
-		}
-
 		/// <summary>
 		/// Picks the level as the map's play button does (the mission, the current and the last
 		/// played level), loads its scene and runs 120 frames.
@@ -41,9 +36,9 @@ namespace BloomixQuest.Tests
 		/// </summary>
 		public static void RunTo(float z, int frames)
 		{
-			for (int i = 0; i < frames && Player.transform.position.z < z; i++)
+			for (int i = 0; i < frames && GameTests.Player.transform.position.z < z; i++)
 				Engine.Step(1);
-			Assert.True(Player.transform.position.z >= z);
+			Assert.True(GameTests.Player.transform.position.z >= z);
 		}
 
 		/// <summary>

@@ -14,13 +14,8 @@ using Xunit;
 
 namespace BloomixQuest.Tests
 {
-	public class MapTests
+	public class MapTests : GameTests
 	{
-		private static AppModel Model
-		{
-			get { return AppController.Instance.Model; }
-		}
-
 		/// <summary>
 		/// Starts a game (past the tutorial start), lets the test set the saved model, then loads
 		/// the map as the main menu's Play button does.

@@ -20,23 +20,8 @@ namespace BloomixQuest.Tests
 	/// track: see SceneTable.Monsters for where each stands. The middle lane is free; each test
 	/// swipes into the lane of its hazard shortly before it.
 	/// </summary>
-	public class MonstersTests
+	public class MonstersTests : GameTests
 	{
-		private static AppModel Model
-		{
-			get { return AppController.Instance.Model; }
-		}
-
-		private static CampaignHUDController Hud
-		{
-			get { return UnityEngine.Object.FindObjectOfType<CampaignHUDController>(); }
-		}
-
-		private static PlayerController Player
-		{
-			get { return UnityEngine.Object.FindObjectOfType<PlayerController>(); }
-		}
-
 		private static int Crashes
 		{
 			get { return CommonFacade.Instance.Controller.ObstaclesCrashCount; }

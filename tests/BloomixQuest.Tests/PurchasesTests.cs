@@ -22,7 +22,7 @@ namespace BloomixQuest.Tests
 	/// the buy buttons are built here from their classes (the scenes that hold them belong to the
 	/// menu, map and shop parts); the buttons' handlers are called as a tap would.
 	/// </summary>
-	public class PurchasesTests : IDisposable
+	public class PurchasesTests : GameTests, IDisposable
 	{
 		private const string Crystals500 = "com.cytavan.draretec.500crystals";
 		private const string Chapter2 = "com.cytavan.draretec.chapter2";
@@ -39,11 +39,6 @@ namespace BloomixQuest.Tests
 		public void Dispose()
 		{
 			_game.Dispose();
-		}
-
-		private static AppModel Model
-		{
-			get { return AppController.Instance.Model; }
 		}
 
 		private static BloomixQuestPurchaseContext Context

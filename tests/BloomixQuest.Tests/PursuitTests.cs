@@ -17,18 +17,8 @@ namespace BloomixQuest.Tests
 	/// A pursuit level (ch_01_lvl_04) on the host's track: the monster waits in the middle lane ahead
 	/// of the start trigger, the battle trigger further on; the player stays in the middle lane.
 	/// </summary>
-	public class PursuitTests
+	public class PursuitTests : GameTests
 	{
-		private static AppModel Model
-		{
-			get { return AppController.Instance.Model; }
-		}
-
-		private static CampaignHUDController Hud
-		{
-			get { return UnityEngine.Object.FindObjectOfType<CampaignHUDController>(); }
-		}
-
 		private static PursuitMonsterMecanim Monster
 		{
 			get { return UnityEngine.Object.FindObjectOfType<PursuitMonsterMecanim>(); }

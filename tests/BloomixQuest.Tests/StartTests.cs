@@ -9,13 +9,8 @@ using Xunit;
 
 namespace BloomixQuest.Tests
 {
-	public class StartTests
+	public class StartTests : GameTests
 	{
-		private static AppModel Model
-		{
-			get { return AppController.Instance.Model; }
-		}
-
 		[Fact]
 		public void FirstStartReachesTheTutorialThroughTheLoadingScene_SecondStartReachesMainScene()
 		{

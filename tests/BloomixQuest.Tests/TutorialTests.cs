@@ -18,23 +18,8 @@ namespace BloomixQuest.Tests
 	/// checkpoints with their steps (swipe left, swipe right, jump, slide, tap, flight, puzzle),
 	/// the obstacles behind them and the completion trigger.
 	/// </summary>
-	public class TutorialTests
+	public class TutorialTests : GameTests
 	{
-		private static AppModel Model
-		{
-			get { return AppController.Instance.Model; }
-		}
-
-		private static CampaignHUDController Hud
-		{
-			get { return Object.FindObjectOfType<CampaignHUDController>(); }
-		}
-
-		private static PlayerController Player
-		{
-			get { return Object.FindObjectOfType<PlayerController>(); }
-		}
-
 		private static TextMesh Tip
 		{
 			get { return Hud.View.PanelGameTutorial.View.TipLabel; }
