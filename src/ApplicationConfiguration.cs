@@ -10,11 +10,6 @@ public static class ApplicationConfiguration
 		get { return Application.productName; }
 	}
 
-	public static string applicationBundleVersion
-	{
-		get { return Application.version; }
-	}
-
 	public static string applicationFullVersion
 	{
 		get { return Application.version; }

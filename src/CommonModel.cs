@@ -30,6 +30,11 @@ public class CommonModel : IGameModel
         set { _isGameFinished = value; }
     }   
 
+    public bool IsLevelEnded
+    {
+        get { return _isGameFinished; }
+    }
+
     public int CommonCrystalsCollected
     {
         get {return _commonCrystalsCollected;}

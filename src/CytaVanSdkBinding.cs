@@ -12,7 +12,6 @@ public class CytaVanSdkBinding : DonDestroyMonoSingleton<CytaVanSdkBinding>
 	public bool RichMediaSessionStarted { get; private set; }
 	public bool PushSessionStarted { get; private set; }
 	public bool NetworkStateNotificationStarted { get; private set; }
-	public string LastRichMediaPlacement { get; private set; }
 
 	public void AMEnableApplicationNotification()
 	{
@@ -28,15 +27,6 @@ public class CytaVanSdkBinding : DonDestroyMonoSingleton<CytaVanSdkBinding>
 	public void AMRichMediaStartSessionWithOptions(bool autoShow, bool testMode, string userId, string orientation)
 	{
 		RichMediaSessionStarted = true;
-	}
-
-	/// <summary>
-	/// Shows nothing unless a rich-media session was started.
-	/// </summary>
-	public void AMRichMediaShow(string placement)
-	{
-		if (RichMediaSessionStarted)
-			LastRichMediaPlacement = placement;
 	}
 
 	public void AMPushServiceStartSession(int appId, string apiKey, string senderId)

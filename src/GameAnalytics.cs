@@ -2,8 +2,8 @@ using System;
 using CytaVan.Core;
 
 /// <summary>
-/// Singleton kept across scene loads. Every logging method is static and has an empty body, so
-/// calls cost nothing and record nothing.
+/// Singleton kept across scene loads. Every logging method has an empty body, so calls cost
+/// nothing and record nothing.
 /// </summary>
 public class GameAnalytics : DonDestroyMonoSingleton<GameAnalytics> {
 
@@ -60,6 +60,10 @@ public class GameAnalytics : DonDestroyMonoSingleton<GameAnalytics> {
 	}
 
 	public static void LogInApp(string transactionId, string name, string SKU, float price, int quantity = 1, string category = "", string currencyCode = "")
+	{
+	}
+
+	public void TrackEndTutorial(bool isCompleted, int collideCount)
 	{
 	}
 

@@ -7,6 +7,7 @@ using BossBattle;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using UnityEngine;
+using UnityEngine.Serialization;
 using Timer = System.Timers.Timer;
 
 #endregion

@@ -2,6 +2,7 @@
 
 using CytaVan;
 using CytaVan.Core;
+using BloomixQuest.Game.Tutorial;
 using UnityEngine;
 
 #endregion

@@ -6,6 +6,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using CytaVan.Core.DailyMission;
 using Holoville.HOTween;
+using CytaVan.Core.Levels;
+using Terg.SuperBehaviour;
 
 
 

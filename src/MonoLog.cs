@@ -16,15 +16,11 @@ public static class MonoLog
 		Core,
 		Exception,
 		Game,
-		GameCenter,
-		Menu,
-		Network,
 		Player,
 		Pursuit,
 		Puzzle,
 		Quality,
-		Statistic,
-		Store
+		Statistic
 	}
 
 	public static void Log(Channel channel, object message)

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using CytaVan;
 using CytaVan.Core;
+using CytaVan.Core.MissionSystem;
 using Holoville.HOTween;
 using UnityEngine;
 

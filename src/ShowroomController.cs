@@ -1,6 +1,6 @@
 using CytaVan;
 using CytaVan.Core;
-using static Player;
+using Player;
 using UnityEngine;
 using Draretec.Domain;
 

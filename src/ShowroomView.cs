@@ -5,7 +5,7 @@ using CytaVan.Core;
 using Holoville.HOTween;
 using UnityEngine;
 using Draretec.Domain;
-using static Player;
+using Player;
 
 /// <summary>
 /// Showroom screen: builds the item grid, shows the selected item's buy or unlocked state, and

@@ -1,5 +1,5 @@
 using UnityEngine;
-using static Player;
+using Player;
 using CytaVan;
 using CytaVan.Core;
 using Draretec.Domain;

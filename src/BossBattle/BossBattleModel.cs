@@ -1,3 +1,4 @@
+using SBS;
 using CytaVan.Domain.Observer;
 using CytaVan.Core;
 using CytaVan;
