@@ -285,7 +285,7 @@ namespace BloomixQuest.Host
 			Set(view, "_bossPuzzlePrefab", puzzle);
 
 			AddBossHud(root, view);
-			Add(root, "PopupConfirm", typeof(PopupConfirmController), typeof(PopupConfirmView));
+			AddLevelPopups(root);
 		}
 
 		/// <summary>
@@ -313,8 +313,8 @@ namespace BloomixQuest.Host
 			Set(finish.GetComponent<PanelFinishView>(), "_bossBeatenNewBestResultsPanel", AddLevelTask(finish, "BossNewBestResults"));
 			Set(finish.GetComponent<PanelFinishView>(), "_btnComplete", Add(finish, "BtnComplete"));
 			Set(finish.GetComponent<PanelFinishView>(), "_btnNextMission", Add(finish, "BtnNextMission"));
-			var defeat = Add(hud, "PanelDefeat", typeof(PanelDefeatController), typeof(PanelDefeatView));
-			Set(defeat.GetComponent<PanelDefeatView>(), "_levelTask", AddLevelTask(defeat, "DefeatTask"));
+			AddShareButtons(finish);
+			AddDefeatPanel(hud);
 			Add(hud, "PauseHud", typeof(PauseHudController), typeof(PauseHudView));
 			battle.HUDView = hudView;
 		}

@@ -63,15 +63,50 @@ namespace BloomixQuest.Host
 			var finish = Add(hud, "PanelFinish", typeof(PanelFinishController), typeof(PanelFinishView));
 			Set(finish.GetComponent<PanelFinishView>(), "_defaultResultsPanel", AddLevelTask(finish, "Results"));
 			Set(finish.GetComponent<PanelFinishView>(), "_newBestResultsPanel", AddLevelTask(finish, "NewBestResults"));
-			var defeat = Add(hud, "PanelDefeat", typeof(PanelDefeatController), typeof(PanelDefeatView));
-			Set(defeat.GetComponent<PanelDefeatView>(), "_levelTask", AddLevelTask(defeat, "DefeatTask"));
+			AddShareButtons(finish);
+			AddDefeatPanel(hud);
 			Add(hud, "PauseHud", typeof(PauseHudController), typeof(PauseHudView));
 
 			// What other level types hold; present but off in a campaign level.
 			Add(root, "OtherLevelTypes", typeof(PursuitMonsterMecanim), typeof(PlayerBehaviour), typeof(BossBattleController)).SetActive(false);
 
-			Add(root, "PopupConfirm", typeof(PopupConfirmController), typeof(PopupConfirmView));
+			AddLevelPopups(root);
 			Add(root, "PopupContinue", typeof(PopupContinueController), typeof(PopupContinueView));
+		}
+
+		/// <summary>
+		/// The popups every level scene (campaign, pursuit, boss, endless) holds: confirm, the
+		/// unlock popup of the defeat panel's Next with the refill popup it opens when crystals
+		/// are short, and the completed weekly mission.
+		/// </summary>
+		private static void AddLevelPopups(GameObject root)
+		{
+			Add(root, "PopupConfirm", typeof(PopupConfirmController), typeof(PopupConfirmView));
+			AddUnlockLevelPopup(root);
+			var templates = Add(root, "PopupTemplates");
+			templates.SetActive(false);
+			AddRefillPopup(root, templates);
+			AddWeeklyMissionsCompletedPopup(root);
+		}
+
+		/// <summary>
+		/// The defeat panel with its goals and its own in-game shop.
+		/// </summary>
+		private static void AddDefeatPanel(GameObject hud)
+		{
+			var defeat = Add(hud, "PanelDefeat", typeof(PanelDefeatController), typeof(PanelDefeatView));
+			Set(defeat.GetComponent<PanelDefeatView>(), "_levelTask", AddLevelTask(defeat, "DefeatTask"));
+			Set(defeat.GetComponent<PanelDefeatView>(), "_shopIngame", AddInGameShop(defeat));
+		}
+
+		/// <summary>
+		/// The share and replay buttons of a results panel.
+		/// </summary>
+		private static void AddShareButtons(GameObject panel)
+		{
+			var share = Add(panel, "ShareButtons", typeof(ShareButtons));
+			Set(share.GetComponent<ShareButtons>(), "_shareButton", Add(share, "BtnShare", typeof(tk2dButton)).GetComponent<tk2dButton>());
+			Set(share.GetComponent<ShareButtons>(), "_replayKitButton", Add(share, "BtnReplay", typeof(tk2dButton)).GetComponent<tk2dButton>());
 		}
 
 		/// <summary>
@@ -108,7 +143,7 @@ namespace BloomixQuest.Host
 			var upgrades = Add(pause, "UpgradeStore", typeof(UpgradeStoreController), typeof(UpgradeStoreView));
 			Add(Add(upgrades, "MagicTab", typeof(ShopTabController), typeof(ShopTabView)), "TabIcon", typeof(TabIconController), typeof(TabIconView));
 			upgrades.SetActive(false);
-			Add(pause, "ShopInGame", typeof(ShopInGameController), typeof(ShopInGameView)).SetActive(false);
+			Set(pause.GetComponent<CytaVan.UI.UIView>(), "_shopIngame", AddInGameShop(pause));
 		}
 
 		/// <summary>

@@ -8,6 +8,7 @@ using BloomixQuest.Pathes;
 using BloomixQuest.UI;
 using BloomixQuest.UI.Game;
 using BloomixQuest.UI.Game.Endless;
+using BloomixQuest.UI.Game.Pause;
 using BloomixQuest.UI.MenuHud;
 using BloomixQuest.UI.Popup;
 using BloomixQuest.UI.Shops;
@@ -73,12 +74,17 @@ namespace BloomixQuest.Host
 			Set(inGame.GetComponent<EndlessPanelInGameView>(), "_bonusBars", new[] { Add(inGame, "BonusBar", typeof(BonusTimerController), typeof(BonusTimerView)).GetComponent<BonusTimerController>() });
 			Set(view, "_endlessPanelInGame", inGame.GetComponent<EndlessPanelInGameController>());
 
+			// The pause and results panels' header (the campaign HUD's one is off in this level).
+			var header = Add(hud, "PauseHud", typeof(PauseHudController), typeof(PauseHudView)).GetComponent<PauseHudController>();
 			var pause = Add(hud, "EndlessPanelPause", typeof(EndlessPanelPauseController), typeof(EndlessPanelPauseView));
 			AddPauseShops(pause);
 			Set(pause.GetComponent<EndlessPanelPauseView>(), "_playerScores", EndlessScores(pause, "PauseScores"));
+			Set(pause.GetComponent<EndlessPanelPauseView>(), "_panelHeader", header);
 			Set(view, "_endlessPanelGamePause", pause.GetComponent<EndlessPanelPauseController>());
 
 			var finish = Add(hud, "EndlessPanelFinish", typeof(EndlessPanelFinishController), typeof(EndlessPanelFinishView));
+			Set(finish.GetComponent<EndlessPanelFinishView>(), "_panelHeader", header);
+			AddShareButtons(finish);
 			Set(finish.GetComponent<EndlessPanelFinishView>(), "_myScores", new[] { EndlessScores(finish, "FinishScores") });
 			Set(finish.GetComponent<EndlessPanelFinishView>(), "_previousBest", new[] { Add(finish, "best", typeof(TextMesh)).GetComponent<TextMesh>() });
 			Set(view, "_endlessPanelGameFinish", finish.GetComponent<EndlessPanelFinishController>());
@@ -89,7 +95,6 @@ namespace BloomixQuest.Host
 			EndlessLabels(popup.GetComponent<PopupContinueEndlessView>());
 			var templates = Add(root, "EndlessTemplates");
 			templates.SetActive(false);
-			AddRefillPopup(root, templates);
 
 			// The first track (AddLevel's) hands on to chunks like a chunk does; the chunk prefab
 			// waits under the inactive holder.

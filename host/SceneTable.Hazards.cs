@@ -184,13 +184,10 @@ namespace BloomixQuest.Host
 		}
 
 		/// <summary>
-		/// What continuing after a defeat opens: the refill shop and the success popup.
+		/// What continuing after a defeat opens: the success popup (the refill shop is every level's).
 		/// </summary>
 		private static void AddContinuePopups(GameObject root)
 		{
-			var templates = Add(root, "Templates");
-			templates.SetActive(false);
-			AddRefillPopup(root, templates);
 			Add(root, "PopupContinueSuccess", typeof(PopupContinueSuccessController), typeof(PopupContinueSuccessView));
 		}
 	}

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using BloomixQuest.Scene;
 using BloomixQuest.UI;
@@ -32,13 +31,12 @@ namespace BloomixQuest.Host
 			Set(hud.GetComponent<MenuHudView>(), "_shadowHudTitle", AddLabel(hud, "title shadow"));
 			Add(root, "MenuInterrior", typeof(MenuInterriorGUIView));
 
-			// The map shop comes before the map window, so the map sets the HUD title last.
+			// The map shop (with the player its characters tab shows) comes before the map window,
+			// so the map sets the HUD title last.
 			var templates = Add(root, "MapTemplates");
 			templates.SetActive(false);
-			var shop = Add(root, "ShopMap", typeof(ShopMapController), typeof(ShopMapView)).GetComponent<ShopMapController>();
-			var characters = MapShopTab(shop.gameObject, templates, "Characters", typeof(CharactersTabController), typeof(CharactersTabView), typeof(CharactersItemController), typeof(CharactersItemView));
-			characters.gameObject.SetActive(false);
-			Set(shop, "_tabs", new List<ShopTabController> { characters });
+			ShowroomPlayer(root);
+			var shop = AddMapShop(root);
 
 			var goals = Add(root, "MissionGoals", typeof(MissionGoalsController), typeof(MissionGoalsView));
 			Set(goals.GetComponent<MissionGoalsView>(), "_mapShopController", shop);
@@ -66,13 +64,21 @@ namespace BloomixQuest.Host
 				for (int level = 1; level <= MapChapterLevels[chapter - 1]; level++)
 					AddLevelTile(tiles, string.Format("ch_{0:00}_lvl_{1:00}", chapter, level), new Vector3(chapter * 40 + level * 4, 0, 0));
 
+			AddUnlockLevelPopup(root);
+			AddRefillPopup(root, templates);
+		}
+
+		/// <summary>
+		/// The popup that sells a locked level (the map's tiles and the defeat panel's Next).
+		/// </summary>
+		private static void AddUnlockLevelPopup(GameObject root)
+		{
 			var unlock = Add(root, "PopupUnlockLevel", typeof(PopupUnlockLevelController), typeof(PopupUnlockLevelView));
 			var unlockView = unlock.GetComponent<PopupUnlockLevelView>();
 			Set(unlockView, "_priceForLevelUnlock", AddLabel(unlock, "price"));
 			Set(unlockView, "_shadowPriceForLevelUnlock", AddLabel(unlock, "price shadow"));
 			Set(unlockView, "_messageLevelUnlock", AddLabel(unlock, "message"));
 			Set(unlockView, "_shadowMessageLevelUnlock", AddLabel(unlock, "message shadow"));
-			AddRefillPopup(root, templates);
 		}
 
 		/// <summary>

@@ -123,9 +123,6 @@ namespace BloomixQuest.Host
 			Set(hud, "_bossHPFill", Add(Add(bossBar, "BossHPFrame"), "BossHPFill", typeof(tk2dSlicedSprite)).GetComponent<tk2dSlicedSprite>());
 			var tutorial = Add(hud.gameObject, "PanelTutorial", typeof(PanelTutorialController), typeof(PanelTutorialView));
 			Set(tutorial.GetComponent<PanelTutorialView>(), "_tipLabel", Add(tutorial, "Tip", typeof(TextMesh)).GetComponent<TextMesh>());
-
-			// Beating the monster may complete a weekly mission, which shows this popup.
-			AddWeeklyMissionsCompletedPopup(root);
 		}
 
 		/// <summary>

@@ -131,6 +131,43 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
+		public void DefeatPanelNext_ALockedNextLevelIsBoughtInTheUnlockPopup_ThenTheMapLoads()
+		{
+			using (var game = PlayLevel(new TestGame()))
+			{
+				// Past the quest items in the right lane: defeat at the end trigger.
+				Engine.Step(75);
+				game.Game.Run("swipe right");
+				Engine.Step(400);
+				Assert.True(Hud.View.PanelGameDefeat.gameObject.activeSelf);
+				Model.Wallet.Gold = 1200;
+
+				game.Game.Run("tap PanelDefeatView.OnBtnNextMission");
+				game.Game.Run("tap PopupUnlockLevelView.OnBuyLevelBtn");
+				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
+				Assert.Equal(200, Model.Wallet.Gold);
+				Engine.Step(120);
+				Assert.Equal("MapScene", SceneManager.GetActiveScene().name);
+				Levels.AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void FinishPanelShareButton_StartsTheFacebookController_ItsConsoleCommandsAnswer()
+		{
+			using (var game = PlayLevel(new TestGame()))
+			{
+				Engine.Step(400);
+				Assert.True(Hud.View.PanelGameFinish.gameObject.activeSelf);
+				game.Game.Run("tap ShareButtons.OnBtnShareClick");
+				Assert.NotNull(UnityEngine.Object.FindObjectOfType<CytaVan.Core.Facebook.FacebookController>());
+				game.Game.Run("console SendBrag");
+				Assert.Contains("console: Call SendBrag", game.Output.ToString());
+				Levels.AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
 		public void PauseStopsTime_ResumeGoesThroughTheStartPanel_RestartAndMainMenuAskFirst()
 		{
 			using (var game = PlayLevel(new TestGame()))

@@ -209,9 +209,9 @@ namespace BloomixQuest.Tests
 
 				game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
 				Engine.Step(300);
-				Hud.OnBtnPauseGame();
-				// The pause header's back button.
-				Hud.OnBtnBackToMainMenu();
+				game.Game.Run("tap EndlessHUDController.OnBtnPauseGame");
+				// The pause header's main-menu button.
+				game.Game.Run("tap PauseHudView.OnBtnMainMenuClick");
 				game.Game.Run("tap PopupConfirmView.OnBtnYesClick");
 				Engine.Step(120);
 				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);

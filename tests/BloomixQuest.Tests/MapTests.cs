@@ -115,6 +115,9 @@ namespace BloomixQuest.Tests
 				var shop = Active<ShopMapView>();
 				Assert.NotNull(shop);
 				Assert.Null(Active<MissionGoalsView>());
+				// Its characters tab scrolls to the first character and shows it in the showroom.
+				Engine.Step(30);
+				Levels.AssertNoExceptions(game);
 
 				Call(shop, "OnBtnStartGameClick");
 				Engine.Step(60);

@@ -130,6 +130,24 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
+		public void ACrystalPickedUpInALevelCompletesTheCrystalMission_ThePopupShowsAndItIsPaid()
+		{
+			using (var game = new TestGame().Start(120))
+			{
+				Levels.Enter(typeof(BloomixQuest.Scene.Game.ch_01_lvl_01));
+				game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+				for (int i = 0; i < 299; i++)
+					Manager.CystalPickUp();
+				int gold = AppController.Instance.Model.Wallet.Gold;
+				// The level's first crystal stands at z 10.
+				Levels.RunTo(11f, 100);
+				Assert.True(Popup.gameObject.activeSelf);
+				Assert.Equal(gold + 300, AppController.Instance.Model.Wallet.Gold);
+				Levels.AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
 		public void RidingTheDistanceCompletesTheDistanceMission()
 		{
 			using (var game = StartMainScene())
