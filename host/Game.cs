@@ -92,6 +92,12 @@ namespace BloomixQuest.Host
 				case "console":
 					Console(command.Substring(command.IndexOf("console") + 7).Trim());
 					break;
+				case "type":
+					TypeText(command.Substring(command.IndexOf("type") + 4).Trim());
+					break;
+				case "rateus":
+					RateUs(words.Length > 1 ? words[1] : null);
+					break;
 				case "quit":
 					return false;
 				default:
@@ -113,7 +119,15 @@ namespace BloomixQuest.Host
 		/// </summary>
 		public void Tap(string target)
 		{
-			// Type.Method@name: the instance on the object of that name or below it (one tile of many).
+			// Type.Method@name: the instance on the object of that name or below it (one tile of many);
+			// Type.Method#n: the n-th of them (one clone of many).
+			int nth = 1;
+			int hash = target.IndexOf('#');
+			if (hash >= 0)
+			{
+				nth = int.Parse(target.Substring(hash + 1));
+				target = target.Substring(0, hash);
+			}
 			string owner = null;
 			int at = target.IndexOf('@');
 			if (at >= 0)
@@ -129,10 +143,10 @@ namespace BloomixQuest.Host
 				_out.WriteLine("no type " + typeName);
 				return;
 			}
-			UnityEngine.Object instance = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault(o => owner == null || Named((Component)o, owner));
+			UnityEngine.Object instance = UnityEngine.Object.FindObjectsOfType(type).Where(o => owner == null || Named((Component)o, owner)).Skip(nth - 1).FirstOrDefault();
 			if (instance == null)
 			{
-				_out.WriteLine("no active " + typeName + (owner == null ? "" : " at " + owner));
+				_out.WriteLine("no active " + typeName + (owner == null ? "" : " at " + owner) + (hash < 0 ? "" : " #" + nth));
 				return;
 			}
 			MethodInfo method = null;
@@ -210,7 +224,39 @@ namespace BloomixQuest.Host
 		}
 
 		/// <summary>
-		/// The active scene, its active windows and popups, and the text of their labels.
+		/// Text typed into the active text input, as the keyboard gives it (empty: the field cleared).
+		/// </summary>
+		public void TypeText(string text)
+		{
+			var input = UnityEngine.Object.FindObjectOfType<tk2dUITextInput_NativeTextMesh>();
+			if (input == null)
+			{
+				_out.WriteLine("no active text input");
+				return;
+			}
+			input.Text = text;
+			Engine.Step(1);
+		}
+
+		/// <summary>
+		/// The player's answer to the rate-us popup that is up: rate, later or no.
+		/// </summary>
+		public void RateUs(string answer)
+		{
+			var popup = AndroidRateUsPopUp.Last;
+			int choice = Array.IndexOf(new[] { "rate", "later", "no" }, answer);
+			if (popup == null || popup.IsAnswered || choice < 0)
+			{
+				_out.WriteLine(choice < 0 ? "rateus rate|later|no" : "no rate-us popup");
+				return;
+			}
+			// In the plug-in's order: RATED, REMIND, DECLINED.
+			popup.Answer((AndroidDialogResult)choice);
+			Engine.Step(1);
+		}
+
+		/// <summary>
+		/// The active scene, its active windows and popups, the text of their labels and text inputs.
 		/// </summary>
 		public void Show()
 		{
@@ -220,12 +266,14 @@ namespace BloomixQuest.Host
 			foreach (var label in UnityEngine.Object.FindObjectsOfType<TextMesh>())
 				if (!string.IsNullOrEmpty(label.text))
 					_out.WriteLine("  label " + label.gameObject.name + ": " + label.text);
+			foreach (var input in UnityEngine.Object.FindObjectsOfType<tk2dUITextInput_NativeTextMesh>())
+				_out.WriteLine("  text input " + input.gameObject.name + ": " + input.Text);
 			ShowServices();
 		}
 
 		/// <summary>
-		/// What the game-service and Facebook stand-ins were asked: sign-in, UI shown, scores,
-		/// achievements and shares.
+		/// What the game-service, Facebook and Android stand-ins were asked: sign-in, UI shown, scores,
+		/// achievements, shares, purchases, messages, the rate-us popup, the last URL opened and mail composed.
 		/// </summary>
 		private void ShowServices()
 		{
@@ -238,12 +286,24 @@ namespace BloomixQuest.Host
 				_out.WriteLine("  score " + score.Value + " reported to " + score.Key);
 			foreach (var achievement in GooglePlayGames.PlayGamesPlatform.AchievementProgress)
 				_out.WriteLine("  achievement " + achievement.Key + ": " + achievement.Value + "%");
+			if (Facebook.Unity.FB.IsLoggedIn)
+				_out.WriteLine("  facebook: logged in as " + Facebook.Unity.AccessToken.CurrentAccessToken.UserId);
 			foreach (var share in Facebook.Unity.FB.Shares)
 				_out.WriteLine("  facebook " + share.Kind + " share: " + share.Title + " / " + share.Description + " / " + share.Link);
 			foreach (var answer in AndroidInAppPurchaseManager.Client.PurchaseAnswers)
 				_out.WriteLine("  store purchase " + answer.Purchase.SKU + ": " + (answer.IsSuccess ? "paid" : "not paid (response " + answer.Response + ")"));
 			if (AndroidMessage.Last != null)
 				_out.WriteLine("  android message: " + AndroidMessage.Last.Message);
+			var rateUs = AndroidRateUsPopUp.Last;
+			if (rateUs != null && !rateUs.IsAnswered)
+				_out.WriteLine("  rate-us popup: " + rateUs.Title + " / " + rateUs.Message + " [" + rateUs.YesButton + " | " + rateUs.LaterButton + " | " + rateUs.NoButton + "]");
+			if (Engine.OpenedUrls.Count > 0)
+				_out.WriteLine("  url opened: " + Engine.OpenedUrls[Engine.OpenedUrls.Count - 1]);
+			if (AndroidSocialGate.SentMails.Count > 0)
+			{
+				var mail = AndroidSocialGate.SentMails[AndroidSocialGate.SentMails.Count - 1];
+				_out.WriteLine("  mail composed to " + mail.Recipients + ": " + mail.Subject + " / " + mail.Body);
+			}
 		}
 
 		private Dictionary<string, DateTime> SnapshotFiles()

@@ -179,7 +179,6 @@ namespace BloomixQuest.Host
 			foreach (string character in new[] { "Bloom", "Flora", "Musa", "Roxy", "Stella", "Tecna" })
 				foreach (string size in new[] { "Small", "Middle", "Large" })
 					Engine.RegisterPrefab("PlayerAssembly/Prefabs/" + character + "FireBall" + size, prefab => prefab.AddComponent<ParticleSystem>());
-			Add(root, "Label", typeof(TextMesh));
 			Add(root, "Input", typeof(InputController));
 			Add(root, "Pause", typeof(PauseController)).tag = "PauseController";
 			// What other level types hold; present but off in a boss level.

@@ -44,8 +44,6 @@ namespace BloomixQuest.Host
 		/// </summary>
 		private static void AddLevel(GameObject root, float trackLength = TrackLength)
 		{
-			// The labels the table does not name share this blank one.
-			Add(root, "Label", typeof(TextMesh));
 			Add(root, "Common", typeof(CommonFacade), typeof(CommonController), typeof(CommonView));
 			Add(root, "Input", typeof(InputController));
 			Add(root, "Pause", typeof(PauseController));

@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): FB (Init, ActivateApp, publish log-in, log-out, AppRequest,
 // ShareLink, FeedShare, API, GetAppLink, FB.Mobile), AccessToken, HttpMethod, the result interfaces and delegates.
-// Nothing reaches Facebook. Init succeeds; log-in answers "cancelled" unless a test has set TestAnswerLoggedIn;
+// Nothing reaches Facebook. Init succeeds; log-in succeeds with a local user unless a test has set TestAnswerCancelled;
 // shares are recorded in FB.Shares and answer as posted; app requests are recorded in FB.AppRequests and answer
 // as cancelled; Graph API calls and app links answer with the error "offline". Callbacks run inside the call.
 using System;
@@ -81,8 +81,8 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        // Only a test's own call may set this to true: log-in then succeeds with a local token.
-        public static bool TestAnswerLoggedIn = false;
+        // Only a test's own call may set this to true: log-in then answers "cancelled".
+        public static bool TestAnswerCancelled = false;
 
         public static readonly List<FacebookShare> Shares = new List<FacebookShare>();
         public static readonly List<string> AppRequests = new List<string>();
@@ -98,7 +98,7 @@ namespace Facebook.Unity
         // For tests and the host: back to "not initialised, logged out", records cleared, switch off.
         public static void Reset()
         {
-            TestAnswerLoggedIn = false;
+            TestAnswerCancelled = false;
             IsInitialized = false;
             AccessToken.CurrentAccessToken = null;
             Shares.Clear();
@@ -164,7 +164,7 @@ namespace Facebook.Unity
         private static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             Result result;
-            if (TestAnswerLoggedIn)
+            if (!TestAnswerCancelled)
             {
                 AccessToken.CurrentAccessToken = new AccessToken("local-token", "local-user", permissions ?? new string[0]);
                 result = new Result(null, "{\"user_id\":\"local-user\"}", false);

@@ -983,6 +983,12 @@ namespace UnityEngine
                     GameObject blank = NewBlank(f.Name, owner);
                     fill = ft == typeof(GameObject) ? (object)blank : blank.m_transform;
                 }
+                else if (ft == typeof(TextMesh))
+                {
+                    // Each label of its own, named after the field, so one does not show another's text.
+                    if (hidden) continue;
+                    fill = NewBlank(f.Name.TrimStart('_'), owner).AddComponent<TextMesh>();
+                }
                 else if (typeof(Component).IsAssignableFrom(ft))
                 {
                     if (hidden) continue;

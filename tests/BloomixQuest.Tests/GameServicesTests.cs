@@ -183,7 +183,6 @@ namespace BloomixQuest.Tests
 			using (new LocalServer())
 			using (var game = new TestGame().Start(60))
 			{
-				FB.TestAnswerLoggedIn = true;
 				Handlers.Tap(AddToScene<ShareButtons>(), "OnBtnShareClick");
 				FacebookShare share = Assert.Single(FB.Shares);
 				Assert.Equal("feed", share.Kind);
@@ -252,10 +251,11 @@ namespace BloomixQuest.Tests
 			using (var game = new TestGame().Start(60))
 			{
 				var buttons = AddToScene<ShareButtons>();
+				FB.TestAnswerCancelled = true;
 				Handlers.Tap(buttons, "OnBtnShareClick");
 				Assert.Empty(FB.Shares);
 
-				FB.TestAnswerLoggedIn = true;
+				FB.TestAnswerCancelled = false;
 				Handlers.Tap(buttons, "OnBtnShareClick");
 				Assert.Single(FB.Shares);
 			}

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using BloomixQuest.App;
 using BloomixQuest.Domain.App;
 using BloomixQuest.Domain.Game.UI;
@@ -34,6 +35,21 @@ namespace BloomixQuest.Tests
 			{
 				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
 				Assert.Equal(2, PlayerPrefs.GetInt("LaunchCount"));
+			}
+		}
+
+		[Fact]
+		public void TheLoadingScreenShowsATipBesideItsProgressTitle()
+		{
+			using (var game = new TestGame().Start(0))
+			{
+				for (int i = 0; i < 60 && SceneManager.GetActiveScene().name != "BaseLoadingScene"; i++)
+					Engine.Step(1);
+				Engine.Step(1);
+				var texts = Object.FindObjectsOfType<TextMesh>().Select(t => t.text).ToList();
+				// The tip follows the progress (held at 0.9, shown as 100%): the second of three.
+				Assert.Contains("A shield protects you from crashes.", texts);
+				Assert.Contains("Loading... 100%", texts);
 			}
 		}
 
