@@ -78,6 +78,11 @@ namespace BloomixQuest.Host
 				AddCrystal(root, 1, cp[4] + 10f + i * 0.5f);
 			var fly = Checkpoint(root, cp[5], typeof(ActionTutorialFly), "tutorial_fly");
 			Set(fly, "tapPosition", Add(hud, "FlyTapPosition").transform);
+			// The flight step blocks every gesture; the state after it lets the fly button's tap
+			// through (TapBlocked reads as tap allowed).
+			var flyState = fly.gameObject.AddComponent<ActionSetTutorialStates>();
+			Set(flyState, "newState", new TutorialState { TapBlocked = true });
+			fly.GetComponent<TriggerObject>().actionObjects = new Component[] { fly, flyState };
 
 			// The puzzle (as on the hazards level): its checkpoint rearms the wall, the next trigger
 			// opens the puzzle, and the wall stands across the lanes; running into it sends the

@@ -8,5 +8,6 @@ public class ActionPickupMagnet : MonoBehaviour, IAction
     public void ActionLogic()
     {
         CommonFacade.Instance.View.PlayerController.OnBonusMagnetCollected();  
+        BloomixQuest.WeeklyMissions.WeeklyMissionsManager.Instance.MagnetPickUp();
     }
 }

@@ -9,5 +9,6 @@ public class ActionPickupShield : MonoBehaviour, IAction
     public void ActionLogic()
     {
         CommonFacade.Instance.View.PlayerController.OnBonusShieldCollected();
+        BloomixQuest.WeeklyMissions.WeeklyMissionsManager.Instance.ShieldPickUp();
     }
 }

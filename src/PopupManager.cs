@@ -5,8 +5,9 @@ using CytaVan.UI;
 using UnityEngine;
 
 /// <summary>
-/// Back-button popup stack. A popup must be pushed with SetCurrentPopup when it opens, or Escape
-/// skips it.
+/// Back-button popups: the IClosable stack (pushed with SetCurrentPopup) and the shown PopupViews.
+/// CloseCurrentPopup closes the top of the stack, else the last PopupView shown. Escape here closes
+/// only stack popups; the scene controller's Escape closes PopupViews through CloseCurrentPopup.
 /// </summary>
 public class PopupManager : MonoSingleton<PopupManager> {
 
@@ -76,7 +77,11 @@ public class PopupManager : MonoSingleton<PopupManager> {
 
     public void OnClosePopup(PopupView popup)
     {
+        bool wasTop = _shownPopups.Count != 0 && _shownPopups[_shownPopups.Count - 1] == popup;
         _shownPopups.Remove(popup);
+        // The popup beneath the closed top one is active again.
+        if (wasTop && _shownPopups.Count != 0 && popUpDidActive != null)
+            popUpDidActive(_shownPopups[_shownPopups.Count - 1]);
     }
 
     #endregion

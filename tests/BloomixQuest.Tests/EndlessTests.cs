@@ -178,6 +178,23 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
+		public void ClosingTheRefillPopupUnpaid_RestartsTheContinueCountdown_ItsEndShowsTheResults()
+		{
+			using (var game = Crash(new TestGame(), 50))
+			{
+				game.Game.Run("tap PopupContinueEndlessView.OnBtnContinueByCrystalsClick");
+				Engine.Step(200);
+				game.Game.Run("tap PopupRefillCrystalsView.OnBtnClose");
+				Engine.Step(100);
+				Assert.True(ContinuePopup.gameObject.activeSelf);
+				Engine.Step(60);
+				Assert.False(ContinuePopup.gameObject.activeSelf);
+				Assert.True(Hud.View.EndlessPanelGameFinish.gameObject.activeSelf);
+				Levels.AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
 		public void CountdownTimeout_ShowsTheResultsAndStoresTheNewBestScore()
 		{
 			using (var game = Crash(new TestGame()))

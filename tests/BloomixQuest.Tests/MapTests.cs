@@ -158,6 +158,23 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
+		public void AClosedUnlockOfferLeavesNoHandler_ThePurchaseAfterItShowsItsOwnLevelOnly()
+		{
+			using (var game = StartAtMap(() => Model.Wallet.Gold = 1000))
+			{
+				Call(Tile("ch_01_lvl_05"), "OnClickLevel");
+				Call(Active<PopupUnlockLevelView>(), "OnBtnClose");
+				Call(Tile("ch_01_lvl_03"), "OnClickLevel");
+				Call(Active<PopupUnlockLevelView>(), "OnBuyLevelBtn");
+
+				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_03)).Status);
+				Assert.Equal("<color=#A15D78FF>0</color>/130", Active<MissionGoalsView>().GetComponentsInChildren<TextMesh>().Single(t => t.name == "goal crystals").text);
+				Assert.Equal(LevelStatus.Locked, Model.GetLevelItem(typeof(ch_01_lvl_05)).Status);
+				Assert.Equal("locked", Shown("ch_01_lvl_05", "frame"));
+			}
+		}
+
+		[Fact]
 		public void ChapterPurchaseAnsweredUnpaidLeavesTheChapterLocked()
 		{
 			using (var game = StartAtMap())

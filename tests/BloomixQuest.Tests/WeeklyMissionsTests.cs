@@ -170,6 +170,22 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
+		public void ACrashAndTheShieldAndMagnetPickUpsInPlay_AreCountedForTheirMissions()
+		{
+			using (var game = new TestGame().Start(120))
+			{
+				Levels.Enter(typeof(BloomixQuest.Scene.Game.ch_01_lvl_02));
+				game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+				// The middle lane: an obstacle, the shield (which takes the next hit), the magnet.
+				Levels.RunTo(SceneTable.MagnetZ + 1f, 2000);
+				MissionData data = MissionData.Load();
+				Assert.Equal(1, data.crashesCount);
+				Assert.Equal(1, data.pickUpShieldCount);
+				Assert.Equal(1, data.pickUpMagnetCount);
+			}
+		}
+
+		[Fact]
 		public void AMissionItemsPlayButtonLoadsItsLevel()
 		{
 			using (var game = StartMainScene())

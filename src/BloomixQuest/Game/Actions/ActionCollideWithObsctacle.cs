@@ -77,6 +77,7 @@ namespace BloomixQuest.Game.Actions
 				// OnDeductCrystals.
 				_player.DropCrystals(Mathf.Clamp(panishment, 0, 15));
 				CommonFacade.Instance.Controller.ObstaclesCrashCount = obsctacleCrashCount + 1;
+				BloomixQuest.WeeklyMissions.WeeklyMissionsManager.Instance.Crash();
 				if (OnDeductCrystals != null)
 					OnDeductCrystals(panishment);
 			}

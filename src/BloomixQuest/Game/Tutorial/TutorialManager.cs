@@ -68,7 +68,7 @@ namespace BloomixQuest.Game.Tutorial
 		}
 
 		/// <summary>
-		/// The swipe flags allow a swipe; TapBlocked blocks taps.
+		/// The swipe flags allow a swipe; TapBlocked, as ActionSetTutorialStates reads it, allows taps.
 		/// </summary>
 		public void ApplyInputModel(TutorialState state)
 		{
@@ -77,7 +77,7 @@ namespace BloomixQuest.Game.Tutorial
 			constrains.SwipeDown = state.SwipeDown;
 			constrains.SwipeLeft = state.SwipeLeft;
 			constrains.SwipeRight = state.SwipeRight;
-			constrains.Tap = !state.TapBlocked;
+			constrains.Tap = state.TapBlocked;
 			CommonFacade.Instance.View.InputController.ApplyInputModel(constrains);
 		}
 	}

@@ -1,7 +1,7 @@
 namespace BloomixQuest.Game.Tutorial
 {
 	/// <summary>
-	/// Holds one flag for each swipe direction and one for blocked taps.
+	/// Holds one flag for each swipe direction and one, TapBlocked, that allows taps when set.
 	/// </summary>
 	[System.Serializable]
 	public class TutorialState

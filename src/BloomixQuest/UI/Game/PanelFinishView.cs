@@ -62,7 +62,7 @@ namespace BloomixQuest.UI.Game
 			_model = model as IGameModel;
 
 			List<LevelItem> levels = AppController.Instance.Model.Levels;
-			LevelItem current = levels.Find (level => level.Order == LevelItem.Current);
+			LevelItem current = AppController.Instance.GetCurrentGameLevel ();
 
 			bool isNewBest = false;
 			// Pursuit levels use the boss result panels too, not only boss battles.

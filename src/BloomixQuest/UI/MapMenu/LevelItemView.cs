@@ -200,9 +200,8 @@ namespace BloomixQuest.UI.MapMenu
                 {
                     PopupUnlockLevelView popupUnlockLevel = DonDestroyMonoSingleton<PopupManager>.Instance.GetRegisteredPopup<PopupUnlockLevelView>();
 
-                    // A new handler is added on every tap to the shared popup and never removed,
-                    // so repeated taps make one success run LoadMissionGoals several times.
-                    popupUnlockLevel.successUnlock += () =>
+                    // The shared popup holds this tap's handler only, replacing an earlier tap's.
+                    popupUnlockLevel.successUnlock = () =>
                     {
                         LoadMissionGoals(true);
                     };

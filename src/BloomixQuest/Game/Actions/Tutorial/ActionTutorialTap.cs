@@ -100,8 +100,8 @@ public class ActionTutorialTap : MonoBehaviour, IAction
     void SubscribeForActivationAction()
     {
 		BloomixQuest.Game.Tutorial.TutorialState model = new BloomixQuest.Game.Tutorial.TutorialState();		
-		// Tap input is blocked here, so completion comes only from the target's own tap or trigger
-		// callbacks.
+		// TapBlocked reads as tap allowed (as in ActionSetTutorialStates): taps reach the target,
+		// whose own tap or trigger callback completes the step.
 		model.TapBlocked = true; 
         BloomixQuest.Game.Tutorial.TutorialManager.Instance.ApplyInputModel(model);
         BloomixQuest.Game.Tutorial.TutorialManager.Instance.isPuzzle = false;
