@@ -2,7 +2,6 @@ using BloomixQuest.App;
 using BloomixQuest.Domain.App;
 using BloomixQuest.Domain.Game.UI;
 using BloomixQuest.Game;
-using BloomixQuest.Game.Actions;
 using BloomixQuest.Game.Tutorial;
 using BloomixQuest.Host;
 using BloomixQuest.Scene;
@@ -73,15 +72,18 @@ namespace BloomixQuest.Tests
 			{
 				data = game.Data;
 				int gold = Model.Wallet.Gold;
-				AtTip("Swipe left to change lane", 60);
-				game.Game.Run("swipe left");
-				AtTip("Swipe right to change lane");
-				game.Game.Run("swipe right");
-				AtTip("Swipe up to jump");
-				game.Game.Run("swipe up");
-				AtTip("Swipe down to slide");
-				game.Game.Run("swipe down");
+				// The swipe tips block taps; the tap tip lets them through.
+				var input = CommonFacade.Instance.View.InputController;
+				string[] tips = { "Swipe left to change lane", "Swipe right to change lane", "Swipe up to jump", "Swipe down to slide" };
+				string[] swipes = { "left", "right", "up", "down" };
+				for (int i = 0; i < tips.Length; i++)
+				{
+					AtTip(tips[i], i == 0 ? 60 : 70);
+					Assert.True(input.TapBlocked);
+					game.Game.Run("swipe " + swipes[i]);
+				}
 				AtTip("Tap to continue");
+				Assert.False(input.TapBlocked);
 				game.Game.Run("touch");
 				AtTip("The bar is full: tap to fly!", 500);
 				Assert.Equal(100, Hud.Model.HonestlyCrystalsCollected);
@@ -109,48 +111,9 @@ namespace BloomixQuest.Tests
 			using (var game = new TestGame(data).Start(200))
 			{
 				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
-			}
-		}
-
-		[Fact]
-		public void CompletingTheTutorialRecordsItsOwnLevel_NotTheEndlessLevelOfTheSameOrder()
-		{
-			string data;
-			using (var game = StartTutorial())
-			{
-				data = game.Data;
-				AtTip("Swipe left to change lane", 60);
-				// What the completion trigger does when the runner reaches it.
-				Object.FindObjectOfType<ActionTutorialComplete>().ActionLogic();
-				Engine.Step(120);
-				Assert.True(Hud.View.PanelGameFinish.gameObject.activeSelf);
-				Assert.True(Model.GetLevelItem(typeof(ch_01_lvl_00)).BestTime > 0);
-				Assert.Equal(0, Model.GetLevelItem(typeof(EndlessLevel01)).BestTime);
-			}
-			using (var game = new TestGame(data).Start(1))
-			{
+				// The tutorial's own level is recorded, not the endless level of the same order.
 				Assert.Equal(LevelStatus.Completed, Model.GetLevelItem(typeof(ch_01_lvl_00)).Status);
 				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(EndlessLevel01)).Status);
-			}
-		}
-
-		[Fact]
-		public void TheSwipeTipsBlockTaps_TheTapTipLetsThemThrough()
-		{
-			using (var game = StartTutorial())
-			{
-				var input = CommonFacade.Instance.View.InputController;
-				string[] tips = { "Swipe left to change lane", "Swipe right to change lane", "Swipe up to jump", "Swipe down to slide" };
-				string[] swipes = { "left", "right", "up", "down" };
-				for (int i = 0; i < tips.Length; i++)
-				{
-					AtTip(tips[i], i == 0 ? 60 : 70);
-					Assert.True(input.TapBlocked);
-					game.Game.Run("swipe " + swipes[i]);
-				}
-				AtTip("Tap to continue");
-				Assert.False(input.TapBlocked);
-				Levels.AssertNoExceptions(game);
 			}
 		}
 
