@@ -153,21 +153,6 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
-		public void FinishPanelShareButton_StartsTheFacebookController_ItsConsoleCommandsAnswer()
-		{
-			using (var game = PlayLevel(new TestGame()))
-			{
-				Engine.Step(400);
-				Assert.True(Hud.View.PanelGameFinish.gameObject.activeSelf);
-				game.Game.Run("tap ShareButtons.OnBtnShareClick");
-				Assert.NotNull(UnityEngine.Object.FindObjectOfType<CytaVan.Core.Facebook.FacebookController>());
-				game.Game.Run("console SendBrag");
-				Assert.Contains("console: Call SendBrag", game.Output.ToString());
-				Levels.AssertNoExceptions(game);
-			}
-		}
-
-		[Fact]
 		public void PauseStopsTime_ResumeGoesThroughTheStartPanel_RestartAndMainMenuAskFirst()
 		{
 			using (var game = PlayLevel(new TestGame()))

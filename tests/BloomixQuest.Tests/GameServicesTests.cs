@@ -98,6 +98,19 @@ namespace BloomixQuest.Tests
 			accepted(requests);
 		}
 
+		/// <summary>
+		/// A started game that plays ch_01_lvl_01 from the map to its finish panel.
+		/// </summary>
+		private static TestGame FinishLevel()
+		{
+			var game = new TestGame().Start(120);
+			Levels.Enter(typeof(ch_01_lvl_01));
+			game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+			Engine.Step(400);
+			Assert.True(GameTests.Hud.View.PanelGameFinish.gameObject.activeSelf);
+			return game;
+		}
+
 		private static void FinishEndless(float score)
 		{
 			var model = new EndlessRunnerModel();
@@ -178,16 +191,19 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
-		public void ShareButtonPostsTheLocalizedTextToTheFeed()
+		public void FinishPanelShareButtonPostsTheLocalizedTextToTheFeed_FacebookConsoleCommandsAnswer()
 		{
 			using (new LocalServer())
-			using (var game = new TestGame().Start(60))
+			using (var game = FinishLevel())
 			{
-				Handlers.Tap(AddToScene<ShareButtons>(), "OnBtnShareClick");
+				game.Game.Run("tap ShareButtons.OnBtnShareClick");
 				FacebookShare share = Assert.Single(FB.Shares);
 				Assert.Equal("feed", share.Kind);
 				Assert.Equal("Bloomix Quest", share.Title);
 				Assert.Equal("Join me on this magical run!", share.Description);
+				game.Game.Run("console SendBrag");
+				Assert.Contains("console: Call SendBrag", game.Output.ToString());
+				Levels.AssertNoExceptions(game);
 			}
 		}
 
@@ -248,15 +264,14 @@ namespace BloomixQuest.Tests
 		public void Share_CancelledLogInPostsNothing_TheNextTapPostsOnce()
 		{
 			using (new LocalServer())
-			using (var game = new TestGame().Start(60))
+			using (var game = FinishLevel())
 			{
-				var buttons = AddToScene<ShareButtons>();
 				FB.TestAnswerCancelled = true;
-				Handlers.Tap(buttons, "OnBtnShareClick");
+				game.Game.Run("tap ShareButtons.OnBtnShareClick");
 				Assert.Empty(FB.Shares);
 
 				FB.TestAnswerCancelled = false;
-				Handlers.Tap(buttons, "OnBtnShareClick");
+				game.Game.Run("tap ShareButtons.OnBtnShareClick");
 				Assert.Single(FB.Shares);
 			}
 		}
