@@ -34,9 +34,18 @@ namespace BloomixQuest.Host
 			foreach (float z in new[] { 10f, 14f, 18f })
 				AddCrystal(root, 1, z);
 			AddCrystal(root, 2, 26f);
-			foreach (float z in new[] { 30f, 34f, 38f })
-				AddTrigger(root, "QuestItem", 1, z, typeof(ActionCollectQuestObject));
-			AddTrigger(root, "EndTrigger", 1, EndTriggerZ, typeof(ActionEndGame)).transform.localScale = new Vector3(3 * LaneWidth, 4f, 1f);
+			AddQuestItemsAndEnd(root, 30f, EndTriggerZ);
+		}
+
+		/// <summary>
+		/// A collect level's three quest items in the middle lane from z, four apart, and its end
+		/// trigger across all lanes at endZ.
+		/// </summary>
+		private static void AddQuestItemsAndEnd(GameObject root, float z, float endZ)
+		{
+			for (int i = 0; i < 3; i++)
+				AddTrigger(root, "QuestItem", 1, z + 4 * i, typeof(ActionCollectQuestObject));
+			AddTrigger(root, "EndTrigger", 1, endZ, typeof(ActionEndGame)).transform.localScale = new Vector3(3 * LaneWidth, 4f, 1f);
 		}
 
 		/// <summary>

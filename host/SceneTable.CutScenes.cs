@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Reflection;
 using BloomixQuest.Game;
 using BloomixQuest.Game.Actions;
 using BloomixQuest.Game.CutScene;
@@ -42,11 +45,48 @@ namespace BloomixQuest.Host
 			cutScene.AddEvent(5f, () => scene.SendMessage("Witch_AtackFrontSequence"));
 			cutScene.AddEvent(CutSceneFadeIn, () => scene.SendMessage("FadeIn"));
 
-			var trigger = AddTrigger(root, "CutSceneTrigger", 1, 0f, typeof(ActionPlayUSSequence));
+			AddCutSceneTrigger(root, cutScene);
+			AddTrigger(root, "EndTrigger", 1, EndTriggerZ, typeof(ActionEndGame)).transform.localScale = new Vector3(3 * LaneWidth, 4f, 1f);
+		}
+
+		/// <summary>
+		/// The trigger across the lanes at z 0 (where the player starts) that plays the sequence.
+		/// </summary>
+		private static GameObject AddCutSceneTrigger(GameObject parent, USSequencer cutScene)
+		{
+			var trigger = AddTrigger(parent, "CutSceneTrigger", 1, 0f, typeof(ActionPlayUSSequence));
 			trigger.transform.localScale = new Vector3(3 * LaneWidth, 4f, 1f);
 			Set(trigger.GetComponent<ActionPlayUSSequence>(), "playSequenceMode", PlayUSSequence.PLAY);
 			Set(trigger.GetComponent<ActionPlayUSSequence>(), "cutScene", cutScene);
-			AddTrigger(root, "EndTrigger", 1, EndTriggerZ, typeof(ActionEndGame)).transform.localScale = new Vector3(3 * LaneWidth, 4f, 1f);
+			return trigger;
+		}
+
+		/// <summary>
+		/// A level's own cut scene, the class named for the level and part (CutScene_2_2_0 opens
+		/// ch_02_lvl_02, CutScene_1_4_end closes ch_01_lvl_04), if the game has one: what
+		/// AddCutScene adds, the pursuit monster it hands back to, the level settings that the older
+		/// classes read, and its trigger (off, a child of the player, so it meets the player
+		/// wherever it is switched on). A class whose sequence ends it gets the FadeIn event.
+		/// </summary>
+		private static GameObject AddLevelCutScene(GameObject root, string part)
+		{
+			string[] level = root.name.Split('_');
+			string name = "CutScene_" + int.Parse(level[1]) + "_" + int.Parse(level[3]) + "_" + part;
+			Type type = Game.GameAssembly.GetTypes().FirstOrDefault(t => t.Name == name);
+			if (type == null)
+				return null;
+			var sequence = AddCutScene(root, type, name + "_Sequence");
+			var scene = root.transform.Find(name).gameObject;
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				if (field.Name.StartsWith("pursuitMonster", StringComparison.OrdinalIgnoreCase))
+					field.SetValue(scene.GetComponent(type), root.transform.Find("PursuitMonster").gameObject);
+			Add(root, "LevelSettings", typeof(LevelSettings));
+			MethodInfo fadeIn = type.GetMethod("FadeIn", BindingFlags.Instance | BindingFlags.NonPublic);
+			if (fadeIn != null && fadeIn.ReturnType == typeof(void))
+				sequence.AddEvent(CutSceneFadeIn, () => scene.SendMessage("FadeIn"));
+			var trigger = AddCutSceneTrigger(root.GetComponentInChildren<PlayerController>().gameObject, sequence);
+			trigger.SetActive(false);
+			return trigger;
 		}
 
 		/// <summary>
@@ -55,30 +95,48 @@ namespace BloomixQuest.Host
 		/// model; and the sequence that drives it, beside it. The fields the cut scene classes share
 		/// are set here.
 		/// </summary>
-		private static USSequencer AddCutScene(GameObject root, System.Type type, string sequenceName)
+		private static USSequencer AddCutScene(GameObject root, Type type, string sequenceName)
 		{
 			var scene = Add(root, type.Name, type);
 			var component = scene.GetComponent(type);
-			Set(component, "CutSceneCustom", scene);
-			Set(component, "cameraPlayer", Camera.main);
-			Set(component, "cameraCutscene", Add(scene, "CutSceneCamera", typeof(Camera)).GetComponent<Camera>());
+			SetIfAny(component, "CutSceneCustom", scene);
+			SetIfAny(component, "cameraPlayer", Camera.main);
+			SetIfAny(component, "playerCamera", Camera.main.gameObject);
+			SetIfAny(component, "cameraCutscene", Add(scene, "CutSceneCamera", typeof(Camera)).GetComponent<Camera>());
 			var fade = Add(scene, "Fade", typeof(tk2dSprite));
 			fade.SetActive(false);
-			Set(component, "fadeTexture", fade.GetComponent<tk2dSprite>());
-			Set(component, "campaign", root.GetComponentInChildren<CampaignHUDController>().gameObject);
-			Set(component, "soundMediator", Add(scene, "SoundMediator", typeof(SoundMediatorForUSequencer)));
+			SetIfAny(component, "fadeTexture", fade.GetComponent<tk2dSprite>());
+			SetIfAny(component, "campaign", root.GetComponentInChildren<CampaignHUDController>().gameObject);
+			SetIfAny(component, "gameController", root.GetComponentInChildren<CampaignHUDController>().gameObject);
+			SetIfAny(component, "soundMediator", Add(scene, "SoundMediator", typeof(SoundMediatorForUSequencer)));
 			var model = Add(scene, "PlayerCustomization", typeof(PlayerView), typeof(PlayerBuilder), typeof(Animator), typeof(Animation));
 			Set(model.GetComponent<PlayerView>(), "_builder", model.GetComponent<PlayerBuilder>());
 			Set(model.GetComponent<PlayerBuilder>(), "_animator", model.GetComponent<Animator>());
 			Set(model.GetComponent<PlayerBuilder>(), "_bikeAnimator", Add(model, "Bike", typeof(Animator)).GetComponent<Animator>());
-			Set(component, "playerCustomization", model);
-			Set(component, "playerAnimator", model.GetComponent<Animator>());
+			SetIfAny(component, "playerCustomization", model);
+			SetIfAny(component, "playerAnimator", model.GetComponent<Animator>());
+			SetIfAny(component, "playerAnimator", model);
+			// Its other animators, animations, particles and cameras are its own objects.
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(Transform) && field.GetValue(component) == null)
+					field.SetValue(component, Add(scene, field.Name, field.FieldType).GetComponent(field.FieldType));
 			scene.SetActive(false);
 
 			var sequence = Add(root, sequenceName, typeof(USSequencer));
 			sequence.GetComponent<USSequencer>().Duration = CutSceneLength;
 			sequence.GetComponent<USSequencer>().AddEvent(0f, () => scene.SetActive(true));
 			return sequence.GetComponent<USSequencer>();
+		}
+
+		/// <summary>
+		/// Sets the field where the type has one of that name and type (the cut scene classes share
+		/// most of their fields, not all).
+		/// </summary>
+		private static void SetIfAny(object target, string field, object value)
+		{
+			FieldInfo info = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (info != null && info.FieldType.IsInstanceOfType(value))
+				info.SetValue(target, value);
 		}
 	}
 }

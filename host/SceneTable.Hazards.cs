@@ -17,20 +17,22 @@ namespace BloomixQuest.Host
 		/// Where things stand on ch_01_lvl_02 (z). Middle lane, where the player starts: seven
 		/// crystals from z 4, an obstacle, a shield and a second obstacle, the magnet (with two
 		/// crystals in the left lane that it pulls), the time warp, the enhancement with two
-		/// crystals after it, the puzzle (its start and its wall), then the way onto the bonus road.
+		/// crystals after it, the level's three quest items, the puzzle (its start and its wall), the
+		/// way onto the bonus road, then the end trigger (across all lanes).
 		/// Left lane: an obstacle near the start. Right lane: a stream of crystals that fills the
 		/// flight bar, then an obstacle.
 		/// </summary>
 		public const float HazardsTrackLength = 300f, FirstCrystalZ = 4f, ObstacleZ = 14f, ShieldZ = 50f,
 			ShieldedObstacleZ = 56f, MagnetZ = 64f, MagnetCrystalZ = 72f, TimeWarpZ = 112f, EnhancementZ = 165f,
-			EnhancedCrystalZ = 173f, PuzzleZ = 215f, PuzzleWallZ = 240f, LeftObstacleZ = 20f,
-			BonusRoadZ = 262f, FlightCrystalZ = 16f, FlightCrystalCount = 100, FlightObstacleZ = 70f;
+			EnhancedCrystalZ = 173f, HazardsQuestZ = 185f, PuzzleZ = 215f, PuzzleWallZ = 240f, LeftObstacleZ = 20f,
+			BonusRoadZ = 262f, HazardsEndZ = 285f, FlightCrystalZ = 16f, FlightCrystalCount = 100, FlightObstacleZ = 70f;
 
 		/// <summary>
 		/// The bonus road: a straight road of this length far to the side (x), lanes 1.25 apart as
-		/// the rabbit runs them.
+		/// the rabbit runs them. Its end, which the player reaches before the rabbit's time is up
+		/// from any start, leads back to the main road.
 		/// </summary>
-		public const float BonusRoadX = 100f, BonusRoadLength = 800f;
+		public const float BonusRoadX = 100f, BonusRoadLength = 120f;
 
 		private static void Scene_ch_01_lvl_02(GameObject root)
 		{
@@ -50,6 +52,7 @@ namespace BloomixQuest.Host
 			AddPowerUp(root, 1, EnhancementZ, typeof(ActionPickupBonusEnhancement));
 			AddCrystal(root, 1, EnhancedCrystalZ);
 			AddCrystal(root, 1, EnhancedCrystalZ + 2);
+			AddQuestItemsAndEnd(root, HazardsQuestZ, HazardsEndZ);
 			AddPuzzle(root, 1, PuzzleZ, PuzzleWallZ);
 			Engine.RegisterPrefab("BonusLevelContainer", BonusLevelContainer);
 			AddTrigger(root, "BonusRoadStart", 1, BonusRoadZ, typeof(ActionPlayBonusLevel));
@@ -160,7 +163,7 @@ namespace BloomixQuest.Host
 		/// <summary>
 		/// The bonus level prefab: the controller, its road, and the level objects shown while on it
 		/// (the rabbit, whose animator runs from the start and jumps on its trigger, with their
-		/// animation events).
+		/// animation events; the trigger across the road's end that ends the bonus level).
 		/// </summary>
 		private static void BonusLevelContainer(GameObject container)
 		{
@@ -181,6 +184,9 @@ namespace BloomixQuest.Host
 			Set(controller, "_bonusTrackParent", road.transform);
 			Set(controller, "_rabbit", rabbit.GetComponent<BonusLevelCrystalGenerator>());
 			Set(controller, "_levelContainer", level);
+			var end = AddTrigger(level, "BonusRoadEnd", 1, BonusRoadLength, typeof(ActionEndBonusLevel));
+			end.transform.position = new Vector3(BonusRoadX, 0.5f, BonusRoadLength);
+			end.transform.localScale = new Vector3(3 * 1.25f, 4f, 1f);
 		}
 
 		/// <summary>

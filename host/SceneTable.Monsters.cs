@@ -22,12 +22,13 @@ namespace BloomixQuest.Host
 		/// (its run trigger, then its attack trigger), the spit monster's projectile (its trigger at
 		/// SpitZ, the monster further on), the rolling object.
 		/// Around MonstersZ: the monsters that appear from a portal when their trigger is reached.
+		/// The level's three quest items stand in the middle lane from MonstersQuestZ, before the end.
 		/// </summary>
 		public const float MonstersTrackLength = 500f, ImpassableZ = 20f, InsectZ = 36f, CoconZ = 50f,
 			RoadBlazerZ = 80f, PortalZ = 110f, PortalDistance = 20f, PortalSpeed = 10f,
 			MastiffRunZ = 140f, MastiffAttackZ = 160f, SpitZ = 200f, SpitProjectileZ = 240f,
 			RunnersZ = 260f, RunnersFromZ = 300f, RollingZ = 320f, RollingFromZ = 350f,
-			BarrierZ = 400f, MonstersZ = 440f, MonstersEndZ = 480f;
+			BarrierZ = 400f, MonstersQuestZ = 420f, MonstersZ = 440f, MonstersEndZ = 480f;
 
 		/// <summary>
 		/// The pooled chunk's name in the objects pool, and the length of its crossing path.
@@ -66,7 +67,7 @@ namespace BloomixQuest.Host
 			AddElectricBarrier(root);
 			AddAppearingMonsters(root);
 			AddPooledChunk(root);
-			AddTrigger(root, "EndTrigger", 1, MonstersEndZ, typeof(ActionEndGame)).transform.localScale = new Vector3(3 * LaneWidth, 4f, 1f);
+			AddQuestItemsAndEnd(root, MonstersQuestZ, MonstersEndZ);
 		}
 
 		/// <summary>

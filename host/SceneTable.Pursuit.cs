@@ -103,9 +103,9 @@ namespace BloomixQuest.Host
 			Set(root.GetComponentInChildren<CrystalDropper>(), "_crystalPrefab", crystal.transform);
 			var view = monster.GetComponent<PursuitView>();
 			Set(view, "_crystalPrefab", crystal);
-			// This level has no cut scenes before or after the chase.
-			Set(view, "_cutSceneBegin", Removed());
-			Set(view, "_cutSceneEnd", Removed());
+			// The level's cut scenes before and after the chase, where it has them.
+			Set(view, "_cutSceneBegin", AddLevelCutScene(root, "0") ?? Removed());
+			Set(view, "_cutSceneEnd", AddLevelCutScene(root, "end") ?? Removed());
 
 			// The player's attack clip lets the ball go at the monster as it begins.
 			var builder = root.GetComponentInChildren<PlayerBuilder>();

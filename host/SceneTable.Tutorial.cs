@@ -93,6 +93,11 @@ namespace BloomixQuest.Host
 			var open = Across(AddTrigger(root, "OpenPuzzle", 1, cp[6] + 2f, typeof(ActionActivatePuzzle)));
 			step.puzzle = AddPuzzlePieces(root, open.GetComponent<ActionActivatePuzzle>());
 			step.puzzleWall = wall;
+			// The pointing hand shows the drag along the piece's spline while the puzzle is open.
+			var pointer = Add(step.puzzle, "HandAnimator", typeof(HandAnimator)).GetComponent<HandAnimator>();
+			Set(pointer, "puzzleCamera", root.transform.Find("PuzzleCamera").GetComponent<Camera>());
+			Set(pointer, "spline", step.puzzle.transform.Find("PieceSpline").GetComponent<Spline>());
+			Set(pointer, "draggingObject", step.puzzle.GetComponentInChildren<DraggingObject>());
 			Set(open.GetComponent<ActionActivatePuzzle>(), "puzzleWall", wall.GetComponent<PuzzleWall>());
 
 			Across(AddTrigger(root, "TutorialComplete", 1, TutorialCompleteZ, typeof(ActionTutorialComplete)));

@@ -16,7 +16,8 @@ namespace BloomixQuest.Tests
 {
 	/// <summary>
 	/// A campaign level (ch_01_lvl_01) on the host's short track: three crystals in the middle
-	/// lane, one in the right lane, the three quest items in the middle lane, the end trigger.
+	/// lane, one in the right lane, the three quest items in the middle lane, the end trigger. Then
+	/// the map's next levels, 1.2 and 1.3, run to their end.
 	/// </summary>
 	public class CampaignTests : GameTests
 	{
@@ -104,6 +105,24 @@ namespace BloomixQuest.Tests
 				Assert.Equal(best, level.BestTime);
 				Assert.Equal(3, level.BestCrystals);
 				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
+			}
+		}
+
+		[Fact]
+		public void FollowingTheMap_Levels1_2And1_3HoldTheirThreeQuestItemsAndEnd_EachIsCompletedAndUnlocksTheNext()
+		{
+			using (var game = new TestGame().Start(120))
+			{
+				foreach (Type level in new[] { typeof(ch_01_lvl_02), typeof(ch_01_lvl_03) })
+				{
+					Levels.Enter(level);
+					game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+					Levels.StepUntil(() => Hud.View.PanelGameFinish.gameObject.activeSelf, 2400);
+					Assert.Equal(3, Hud.Model.QuestObjectsCollected);
+					Assert.Equal(LevelStatus.Completed, Model.GetLevelItem(level).Status);
+				}
+				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_04)).Status);
+				Levels.AssertNoExceptions(game);
 			}
 		}
 

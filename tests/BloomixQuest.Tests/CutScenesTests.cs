@@ -16,7 +16,8 @@ namespace BloomixQuest.Tests
 	/// <summary>
 	/// The opening cut scene of ch_01_lvl_07 on the host's track: the player stands in its
 	/// trigger at the start, the trigger plays the sequence, the sequence's last event (FadeIn)
-	/// hands camera and control back and the level waits for the start tap.
+	/// hands camera and control back and the level waits for the start tap. The levels with no
+	/// scene of their own play their kind's track and the cut scenes named for them.
 	/// </summary>
 	public class CutScenesTests : GameTests
 	{
@@ -91,6 +92,33 @@ namespace BloomixQuest.Tests
 				game.Game.Run("swipe right");
 				Engine.Step(15);
 				Assert.Equal(2, Player.Model.CurrentPlayerTrackOnRoadPart);
+				Levels.AssertNoExceptions(game);
+			}
+		}
+
+		[Fact]
+		public void ALevelWithNoSceneOfItsOwnPlaysItsKindsTrack_APursuitLevelsCutSceneRunsOnceThenTheLevelWaitsForTheStartTap()
+		{
+			using (var game = new TestGame().Start(120))
+			{
+				// ch_04_lvl_01: the campaign track under its own controller, which dresses the player.
+				Levels.Enter(typeof(ch_04_lvl_01));
+				game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+				Engine.Step(300);
+				Assert.True(Hud.View.PanelGameFinish.gameObject.activeSelf);
+				Assert.Equal(LevelStatus.Completed, AppController.Instance.Model.GetLevelItem(typeof(ch_04_lvl_01)).Status);
+
+				foreach (var (level, cutScene) in new[] { (typeof(ch_02_lvl_02), typeof(CutScene_2_2_0)), (typeof(ch_02_lvl_05), typeof(CutScene_2_5_0)),
+					(typeof(ch_03_lvl_03), typeof(CutScene_3_3_0)), (typeof(ch_04_lvl_03), typeof(CutScene_4_3_0)) })
+				{
+					Levels.Enter(level);
+					Assert.NotNull(Object.FindObjectOfType(cutScene));
+					Assert.True(Hud.IsCutSceneWork);
+					Assert.NotNull(Object.FindObjectOfType<PursuitMonsterMecanim>());
+					Levels.StepUntil(() => Object.FindObjectOfType(cutScene) == null, 330);
+					Assert.False(Hud.IsCutSceneWork);
+					Assert.True(Hud.View.PanelStart.gameObject.activeSelf);
+				}
 				Levels.AssertNoExceptions(game);
 			}
 		}

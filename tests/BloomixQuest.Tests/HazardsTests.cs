@@ -236,7 +236,7 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
-		public void TheBonusRoadTakesThePlayerAfterTheRabbitThatSpawnsCrystals_ThenBackToTheMainRoad()
+		public void TheBonusRoadTakesThePlayerAfterTheRabbitThatSpawnsCrystals_ItsEndLeadsBackToTheMainRoad()
 		{
 			using (var game = PlayLevel(new TestGame(), 100))
 			{
@@ -248,9 +248,9 @@ namespace BloomixQuest.Tests
 				Engine.Step(60);
 				Assert.Contains(UnityEngine.Object.FindObjectsOfType<Crystal>(), c => c.transform.position.x > Track.BonusRoadX - 5f);
 
-				// 15 s of crystals, 2 s more, then a fade back to where the player left the main road.
-				Engine.Step(15 * 30);
-				Levels.StepUntil(() => TrackManager.Instance().currentRoadIndex == 0);
+				// At the bonus road's end a fade back to where the player left the main road.
+				Levels.StepUntil(() => Player.transform.position.z > Track.BonusRoadLength - 1.5f, 15 * 30);
+				Levels.StepUntil(() => TrackManager.Instance().currentRoadIndex == 0, 20);
 				Assert.Equal(0f, Player.transform.position.x, 1);
 				Assert.InRange(Player.transform.position.z, z, z + 3f);
 				Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Crystal>(), c => c.transform.position.x > Track.BonusRoadX - 5f);

@@ -102,6 +102,9 @@ namespace BloomixQuest.Tests
 				Assert.True(Monster.isBattleEnd);
 				Assert.Equal(0f, Hp);
 				Assert.Equal("ch_01_lvl_04", MissionData.Load().monsterName);
+				// The cut scene after the chase.
+				Engine.Step(2);
+				Assert.NotNull(UnityEngine.Object.FindObjectOfType<CutScene_1_4_end>());
 
 				Engine.Step(120);
 				Assert.True(Hud.Model.IsGameFinished);

@@ -90,11 +90,16 @@ namespace BloomixQuest.Tests
 				// checkpoint at no cost. Solved, its fire ball breaks the wall and the run goes on.
 				Engine.Step(60);
 				Assert.True(Player.Model.IsPuzzleMode);
+				// Its pointing hand shows the drag, and hides once the puzzle is solved.
+				GameObject hand = Hud.View.PanelGameTutorial.View.PointerHand;
+				Assert.True(hand.activeSelf);
+				Assert.Equal("Puzzle", hand.GetComponent<Animation>().clip.name);
 				Engine.Step(60);
 				Assert.True(TutorialManager.Instance.CollideCount > 0);
 				Assert.True(Player.transform.position.z < SceneTable.TutorialSteps[6] + 12f);
 				Assert.Equal(100, Hud.Model.HonestlyCrystalsCollected);
 				SolveThePuzzle(game);
+				Assert.False(hand.activeSelf);
 				Engine.Step(500);
 
 				Assert.True(Hud.Model.IsGameFinished);
