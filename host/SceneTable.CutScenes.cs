@@ -109,7 +109,7 @@ namespace BloomixQuest.Host
 			SetIfAny(component, "campaign", root.GetComponentInChildren<CampaignHUDController>().gameObject);
 			SetIfAny(component, "gameController", root.GetComponentInChildren<CampaignHUDController>().gameObject);
 			SetIfAny(component, "soundMediator", Add(scene, "SoundMediator", typeof(SoundMediatorForUSequencer)));
-			var model = Add(scene, "PlayerCustomization", typeof(PlayerView), typeof(PlayerBuilder), typeof(Animator), typeof(Animation));
+			var model = Add(scene, "PlayerCustomization", typeof(PlayerView), typeof(PlayerBuilder), typeof(Animator), typeof(Animation), typeof(PlayerAnimatorController));
 			Set(model.GetComponent<PlayerView>(), "_builder", model.GetComponent<PlayerBuilder>());
 			Set(model.GetComponent<PlayerBuilder>(), "_animator", model.GetComponent<Animator>());
 			Set(model.GetComponent<PlayerBuilder>(), "_bikeAnimator", Add(model, "Bike", typeof(Animator)).GetComponent<Animator>());

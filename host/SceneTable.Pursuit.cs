@@ -62,7 +62,7 @@ namespace BloomixQuest.Host
 				"BloomFireBallExplosionSmall", "BloomFireBallExplosionMiddle", "BloomFireBallExplosionLarge", "PrepareAttack" })
 				effects.CreatePrefabPool(new PrefabPool(Add(prefabs, effect, typeof(ParticleSystem)).transform) { preloadAmount = 0 });
 
-			var monster = Add(root, "PursuitMonster", typeof(PursuitMonsterMecanim), typeof(PursuitView), typeof(BoxCollider), typeof(TapRecognizer));
+			var monster = Add(root, "PursuitMonster", typeof(PursuitMonsterMecanim), typeof(PursuitView), typeof(BoxCollider), typeof(TapRecognizer), typeof(Animation));
 			monster.tag = "PursuitMonster";
 			var body = monster.GetComponent<BoxCollider>();
 			body.center = new Vector3(0, 1.5f, 0);

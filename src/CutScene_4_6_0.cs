@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using BloomixQuest.App;
 using BloomixQuest.Configuration;
 using BloomixQuest.Domain.Game.UI;
 
@@ -59,7 +60,7 @@ public class CutScene_4_6_0 : MonoBehaviour {
         float waitTime = 0.1f;
         yield return new WaitForSeconds(waitTime);
 
-        _view.Builder.SetSuit((SuitType)CytaVan.Core.GameStatisticNew.Instance.Player.SelectedSuit);
+        _view.Builder.SetSuit(AppController.Instance.Model.MissionSetting.Suit.Type);
 
 
 

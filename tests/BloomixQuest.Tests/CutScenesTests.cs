@@ -109,14 +109,15 @@ namespace BloomixQuest.Tests
 				Assert.Equal(LevelStatus.Completed, AppController.Instance.Model.GetLevelItem(typeof(ch_04_lvl_01)).Status);
 
 				foreach (var (level, cutScene) in new[] { (typeof(ch_02_lvl_02), typeof(CutScene_2_2_0)), (typeof(ch_02_lvl_05), typeof(CutScene_2_5_0)),
-					(typeof(ch_03_lvl_03), typeof(CutScene_3_3_0)), (typeof(ch_04_lvl_03), typeof(CutScene_4_3_0)) })
+					(typeof(ch_03_lvl_03), typeof(CutScene_3_3_0)), (typeof(ch_04_lvl_03), typeof(CutScene_4_3_0)), (typeof(ch_04_lvl_06), typeof(CutScene_4_6_0)) })
 				{
 					Levels.Enter(level);
 					Assert.NotNull(Object.FindObjectOfType(cutScene));
-					Assert.True(Hud.IsCutSceneWork);
+					// CutScene_4_6_0, an older class, keeps its flag in the level settings.
+					Assert.True(Hud.IsCutSceneWork || LevelSettings.Instance.IsCutSceneWork);
 					Assert.NotNull(Object.FindObjectOfType<PursuitMonsterMecanim>());
 					Levels.StepUntil(() => Object.FindObjectOfType(cutScene) == null, 330);
-					Assert.False(Hud.IsCutSceneWork);
+					Assert.False(Hud.IsCutSceneWork || LevelSettings.Instance.IsCutSceneWork);
 					Assert.True(Hud.View.PanelStart.gameObject.activeSelf);
 				}
 				Levels.AssertNoExceptions(game);
