@@ -985,9 +985,12 @@ namespace UnityEngine
                 }
                 else if (ft == typeof(TextMesh))
                 {
-                    // Each label of its own, named after the field, so one does not show another's text.
+                    // Each label of its own, named after the field, so one does not show another's text;
+                    // under its component's object, so it shows and hides with its window.
                     if (hidden) continue;
-                    fill = NewBlank(f.Name.TrimStart('_'), owner).AddComponent<TextMesh>();
+                    GameObject label = NewBlank(f.Name.TrimStart('_'), owner);
+                    if (target is Component) label.m_transform.SetParent(((Component)target).m_gameObject.m_transform, false);
+                    fill = label.AddComponent<TextMesh>();
                 }
                 else if (typeof(Component).IsAssignableFrom(ft))
                 {
