@@ -143,13 +143,11 @@ namespace BloomixQuest.Host
 		}
 
 		/// <summary>
-		/// The pause panel's upgrade store (its magic tab with the tab icon) and in-game shop, both hidden.
+		/// The pause panel's upgrade store (the buy-all panel with its magic list) and in-game shop, both hidden.
 		/// </summary>
 		private static void AddPauseShops(GameObject pause)
 		{
-			var upgrades = Add(pause, "UpgradeStore", typeof(UpgradeStoreController), typeof(UpgradeStoreView));
-			Add(Add(upgrades, "MagicTab", typeof(ShopTabController), typeof(ShopTabView)), "TabIcon", typeof(TabIconController), typeof(TabIconView));
-			upgrades.SetActive(false);
+			Set(pause.GetComponent<CytaVan.UI.UIView>(), "_upgradeStoreController", AddUpgradeStore(pause));
 			Set(pause.GetComponent<CytaVan.UI.UIView>(), "_shopIngame", AddInGameShop(pause));
 		}
 
