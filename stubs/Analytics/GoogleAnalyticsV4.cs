@@ -12,9 +12,4 @@ public class GoogleAnalyticsV4 : MonoBehaviour
     {
         Hits.Add(new[] { "event", category, action, label, value.ToString() });
     }
-
-    public static void LogTransactionV4(string transactionId, string affiliation, double revenue, double tax, double shipping, string currencyCode)
-    {
-        Hits.Add(new[] { "transaction", transactionId, affiliation, revenue.ToString(System.Globalization.CultureInfo.InvariantCulture), currencyCode });
-    }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Android Native Plugin (Stan's Assets): Google Play billing (AndroidInAppPurchaseManager,
 // AndroidInventory, BillingResult, GooglePurchaseTemplate, GoogleProductTemplate, GooglePurchaseState).
-// No store is reached. Connect/LoadStore succeed, product details get fixed local prices in the order the products
+// No store is reached. Connect succeeds, product details get fixed local prices in the order the products
 // were added, and Purchase answers NOT paid (user cancelled) unless a test has set TestAnswerPaid; each answer is
 // kept in PurchaseAnswers (on a device the store's purchase sheet shows it to the player).
 // Callbacks are raised at once, inside the call.
@@ -43,16 +43,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
         get { return _inventory; }
     }
 
-    public AndroidInventory inventory
-    {
-        get { return _inventory; }
-    }
-
-    public bool IsConnected
-    {
-        get { return _isConnected; }
-    }
-
     // For tests and the host: forgets products, purchases, the connection and every subscriber, and
     // sets TestAnswerPaid back to false.
     public static void Reset()
@@ -79,11 +69,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
     {
         _isConnected = true;
         Raise(ActionBillingSetupFinished, new BillingResult(RESPONSE_OK, "Setup successful.", null));
-    }
-
-    public void LoadStore(string base64LicenseKey)
-    {
-        Connect(base64LicenseKey);
     }
 
     public void RetrieveProducDetails()
@@ -160,11 +145,6 @@ public class AndroidInventory
         get { return _purchases; }
     }
 
-    public List<GooglePurchaseTemplate> purchases
-    {
-        get { return _purchases; }
-    }
-
     public List<GoogleProductTemplate> Products
     {
         get { return _products; }
@@ -229,8 +209,7 @@ public class BillingResult
 public enum GooglePurchaseState
 {
     Purchased = 0,
-    Canceled = 1,
-    Refunded = 2
+    Canceled = 1
 }
 
 public class GooglePurchaseTemplate
@@ -240,7 +219,6 @@ public class GooglePurchaseTemplate
     public string PackageName = string.Empty;
     public string Token = string.Empty;
     public string Signature = string.Empty;
-    public string DeveloperPayload = string.Empty;
     public long Time;
     public GooglePurchaseState State = GooglePurchaseState.Canceled;
 
@@ -248,14 +226,6 @@ public class GooglePurchaseTemplate
     {
         SKU = sku;
     }
-
-    public string orderId { get { return OrderId; } }
-    public string packageName { get { return PackageName; } }
-    public string token { get { return Token; } }
-    public string signature { get { return Signature; } }
-    public string developerPayload { get { return DeveloperPayload; } }
-    public long time { get { return Time; } }
-    public GooglePurchaseState state { get { return State; } }
 
     public override string ToString()
     {
@@ -277,8 +247,4 @@ public class GoogleProductTemplate
         LocalizedPrice = localizedPrice;
         PriceCurrencyCode = currencyCode;
     }
-
-    // The older plug-in API: the price as display text.
-    public string price { get { return LocalizedPrice; } }
-    public string priceCurrencyCode { get { return PriceCurrencyCode; } }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Android Native Plugin (Stan's Assets): native popups (AndroidMessage, AndroidRateUsPopUp,
 // AndroidDialogResult) and AndroidSocialGate.SendMail. Nothing is drawn: each popup is recorded in a static list,
-// and the host or a test answers it (Last.Answer(...)), which raises the event the game listens to.
+// and the host or a test answers a rate-us popup (Last.Answer(...)), which raises the event the game listens to.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,7 +21,6 @@ public class AndroidMessage
     public readonly string Title;
     public readonly string Message;
     public readonly string OkButton;
-    public bool IsAnswered { get; private set; }
 
     private AndroidMessage(string title, string message, string ok)
     {
@@ -45,16 +44,6 @@ public class AndroidMessage
         var popup = new AndroidMessage(title, message, ok);
         Shown.Add(popup);
         return popup;
-    }
-
-    // Host/test hook: the user presses the button. Answers once; later calls do nothing.
-    public void Answer()
-    {
-        if (IsAnswered)
-            return;
-        IsAnswered = true;
-        if (OnComplete != null)
-            OnComplete();
     }
 }
 

@@ -73,12 +73,6 @@ public class GooglePlayerTemplate
 {
     public readonly string playerId;
     public readonly string name;
-
-    public GooglePlayerTemplate(string playerId, string name)
-    {
-        this.playerId = playerId;
-        this.name = name;
-    }
 }
 
 public class GPScore
@@ -86,13 +80,6 @@ public class GPScore
     private readonly string _playerId;
     private readonly int _rank;
     private readonly long _score;
-
-    public GPScore(string playerId, int rank, long score)
-    {
-        _playerId = playerId;
-        _rank = rank;
-        _score = score;
-    }
 
     public string PlayerId { get { return _playerId; } }
     public string playerId { get { return _playerId; } }

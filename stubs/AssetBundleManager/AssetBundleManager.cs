@@ -241,8 +241,6 @@ namespace AssetBundles
             _manager = manager;
         }
 
-        public string error { get { return _error; } }
-
         public override bool Update()
         {
             if (_done)

@@ -45,11 +45,6 @@ namespace DG.Tweening
             }
         }
 
-        public void Play()
-        {
-            if (!killed) playing = true;
-        }
-
         public void Pause() { playing = false; }
 
         internal void KillTween(bool complete)

@@ -10,7 +10,6 @@ using UnityEngine;
 
 public struct FingerGesturesPhase
 {
-    public static readonly FingerGesturesPhase None = new FingerGesturesPhase(0);
     public static readonly FingerGesturesPhase Started = new FingerGesturesPhase(1);
     public static readonly FingerGesturesPhase Updated = new FingerGesturesPhase(2);
     public static readonly FingerGesturesPhase Ended = new FingerGesturesPhase(3);

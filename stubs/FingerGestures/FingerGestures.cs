@@ -237,8 +237,3 @@ public class ScreenRaycaster : MonoBehaviour
 {
     public Camera[] Cameras;
 }
-
-// FingerGestures Toolbox: drag to rotate a view. Drags are not modelled; the game only switches it on and off.
-public class TBDragView : MonoBehaviour
-{
-}

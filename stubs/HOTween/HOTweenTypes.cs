@@ -74,8 +74,6 @@ namespace Holoville.HOTween
     public class SequenceParms
     {
         internal UpdateType? updateType;
-
-        public SequenceParms UpdateType(UpdateType updateType) { this.updateType = updateType; return this; }
     }
 }
 

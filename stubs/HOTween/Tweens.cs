@@ -31,12 +31,6 @@ namespace Holoville.HOTween
         internal bool isPaused;
         internal bool isComplete;
 
-        public int loops
-        {
-            get { return loopsCount; }
-            set { loopsCount = value; }
-        }
-
         public float fullDuration
         {
             get
@@ -52,17 +46,6 @@ namespace Holoville.HOTween
         {
             killed = true;
             HOTween.Remove(this);
-        }
-
-        public void Restart()
-        {
-            if (killed) return;
-            if (started) Rewind();
-            position = 0f;
-            delayLeft = delay;
-            isComplete = false;
-            isPaused = false;
-            if (owner == null) HOTween.Add(this);
         }
 
         internal void Begin()
@@ -123,15 +106,8 @@ namespace Holoville.HOTween
             return (int)(t / loopDuration);
         }
 
-        // Splits a total time into the loop index and the time inside that loop.
-        internal void LoopAt(float t, out int loop, out float local)
-        {
-            TweenTime.LoopAt(t, loopDuration, loopsCount, out loop, out local);
-        }
-
         internal abstract void Startup();
         internal abstract void Apply(float t);
-        internal abstract void Rewind();
         internal abstract bool Uses(object target);
     }
 
@@ -177,11 +153,6 @@ namespace Holoville.HOTween
             foreach (PropTween p in props) p.Apply(target, eased);
         }
 
-        internal override void Rewind()
-        {
-            if (!TargetDestroyed()) foreach (PropTween p in props) p.Apply(target, 0f);
-        }
-
         internal override bool Uses(object target) { return ReferenceEquals(this.target, target); }
 
         bool TargetDestroyed()
@@ -222,12 +193,6 @@ namespace Holoville.HOTween
             return loopDuration;
         }
 
-        public float AppendInterval(float duration)
-        {
-            loopDuration += duration;
-            return loopDuration;
-        }
-
         public float AppendCallback(TweenDelegate.TweenCallback callback)
         {
             items.Add(new Item { start = loopDuration, callback = callback });
@@ -239,12 +204,6 @@ namespace Holoville.HOTween
         internal override void Apply(float t)
         {
             TweenTime.SequenceApply(t, loopDuration, loopsCount, loopType == LoopType.Yoyo, ref currentLoop, MoveTo, RewindItems);
-        }
-
-        internal override void Rewind()
-        {
-            RewindItems();
-            currentLoop = -1;
         }
 
         // Puts the started tweens back at their start (last first); the callbacks fire again from there.

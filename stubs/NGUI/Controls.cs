@@ -1,6 +1,4 @@
-// Stand-in for NGUI: input controls and the UI camera (UIButton, UIToggle, UIInput, UICamera).
-// They keep their state; a toggle runs its onChange delegates when its value changes.
-using System.Collections.Generic;
+// Stand-in for NGUI: the button and the UI camera (UIButton, UICamera). They keep their state.
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
@@ -11,36 +9,6 @@ public class UIButton : MonoBehaviour
     {
         get { return enabled && _isEnabled; }
         set { _isEnabled = value; }
-    }
-}
-
-public class UIToggle : MonoBehaviour
-{
-    public List<EventDelegate> onChange = new List<EventDelegate>();
-
-    private bool _value;
-
-    public bool value
-    {
-        get { return _value; }
-        set
-        {
-            if (value == _value)
-                return;
-            _value = value;
-            EventDelegate.Execute(onChange);
-        }
-    }
-}
-
-public class UIInput : MonoBehaviour
-{
-    private string _value = "";
-
-    public string value
-    {
-        get { return _value; }
-        set { _value = value ?? ""; }
     }
 }
 

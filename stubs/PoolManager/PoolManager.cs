@@ -167,22 +167,11 @@ namespace PathologicalGames
             if (instance != null && !_spawned.Contains(instance)) instance.parent = parent;
         }
 
-        public bool IsSpawned(Transform instance)
-        {
-            return _spawned.Contains(instance);
-        }
-
         public GameObject GetPrefab(GameObject instance)
         {
             if (instance == null) return null;
             PrefabPool prefabPool = OwnerOf(instance.transform);
             return prefabPool != null ? prefabPool.prefab.gameObject : null;
-        }
-
-        public Transform GetPrefab(Transform instance)
-        {
-            PrefabPool prefabPool = OwnerOf(instance);
-            return prefabPool != null ? prefabPool.prefab : null;
         }
 
         IEnumerator DespawnLater(Transform instance, float seconds, Transform parent)

@@ -22,10 +22,7 @@ public class SoundManager : MonoBehaviour
     readonly Dictionary<AudioSource, float> delayed = new Dictionary<AudioSource, float>();
     readonly Dictionary<AudioSource, Action> onEnd = new Dictionary<AudioSource, Action>();
 
-    public static string LastPlayedSFX { get { return Instance.lastPlayedSFX; } }
-    public static string CurrentConnection { get { return Instance.currentConnection; } }
     public static bool IsSFXMuted() { return Instance.sfxMuted; }
-    public static bool IsMusicMuted() { return Instance.musicMuted; }
 
     static SoundManager Instance
     {
@@ -112,12 +109,6 @@ public class SoundManager : MonoBehaviour
         SoundManager manager = Instance;
         manager.currentConnection = null;
         if (manager.music != null) manager.music.Stop();
-    }
-
-    public static AudioClip GetCurrentSong()
-    {
-        AudioSource music = Instance.music;
-        return music != null && music.isPlaying ? music.clip : null;
     }
 
     AudioSource FreeSource()

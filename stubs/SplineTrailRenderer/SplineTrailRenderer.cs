@@ -27,7 +27,6 @@ public class CatmullRomSpline
 {
     public struct SubKnot
     {
-        public float distanceFromStart;
         public Vector3 position;
     }
 }

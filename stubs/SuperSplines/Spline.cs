@@ -7,11 +7,11 @@ using UnityEngine;
 
 public class Spline : MonoBehaviour
 {
-    public enum InterpolationMode { Hermite, Linear }
+    public enum InterpolationMode { Hermite }
     public enum RotationMode { None, Tangent }
-    public enum TangentMode { UseNormalizedTangents, UseTangents }
-    public enum NormalMode { UseGlobalSplineNormal, UseNodeNormal }
-    public enum UpdateMode { DontUpdate, EveryFrame }
+    public enum TangentMode { UseNormalizedTangents }
+    public enum NormalMode { UseGlobalSplineNormal }
+    public enum UpdateMode { DontUpdate }
 
     public bool autoClose;
     public InterpolationMode interpolationMode;

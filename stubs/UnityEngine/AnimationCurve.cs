@@ -12,7 +12,6 @@ namespace UnityEngine
         public float outTangent;
 
         public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
     [Serializable]
@@ -22,9 +21,6 @@ namespace UnityEngine
 
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
 
         public Keyframe[] keys
         {
@@ -36,20 +32,6 @@ namespace UnityEngine
                 m_keys.Sort((a, b) => a.time.CompareTo(b.time));
             }
         }
-
-        public int length { get { return m_keys.Count; } }
-        public Keyframe this[int index] { get { return m_keys[index]; } }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-        public int AddKey(Keyframe key)
-        {
-            int i = 0;
-            while (i < m_keys.Count && m_keys[i].time < key.time) i++;
-            if (i < m_keys.Count && m_keys[i].time == key.time) return -1;
-            m_keys.Insert(i, key);
-            return i;
-        }
-        public void RemoveKey(int index) { m_keys.RemoveAt(index); }
 
         public float Evaluate(float time)
         {
@@ -65,21 +47,6 @@ namespace UnityEngine
                 return span <= 0f ? b.value : a.value + (b.value - a.value) * ((time - a.time) / span);
             }
             return last.value;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return Linear(timeStart, valueStart, timeEnd, valueEnd);
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return Linear(timeStart, value, timeEnd, value);
         }
     }
 }

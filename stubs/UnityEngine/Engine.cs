@@ -29,7 +29,6 @@ namespace UnityEngine
         static readonly Dictionary<Type, PropertyInfo> s_pollProps = new Dictionary<Type, PropertyInfo>();
         static int s_deferDepth;
         static string s_buildScene;
-        static bool s_quitRequested;
         internal static int s_buildingPrefab;
         internal static string s_activeScene = "";
         internal static string s_resourcesFolder = "";
@@ -65,7 +64,6 @@ namespace UnityEngine
             s_deferDepth = 0;
             s_buildScene = null;
             s_activeScene = "";
-            s_quitRequested = false;
             HasQuit = false;
             SceneLoaded = null;
             LogMessage = null;
@@ -155,7 +153,6 @@ namespace UnityEngine
             TickCoroutines(Phase.EndOfFrame);
             ProcessDestroys();
             s_behaviours.RemoveAll(b => b.m_destroyed);
-            if (s_quitRequested) Quit();
         }
 
         static IEnumerable<MonoBehaviour> LiveBehaviours()
@@ -185,8 +182,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        internal static void RequestQuit() { s_quitRequested = true; }
 
         // ---------------------------------------------------------------- objects and components
 
@@ -835,13 +830,6 @@ namespace UnityEngine
             s_invokes.RemoveAll(i => i.cancelled);
         }
 
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            foreach (Invocation inv in s_invokes)
-                if (!inv.cancelled && inv.owner == (object)mb && (name == null || inv.name == name)) return true;
-            return false;
-        }
-
         static void TickInvokes()
         {
             foreach (Invocation inv in s_invokes.ToArray())
@@ -868,7 +856,6 @@ namespace UnityEngine
         }
 
         internal static int SceneIndex(string name) { return s_sceneOrder.IndexOf(name); }
-        internal static string SceneName(int index) { return index >= 0 && index < s_sceneOrder.Count ? s_sceneOrder[index] : null; }
 
         internal static AsyncOperation QueueLoad(string name, LoadSceneMode mode, bool async)
         {

@@ -9,7 +9,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
@@ -25,27 +24,10 @@ namespace UnityEngine
         static bool s_mouseDown, s_mouseUp;
 
         public static Vector3 mousePosition { get; private set; }
-        public static Vector3 acceleration { get; set; }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported { get { return true; } }
-        public static bool anyKey { get { return s_down.Count > 0 || s_mouseDown; } }
-        public static bool anyKeyDown { get { return anyKey; } }
         public static int touchCount { get { return s_touches.Count; } }
-        public static Touch[] touches { get { return s_touches.ToArray(); } }
-
-        public static Touch GetTouch(int index) { return s_touches[index]; }
 
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && s_mouseDown; }
         public static bool GetMouseButton(int button) { return button == 0 && s_mouseDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && s_mouseUp; }
-        public static bool GetButtonDown(string buttonName) { return false; }
-        public static bool GetButton(string buttonName) { return false; }
-        public static bool GetButtonUp(string buttonName) { return false; }
-        public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
 
         internal static void QueueKey(KeyCode key) { s_queuedKeys.Add(key); }
         internal static void QueueTouch(Vector3 screenPos) { s_queuedTouches.Add(screenPos); }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): colliders with world bounds from the transform, Rigidbody state,
+// Stand-in for the Unity engine (UnityEngine): colliders with world bounds from the transform,
 // and Physics: each frame overlapping collider bounds (at least one a trigger) send OnTriggerEnter/Stay/Exit.
 using System.Collections.Generic;
 
@@ -10,9 +10,6 @@ namespace UnityEngine
 
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-        public Bounds bounds { get { return WorldBounds(); } }
-        public float contactOffset { get; set; } = 0.01f;
 
         internal virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.one); }
 
@@ -29,9 +26,6 @@ namespace UnityEngine
             }
             return world;
         }
-
-        public Vector3 ClosestPoint(Vector3 position) { return WorldBounds().ClosestPoint(position); }
-        public Vector3 ClosestPointOnBounds(Vector3 position) { return WorldBounds().ClosestPoint(position); }
 
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
@@ -73,46 +67,6 @@ namespace UnityEngine
 
     public class MeshCollider : Collider
     {
-        public bool convex { get; set; }
-    }
-
-    public class Rigidbody : Component
-    {
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool detectCollisions { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (isKinematic) return;
-            if (mode == ForceMode.VelocityChange) velocity += force;
-            else if (mode == ForceMode.Impulse) velocity += force / mass;
-            else if (mode == ForceMode.Acceleration) velocity += force * Time.deltaTime;
-            else velocity += force / mass * Time.deltaTime;
-        }
-        public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
-    }
-
-    public class Collision
-    {
-        public Collider collider { get; internal set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public struct Ray
@@ -132,22 +86,14 @@ namespace UnityEngine
     {
         public Collider collider { get; set; }
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
 
         static readonly Dictionary<long, KeyValuePair<Collider, Collider>> s_contacts = new Dictionary<long, KeyValuePair<Collider, Collider>>();
-
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-        public static bool queriesHitTriggers { get; set; } = true;
 
         internal static void Reset() { s_contacts.Clear(); }
 
@@ -236,30 +182,6 @@ namespace UnityEngine
                 if (InMask(c, layerMask) && c.WorldBounds().SqrDistance(position) <= radius * radius) hits.Add(c);
             return hits.ToArray();
         }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            hitInfo = new RaycastHit();
-            bool hit = false;
-            float best = maxDistance;
-            foreach (Collider c in ActiveColliders())
-            {
-                if (!InMask(c, layerMask) || (c.isTrigger && !queriesHitTriggers)) continue;
-                float d;
-                if (RayHitsBox(ray, c.WorldBounds(), best, out d))
-                {
-                    best = d;
-                    hit = true;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
-                }
-            }
-            return hit;
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance); }
 
         static bool InMask(Collider c, int layerMask) { return (layerMask & (1 << c.m_gameObject.layer)) != 0; }
 

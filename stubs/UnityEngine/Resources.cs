@@ -101,8 +101,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             List<Object> list = new List<Object>();
@@ -117,8 +115,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             AsyncOperation op = new AsyncOperation();
@@ -132,10 +128,7 @@ namespace UnityEngine
         readonly byte[] m_bytes;
 
         public TextAsset() : this(new byte[0]) { }
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
-
-        public byte[] bytes { get { return (byte[])m_bytes.Clone(); } }
 
         public string text
         {
@@ -151,14 +144,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-                foreach (Type t in SafeTypes(a))
-                    if (t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t)) return CreateInstance(t);
-            return null;
-        }
-
         public static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -175,12 +160,6 @@ namespace UnityEngine
             if (m == null) return;
             try { m.Invoke(so, System.Reflection.BindingFlags.DoNotWrapExceptions, null, null, null); }
             catch (Exception e) { Debug.LogException(e); }
-        }
-
-        static Type[] SafeTypes(System.Reflection.Assembly a)
-        {
-            try { return a.GetTypes(); }
-            catch (System.Reflection.ReflectionTypeLoadException e) { return Array.FindAll(e.Types, t => t != null); }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for 2D Toolkit (tk2d): tk2dButton, the legacy button. It keeps its camera, target and message name;
+// Stand-in for 2D Toolkit (tk2d): tk2dButton, the legacy button. It keeps its camera and message name;
 // the host calls the game's handlers directly, so nothing here raises a press.
 using UnityEngine;
 
@@ -7,7 +7,6 @@ public class tk2dButton : MonoBehaviour
     public delegate void ButtonHandler(tk2dButton source);
 
     public Camera viewCamera;
-    public GameObject targetObject;
     public string messageName = "";
 
     public event ButtonHandler ButtonPressedEvent;

@@ -29,11 +29,6 @@ public class tk2dBaseSprite : MonoBehaviour
         set { _scale = value; }
     }
 
-    public tk2dSpriteDefinition CurrentSprite
-    {
-        get { return _currentSprite; }
-    }
-
     public void SetSprite(string spriteName)
     {
         _currentSprite = new tk2dSpriteDefinition(spriteName);

@@ -31,7 +31,6 @@ public class tk2dUIScrollableArea : MonoBehaviour
     public GameObject contentContainer;
 
     private float _contentLength;
-    private float _value;
 
     public event Action<tk2dUIScrollableArea> OnScroll;
 
@@ -39,25 +38,6 @@ public class tk2dUIScrollableArea : MonoBehaviour
     {
         get { return _contentLength; }
         set { _contentLength = Mathf.Max(0f, value); }
-    }
-
-    public float Value
-    {
-        get { return _value; }
-        set
-        {
-            float v = Mathf.Clamp01(value);
-            if (v == _value)
-                return;
-            _value = v;
-            if (contentContainer != null)
-            {
-                Vector3 p = contentContainer.transform.localPosition;
-                contentContainer.transform.localPosition = new Vector3(-_value * _contentLength, p.y, p.z);
-            }
-            if (OnScroll != null)
-                OnScroll(this);
-        }
     }
 }
 

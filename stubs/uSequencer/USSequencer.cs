@@ -44,11 +44,6 @@ namespace WellFired
             Rewind();
         }
 
-        public void SetPlaybackRate(float rate)
-        {
-            PlaybackRate = rate;
-        }
-
         void Rewind()
         {
             RunningTime = 0f;

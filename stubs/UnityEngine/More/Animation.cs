@@ -34,7 +34,6 @@ namespace UnityEngine
         public AnimationClip clip;
         public string name;
         public float speed = 1f;
-        public float weight = 1f;
         public bool enabled;
         public WrapMode wrapMode;
 
@@ -55,12 +54,6 @@ namespace UnityEngine
         {
             get { return enabled ? startTime + (Time.time - startedAt) * speed : startTime; }
             set { startTime = value; startedAt = Time.time; }
-        }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
         }
 
         internal bool Finished

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public enum AnimatorUpdateMode { Normal = 0, UnscaledTime = 2 }
 
     public struct AnimatorStateInfo
     {
@@ -105,8 +105,6 @@ namespace UnityEngine
         }
 
         public string CurrentState { get { Advance(); return state; } }
-
-        public bool IsTriggerSet(string name) { return triggers.Contains(name); }
 
         public void SetBool(string name, bool value)
         {

@@ -26,8 +26,6 @@ namespace UnityEngine
         bool paused;
         float startedAt;
 
-        public readonly List<AudioClip> oneShots = new List<AudioClip>();
-
         public bool isPlaying
         {
             get
@@ -44,8 +42,6 @@ namespace UnityEngine
             paused = false;
             startedAt = Time.unscaledTime;
         }
-
-        public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
 
         public void Stop()
         {
@@ -70,11 +66,6 @@ namespace UnityEngine.Audio
         {
             values[name] = value;
             return true;
-        }
-
-        public bool GetFloat(string name, out float value)
-        {
-            return values.TryGetValue(name, out value);
         }
     }
 }

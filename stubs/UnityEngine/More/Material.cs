@@ -73,21 +73,6 @@ namespace UnityEngine
             colors.Remove(name);
         }
 
-        public Vector4 GetVector(string name)
-        {
-            Vector4 v;
-            if (vectors.TryGetValue(name, out v)) return v;
-            Color c;
-            if (colors.TryGetValue(name, out c)) return new Vector4(c.r, c.g, c.b, c.a);
-            return Vector4.zero;
-        }
-
         public void SetFloat(string name, float value) { floats[name] = value; }
-
-        public float GetFloat(string name)
-        {
-            float f;
-            return floats.TryGetValue(name, out f) ? f : 0f;
-        }
     }
 }

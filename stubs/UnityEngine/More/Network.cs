@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -39,18 +38,10 @@ namespace UnityEngine
             }
         }
 
-        public static WWW LoadFromCacheOrDownload(string url, int version)
-        {
-            return new WWW(url);
-        }
-
         public override bool keepWaiting { get { return false; } }
         public bool isDone { get { return true; } }
         public string error { get { return _error; } }
-        public byte[] bytes { get { return _bytes; } }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { return new Texture2D(2, 2); } }
-        public AssetBundle assetBundle { get { return null; } }
     }
 
     public class WWWForm
@@ -94,7 +85,6 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return _done; } }
-        public int time { get { return -1; } }
     }
 
     public class AssetBundle : Object

@@ -54,8 +54,6 @@ namespace UnityEngine
             foreach (ParticleSystem ps in Systems(withChildren)) ps.hasParticles = false;
         }
 
-        public bool IsAlive() { return IsAlive(true); }
-
         public bool IsAlive(bool withChildren)
         {
             foreach (ParticleSystem ps in Systems(withChildren))

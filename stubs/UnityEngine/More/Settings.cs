@@ -10,7 +10,6 @@ namespace UnityEngine
         static int level;
 
         public static void SetQualityLevel(int index) { level = index; }
-        public static int GetQualityLevel() { return level; }
     }
 
     public static class RenderSettings

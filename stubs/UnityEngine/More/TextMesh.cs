@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): TextMesh, 3D text. Draws nothing; keeps its text and look.
 namespace UnityEngine
 {
-    public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
+    public enum TextAlignment { Left = 0 }
 
     public class TextMesh : Component
     {
