@@ -46,8 +46,8 @@ namespace BloomixQuest.Host
 			var shop = Add(root, "ShopMap", typeof(ShopMapController), typeof(ShopMapView)).GetComponent<ShopMapController>();
 			var tabs = new List<ShopTabController>
 			{
-				MapShopTab(shop.gameObject, templates, "Characters", typeof(CharactersTabController), typeof(CharactersTabView), typeof(CharactersItemController), typeof(CharactersItemView)),
-				MapShopTab(shop.gameObject, templates, "Appearance", typeof(AppearanceTabController), typeof(AppearanceTabView), typeof(AppearanceItemController), typeof(AppearanceItemView)),
+				AddShopTab(shop.gameObject, templates, "Characters", typeof(CharactersTabController), typeof(CharactersTabView), typeof(CharactersItemController), typeof(CharactersItemView)),
+				AddShopTab(shop.gameObject, templates, "Appearance", typeof(AppearanceTabController), typeof(AppearanceTabView), typeof(AppearanceItemController), typeof(AppearanceItemView)),
 			};
 			foreach (ShopTabController tab in tabs)
 				tab.gameObject.SetActive(false);

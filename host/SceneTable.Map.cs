@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using BloomixQuest.Scene;
 using BloomixQuest.UI;
 using BloomixQuest.UI.Game;
@@ -111,30 +110,9 @@ namespace BloomixQuest.Host
 		/// </summary>
 		private static void AddRefillPopup(GameObject root, GameObject templates)
 		{
-			var refill = Add(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
+			var refill = AddUnder(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
 			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
-				MapShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
-		}
-
-		/// <summary>
-		/// A shop tab with its scroll area, its item template (under the inactive holder, as a
-		/// prefab) and its tab icon.
-		/// </summary>
-		private static ShopTabController MapShopTab(GameObject parent, GameObject templates, string name, Type controller, Type view, Type itemController, Type itemView)
-		{
-			var tab = Add(parent, name + "Tab", controller, view);
-			var scroll = Add(tab, "Scroll", typeof(tk2dUIScrollableArea));
-			scroll.GetComponent<tk2dUIScrollableArea>().contentContainer = Add(scroll, "Content");
-			Set(tab.GetComponent(view), "scrollableArea", scroll.GetComponent<tk2dUIScrollableArea>());
-			var item = Add(templates, name + "Item", itemController, itemView);
-			// The item's own labels, so the engine does not wire another window's label into them.
-			for (Type t = itemView; t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-					if (field.FieldType == typeof(TextMesh))
-						field.SetValue(item.GetComponent(itemView), AddLabel(item, field.Name));
-			Set(tab.GetComponent(view), "_item", item.GetComponent(itemController));
-			Set(tab.GetComponent(controller), "_tabIconController", Add(tab, "TabIcon", typeof(TabIconController), typeof(TabIconView)).GetComponent<TabIconController>());
-			return (ShopTabController)tab.GetComponent(controller);
+				AddShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
 		}
 
 		private static GameObject MapMarker(GameObject parent, string name, string text)

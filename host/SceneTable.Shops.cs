@@ -54,9 +54,7 @@ namespace BloomixQuest.Host
 		{
 			var templates = AddUnder(root, "ShopPopupTemplates");
 			templates.SetActive(false);
-			var refill = AddUnder(root, "PopupRefillCrystals", typeof(PopupRefillCrystalsController), typeof(PopupRefillCrystalsView));
-			Set(refill.GetComponent<PopupRefillCrystalsView>(), "_listController",
-				AddShopTab(refill, templates, "CrystalsList", typeof(CrystalsTabController), typeof(CrystalsTabView), typeof(CrystalsItemController), typeof(CrystalsItemView)));
+			AddRefillPopup(root, templates);
 
 			var promo = AddUnder(root, "PopupEnterPromoCode", typeof(PopupEnterPromoCodeController), typeof(PopupEnterPromoCodeView));
 			var promoView = promo.GetComponent<PopupEnterPromoCodeView>();
