@@ -307,12 +307,9 @@ namespace BloomixQuest.Host
 			var pause = Add(hud, "PanelPause", typeof(PanelPauseController), typeof(PanelPauseView));
 			AddPauseShops(pause);
 			Set(pause.GetComponent<PanelPauseView>(), "_levelTask", AddLevelTask(pause, "PauseTask"));
-			var finish = Add(hud, "PanelFinish", typeof(PanelFinishController), typeof(PanelFinishView));
-			Set(finish.GetComponent<PanelFinishView>(), "_bossBeatenResultsPanel", AddLevelTask(finish, "BossResults"));
-			Set(finish.GetComponent<PanelFinishView>(), "_bossBeatenNewBestResultsPanel", AddLevelTask(finish, "BossNewBestResults"));
+			var finish = AddFinishPanel(hud);
 			Set(finish.GetComponent<PanelFinishView>(), "_btnComplete", Add(finish, "BtnComplete"));
 			Set(finish.GetComponent<PanelFinishView>(), "_btnNextMission", Add(finish, "BtnNextMission"));
-			AddShareButtons(finish);
 			AddDefeatPanel(hud);
 			Add(hud, "PauseHud", typeof(PauseHudController), typeof(PauseHudView));
 			battle.HUDView = hudView;

@@ -67,10 +67,7 @@ namespace BloomixQuest.Host
 			var pause = Add(hud, "PanelPause", typeof(PanelPauseController), typeof(PanelPauseView));
 			AddPauseShops(pause);
 			Set(pause.GetComponent<PanelPauseView>(), "_levelTask", AddLevelTask(pause, "PauseTask"));
-			var finish = Add(hud, "PanelFinish", typeof(PanelFinishController), typeof(PanelFinishView));
-			Set(finish.GetComponent<PanelFinishView>(), "_defaultResultsPanel", AddLevelTask(finish, "Results"));
-			Set(finish.GetComponent<PanelFinishView>(), "_newBestResultsPanel", AddLevelTask(finish, "NewBestResults"));
-			AddShareButtons(finish);
+			AddFinishPanel(hud);
 			AddDefeatPanel(hud);
 			Add(hud, "PauseHud", typeof(PauseHudController), typeof(PauseHudView));
 
@@ -149,6 +146,19 @@ namespace BloomixQuest.Host
 		{
 			Set(pause.GetComponent<CytaVan.UI.UIView>(), "_upgradeStoreController", AddUpgradeStore(pause));
 			Set(pause.GetComponent<CytaVan.UI.UIView>(), "_shopIngame", AddInGameShop(pause));
+		}
+
+		/// <summary>
+		/// The finish panel: its results panels (a level's and a beaten pursuit or boss's, each also for
+		/// a new best) and its share buttons.
+		/// </summary>
+		private static GameObject AddFinishPanel(GameObject hud)
+		{
+			var finish = Add(hud, "PanelFinish", typeof(PanelFinishController), typeof(PanelFinishView));
+			foreach (string results in new[] { "default", "newBest", "bossBeaten", "bossBeatenNewBest" })
+				Set(finish.GetComponent<PanelFinishView>(), "_" + results + "ResultsPanel", AddLevelTask(finish, results + "Results"));
+			AddShareButtons(finish);
+			return finish;
 		}
 
 		/// <summary>

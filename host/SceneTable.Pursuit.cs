@@ -1,4 +1,5 @@
 using System;
+using BloomixQuest.Configuration;
 using BloomixQuest.Game;
 using BloomixQuest.Game.Actions;
 using BloomixQuest.Game.Triggers;
@@ -58,9 +59,11 @@ namespace BloomixQuest.Host
 			var effects = Add(root, "EffectsPool", typeof(SpawnPool)).GetComponent<SpawnPool>();
 			var prefabs = Add(root, "Prefabs");
 			prefabs.SetActive(false);
-			foreach (string effect in new[] { "BloomFireBallSmall", "BloomFireBallMiddle", "BloomFireBallLarge",
-				"BloomFireBallExplosionSmall", "BloomFireBallExplosionMiddle", "BloomFireBallExplosionLarge", "PrepareAttack" })
-				effects.CreatePrefabPool(new PrefabPool(Add(prefabs, effect, typeof(ParticleSystem)).transform) { preloadAmount = 0 });
+			// Each character's fire balls and their explosions, and the prepare effect.
+			foreach (var character in GameConfiguration.Instance.CharactersConfigManager.GetCharactersData())
+				foreach (var effect in character.properties.Effects.FindAll(e => e.name.Contains("FireBall")))
+					effects.CreatePrefabPool(new PrefabPool(Add(prefabs, effect.path, typeof(ParticleSystem)).transform) { preloadAmount = 0 });
+			effects.CreatePrefabPool(new PrefabPool(Add(prefabs, "PrepareAttack", typeof(ParticleSystem)).transform) { preloadAmount = 0 });
 
 			var monster = Add(root, "PursuitMonster", typeof(PursuitMonsterMecanim), typeof(PursuitView), typeof(BoxCollider), typeof(TapRecognizer), typeof(Animation));
 			monster.tag = "PursuitMonster";

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using BloomixQuest.App;
+using BloomixQuest.Configuration;
 using BloomixQuest.Domain.App;
 using BloomixQuest.Domain.Game.UI;
 using BloomixQuest.Game.Actions;
@@ -33,9 +35,10 @@ namespace BloomixQuest.Tests
 		/// Picks the level as the map's play button does with 500 crystals in the wallet and taps
 		/// the start panel.
 		/// </summary>
-		private static TestGame PlayPursuit(TestGame game)
+		private static TestGame PlayPursuit(TestGame game, CharacterType character = CharacterType.Bloom)
 		{
 			game.Start(120);
+			Model.MissionSetting.Character = Model.ShopModel.Characters.Single(c => c.Type == character);
 			LevelItem item = Model.GetLevelItem(typeof(ch_01_lvl_04));
 			Model.MissionSetting.Mission = item.Scene;
 			LevelItem.Current = item.Order;
@@ -86,7 +89,8 @@ namespace BloomixQuest.Tests
 		[Fact]
 		public void TapsHitTheMonsterUntilItsHpIsZero_ThenTheMonsterCountsForTheWeekAndTheLevelIsCompleted()
 		{
-			using (var game = PlayPursuit(new TestGame()))
+			// Played as Stella: her own fire balls fly.
+			using (var game = PlayPursuit(new TestGame(), CharacterType.Stella))
 			{
 				StepUntil(() => Monster.isBattle, 10);
 				Engine.Step(20);
