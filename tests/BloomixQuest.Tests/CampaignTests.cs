@@ -127,7 +127,7 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
-		public void TooFewQuestItemsAtTheEnd_ShowsTheDefeatPanelAndLeavesTheLevelUncompleted()
+		public void TooFewQuestItemsAtTheEnd_ShowsTheDefeatPanelAndLeavesTheLevelUncompleted_ItsNextBuysTheLockedLevel()
 		{
 			using (var game = PlayLevel(new TestGame()))
 			{
@@ -145,22 +145,9 @@ namespace BloomixQuest.Tests
 				Assert.Equal(gold + 4, Model.Wallet.Gold);
 				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_01)).Status);
 				Assert.Equal(LevelStatus.Locked, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
-				Levels.AssertNoExceptions(game);
-			}
-		}
 
-		[Fact]
-		public void DefeatPanelNext_ALockedNextLevelIsBoughtInTheUnlockPopup_ThenTheMapLoads()
-		{
-			using (var game = PlayLevel(new TestGame()))
-			{
-				// Past the quest items in the right lane: defeat at the end trigger.
-				Engine.Step(75);
-				game.Game.Run("swipe right");
-				Engine.Step(400);
-				Assert.True(Hud.View.PanelGameDefeat.gameObject.activeSelf);
+				// Next on the locked level: the unlock popup buys it, then the map loads.
 				Model.Wallet.Gold = 1200;
-
 				game.Game.Run("tap PanelDefeatView.OnBtnNextMission");
 				game.Game.Run("tap PopupUnlockLevelView.OnBuyLevelBtn");
 				Assert.Equal(LevelStatus.Unlocked, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
