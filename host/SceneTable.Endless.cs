@@ -34,9 +34,7 @@ namespace BloomixQuest.Host
 
 		private static void Scene_EndlessEquipScene(GameObject root)
 		{
-			var hud = Add(root, "MenuHud", typeof(MenuHudController), typeof(MenuHudView));
-			Set(hud.GetComponent<MenuHudView>(), "_hudTitle", AddLabel(hud, "title"));
-			Set(hud.GetComponent<MenuHudView>(), "_shadowHudTitle", AddLabel(hud, "title shadow"));
+			Add(root, "MenuHud", typeof(MenuHudController), typeof(MenuHudView));
 			Add(root, "MenuInterrior", typeof(MenuInterriorGUIView));
 			// The player shown in the showroom (the appearance tab dresses it and puts it on the bike).
 			ShowroomPlayer(root);

@@ -25,9 +25,7 @@ namespace BloomixQuest.Host
 			var camera = Add(root, "LevelItemsCamera", typeof(Camera), typeof(MapCamera));
 			Set(root.GetComponent<MapSceneController>(), "_mapCamera", camera.GetComponent<MapCamera>());
 
-			var hud = Add(root, "MenuHud", typeof(MenuHudController), typeof(MenuHudView));
-			Set(hud.GetComponent<MenuHudView>(), "_hudTitle", AddLabel(hud, "title"));
-			Set(hud.GetComponent<MenuHudView>(), "_shadowHudTitle", AddLabel(hud, "title shadow"));
+			Add(root, "MenuHud", typeof(MenuHudController), typeof(MenuHudView));
 			Add(root, "MenuInterrior", typeof(MenuInterriorGUIView));
 
 			// The map shop (with the player its characters tab shows) comes before the map window,
@@ -72,12 +70,7 @@ namespace BloomixQuest.Host
 		/// </summary>
 		private static void AddUnlockLevelPopup(GameObject root)
 		{
-			var unlock = Add(root, "PopupUnlockLevel", typeof(PopupUnlockLevelController), typeof(PopupUnlockLevelView));
-			var unlockView = unlock.GetComponent<PopupUnlockLevelView>();
-			Set(unlockView, "_priceForLevelUnlock", AddLabel(unlock, "price"));
-			Set(unlockView, "_shadowPriceForLevelUnlock", AddLabel(unlock, "price shadow"));
-			Set(unlockView, "_messageLevelUnlock", AddLabel(unlock, "message"));
-			Set(unlockView, "_shadowMessageLevelUnlock", AddLabel(unlock, "message shadow"));
+			Add(root, "PopupUnlockLevel", typeof(PopupUnlockLevelController), typeof(PopupUnlockLevelView));
 		}
 
 		/// <summary>

@@ -14,8 +14,6 @@ namespace BloomixQuest.Host
 		{
 			var panel = Add(root, "PanelWeeklyMissions", typeof(PanelWeeklyMissionsController), typeof(PanelWeeklyMissionsView));
 			var view = panel.GetComponent<PanelWeeklyMissionsView>();
-			Set(view, "_timer", AddLabel(panel, "Timer"));
-			Set(view, "_shadowTimer", AddLabel(panel, "TimerShadow"));
 
 			var items = new WeeklyMissionItemController[3];
 			for (int i = 0; i < items.Length; i++)
@@ -45,12 +43,7 @@ namespace BloomixQuest.Host
 		/// </summary>
 		private static void AddWeeklyMissionsCompletedPopup(GameObject root)
 		{
-			var popup = Add(root, "PopupWeeklyMissionsCompleted", typeof(PopupWeeklyMissionsCompletedController), typeof(PopupWeeklyMissionsCompletedView));
-			var popupView = popup.GetComponent<PopupWeeklyMissionsCompletedView>();
-			Set(popupView, "_missionDescription", AddLabel(popup, "CompletedMission"));
-			Set(popupView, "_shadowMissionDescription", AddLabel(popup, "CompletedMissionShadow"));
-			Set(popupView, "_reward", AddLabel(popup, "CompletedMissionReward"));
-			Set(popupView, "_shadowReward", AddLabel(popup, "CompletedMissionRewardShadow"));
+			Add(root, "PopupWeeklyMissionsCompleted", typeof(PopupWeeklyMissionsCompletedController), typeof(PopupWeeklyMissionsCompletedView));
 		}
 	}
 }

@@ -79,7 +79,7 @@ namespace BloomixQuest.Tests
 				Assert.Equal("Defeat Scarablatta Queen", Label("Description3"));
 				Assert.Equal("500", Label("Reward3"));
 				// Seven days from the start, less the frames run.
-				Assert.StartsWith("167:59:", Label("Timer"));
+				Assert.StartsWith("167:59:", Label("timer"));
 				Assert.True(File.Exists(game.DataFile("CurrentMission.cfg")));
 				Assert.Equal(0, PlayerPrefs.GetInt("weeklyMissionGroupNumber"));
 			}
@@ -103,7 +103,7 @@ namespace BloomixQuest.Tests
 
 				Manager.CystalPickUp();
 				Assert.True(Popup.gameObject.activeSelf);
-				Assert.Equal("Collect 300 crystals", Label("CompletedMission"));
+				Assert.Equal("Collect 300 crystals", Label("missionDescription"));
 				Assert.Equal(gold + 300, AppController.Instance.Model.Wallet.Gold);
 				Assert.Equal(300, MissionData.Load().crystalPickUpCount);
 				Assert.Contains("alreadyCompleted", File.ReadAllText(game.DataFile("CurrentMission.cfg")));
