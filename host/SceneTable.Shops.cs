@@ -117,17 +117,14 @@ namespace BloomixQuest.Host
 		}
 
 		/// <summary>
-		/// Each item gets its own labels (one per label slot), so copies of it show their own texts.
+		/// Each item's label arrays get a label of their own (a single label field gets its own from
+		/// the engine stand-in), so copies of it show their own texts.
 		/// </summary>
 		private static void ShopItemLabels(Component itemView)
 		{
 			foreach (FieldInfo field in itemView.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-			{
-				if (field.FieldType == typeof(TextMesh))
-					field.SetValue(itemView, AddUnder(itemView.gameObject, field.Name.TrimStart('_'), typeof(TextMesh)).GetComponent<TextMesh>());
-				else if (field.FieldType == typeof(TextMesh[]))
+				if (field.FieldType == typeof(TextMesh[]))
 					field.SetValue(itemView, new[] { AddUnder(itemView.gameObject, field.Name.TrimStart('_'), typeof(TextMesh)).GetComponent<TextMesh>() });
-			}
 		}
 
 		private static ShopTabController AddShopTab(GameObject parent, GameObject templates, string name, Type controller, Type view, Type itemController, Type itemView)
