@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using BloomixQuest.Game;
-using BloomixQuest.Game.Actions;
 using BloomixQuest.Game.CutScene;
 using BloomixQuest.UI.Game;
 using UnityEngine;
@@ -24,33 +23,25 @@ namespace BloomixQuest.Host
 		public const float CutSceneLength = 10f, CutSceneFadeIn = 9.5f;
 
 		/// <summary>
-		/// ch_01_lvl_07: the campaign track with the opening cut scene (the rookie witch) on a
-		/// trigger where the player stands at the start, and the end trigger.
+		/// ch_01_lvl_07: the pursuit level (ch_01_lvl_04's contents) whose opening cut scene, the
+		/// rookie witch's, hands over to the pursuit monster.
 		/// </summary>
 		private static void Scene_ch_01_lvl_07(GameObject root)
 		{
-			AddLevel(root);
-			// A pursuit level runs the player on the boss battle controller; its run state is the
-			// collect one's (no pursuer sets another speed on this track).
-			Set(root.transform.Find("Player").GetComponentInChildren<PlayerBuilder>(), "_bossbattleController", CollectAnimatorController());
-			var cutScene = AddCutScene(root, typeof(CutScene_1_7_0), "SequenceRookieWitch");
+			Scene_ch_01_lvl_04(root);
 			var scene = root.GetComponentInChildren<CutScene_1_7_0>(true);
+			var cutScene = root.transform.Find("CutScene_1_7_0_Sequence").GetComponent<USSequencer>();
 			Set(scene, "SequenceRookieWitch", cutScene.gameObject);
-			// The pursuer told to end its cut scene part; no pursuit monster runs on this track.
-			Set(scene, "PursuitMonster", Add(root, "PursuitMonster"));
 			Set(scene, "rookie_witch_Holder", Add(scene.gameObject, "RookieWitchHolder"));
 			Set(scene, "prf_rookie_witch", Add(scene.gameObject, "RookieWitch", typeof(Animator)).GetComponent<Animator>());
 			cutScene.AddEvent(2f, () => scene.SendMessage("Witch_Run"));
 			cutScene.AddEvent(4f, () => scene.SendMessage("SoundPlay", "RookieWitchLaugh"));
 			cutScene.AddEvent(5f, () => scene.SendMessage("Witch_AtackFrontSequence"));
-			cutScene.AddEvent(CutSceneFadeIn, () => scene.SendMessage("FadeIn"));
-
-			AddCutSceneTrigger(root, cutScene);
-			AddTrigger(root, "EndTrigger", 1, EndTriggerZ, typeof(ActionEndGame)).transform.localScale = new Vector3(3 * LaneWidth, 4f, 1f);
 		}
 
 		/// <summary>
-		/// The trigger across the lanes at z 0 (where the player starts) that plays the sequence.
+		/// The trigger across the lanes at z 0 of its parent that plays the sequence; it
+		/// goes off as the sequence begins, so a tap's ray later meets what lies beyond it.
 		/// </summary>
 		private static GameObject AddCutSceneTrigger(GameObject parent, USSequencer cutScene)
 		{
@@ -58,6 +49,7 @@ namespace BloomixQuest.Host
 			trigger.transform.localScale = new Vector3(3 * LaneWidth, 4f, 1f);
 			Set(trigger.GetComponent<ActionPlayUSSequence>(), "playSequenceMode", PlayUSSequence.PLAY);
 			Set(trigger.GetComponent<ActionPlayUSSequence>(), "cutScene", cutScene);
+			cutScene.AddEvent(0f, () => trigger.SetActive(false));
 			return trigger;
 		}
 

@@ -2,7 +2,8 @@
 // prefabs once and then reuse despawned instances (deactivated, kept for the next Spawn). Instances
 // get the "OnSpawned" / "OnDespawned" messages with the pool as argument. A pool that is asked for
 // by name and not there yet is created then (a SpawnPool object that survives scene loads); a pool
-// component put in a scene registers itself under its poolName (or its object's name). Prefab pools
+// component put in a scene registers itself under its poolName (or its object's name) and is the one
+// that name answers to while its scene is loaded (a created pool of that name goes). Prefab pools
 // are keyed by prefab name; spawning a prefab the pool does not know yet adds a prefab pool for it.
 using System.Collections;
 using System.Collections.Generic;
@@ -54,7 +55,9 @@ namespace PathologicalGames
 
         internal void Register(SpawnPool pool)
         {
+            SpawnPool replaced = Find(pool.poolName);
             pools[pool.poolName] = pool;
+            if (replaced != null && replaced != pool) Object.Destroy(replaced.gameObject);
         }
 
         SpawnPool Find(string poolName)
@@ -76,7 +79,7 @@ namespace PathologicalGames
         void Awake()
         {
             if (string.IsNullOrEmpty(poolName)) poolName = gameObject.name;
-            if (!PoolManager.Pools.ContainsKey(poolName)) PoolManager.Pools.Register(this);
+            PoolManager.Pools.Register(this);
         }
 
         public void CreatePrefabPool(PrefabPool prefabPool)

@@ -5,6 +5,7 @@ using BloomixQuest.Game.CutScene;
 using BloomixQuest.Scene;
 using BloomixQuest.Scene.Game;
 using BloomixQuest.UI.Game;
+using BloomixQuest.WeeklyMissions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using WellFired;
@@ -14,10 +15,10 @@ using static BloomixQuest.Host.SceneTable;
 namespace BloomixQuest.Tests
 {
 	/// <summary>
-	/// The opening cut scene of ch_01_lvl_07 on the host's track: the player stands in its
-	/// trigger at the start, the trigger plays the sequence, the sequence's last event (FadeIn)
-	/// hands camera and control back and the level waits for the start tap. The levels with no
-	/// scene of their own play their kind's track and the cut scenes named for them.
+	/// The opening cut scene of ch_01_lvl_07, a pursuit, on the host's track: the player stands in
+	/// its trigger at the start, the trigger plays the sequence, the sequence's last event (FadeIn)
+	/// hands camera and control back to the chase and the level waits for the start tap. The levels
+	/// with no scene of their own play their kind's track and the cut scenes named for them.
 	/// </summary>
 	public class CutScenesTests : GameTests
 	{
@@ -92,6 +93,13 @@ namespace BloomixQuest.Tests
 				game.Game.Run("swipe right");
 				Engine.Step(15);
 				Assert.Equal(2, Player.Model.CurrentPlayerTrackOnRoadPart);
+
+				// The witch the cut scene handed over to is chased and beaten (the wallet pays for her
+				// balls that hit); it counts for the week.
+				Model.Wallet.Gold = 500;
+				game.Game.Run("swipe left");
+				Levels.BeatMonster(game);
+				Assert.Equal("ch_01_lvl_07", MissionData.Load().monsterName);
 				Levels.AssertNoExceptions(game);
 			}
 		}
@@ -108,8 +116,8 @@ namespace BloomixQuest.Tests
 				Assert.True(Hud.View.PanelGameFinish.gameObject.activeSelf);
 				Assert.Equal(LevelStatus.Completed, AppController.Instance.Model.GetLevelItem(typeof(ch_04_lvl_01)).Status);
 
-				foreach (var (level, cutScene) in new[] { (typeof(ch_02_lvl_02), typeof(CutScene_2_2_0)), (typeof(ch_02_lvl_05), typeof(CutScene_2_5_0)),
-					(typeof(ch_03_lvl_03), typeof(CutScene_3_3_0)), (typeof(ch_04_lvl_03), typeof(CutScene_4_3_0)), (typeof(ch_04_lvl_06), typeof(CutScene_4_6_0)) })
+				foreach (var (level, cutScene) in new[] { (typeof(ch_02_lvl_05), typeof(CutScene_2_5_0)), (typeof(ch_03_lvl_03), typeof(CutScene_3_3_0)),
+					(typeof(ch_04_lvl_03), typeof(CutScene_4_3_0)), (typeof(ch_04_lvl_06), typeof(CutScene_4_6_0)), (typeof(ch_02_lvl_02), typeof(CutScene_2_2_0)) })
 				{
 					Levels.Enter(level);
 					Assert.NotNull(Object.FindObjectOfType(cutScene));
@@ -120,6 +128,12 @@ namespace BloomixQuest.Tests
 					Assert.False(Hud.IsCutSceneWork || LevelSettings.Instance.IsCutSceneWork);
 					Assert.True(Hud.View.PanelStart.gameObject.activeSelf);
 				}
+				// The last, ch_02_lvl_02, is played on: its monster is beaten with taps.
+				Model.Wallet.Gold = 500;
+				game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+				Levels.BeatMonster(game);
+				Engine.Step(120);
+				Assert.Equal(LevelStatus.Completed, AppController.Instance.Model.GetLevelItem(typeof(ch_02_lvl_02)).Status);
 				Levels.AssertNoExceptions(game);
 			}
 		}

@@ -52,6 +52,21 @@ namespace BloomixQuest.Tests
 		}
 
 		/// <summary>
+		/// Taps every half second, once the pursuit monster's battle has begun, until it is beaten.
+		/// </summary>
+		public static void BeatMonster(TestGame game)
+		{
+			var monster = UnityEngine.Object.FindObjectOfType<PursuitMonsterMecanim>();
+			StepUntil(() => monster.isBattle, 600);
+			for (int i = 0; i < 120 && !monster.isBattleEnd; i++)
+			{
+				Engine.Step(15);
+				game.Game.Run("touch");
+			}
+			Assert.True(monster.isBattleEnd);
+		}
+
+		/// <summary>
 		/// Nothing the game printed (from this position on) is an exception.
 		/// </summary>
 		public static void AssertNoExceptions(TestGame game, int from = 0)

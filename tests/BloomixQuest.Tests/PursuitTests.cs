@@ -32,12 +32,11 @@ namespace BloomixQuest.Tests
 		}
 
 		/// <summary>
-		/// Picks the level as the map's play button does with 500 crystals in the wallet and taps
-		/// the start panel.
+		/// Picks the level in the started game as the map's play button does with 500 crystals in
+		/// the wallet and taps the start panel.
 		/// </summary>
 		private static TestGame PlayPursuit(TestGame game, CharacterType character = CharacterType.Bloom)
 		{
-			game.Start(120);
 			Model.MissionSetting.Character = Model.ShopModel.Characters.Single(c => c.Type == character);
 			LevelItem item = Model.GetLevelItem(typeof(ch_01_lvl_04));
 			Model.MissionSetting.Mission = item.Scene;
@@ -57,7 +56,7 @@ namespace BloomixQuest.Tests
 		[Fact]
 		public void StartTriggerSetsTheMonsterRunning_ItsBallsCostCrystals_TheBattleTriggerShowsTheBossBar()
 		{
-			using (var game = PlayPursuit(new TestGame()))
+			using (var game = PlayPursuit(new TestGame().Start(120)))
 			{
 				var player = UnityEngine.Object.FindObjectOfType<BloomixQuest.Game.PlayerController>();
 				var bossBar = Hud.View.BossHPFill.transform.parent.parent.gameObject;
@@ -89,21 +88,22 @@ namespace BloomixQuest.Tests
 		[Fact]
 		public void TapsHitTheMonsterUntilItsHpIsZero_ThenTheMonsterCountsForTheWeekAndTheLevelIsCompleted()
 		{
-			// Played as Stella: her own fire balls fly.
-			using (var game = PlayPursuit(new TestGame(), CharacterType.Stella))
+			// On the player's path, after a campaign level played to its end (its crystals' effects
+			// spawned into a pool of the name the pursuit scene's own pool has); played as Stella:
+			// her own fire balls fly.
+			using (var game = new TestGame().Start(120))
 			{
+				Levels.Enter(typeof(ch_01_lvl_01));
+				game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+				Levels.StepUntil(() => Hud.View.PanelGameFinish.gameObject.activeSelf, 600);
+				PlayPursuit(game, CharacterType.Stella);
 				StepUntil(() => Monster.isBattle, 10);
 				Engine.Step(20);
 				game.Game.Run("touch");
 				StepUntil(() => Hp < 100f, 2);
 				Assert.Equal(Hp / 100f, Hud.View.BossHPFill.scale.x, 3);
 
-				for (int i = 0; i < 120 && !Monster.isBattleEnd; i++)
-				{
-					Engine.Step(15);
-					game.Game.Run("touch");
-				}
-				Assert.True(Monster.isBattleEnd);
+				Levels.BeatMonster(game);
 				Assert.Equal(0f, Hp);
 				Assert.Equal("ch_01_lvl_04", MissionData.Load().monsterName);
 				// The cut scene after the chase.
@@ -124,7 +124,7 @@ namespace BloomixQuest.Tests
 		[Fact]
 		public void HitRules_EachBallCostsTheNextPenalty_NoneWhileInvulnerableAfterAHitOrAfterTheMonsterIsBeaten()
 		{
-			using (var game = PlayPursuit(new TestGame()))
+			using (var game = PlayPursuit(new TestGame().Start(120)))
 			{
 				StepUntil(() => Monster.isBattle, 10);
 				var ball = Monster.AttackMonsterBasic(0, Monster.attackMonsterEasy).GetComponent<ActionCollideWithAttack>();
@@ -165,7 +165,7 @@ namespace BloomixQuest.Tests
 		[Fact]
 		public void HpRules_AHitTakesItsDamageOffTheBar_EveryThirdHitTheMonsterDefends_WhileDefendingTheBarStaysAndItCannotDie()
 		{
-			using (var game = PlayPursuit(new TestGame()))
+			using (var game = PlayPursuit(new TestGame().Start(120)))
 			{
 				StepUntil(() => Monster.isBattle, 10);
 				float[] damage = Monster.fireBall.damage;
@@ -197,7 +197,7 @@ namespace BloomixQuest.Tests
 		[Fact]
 		public void TheBallInHandChargesWhileHeld_ItsChargePicksTheDamageTier()
 		{
-			using (var game = PlayPursuit(new TestGame()))
+			using (var game = PlayPursuit(new TestGame().Start(120)))
 			{
 				StepUntil(() => Monster.isBattle, 10);
 				PursuitAttackBall ball = Monster.fireBall;
