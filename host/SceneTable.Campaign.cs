@@ -10,6 +10,7 @@ using BloomixQuest.UI.Popup;
 using BloomixQuest.UI.Shops;
 using CytaVan;
 using CytaVan.Game;
+using PathologicalGames;
 using UnityEngine;
 
 namespace BloomixQuest.Host
@@ -60,6 +61,8 @@ namespace BloomixQuest.Host
 			Set(camera.GetComponent<CameraView>(), "_cameraAnimator", Add(camera, "CameraAnimator", typeof(Animator)).GetComponent<Animator>());
 			AddPlayer(root);
 			AddTrack(root, trackLength);
+			// The scene's pool of track objects (dropped crystals, chunks, attacks).
+			Add(root, "ObjectsPool", typeof(SpawnPool));
 
 			var game = Add(root, "Game", typeof(GameController), typeof(GameView));
 			var hud = Add(game, "CampaignHUD", typeof(CampaignHUDController), typeof(CampaignHUDView));

@@ -79,7 +79,7 @@ namespace BloomixQuest.Host
 			Set(crystal.GetComponent<Crystal>(), "_redCrystal", Add(mesh, "Red"));
 			Set(crystal.GetComponent<Crystal>(), "_yellowCrystal", Add(mesh, "Yellow"));
 			Set(root.GetComponentInChildren<CrystalDropper>(), "_crystalPrefab", crystal.transform);
-			PoolManager.Pools["ObjectsPool"].CreatePrefabPool(new PrefabPool(crystal.transform));
+			root.transform.Find("ObjectsPool").GetComponent<SpawnPool>().CreatePrefabPool(new PrefabPool(crystal.transform));
 		}
 
 		private static void AddObstacle(GameObject root, int lane, float z)

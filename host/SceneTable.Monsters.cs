@@ -315,7 +315,7 @@ namespace BloomixQuest.Host
 
 			Set(chunk.GetComponent<ResetSpawn>(), "actions", new Component[0]);
 			Set(chunk.GetComponent<ResetSpawn>(), "resets", new Component[] { controller });
-			PoolManager.Pools["ObjectsPool"].CreatePrefabPool(new PrefabPool(chunk.transform));
+			root.transform.Find("ObjectsPool").GetComponent<SpawnPool>().CreatePrefabPool(new PrefabPool(chunk.transform));
 		}
 	}
 }

@@ -54,8 +54,9 @@ namespace BloomixQuest.Host
 			var vertical = player.transform.Find("PivotHorizontal/PivotVertical").gameObject;
 			Set(player.GetComponent<PlayerView>(), "_rightHand", Add(vertical, "RightHand").transform);
 
-			// Pools the scene holds, with the prefabs they hand out by name.
-			var objects = Add(root, "ObjectsPool", typeof(SpawnPool)).GetComponent<SpawnPool>();
+			// The pools the scene holds (the level's objects pool and an effects pool), with the prefabs
+			// they hand out by name.
+			var objects = root.transform.Find("ObjectsPool").GetComponent<SpawnPool>();
 			var effects = Add(root, "EffectsPool", typeof(SpawnPool)).GetComponent<SpawnPool>();
 			var prefabs = Add(root, "Prefabs");
 			prefabs.SetActive(false);

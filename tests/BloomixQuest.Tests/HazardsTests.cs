@@ -236,26 +236,34 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
-		public void TheBonusRoadTakesThePlayerAfterTheRabbitThatSpawnsCrystals_ItsEndLeadsBackToTheMainRoad()
+		public void TheBonusRoadTakesThePlayerAfterTheRabbitThatSpawnsCrystals_ItsEndLeadsBackToTheMainRoad_AlsoWhenTheLevelIsPlayedAgain()
 		{
 			using (var game = PlayLevel(new TestGame(), 100))
 			{
-				RunTo(Track.BonusRoadZ - 0.5f);
-				float z = Player.transform.position.z;
-				Levels.StepUntil(() => TrackManager.Instance().currentRoadIndex == 1);
-				Assert.Equal(Track.BonusRoadX, Player.transform.position.x, 1);
-				Assert.Equal(1, Player.Model.CurrentPlayerTrackOnRoadPart);
-				Engine.Step(60);
-				Assert.Contains(UnityEngine.Object.FindObjectsOfType<Crystal>(), c => c.transform.position.x > Track.BonusRoadX - 5f);
+				for (int play = 0; play < 2; play++)
+				{
+					if (play > 0)
+					{
+						Levels.Enter(typeof(ch_01_lvl_02));
+						game.Game.Run("tap PanelStartController.OnBtnStartGameClick");
+					}
+					RunTo(Track.BonusRoadZ - 0.5f);
+					float z = Player.transform.position.z;
+					Levels.StepUntil(() => TrackManager.Instance().currentRoadIndex == 1);
+					Assert.Equal(Track.BonusRoadX, Player.transform.position.x, 1);
+					Assert.Equal(1, Player.Model.CurrentPlayerTrackOnRoadPart);
+					Engine.Step(60);
+					Assert.Contains(UnityEngine.Object.FindObjectsOfType<Crystal>(), c => c.transform.position.x > Track.BonusRoadX - 5f);
 
-				// At the bonus road's end a fade back to where the player left the main road.
-				Levels.StepUntil(() => Player.transform.position.z > Track.BonusRoadLength - 1.5f, 15 * 30);
-				Levels.StepUntil(() => TrackManager.Instance().currentRoadIndex == 0, 20);
-				Assert.Equal(0f, Player.transform.position.x, 1);
-				Assert.InRange(Player.transform.position.z, z, z + 3f);
-				Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Crystal>(), c => c.transform.position.x > Track.BonusRoadX - 5f);
-				Engine.Step(60);
-				Assert.Equal(9f, Player.View.PlayerSplineAnimator.Speed);
+					// At the bonus road's end a fade back to where the player left the main road.
+					Levels.StepUntil(() => Player.transform.position.z > Track.BonusRoadLength - 1.5f, 15 * 30);
+					Levels.StepUntil(() => TrackManager.Instance().currentRoadIndex == 0, 20);
+					Assert.Equal(0f, Player.transform.position.x, 1);
+					Assert.InRange(Player.transform.position.z, z, z + 3f);
+					Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Crystal>(), c => c.transform.position.x > Track.BonusRoadX - 5f);
+					Engine.Step(60);
+					Assert.Equal(9f, Player.View.PlayerSplineAnimator.Speed);
+				}
 				Levels.AssertNoExceptions(game);
 			}
 		}

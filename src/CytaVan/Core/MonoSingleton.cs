@@ -7,7 +7,7 @@ namespace CytaVan
 	/// Lazy scene singleton: Instance finds the component in the scene or creates it on a new object.
 	/// All MonoSingleton forms of one T share the same instance. OnCreate runs once in Awake, OnQuit
 	/// on application quit and OnReleaseResource on destroy. A type marked [AppSingleton] lives for
-	/// the whole application.
+	/// the whole application; a kept-alive one created again replaces the earlier.
 	/// </summary>
 	public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
 	{
@@ -34,7 +34,11 @@ namespace CytaVan
 
 		private void Awake()
 		{
-			if (_instance == null)
+			// A kept-alive singleton made again (a level instantiating its own) takes over from the
+			// one an earlier scene left.
+			if (_instance != null && _instance != this && KeepAlive)
+				Destroy(_instance.gameObject);
+			if (_instance == null || KeepAlive)
 				_instance = this as T;
 			if (KeepAlive)
 				DontDestroyOnLoad(gameObject);
