@@ -95,6 +95,9 @@ namespace BloomixQuest.Host
 			var controller = BossAnimatorController();
 			controller.AddEvent("Attack_1", 0.3f, "OnLeftHeadAttackEvent");
 			controller.AddEvent("Attack_1", 0.6f, "OnBackLeftHeadAttackEvent");
+			// The central head is never killed, so each attack clip fires it: below 20 percent it
+			// is the one whose bullet ends the attack.
+			controller.AddEvent("Attack_1", 0.9f, "OnCentralHeadAttackEvent");
 			controller.AddEvent("Attack_2", 0.3f, "OnRightHeadAttackEvent");
 			controller.AddEvent("Attack_2", 0.5f, "OnBackRightHeadAttackEvent");
 			controller.AddEvent("Attack_2", 0.7f, "OnCentralHeadAttackEvent");

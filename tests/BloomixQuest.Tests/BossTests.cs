@@ -158,7 +158,7 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
-		public void FireHydra_BelowSixtyPercentItSinksWithTheNodesAtTheNextAttackPhase_DeadHeadsFireNoMore()
+		public void FireHydra_BelowSixtyPercentItSinksWithTheNodesAtTheNextAttackPhase_DeadHeadsFireNoMore_TheCentreOneFiresInEachAttack()
 		{
 			using (var game = PlayBoss(500, typeof(ch_03_lvl_06)))
 			{
@@ -186,6 +186,15 @@ namespace BloomixQuest.Tests
 				heads.OnLeftHeadAttackEvent();
 				heads.OnCentralHeadAttackEvent();
 				Assert.Equal(bullets + 2, GameObject.FindGameObjectsWithTag("bullet").Length);
+
+				// Below 20 percent only the centre head lives: Attack_1 still fires it, so the
+				// attack ends and the battle rests.
+				hydra.HP = 70;
+				hydra.CheckAliveHeads(17);
+				hydra.BossObject.GetComponent<Animator>().SetTrigger("Attack1");
+				Engine.Step(30);
+				Assert.Single(GameObject.FindGameObjectsWithTag("bullet"));
+				RunUntil(game, () => Battle.Model.CurrentState == State.Rest, 30, false);
 				Levels.AssertNoExceptions(game);
 			}
 		}
