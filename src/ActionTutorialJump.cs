@@ -178,8 +178,6 @@ public class ActionTutorialJump : MonoBehaviour, IAction
 		GameFacade.Instance.View.HUDView.PointerHand.SetActive(false);
 	}
 
-        GameFacade.Instance.View.HUDView.PointerHand.SetActive(false);
-
         _label.gameObject.SetActive(false);
     }
 
