@@ -73,7 +73,7 @@ public class BlinkingBehaviour : MonoBehaviour
 		
             if (!HOTween.IsTweening(this))
             {
-                HOTween.Play();
+                HOTween.Play(this);
             }
             foreach (var material in _materials)
             {
