@@ -123,6 +123,6 @@ namespace BloomixQuest.Constants
 		public const float FIRST_ROAD = -1f;
 		public const float SECOND_ROAD = 0f;
 		public const float THIRD_ROAD = 1f;
-        public const float FOURTH_ROAD = 1f;
+        public const float FOURTH_ROAD = 2f;
 	}
 }
