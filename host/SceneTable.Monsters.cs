@@ -17,7 +17,7 @@ namespace BloomixQuest.Host
 		/// nothing that costs; each hazard stands in a side lane, so a run meets it only after a swipe
 		/// into that lane. The wide triggers span all lanes.
 		/// Left lane: ten crystals from z 8, the impassable object, the road blazer (which sends the
-		/// player to the middle lane), the monster runners' way, the electric barrier.
+		/// player to the middle or the right lane), the monster runners' way, the electric barrier.
 		/// Right lane: the insect's cocoon (its trigger at InsectZ), the portal gate, the mastiff
 		/// (its run trigger, then its attack trigger), the spit monster's projectile (its trigger at
 		/// SpitZ, the monster further on), the rolling object.

@@ -127,10 +127,21 @@ namespace BloomixQuest.Tests
 				Assert.Equal(0, Player.Model.CurrentPlayerTrackOnRoadPart);
 				RunTo(Track.RoadBlazerZ + 1f);
 				Engine.Step(15);
-				// Of the allowed lanes 1 and 2 only the first is ever picked.
-				Assert.Equal(1, Player.Model.CurrentPlayerTrackOnRoadPart);
-				Assert.Equal(0f, Player.View.PivotHorizontal.position.x, 1);
+				// Either allowed lane, 1 or 2, is picked, and the pivot slides to it.
+				int lane = Player.Model.CurrentPlayerTrackOnRoadPart;
+				Assert.InRange(lane, 1, 2);
+				Assert.Equal((lane - 1) * Track.LaneWidth, Player.View.PivotHorizontal.position.x, 1);
 				Assert.Equal(0, Crashes);
+				// Run again and again from the blazed lane, it picks both allowed lanes.
+				var blazer = Find<ActionRoadBlazer>("RoadBlazer");
+				var picked = new System.Collections.Generic.HashSet<int>();
+				for (int i = 0; i < 40; i++)
+				{
+					Player.Model.CurrentPlayerTrackOnRoadPart = 0;
+					blazer.ActionLogic();
+					picked.Add(Player.Model.CurrentPlayerTrackOnRoadPart);
+				}
+				Assert.Equal(2, picked.Count);
 				Levels.AssertNoExceptions(game);
 			}
 		}

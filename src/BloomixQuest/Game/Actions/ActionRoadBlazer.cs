@@ -29,9 +29,9 @@ namespace BloomixQuest.Game.Actions
                 CommonFacade.Instance.View.PlayerController.View.PlayerSplineAnimator;
             if (this.IsBlazeRoadsContainsRoadNumber(playerController.Model.CurrentPlayerTrackOnRoadPart))
             {
-                // The integer Random.Range excludes its max, so the last allowed lane is never
-                // picked; with {0,1,2} only 0 or 1 results. A single-entry array yields index 0.
-                int RoadNumber = this.allowedRoads[UnityEngine.Random.Range(0, this.allowedRoads.Length-1)];
+                // The integer Random.Range excludes its max, so passing the array length lets any
+                // allowed lane be picked. A single-entry array yields index 0.
+                int RoadNumber = this.allowedRoads[UnityEngine.Random.Range(0, this.allowedRoads.Length)];
                 playerController.Model.MaxLeftPlayerTrackOnRoadPart = RoadNumber;
                 playerController.Model.MaxLeftPlayerTrackOnRoadPart = RoadNumber;
                 // The current lane is updated before the move so the target position below is read
