@@ -90,6 +90,8 @@ namespace BloomixQuest.Tests
 				game.Game.Run("tap CampaignHUDController.OnBtnFlyClick");
 				Assert.True(Player.Model.IsFlight);
 				Assert.False(Tip.gameObject.activeSelf);
+				// The flight step lets go of the double tap, so a later flight cannot hide later tips.
+				Assert.Null(Hud.DoubleTap);
 				// The puzzle opens; unsolved, the runner meets the wall and goes back to the puzzle's
 				// checkpoint at no cost. Solved, its fire ball breaks the wall and the run goes on.
 				Engine.Step(60);
@@ -180,7 +182,8 @@ namespace BloomixQuest.Tests
 		public void SettingsReplayTutorialLoadsItAgain_ItsStepsRunAsOnTheFirstStart_LeavingItEndsTutorialMode()
 		{
 			string data;
-			using (var game = new TestGame().Start(1))
+			// A fresh start loads the tutorial once; the replay below is its second load.
+			using (var game = new TestGame().Start(200))
 			{
 				data = game.Data;
 				PlayerPrefs.SetInt(typeof(ch_01_lvl_00).Name, 1);
@@ -209,6 +212,8 @@ namespace BloomixQuest.Tests
 				Engine.Step(40);
 				AtTip("Swipe left to change lane", 40);
 				Assert.Equal(1, TutorialManager.Instance.CollideCount);
+				// The replay's steps set its own HUD's collide speed to 0, as on the first load.
+				Assert.Equal(0f, Hud.CollideSpeed);
 
 				Levels.AssertNoExceptions(game, from);
 				SceneLoader.LoadScene<MainSceneController>(true);

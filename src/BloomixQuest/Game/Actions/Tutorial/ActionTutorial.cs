@@ -23,7 +23,7 @@ namespace BloomixQuest.Game.Actions.Tutorial
         private TappedObject _tappedObject;
         private TriggerObject _triggerObject;
         /// <summary>
-        /// Shared references are static and filled once by the first instance's Awake, so all steps
+        /// Shared references are static and filled by the first instance's Awake in each loaded level, so all steps
         /// use the same HUD, player and label.
         /// </summary>
         private static PlayerController _player;
@@ -87,7 +87,7 @@ namespace BloomixQuest.Game.Actions.Tutorial
 
         private void Awake ()
         {
-            if (!_isInited)
+            if (!_isInited || _hudController == null)
             {
                 init();
             }
@@ -256,6 +256,10 @@ namespace BloomixQuest.Game.Actions.Tutorial
                             ActionObject.GetComponent<TappedObject>().tapAction = completeHandler;
                             ActionObject.GetComponent<TriggerObject>().triggedAction = completeHandler;
                         }
+                        else if (Type == TutorialType.Fly)
+                        {
+                            _hudController.DoubleTap += completeHandler;
+                        }
                     break;
                 }
                 default:
@@ -309,8 +313,8 @@ namespace BloomixQuest.Game.Actions.Tutorial
                 }
                 case AdviceType.Tap:
                 {
-                    // DoubleTap is removed but never added in subscribeForAction; removing an
-                    // absent delegate does nothing.
+                    // DoubleTap is added in subscribeForAction only without an action object;
+                    // removing an absent delegate does nothing.
                     if (Type == TutorialType.Fly)
                     {
                         _hudController.DoubleTap -= completeHandler;
@@ -467,6 +471,8 @@ namespace BloomixQuest.Game.Actions.Tutorial
                         break;
                     case AdviceType.SwipeLeft:
                     case AdviceType.SwipeRight:
+                    case AdviceType.SwipeHorizontal:
+                    case AdviceType.SwipeVertical:
                     case AdviceType.Tap:
                         _player.Run();
                         break;
