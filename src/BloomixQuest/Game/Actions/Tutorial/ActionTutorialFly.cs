@@ -63,6 +63,7 @@ namespace BloomixQuest.Game.Actions.Tutorial
 			CommonFacade.Instance.View.InputController.OnSwipeDown -= CompleteTrigger;
 			CommonFacade.Instance.View.InputController.OnSwipeRight -= CompleteTrigger;
 			CommonFacade.Instance.View.InputController.OnSwipeLeft -= CompleteTrigger;
+			_hudController.DoubleTap -= CompleteTrigger;
 		}
 
 		public void CompleteTrigger ()
