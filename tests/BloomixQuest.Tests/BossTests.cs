@@ -240,6 +240,12 @@ namespace BloomixQuest.Tests
 				Engine.Step(30);
 				Assert.Equal(State.Play, Battle.Model.CurrentState);
 				Assert.Equal(400, Battle.View.Boss.HP);
+
+				// The attack loop from before the rest ends: one attack in the next 10 s, not two.
+				int attacks = 0;
+				Engine.LogMessage += (type, message) => { if (message.Contains("Simple boss attack")) attacks++; };
+				Engine.Step(300);
+				Assert.Equal(1, attacks);
 			}
 		}
 

@@ -132,11 +132,11 @@ namespace BloomixQuest.Game.BossBattle
 
             if (!_isAttackCoroutineStarted)
             {
-                StartCoroutine(Attack());
+                _attackCoroutine = StartCoroutine(Attack());
             }
 
             if (!_isAttackCountdownCoroutineStarted){
-                StartCoroutine(CountdownAttackState(UnityEngine.Random.Range(bossAttackStateIntervalMin, bossAttackStateIntervalMax)));
+                _countdownCoroutine = StartCoroutine(CountdownAttackState(UnityEngine.Random.Range(bossAttackStateIntervalMin, bossAttackStateIntervalMax)));
             }
 
         }

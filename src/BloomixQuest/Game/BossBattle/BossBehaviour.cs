@@ -50,6 +50,8 @@ namespace BloomixQuest.Game.BossBattle
         protected bool _isAttackCoroutineStarted;
         protected bool _isAttackCountdownCoroutineStarted;
         protected bool _isPlayStoppingCoroutineStarted;
+        protected Coroutine _attackCoroutine;
+        protected Coroutine _countdownCoroutine;
         protected int _bulletsCount = 3;
 
         [SerializeField] public int bossHP = 400;
@@ -121,9 +123,9 @@ namespace BloomixQuest.Game.BossBattle
             else
             {
                 if ( !_isAttackCoroutineStarted )
-                    StartCoroutine( Attack() );
+                    _attackCoroutine = StartCoroutine( Attack() );
                 if ( !_isAttackCountdownCoroutineStarted )
-                    StartCoroutine( CountdownAttackState( UnityEngine.Random.Range( bossAttackStateIntervalMin, bossAttackStateIntervalMax ) ) );
+                    _countdownCoroutine = StartCoroutine( CountdownAttackState( UnityEngine.Random.Range( bossAttackStateIntervalMin, bossAttackStateIntervalMax ) ) );
             }
         }
 
@@ -525,10 +527,14 @@ namespace BloomixQuest.Game.BossBattle
             else
                 BossBattleFacade.Instance.Controller.View.BossSeal.StopSealSolve();
 
-            StopCoroutine( Attack() );
+            if ( _attackCoroutine != null )
+                StopCoroutine( _attackCoroutine );
+            _attackCoroutine = null;
             // The started flags are cleared so the next attack phase can start fresh coroutines.
             _isAttackCoroutineStarted = _isAttackCountdownCoroutineStarted = _isPlayStoppingCoroutineStarted = false;
-            StopCoroutine( "CountdownAttackState" );
+            if ( _countdownCoroutine != null )
+                StopCoroutine( _countdownCoroutine );
+            _countdownCoroutine = null;
         }
 
         protected virtual void TakeWeakDamage()
