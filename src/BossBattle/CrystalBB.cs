@@ -21,7 +21,7 @@ public class CrystalBB : MonoBehaviour
     /// </summary>
     public void MoveTo(string pathName, float time, iTween.EaseType easytype)
     {
-        iTween.MoveTo(gameObject, iTween.Hash("path", iTweenPath.GetPath(pathName), "time", time, "easytype", easytype
+        iTween.MoveTo(gameObject, iTween.Hash("path", iTweenPath.GetPath(pathName), "time", time, "easetype", easytype
                                               , "oncomplete", "OnMoveComplete"));
         // An endless 360-degree spin every 2 seconds with a random start delay of up to 1 second,
         // so crystals do not spin in step.

@@ -14,7 +14,7 @@ namespace BloomixQuest.Game.BossBattle
         /// </summary>
         public void MoveTo(string pathName, float time, iTween.EaseType easytype)
         {
-            iTween.MoveTo(gameObject, iTween.Hash("path", iTweenPath.GetPath(pathName), "time", time, "easytype",
+            iTween.MoveTo(gameObject, iTween.Hash("path", iTweenPath.GetPath(pathName), "time", time, "easetype",
                 easytype, "oncomplete", "OnMoveComplete"));
 
             // Loops(-1) spins forever. The random 0–1 s delay keeps crystals out of step with each
