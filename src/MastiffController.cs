@@ -29,6 +29,7 @@ public class MastiffController : MonoBehaviour, IAction, IResetableAction
 
 	bool _attacked;
 	bool _startRun;
+	bool _timeSlowed;
 
 	[SerializeField]
 	private ActionCollideWithObsctacle _actionCollide;
@@ -120,9 +121,10 @@ public class MastiffController : MonoBehaviour, IAction, IResetableAction
 			}
 
 			if (this._isSlowMotionEnabled) {
-				// Slow motion lasts from the attack trigger until OnAttackEvent restores the time
-				// scale to 1.
+				// Slow motion lasts from the attack trigger until OnAttackEvent, or ResetLogic if
+				// that never fires, restores the time scale to 1.
 				Time.timeScale = this._slowMotionSpeed;
+				_timeSlowed = true;
 			}
 			// Stops the run tween so the attack plays in place.
 			HOTween.Kill (_monsterContainer);
@@ -137,6 +139,10 @@ public class MastiffController : MonoBehaviour, IAction, IResetableAction
 	{
 		HOTween.Kill (_monsterContainer);
 
+		if (_timeSlowed && !_attacked) {
+			Time.timeScale = 1.0f;
+		}
+		_timeSlowed = false;
 		_renderer.enabled = true;
 
 		_animator.enabled = false;

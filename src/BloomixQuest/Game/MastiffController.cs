@@ -15,6 +15,8 @@ namespace BloomixQuest.Game
 
 		private bool _startRun;
 
+		private bool _timeSlowed;
+
 		[SerializeField]
 		private bool _isSlowMotionEnabled = true;
 
@@ -89,8 +91,8 @@ namespace BloomixQuest.Game
 			_attacked = true;
 			if (_isSlowMotionEnabled)
 			{
-				// Undoes the slow motion set in ActionLogic; every path that slows time must pass
-				// here.
+				// Undoes the slow motion set in ActionLogic; ResetLogic undoes it if this event
+				// never fires.
 				Time.timeScale = 1f;
 			}
 		}
@@ -116,6 +118,7 @@ namespace BloomixQuest.Game
 				if (_isSlowMotionEnabled)
 				{
 					Time.timeScale = _slowMotionSpeed;
+					_timeSlowed = true;
 				}
 				HOTween.Kill(_monsterContainer);
 				// Random.Range with int bounds excludes the max, so this always yields "Attack1".
@@ -126,6 +129,11 @@ namespace BloomixQuest.Game
 		public void ResetLogic()
 		{
 			HOTween.Kill(_monsterContainer);
+			if (_timeSlowed && !_attacked)
+			{
+				Time.timeScale = 1f;
+			}
+			_timeSlowed = false;
 			_renderer.enabled = true;
 			_whirlEffect.SetActive(false);
 			_startRun = false;
