@@ -239,6 +239,20 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
+		public void ReturnToMenuButton_LoadsTheMainMenu_AndAddsTheRunCrystalsOnce()
+		{
+			using (var game = PlayEndless(new TestGame(), 40))
+			{
+				Engine.Step(300);
+				game.Game.Run("tap EndlessHUDController.OnBtnReturnToMenu");
+				game.Game.Run("tap PopupConfirmView.OnBtnYesClick");
+				Engine.Step(120);
+				Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+				Assert.Equal(43, Model.Wallet.Gold);
+			}
+		}
+
+		[Fact]
 		public void SpeedRule_WindRiderRisesEvery8sUpTo26AndDoublesTheScore()
 		{
 			using (var game = new TestGame())

@@ -276,7 +276,7 @@ namespace BloomixQuest.UI.Game.Endless
 			_model.IsGameFinished = false;
 			CommonFacade.Instance.View.PauseController.Pause(false);
 			View.ShowPause(false);
-			_playerController.View.PlayerSplineAnimator.Speed = 9f;
+			_playerController.View.PlayerSplineAnimator.Speed = Mathf.Max(_playerController.View.PlayerSplineAnimator.Speed, 9f);
 		}
 
 		private void OnBtnContinueGameAfterDefeat()
@@ -309,12 +309,12 @@ namespace BloomixQuest.UI.Game.Endless
 			{
 				DonDestroyMonoSingleton<GameServiceContext>.Instance.SelectedChallenge = null;
 				
-				CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold = _model.CrystalsCollected + CytaVan.MonoSingleton<AppController>.Instance.Model.Wallet.Gold;
 				
 
 				DonDestroyMonoSingleton<GameServiceContext>.Instance.SelectedChallenge = null;
 
 				CommonFacade.Instance.View.PauseController.Pause(false);
+				LoadMainMenu();
 			});
 		}
 
