@@ -31,6 +31,8 @@ namespace BloomixQuest.UI.Game.Endless
 
 		protected override void _OnDisable()
 		{
+			View.OnBtnRestartEvent -= OnBtnRestartEvent;
+			View.OnBtnLeaderboardEvent -= OnBtnLeaderboardEvent;
 			View.Close();
 		}
 
