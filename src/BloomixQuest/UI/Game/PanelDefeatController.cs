@@ -83,13 +83,13 @@ namespace BloomixQuest.UI.Game
 
 			LevelItem currentLevel = AppController.Instance.GetCurrentGameLevel ();
 			// The next level is the one whose Order is one higher; Find returns null when none
-			// exists, and the Status read below then throws.
+			// exists, and the click then does nothing.
 			LevelItem nextLevel = AppController.Instance.Model.Levels.Find (
 				level => level.Order == currentLevel.Order + 1);	
 
 			// Only a locked next level gets a reaction here: the unlock popup, which on success
 			// sends the map scene straight to that level.
-			if (nextLevel.Status == LevelStatus.Locked) {
+			if (nextLevel != null && nextLevel.Status == LevelStatus.Locked) {
 				PopupUnlockLevelView unlockPopup = DonDestroyMonoSingleton<PopupManager>.Instance.GetRegisteredPopup<PopupUnlockLevelView> ();
 				// The handler is added on every click and never removed, so repeated clicks stack
 				// several handlers on the same popup.
