@@ -193,7 +193,7 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
-		public void FinishRules_ALongerTimeIsTheBetterBest_ACompletedNextLevelStaysCompleted_TheLastLevelKeepsCurrent()
+		public void FinishRules_AShorterTimeIsTheBetterBest_ACompletedNextLevelStaysCompleted_TheLastLevelKeepsCurrent()
 		{
 			using (var game = PlayLevel(new TestGame()))
 			{
@@ -202,15 +202,15 @@ namespace BloomixQuest.Tests
 				int time = level.BestTime;
 				var finish = Hud.View.PanelGameFinish;
 
-				// A best above this run's time stays; one below it is replaced.
-				level.BestTime = 1000;
+				// A best below this run's time stays; one above it is replaced.
+				level.BestTime = 1;
 				Model.GetLevelItem(typeof(ch_01_lvl_02)).Status = LevelStatus.Completed;
 				LevelItem.Current = level.Order;
 				finish.UpdateUI(Hud.Model);
-				Assert.Equal(1000, level.BestTime);
+				Assert.Equal(1, level.BestTime);
 				Assert.Equal(LevelStatus.Completed, Model.GetLevelItem(typeof(ch_01_lvl_02)).Status);
 				Assert.Equal(level.Order + 1, LevelItem.Current);
-				level.BestTime = 1;
+				level.BestTime = 1000;
 				LevelItem.Current = level.Order;
 				finish.UpdateUI(Hud.Model);
 				Assert.Equal(time, level.BestTime);

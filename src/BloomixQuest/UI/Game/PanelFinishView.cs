@@ -68,8 +68,8 @@ namespace BloomixQuest.UI.Game
 			// Pursuit levels use the boss result panels too, not only boss battles.
 			bool isBossBooster = current.Type == LevelType.BossBattle || current.Type == LevelType.Pursuit;
 
-			// Each best value is replaced only when the new one is strictly higher; any
-			// improvement marks a new best.
+			// Crystals and artifacts are replaced only when strictly higher, time only when
+			// strictly lower; any improvement marks a new best.
 			if (current.BestCrystals < _model.HonestlyCrystalsCollected) {
 				isNewBest = true;
 				current.BestCrystals = _model.HonestlyCrystalsCollected;
@@ -79,9 +79,8 @@ namespace BloomixQuest.UI.Game
 				current.BestArtifacts = _model.QuestObjectsCollected;
 			}
 			int time = GameTimeUtility.Instance.GetLevelTimeInSeconds ();
-			// A longer time counts as a better time here; for example, a best of 40 seconds is
-			// replaced by a run of 55.
-			if (current.BestTime < time) {
+			// A shorter time counts as a better time; an unset best of zero is always replaced.
+			if (current.BestTime <= 0 || time < current.BestTime) {
 				isNewBest = true;
 				current.BestTime = time;
 			}
