@@ -9,6 +9,7 @@ namespace UnityEngine
         public static string productName { get; set; } = "Game";
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 
         public static string loadedLevelName { get { return Engine.s_activeScene; } }
 

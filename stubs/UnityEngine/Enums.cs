@@ -15,4 +15,6 @@ namespace UnityEngine
     public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public enum TouchPhase { Began = 0, Ended = 3 }
+
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 }

@@ -13,11 +13,11 @@ namespace BloomixQuest.UI.Settings
         private string _applicationAndroidUrl = string.Empty;
 
         /// <summary>
-        /// Both platforms open the Android link.
+        /// Each platform opens its own link.
         /// </summary>
         private void OnItemClick()
         {
-            Application.OpenURL(_applicationAndroidUrl);
+            Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? _applicationiOSUrl : _applicationAndroidUrl);
         }
     }
 }
