@@ -36,19 +36,17 @@ namespace BloomixQuest.UI.Shops {
 
                 CharacterConfig config = MonoSingleton<GameConfiguration>.Instance.CharactersConfigManager.GetCharacterConfiguration (_characterItem.Type);
 
-                // Labels are skipped if the config is missing, but the icon line below still reads
-                // from config.
+                // Labels and icon are skipped if the config is missing.
                 if (config != null) {
                     DonDestroyMonoSingleton<Localization>.Instance.LocalizeTextMesh (_lblTitle, config.title);
                     DonDestroyMonoSingleton<Localization>.Instance.LocalizeTextMesh (_lblShadowTitle, config.title);
                     DonDestroyMonoSingleton<Localization>.Instance.LocalizeTextMesh (_lblDescription, config.description);
                     DonDestroyMonoSingleton<Localization>.Instance.LocalizeTextMesh (_lblShadowDescription, config.description);
+                    _iconDress.SetSprite (config.uiIcon);
                 }
 
                 _activate.SetActive (true);
                 _alreadyActivate.SetActive (false);
-
-                _iconDress.SetSprite (config.uiIcon);
 
                 if (MonoSingleton<AppController>.Instance.Model.MissionSetting.Character.Type == _characterItem.Type) {
                     _activate.SetActive (false);
