@@ -163,7 +163,7 @@ namespace BloomixQuest.Tests
 		}
 
 		[Fact]
-		public void AfterSixDaysANewSetIsGenerated_ThenCrashesAdvanceTheCrashMission()
+		public void AfterSevenDaysANewSetIsGenerated_ThenCrashesAdvanceTheCrashMission()
 		{
 			using (var game = StartMainScene())
 			{
@@ -173,6 +173,9 @@ namespace BloomixQuest.Tests
 
 				PlayerPrefs.SetString("weeklyMissionStartDate", DateTime.Now.AddDays(-6).ToBinary().ToString());
 				// The main menu asks for a new set each time it is enabled.
+				Manager.GenerateNewMissions(true);
+				Assert.Equal(0, PlayerPrefs.GetInt("weeklyMissionGroupNumber"));
+				PlayerPrefs.SetString("weeklyMissionStartDate", DateTime.Now.AddDays(-7).ToBinary().ToString());
 				Manager.GenerateNewMissions(true);
 				Assert.Equal(3, PlayerPrefs.GetInt("weeklyMissionGroupNumber"));
 				Assert.Equal("week_2_01", Manager.GetCurrentMissionDescById(0).GetMissionDescription());
@@ -184,7 +187,24 @@ namespace BloomixQuest.Tests
 					Manager.Crash();
 				Assert.Equal(gold + 300, AppController.Instance.Model.Wallet.Gold);
 				Assert.Equal(20, MissionData.Load().crashesCount);
+
+				// The last group of three (9 of 12) is offered too.
+				PlayerPrefs.SetInt("weeklyMissionGroupNumber", 6);
+				PlayerPrefs.SetString("weeklyMissionStartDate", DateTime.Now.AddDays(-7).ToBinary().ToString());
+				Manager.GenerateNewMissions(true);
+				Assert.Equal("week_4_01", Manager.GetCurrentMissionDescById(0).GetMissionDescription());
 			}
+		}
+
+		[Fact]
+		public void AMissionFileLostWithinTheWeek_IsGeneratedAgainOnTheNextStart()
+		{
+			string data;
+			using (var game = StartMainScene())
+				data = game.Data;
+			File.Delete(Path.Combine(data, "CurrentMission.cfg"));
+			using (var game = new TestGame(data).Start(120))
+				Assert.NotNull(Manager.GetCurrentMissionDescById(2));
 		}
 
 		[Fact]

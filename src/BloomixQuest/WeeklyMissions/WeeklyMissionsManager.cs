@@ -101,6 +101,7 @@ namespace BloomixQuest.WeeklyMissions
 				// ResetData on it.
 				currentMissions = new List<MissionDescription>();
 				missionData = MissionData.Load();
+				PlayerPrefs.DeleteKey("weeklyMissionStartDate");
 				DonDestroyMonoSingleton<WeeklyMissionsManager>.Instance.GenerateNewMissions(false);
 				// Return here so that MissionData.Load below does not run a second time.
 				return;
@@ -195,9 +196,9 @@ namespace BloomixQuest.WeeklyMissions
                 DateTime generationWeeklyMissionDate = DateTime.FromBinary(tempGenerationWeeklyMissionDate);
                 TimeSpan difference = DateTime.Now.Subtract(generationWeeklyMissionDate);
 
-                // Only whole days count. 5 days 23 hours still returns, so a new set arrives on
-                // day 6 or later.
-                if (difference.Days < _waitDays)
+                // Only whole days count. 6 days 23 hours still returns, so a new set arrives on
+                // day 7 or later.
+                if (difference.Days <= _waitDays)
                 {
                     return;
                 }
@@ -218,16 +219,16 @@ namespace BloomixQuest.WeeklyMissions
 			if (PlayerPrefs.HasKey("weeklyMissionGroupNumber"))
 			{
 				missionGroupIndex = PlayerPrefs.GetInt("weeklyMissionGroupNumber");
-				// Each week moves the start on by three. The index stays within 0..Count-4, so the
-				// reads at +1 and +2 stay in range. With 12 missions the start goes 0, 3, 6, then
+				// Each week moves the start on by three. The index stays within 0..Count-3, so the
+				// reads at +1 and +2 stay in range. With 12 missions the start goes 0, 3, 6, 9, then
 				// back to 0.
 				missionGroupIndex += 3;
-				if (missionGroupIndex > missions.Count - 4)
+				if (missionGroupIndex > missions.Count - 3)
 				{
 					missionGroupIndex = 0; 
 				}
 
-				missionGroupIndex = Mathf.Clamp(missionGroupIndex, 0, missions.Count - 4);
+				missionGroupIndex = Mathf.Clamp(missionGroupIndex, 0, missions.Count - 3);
 			}
 			PlayerPrefs.SetInt("weeklyMissionGroupNumber", missionGroupIndex);
 
@@ -243,7 +244,7 @@ namespace BloomixQuest.WeeklyMissions
 			if (PlayerPrefs.HasKey("weeklyMissionStartDate"))
 			{
 				long tempGenerationWeeklyMissionDate = Convert.ToInt64(PlayerPrefs.GetString("weeklyMissionStartDate"));
-				// Counts down to start + 7 days, one day past the regeneration threshold. The
+				// Counts down to start + 7 days, when a new set is due. The
 				// result is negative once that moment has passed.
 				DateTime generationWeeklyMissionDate = DateTime.FromBinary(tempGenerationWeeklyMissionDate).AddDays(_waitDays+1);
 
