@@ -57,6 +57,8 @@ public class BonusController : MonoBehaviour, IObserver
     /// </summary>
     private int _shieldsLeft = 0;
     private GameController _gameController;
+    private Coroutine _timeWarpWait;
+    private Coroutine _crystalWait;
 
     void Start()
     {
@@ -150,11 +152,12 @@ public class BonusController : MonoBehaviour, IObserver
 
         Time.fixedDeltaTime = 0.04f * Time.timeScale;
         SetupPlayerEffect(bonusTimeWarpSpriteName,GameConfiguration.Instance.PowerUpsConfigManager.GetPowerUpParams(PowerUpType.TimeWarp, AppController.Instance.Model.ShopModel.GetPowerUpItemByType(PowerUpType.TimeWarp).Level).durationTime);
-        // This waiting coroutine is not stopped when another power-up replaces the time warp, so
-        // when it fires it restores time and deactivates whatever bonus is current then.
-        StartCoroutine(GameUtils.Waiting(GameConfiguration.Instance.PowerUpsConfigManager.GetPowerUpParams(PowerUpType.TimeWarp, AppController.Instance.Model.ShopModel.GetPowerUpItemByType(PowerUpType.TimeWarp).Level).durationTime,
+        // This waiting coroutine is stopped by DeactivateBonus when another power-up replaces the
+        // time warp; when it fires it restores time and deactivates the time warp.
+        _timeWarpWait = StartCoroutine(GameUtils.Waiting(GameConfiguration.Instance.PowerUpsConfigManager.GetPowerUpParams(PowerUpType.TimeWarp, AppController.Instance.Model.ShopModel.GetPowerUpItemByType(PowerUpType.TimeWarp).Level).durationTime,
             () =>
         {
+            _timeWarpWait = null;
             Time.timeScale = 1f;
                                            HOTween.To(CommonFacade.Instance.View.CameraController.View.PlayerCamera.GetCamera(), 1,
                                                           new TweenParms().Prop("fieldOfView", 72));
@@ -246,9 +249,10 @@ public class BonusController : MonoBehaviour, IObserver
 
         // Duration is read again here; it matches the displayed timer only while the power-up
         // level is unchanged.
-        StartCoroutine(GameUtils.Waiting(GameConfiguration.Instance.PowerUpsConfigManager.GetPowerUpParams(PowerUpType.CrystalEnchancement, AppController.Instance.Model.ShopModel.GetPowerUpItemByType(PowerUpType.CrystalEnchancement).Level).durationTime,
+        _crystalWait = StartCoroutine(GameUtils.Waiting(GameConfiguration.Instance.PowerUpsConfigManager.GetPowerUpParams(PowerUpType.CrystalEnchancement, AppController.Instance.Model.ShopModel.GetPowerUpItemByType(PowerUpType.CrystalEnchancement).Level).durationTime,
             () =>
         {
+            _crystalWait = null;
             DeactivateBonus(BonusType.CrystalEnhancement);
         }
         ));
@@ -338,11 +342,16 @@ public class BonusController : MonoBehaviour, IObserver
                 _builder.EShield.Stop();
                 break;
             case BonusType.TimeWarp:
-                // Only timeScale is reset here; fixedDeltaTime and the camera field of view are
-                // restored only by the waiting callback in OnBonusTimeWarpCollected.
+                // Restores time, the physics step and the camera field of view, and stops the
+                // pending waiting callback from OnBonusTimeWarpCollected.
+                if (_timeWarpWait != null) { StopCoroutine(_timeWarpWait); _timeWarpWait = null; }
                 Time.timeScale = 1f;
+                Time.fixedDeltaTime = 0.04f * Time.timeScale;
+                HOTween.To(CommonFacade.Instance.View.CameraController.View.PlayerCamera.GetCamera(), 1,
+                               new TweenParms().Prop("fieldOfView", 72));
                 break;
             case BonusType.CrystalEnhancement:
+                if (_crystalWait != null) { StopCoroutine(_crystalWait); _crystalWait = null; }
                 if (OnX2BonusOnOff != null) OnX2BonusOnOff(false);
                 break;
         }

@@ -359,6 +359,14 @@ namespace BloomixQuest.Tests
 				Assert.Equal(BonusController.BonusType.Shield, Bonuses.GetCurrentBonus());
 				Bonuses.LostShield();
 				Assert.Equal(BonusController.BonusType.None, Bonuses.GetCurrentBonus());
+
+				// The timers of a replaced time warp and enhancement end nothing later.
+				Bonuses.OnBonusTimeWarpCollected();
+				Bonuses.OnBonusCrystalEnhancementCollected();
+				Bonuses.OnBonusShieldCollected();
+				Engine.Step(300);
+				Assert.Equal(BonusController.BonusType.Shield, Bonuses.GetCurrentBonus());
+				Assert.True(Timer.gameObject.activeSelf);
 				Levels.AssertNoExceptions(game);
 			}
 		}
