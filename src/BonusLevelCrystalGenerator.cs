@@ -50,6 +50,7 @@ public class BonusLevelCrystalGenerator : MonoBehaviour
 	public void Stop()
 	{
 		_isStarted = false;
+		currentForwardOffset = 0f;
 		// _spawnedObjects is created only when spawning starts, so Stop before OnStartRunAnimEvent
 		// would dereference null.
 		foreach (var spawnedObject in _spawnedObjects)
