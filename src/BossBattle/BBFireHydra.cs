@@ -108,10 +108,10 @@ namespace BossBattle {
 				LowerFireHydra();
 			}
 			if(!_isAttackCoroutineStarted) {
-				StartCoroutine(Attack());
+				_attackCoroutine = StartCoroutine(Attack());
 			}
 			if(!_isAttackCountdownCoroutineStarted) {
-				StartCoroutine(CountdownAttackState(UnityEngine.Random.Range(LevelSettings.Instance.bossAttackStateIntervalMin, LevelSettings.Instance.bossAttackStateIntervalMax)));
+				_countdownCoroutine = StartCoroutine(CountdownAttackState(UnityEngine.Random.Range(LevelSettings.Instance.bossAttackStateIntervalMin, LevelSettings.Instance.bossAttackStateIntervalMax)));
 			}
 		}
 

@@ -107,6 +107,9 @@ namespace BossBattle
 		protected bool _isAttackCoroutineStarted;
 		protected bool _isAttackCountdownCoroutineStarted;
 
+		protected Coroutine _attackCoroutine;
+		protected Coroutine _countdownCoroutine;
+
 		protected BossBattleModel _model;
 		protected bool _isPlayStoppingCoroutineStarted;
 
@@ -136,7 +139,7 @@ namespace BossBattle
 
 			if(!_isAttackCoroutineStarted)
 			{
-				StartCoroutine(Attack());
+				_attackCoroutine = StartCoroutine(Attack());
 			}
 
 			// The flags stop repeated Play notifications from starting duplicate coroutines.
@@ -144,7 +147,7 @@ namespace BossBattle
 			{
 				//Wait and activate rest mode
 				float attackTime = Random.Range(LevelSettings.Instance.bossAttackStateIntervalMin, LevelSettings.Instance.bossAttackStateIntervalMax);
-				StartCoroutine(CountdownAttackState(attackTime));
+				_countdownCoroutine = StartCoroutine(CountdownAttackState(attackTime));
 			}
 		}
 
@@ -559,13 +562,17 @@ namespace BossBattle
 				BossBattleFacade.Instance.Controller.View.BossSeal.StopSealSolve();
 			}
 
-			StopCoroutine(Attack());
+			if(_attackCoroutine != null)
+				StopCoroutine(_attackCoroutine);
+			_attackCoroutine = null;
 			// The flags are cleared so the next StartAttacking can restart both coroutines.
 			this._isAttackCoroutineStarted = 
 				_isAttackCountdownCoroutineStarted = 
 					_isPlayStoppingCoroutineStarted = false;
 
-			this.StopCoroutine("CountdownAttackState");
+			if(_countdownCoroutine != null)
+				this.StopCoroutine(_countdownCoroutine);
+			_countdownCoroutine = null;
 		}
 
 		protected virtual void TakeWeakDamage()
