@@ -30,6 +30,7 @@ namespace BloomixQuest.Game.BossBattle {
 		
 		private Action PuzzleSuccessAction;
 		private Action PuzzleFailAction;
+		private bool _isTapped;
 
 		public void DoStart(Action OnPuzzleSuccess, Action OnPuzzleFail) {
 			PuzzleSuccessAction =  OnPuzzleSuccess;
@@ -98,6 +99,10 @@ namespace BloomixQuest.Game.BossBattle {
 		}
 
 		public void ObPuzzleButtonTap() {
+			if(_isTapped) {
+				return;
+			}
+			_isTapped = true;
 
 			// All running tweens are stopped first, so the timeout callback cannot also fire fail
 			// after a tap.
