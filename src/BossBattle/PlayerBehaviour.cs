@@ -306,6 +306,7 @@ public class PlayerBehaviour : MonoBehaviour, IObserver
     public void TurnBack()
     {
         _isMovingOnSpline = false;
+        _tempTest = false;
         _model.CurrentState = BossBattleModel.State.Play;
     }
 
