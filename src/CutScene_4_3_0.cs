@@ -31,6 +31,7 @@ public class CutScene_4_3_0 : MonoBehaviour {
         aTexture.SetPixel(0,0, fadeColour);
         aTexture.Apply();
 
+        timeOffset = Time.time;
         StartCoroutine(Action1());
     }
 
@@ -79,8 +80,7 @@ public class CutScene_4_3_0 : MonoBehaviour {
     
     // Update is called once per frame
     void Update() {
-        // timeOffset is never set, so time is seconds since the game started, not since the
-        // cutscene started.
+        // timeOffset is set in Start, so time is seconds since the cutscene started.
         time = Time.time - timeOffset;
 
         // While enabled, this overwrites timeScale every frame, which undoes the x3 skip speed-up
