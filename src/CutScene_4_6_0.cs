@@ -47,6 +47,7 @@ public class CutScene_4_6_0 : MonoBehaviour {
         aTexture.SetPixel(0,0, fadeColour);
         aTexture.Apply();
         CameraForSequence.enabled = true;
+        timeOffset = Time.time;
 
 
         StartCoroutine(Action1());
@@ -159,7 +160,7 @@ public class CutScene_4_6_0 : MonoBehaviour {
     
     // Update is called once per frame
     void Update() {
-        // timeOffset is never assigned, so the curves are evaluated against time since the game
+        // timeOffset is set in Start, so the curves are evaluated against time since the cutscene
         // started.
         time = Time.time - timeOffset;
         
