@@ -31,8 +31,8 @@ public class ActionTutorial : MonoBehaviour, IAction {
     private TriggerObject _triggerObject;
 
     /// <summary>
-    /// These statics are shared by every instance, so the first Awake fills them and later
-    /// instances reuse them.
+    /// These statics are shared by every instance, so the first Awake in each loaded level fills
+    /// them and later instances reuse them.
     /// </summary>
     private static bool _isInited;
     private static PlayerController _player;
@@ -87,7 +87,7 @@ public class ActionTutorial : MonoBehaviour, IAction {
     }
     
     void Awake () {
-        if (!_isInited) 
+        if (!_isInited || _player == null)
         {
             init();
         }
@@ -242,6 +242,10 @@ public class ActionTutorial : MonoBehaviour, IAction {
                     ActionObject.GetComponent<TappedObject>().tapAction = completeHandler;
                     ActionObject.GetComponent<TriggerObject>().triggedAction = completeHandler;
                 }
+                else if (Type == TutorialType.Fly)
+                {
+                    GameFacade.Instance.Controller.DoubleTap += completeHandler;
+                }
                 break;
                 
             // AdviceType.None returns before CollideEvent is joined, so a crash does not reach
@@ -284,8 +288,8 @@ public class ActionTutorial : MonoBehaviour, IAction {
                 break;
                 
             case AdviceType.Tap:
-                // Only removes a DoubleTap handler. subscribeForAction never adds one, so this
-                // line has no effect on this class's own subscriptions.
+                // subscribeForAction adds the DoubleTap handler only without an action object;
+                // removing an absent one does nothing.
                 if (Type == TutorialType.Fly) {
                     GameFacade.Instance.Controller.DoubleTap -= completeHandler;
                 }
@@ -414,6 +418,8 @@ public class ActionTutorial : MonoBehaviour, IAction {
                 case AdviceType.Tap:
                 case AdviceType.SwipeLeft:
                 case AdviceType.SwipeRight:
+                case AdviceType.SwipeHorizontal:
+                case AdviceType.SwipeVertical:
                     _player.Run();
                     break;
                     
