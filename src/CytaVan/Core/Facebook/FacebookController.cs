@@ -699,10 +699,12 @@ namespace CytaVan.Core.Facebook
 
 		private void OnAppLikedHandler()
 		{
-			// IsAppLiked is set on every successful fetch, and every fetch that finds the title
-			// raises the Like reward again.
+			// IsAppLiked is set on every successful fetch, but the Like reward is raised only once.
 			IsAppLiked = true;
 
+			if (GetBoolPrefs("fb_like_rewarded", false))
+				return;
+			SetBoolPrefs("fb_like_rewarded", true);
 			RaiseOnRewardSuccess(FacebookRewardType.Like);
 		}
 
