@@ -151,10 +151,9 @@ namespace CytaVan.Core
                 byte[] readData = IOSystem.ReadBytes(Application.persistentDataPath, Path.GetFileName("GameStatisticUpdated.bin"));
                 string readStrData = Encoding.ASCII.GetString(readData);
                 fileData = readStrData;
-                // Checks only the first character, so an empty file throws IndexOutOfRange here,
-                // outside the try block below.
-                if (IsEncrypted(fileData[0])) { fileData = GameUtils.ReverseArrayManual(readStrData, true); }
-                else if (IsReverse(fileData[0])) { fileData = GameUtils.ReverseArrayManual(readStrData, false); }
+                // Checks only the first character; an empty file skips both checks.
+                if (fileData.Length > 0 && IsEncrypted(fileData[0])) { fileData = GameUtils.ReverseArrayManual(readStrData, true); }
+                else if (fileData.Length > 0 && IsReverse(fileData[0])) { fileData = GameUtils.ReverseArrayManual(readStrData, false); }
 
                 // Renames old enum names in the raw JSON text so they parse as PSuit values. Order
                 // matters: running the Moto rename first would let the Action rename touch

@@ -113,17 +113,17 @@ namespace CytaVan.Core
         }
 
         /// <summary>
-        /// Fills _levels only; Levels is not rebuilt here. An empty array throws on fileData[0].
+        /// Fills _levels only; Levels is not rebuilt here. An empty array skips both checks.
         /// </summary>
         public void ApplyData(byte[] readData)
         {
             string readStrData = Encoding.ASCII.GetString(readData);
             string fileData = readStrData;
-            if (GameStatisticNew.IsEncrypted(fileData[0]))
+            if (fileData.Length > 0 && GameStatisticNew.IsEncrypted(fileData[0]))
             {
                 fileData = GameUtils.ReverseArrayManual(readStrData, true);
             }
-            else if (GameStatisticNew.IsReverse(fileData[0]))
+            else if (fileData.Length > 0 && GameStatisticNew.IsReverse(fileData[0]))
             {
                 fileData = GameUtils.ReverseArrayManual(readStrData, false);
             }
