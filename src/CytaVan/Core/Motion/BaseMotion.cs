@@ -74,7 +74,10 @@ namespace CytaVan.Core.Motion {
 			get
 			{
 				// Seconds into the current pass, from 0 to Time. For example, with Time 2 and 5 s
-				// elapsed, Iteration is 2 and CurrentTime is 1.
+				// elapsed, Iteration is 2 and CurrentTime is 1. Once finished, it stays at the end of the last pass.
+				if (_finished) {
+					return Time;
+				}
 				return UnityEngine.Time.unscaledTime - _startTime - Iteration * Time;
 			}
 		}
@@ -84,6 +87,9 @@ namespace CytaVan.Core.Motion {
 			get 
 			{
 				// Counts whole passes since start; Time must be above zero.
+				if (_finished) {
+					return Loop ? 1 : 0;
+				}
 				return (int) ((UnityEngine.Time.unscaledTime - _startTime) / Time);
 			}
 		}
@@ -104,8 +110,10 @@ namespace CytaVan.Core.Motion {
 				// otherwise it stops after one.
 				if (Loop && Iteration >= 2) {
 					Finish();
+					OnMotion();
 				} else if (!Loop && Iteration >= 1) {
 					Finish();
+					OnMotion();
 				}		
 			}
 			
