@@ -113,14 +113,15 @@ namespace CytaVan.Core
 		}
 
 		/// <summary>
-		/// Destroys the whole pool, then resets every pooled flag so later Creates rebuild their
-		/// PrefabPools.
+		/// Destroys the whole pool and creates an empty one of the same name, then resets every
+		/// pooled flag so later Creates rebuild their PrefabPools.
 		/// </summary>
 		public override void Clear()
 		{
 			if (_pool != null)
 			{
 				PoolManager.Pools.Destroy(_pool.poolName);
+				_pool = PoolManager.Pools.Create(_pool.poolName);
 			}
 
 			_pooled.Clear();
