@@ -136,7 +136,7 @@ namespace CytaVan.Game
             {
                 Time.timeScale = _savedTimeScale;
             }
-            else if (_savedTimeScale > 0.9f)
+            else if (_savedTimeScale >= 0.9f)
             {
                 Time.timeScale = 1;
             }
