@@ -228,6 +228,9 @@ namespace BloomixQuest.Tests
 			Assert.Equal(Crystals500 + ";" + ActionSuit + ";" + Chapter2 + ";", succeeded);
 			Assert.Equal(500, Model.Wallet.Gold);
 			Assert.Null(Store.Inventory.Purchases.Find(p => p.SKU == Crystals500));
+			// The revenue sent to AppsFlyer is the store price with its cents.
+			var bought = AppsFlyer.TrackedEvents.Last(e => e.Key == "af_purchase" && e.Value["af_content_id"] == Crystals500);
+			Assert.Equal(Store.Inventory.GetProductDetails(Crystals500).LocalizedPrice, "$" + bought.Value["af_revenue"]);
 			Assert.True(Model.ShopModel.GetSuitItemByType(SuitType.ActionSuit, CharacterType.Bloom).IsBought);
 			Assert.Equal(0, LockedInChapter(2));
 

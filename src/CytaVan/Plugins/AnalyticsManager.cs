@@ -239,8 +239,8 @@ namespace CytaVan.Plugins
                 Dictionary<string, string> aInApp = new Dictionary<string, string>();
                 aInApp.Add("af_content_id", SKU);
                 aInApp.Add("af_currency", currencyCode);
-                // Revenue is cut to whole units: 4.99 is sent as "4".
-                aInApp.Add("af_revenue", ((int)price).ToString());
+                // Revenue keeps its fraction and uses a culture-invariant decimal point: 4.99 is sent as "4.99".
+                aInApp.Add("af_revenue", price.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 aInApp.Add("af_quantity", "1");
 
                 string jsonParams = JsonConvert.SerializeObject(aInApp);
