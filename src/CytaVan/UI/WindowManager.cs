@@ -54,14 +54,14 @@ namespace CytaVan.UI
             {
                 //Скрываем текущее окно
                 var current = _openWindows.Last;
-                if (current != null)
+                if (current != null && current.Value != null)
                     current.Value.gameObject.SetActive(false);
 
                 _openWindows.RemoveLast();
 
                 current = _openWindows.Last;
                 // After popping, the window below is shown again if there is one.
-                if (current != null)
+                if (current != null && current.Value != null)
                     current.Value.gameObject.SetActive(true);
             }
         }
