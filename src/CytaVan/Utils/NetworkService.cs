@@ -36,6 +36,7 @@ namespace CytaVan.Utils
 
 		static void SendPostRequestString(string apiUrl, Action<string> OnSucceess, Action<string> OnFail)
 		{
+			WebResponse response = null;
 			try
 			{
 				WebRequest request = WebRequest.Create(apiUrl);
@@ -43,7 +44,7 @@ namespace CytaVan.Utils
 				request.Method = "POST";
 
 				Stream dataStream = null;
-				WebResponse response = request.GetResponse();
+				response = request.GetResponse();
 				dataStream = response.GetResponseStream();
 
 				StreamReader reader = new StreamReader(dataStream);
@@ -58,6 +59,8 @@ namespace CytaVan.Utils
 			}
 			catch (Exception ex)
 			{
+				if(response != null)
+					response.Close();
 				if(OnFail != null)
 					OnFail(ex.ToString());
 			}
@@ -65,6 +68,9 @@ namespace CytaVan.Utils
 
 		static void DownloadFile(string urlToFile, string folderToSave, string fileName, Action<string> OnSuccess, Action<string> OnFail, Action<long, long> OnProgressChanged)
 		{
+			FileStream writableStream = null;
+			Stream getedContentStream = null;
+			HttpWebResponse serverResponse = null;
 			try
 			{
 				HttpWebRequest firstRequest = WebRequest.Create(urlToFile) as HttpWebRequest;
@@ -78,8 +84,6 @@ namespace CytaVan.Utils
 				long totalReadedBytes = 0;
 
 				int currentPosition = 0;
-
-				FileStream writableStream = null;
 
 				if (IOSystem.IsFileExist (folderToSave, fileName)) {
 					// Append mode writes new bytes after the part already on disk, so the range
@@ -101,7 +105,7 @@ namespace CytaVan.Utils
 
 				// A local copy as long as the remote size counts as complete, e.g. 4096 of 4096
 				// bytes, so no second request is sent.
-				if(writableStream.Length >= fullContentLength)
+				if(fullContentLength >= 0 && writableStream.Length >= fullContentLength)
 				{
 					writableStream.Close();
 
@@ -117,8 +121,7 @@ namespace CytaVan.Utils
 				// Asks for bytes from currentPosition to the end, e.g. 1000 bytes on disk requests
 				// "bytes=1000-".
 				secondRequest.AddRange(currentPosition); 
-				Stream getedContentStream = null;
-				HttpWebResponse serverResponse = secondRequest.GetResponse() as HttpWebResponse;
+				serverResponse = secondRequest.GetResponse() as HttpWebResponse;
 
 				getedContentStream = serverResponse.GetResponseStream();
 
@@ -157,6 +160,12 @@ namespace CytaVan.Utils
 			}
 			catch(Exception ex)
 			{
+				if(getedContentStream != null)
+					getedContentStream.Close();
+				if(serverResponse != null)
+					serverResponse.Close();
+				if(writableStream != null)
+					writableStream.Close();
 				if(OnFail != null)
 					OnFail(ex.ToString());
 			}
