@@ -26,11 +26,11 @@ public class DemoAdsOtherApps : MonoBehaviour
         {
             // Starts at 1 because GetComponentsInChildren also returns this object's own transform
             // at index 0. The bound stops at the shorter of the app list and the child list.
-            for (int i = 1, childSize = Mathf.Min(adsOtherApps.AppsList.Count, children.Length); i < childSize; i++)
+            for (int i = 1, childSize = Mathf.Min(adsOtherApps.AppsList.Count + 1, children.Length); i < childSize; i++)
             {
                 // Declared inside the loop so each callback sets the texture on its own child.
                 Transform tr = children[i];
-                StartCoroutine(adsOtherApps.LoadImageInUnity(adsOtherApps.AppsList[i], (tex, appsModel) => {
+                StartCoroutine(adsOtherApps.LoadImageInUnity(adsOtherApps.AppsList[i - 1], (tex, appsModel) => {
                     tr.GetComponent<Renderer>().material.mainTexture = tex;
                 }));
             }
