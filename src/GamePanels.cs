@@ -86,7 +86,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
                 this._btnContinue.transform.localScale = Vector3.one;
                 HOTweenUtility.TweenScale(this._btnContinue.gameObject, -1, 1.2f, 0.5f);
 
-        // Best results are overwritten with this run's values, not compared with earlier ones.
+        // Level's setters keep only better values: more crystals or quest objects, a lower time.
         GameStatisticNew.Instance.CurrentLevel.BestCrystals = (int) model.HonestlyCrystalsCollected;
         GameStatisticNew.Instance.CurrentLevel.BestQuestObjects = (int) model.QuestObjectsCollected;
         GameStatisticNew.Instance.CurrentLevel.BestTime = GameTimeUtility.Instance.GetLevelTimeInSeconds();
