@@ -135,6 +135,9 @@ public class GooglePlayStrategy_ANP : MonoBehaviour, IGameService {
 		for (int i = 0; i < scores.Count; i++) {
 			_items.Add(new GameServiceScore(scores[i]));
 		}
+
+		if (OnScoresForPlayerIdLoaded != null)
+			OnScoresForPlayerIdLoaded(_items);
 	}
 	
 	void OnLoadScoresFailedEvent(string key, string msgError) {
@@ -152,6 +155,9 @@ public class GooglePlayStrategy_ANP : MonoBehaviour, IGameService {
 		p.LoadPhoto();
 
 		players.Add(p);
+
+		if (OnPlayerDataLoaded != null)
+			OnPlayerDataLoaded(players);
 	}
 	
 	void OnProfilePhotoLoadedEvent(string pathToImage) {
