@@ -18,6 +18,8 @@ public class Loading : MonoBehaviour
     [SerializeField] private RectTransform _top;
     [SerializeField] private RectTransform _down;
 
+    private bool _loadStarted;
+
     private void Start()
     {
         // Resets the time scale in case the previous scene left the game paused or slowed.
@@ -39,6 +41,10 @@ public class Loading : MonoBehaviour
 
     private void LoadNextLevel()
     {
+        // A second scheduled call (after a resume, or a resume reported at startup) does nothing.
+        if (_loadStarted)
+            return;
+        _loadStarted = true;
         Application.LoadLevelAsync(Loader.GetNextScene());
     }
 
