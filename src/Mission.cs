@@ -37,15 +37,15 @@ using Terg.SuperBehaviour;
         }
 
         /// <summary>
-        /// Resets level, number and types before parsing, so a failure inside the try leaves no
-        /// values from an earlier mission behind. isMissionCompleted is never reset here, so once
-        /// set it stays true for this entry.
+        /// Resets level, number, types and completion flag before parsing, so a failure inside the
+        /// try leaves no values from an earlier mission behind.
         /// </summary>
         public void UpdateData(MissionDescription missionDesc, int missionNumber = -1)
         {
             neededLevel = string.Empty;
             _missionNumber = missionNumber;
             missionTypes = null;
+            isMissionCompleted = false;
             try
             {
                 if (missionDesc.specifyParameters.ContainsKey("alreadyCompleted"))
