@@ -132,6 +132,13 @@ public class PanelERGameDefeatBehaviour : MonoBehaviour {
         GameAnalytics.LogScreen("Defeat_" + Application.loadedLevelName);
     }
 
+    private void OnDisable() {
+        if (_timerTweener != null) {
+            _timerTweener.Kill();
+            _timerTweener = null;
+        }
+    }
+
     #endregion
 
     /// <summary>
