@@ -178,9 +178,9 @@ public class ActionTutorialTap : MonoBehaviour, IAction
             Animation animation = GameFacade.Instance.View.HUDView.PointerHand.GetComponent<Animation>();
             animation.clip = animation["Tap"].clip;
             animation.playAutomatically = true;
-            // Dividing by the time scale keeps the hand at normal speed while the game is slowed;
-            // a zero time scale gives an infinite speed.
-            animation["Tap"].speed /= Time.timeScale;
+            // The inverse of the time scale keeps the hand at normal speed while the game is slowed;
+            // a zero time scale leaves the speed at one.
+            animation["Tap"].speed = Time.timeScale > 0f ? 1f / Time.timeScale : 1f;
 
             animation.Play("Tap");
         }

@@ -77,7 +77,7 @@ public class PanelTutorialView : UIView
         tparms.Prop("localScale", Vector3.one * 1.1f);
         tparms.OnStart(() => { _tipLabel.gameObject.SetActive(true); });
 
-        HOTween.To(_tipLabel.gameObject, 0.5f, tparms);
+        HOTween.To(_tipLabel.transform, 0.5f, tparms);
     }
 
     private void SetArrowAnimation(Tip tip)
@@ -125,10 +125,9 @@ public class PanelTutorialView : UIView
 
             _hand.GetComponent<Animation>().clip = _hand.GetComponent<Animation>()[animationName].clip;
             _hand.GetComponent<Animation>().playAutomatically = isLoop;
-            // Dividing the clip speed by Time.timeScale keeps the hand at normal speed in slowed
-            // time; the division repeats on every call, and a timeScale of zero gives an infinite
-            // speed.
-            _hand.GetComponent<Animation>()[animationName].speed /= Time.timeScale;
+            // Setting the clip speed to the inverse of Time.timeScale keeps the hand at normal speed
+            // in slowed time; a timeScale of zero leaves the speed at one.
+            _hand.GetComponent<Animation>()[animationName].speed = Time.timeScale > 0f ? 1f / Time.timeScale : 1f;
             _hand.GetComponent<Animation>().Play(animationName);
         }
     }

@@ -116,10 +116,9 @@ namespace BossBattle
                 pos.y = (pos.y - 1) * 1024f * 0.5f;
                 this._hand.GetComponent<Animation>().clip = this._hand.GetComponent<Animation>()[animationName].clip;
                 this._hand.GetComponent<Animation>().playAutomatically = isLoop;
-                // Dividing by timeScale keeps the hand moving at real-time speed. The division
-                // applies to the stored state speed, so each call compounds it. For example, at
-                // timeScale 0.5, two calls give 4x.
-                this._hand.GetComponent<Animation>()[animationName].speed /= Time.timeScale;
+                // The inverse of timeScale keeps the hand moving at real-time speed; a timeScale of
+                // zero leaves the speed at one.
+                this._hand.GetComponent<Animation>()[animationName].speed = Time.timeScale > 0f ? 1f / Time.timeScale : 1f;
                 this._hand.GetComponent<Animation>().Play(animationName);
             }
         }

@@ -184,9 +184,9 @@ public class ActionTutorialTap : MonoBehaviour, IAction
             Animation animation = _hudController.View.PanelGameTutorial.View.PointerHand.GetComponent<Animation>();
             animation.clip = animation["Tap"].clip;
             animation.playAutomatically = true;
-            // Dividing by timeScale keeps the clip at real-time speed under slowed time; each call
-            // divides again and the speed is never restored.
-            animation["Tap"].speed /= Time.timeScale;
+            // The inverse of timeScale keeps the clip at real-time speed under slowed time; a
+            // timeScale of zero leaves the speed at one.
+            animation["Tap"].speed = Time.timeScale > 0f ? 1f / Time.timeScale : 1f;
             animation.Play("Tap");            
         }
     }
