@@ -40,9 +40,9 @@ public class PreviousVersionStatisticsController
         var validString = stringData;
 
         // Check version of file parse and act accordingly
-        if (GameStatisticNew.IsEncrypted (validString[0]))
+        if (validString.Length > 0 && GameStatisticNew.IsEncrypted (validString[0]))
             validString = GameUtils.ReverseArrayManual(stringData, true);
-        else if (GameStatisticNew.IsReverse (validString[0]))
+        else if (validString.Length > 0 && GameStatisticNew.IsReverse (validString[0]))
             validString = GameUtils.ReverseArrayManual(stringData, false);
 
         //rename old file
@@ -63,6 +63,9 @@ public class PreviousVersionStatisticsController
             
         //first level is unlocked
         PlayerPrefs.SetInt(typeof(ch_01_lvl_00).Name, 1);
+
+        if (old == null)
+            return;
 
         foreach (var value in old)
         {
@@ -102,6 +105,8 @@ public class PreviousVersionStatisticsController
             return;
         
         var player = ApplyForDeserialize<Player>(playerStatisticFileName);
+        if (player == null)
+            return;
         
         // Old enum values are cast straight to the new shop types, so their numeric values must
         // line up. All items are looked up for the Bloom character.
@@ -150,6 +155,8 @@ public class PreviousVersionStatisticsController
         // two old levels: 7 becomes 3, 10 becomes 5. Every power-up type must exist in the shop,
         // or the lookup result is dereferenced as null.
         var skills = ApplyForDeserialize<PlayerSkillsModel>(skillsStatisticFileName);
+        if (skills == null)
+            return;
         
         
         shopModel.GetPowerUpItemByType(PowerUpType.Magnet).Level = skills.MagnetLevel;
@@ -167,6 +174,8 @@ public class PreviousVersionStatisticsController
             return;
         
         var store = ApplyForDeserialize<StoreStatisticModel>(storeStatisticFileName);
+        if (store == null)
+            return;
         
         // Only the serialized total is read from the old store file.
         wallet.Gold = store.totalCollectedCrystals;

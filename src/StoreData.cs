@@ -42,11 +42,11 @@ public class StoreData {
 
             // The first character marks the stored form, and the matching ReverseArrayManual
             // variant is applied. Any other first character is parsed as plain JSON. An empty file
-            // throws here, outside the try block.
-            if (GameStatisticNew.IsEncrypted(decodedString[0])) {
+            // skips both checks.
+            if (decodedString.Length > 0 && GameStatisticNew.IsEncrypted(decodedString[0])) {
                 decodedString = GameUtils.ReverseArrayManual(encodedString, true);
             }
-            else if (GameStatisticNew.IsReverse(decodedString[0])) {
+            else if (decodedString.Length > 0 && GameStatisticNew.IsReverse(decodedString[0])) {
                 decodedString = GameUtils.ReverseArrayManual(encodedString, false);
             }
 

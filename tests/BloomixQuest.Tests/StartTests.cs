@@ -79,6 +79,8 @@ namespace BloomixQuest.Tests
 			using (var game = new TestGame())
 			{
 				File.WriteAllText(game.DataFile("StoreData.bin"), "{\"totalCollectedCrystals\":777}");
+				// An empty file (an interrupted write) imports nothing and is moved aside too.
+				File.WriteAllText(game.DataFile("PlayersData.bin"), "");
 				File.WriteAllText(game.DataFile("LevelsData.bin"),
 					"[{\"LevelName\":\"ch_01_lvl_02\",\"IsUnlocked\":true,\"BestTime\":55},{\"LevelName\":\"ch_01_lvl_03\",\"IsUnlocked\":true,\"BestTime\":0}]");
 				game.Start(1);
@@ -91,6 +93,8 @@ namespace BloomixQuest.Tests
 				Assert.Equal(1, PlayerPrefs.GetInt(typeof(ch_01_lvl_00).Name));
 				Assert.False(File.Exists(game.DataFile("StoreData.bin")));
 				Assert.True(File.Exists(game.DataFile("oldStoreData.bin")));
+				Assert.True(File.Exists(game.DataFile("oldPlayersData.bin")));
+				Assert.DoesNotContain("exception", game.Output.ToString());
 			}
 		}
 	}
