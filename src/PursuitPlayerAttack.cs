@@ -64,7 +64,7 @@ public class PursuitPlayerAttack : MonoBehaviour {
 	{
 		// Paired with BeforeAttack in Execute; it runs on every destroy path, hit or timeout, so
 		// the target is always released.
-		if (target != null)
+		if (success && target != null)
 			target.AfterAttack();
 		
 		if (prepareEffect != null){
@@ -132,6 +132,7 @@ public class PursuitPlayerAttack : MonoBehaviour {
 		// Disabling stops Update from moving the projectile while the explosion plays during
 		// attackFinishTime.
 		this.enabled = false;
+		running = false;
 		Destroy(this.gameObject, this.attackFinishTime);
 	}
 
@@ -171,6 +172,7 @@ public class PursuitPlayerAttack : MonoBehaviour {
 	protected virtual void HidePrepareAttack() {
 		isShowPrepare = false;
 		GameUtils.DeSpawnItem(this.prepareAttackEffectPrefab.name, "EffectsPool", prepareEffect.transform, 0);
+		prepareEffect = null;
 	}
 
 	protected virtual void PerformAttack() {
@@ -204,7 +206,6 @@ public class PursuitPlayerAttack : MonoBehaviour {
 			attackEffect.transform.localRotation = Quaternion.identity;
 		} else {
 			attackEffect.transform.position = _transform.position;
-			attackEffect.transform.localPosition = Vector3.zero;
 			attackEffect.transform.forward = attackRay.direction;
 		}
 	
