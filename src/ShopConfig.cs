@@ -55,7 +55,16 @@ public class ShopConfig : MonoSingleton<ShopConfig>
         try
         {
             Debug.Log(www.text);
-            pAssembly = JsonConvert.DeserializeObject<PlayerAssembly>(www.text);
+            PlayerAssembly loaded = JsonConvert.DeserializeObject<PlayerAssembly>(www.text);
+            if (loaded == null)
+            {
+                Debug.LogError(www.error);
+                isError = true;
+            }
+            else
+            {
+                pAssembly = loaded;
+            }
         }
         catch (Exception ex)
         {
@@ -68,7 +77,7 @@ public class ShopConfig : MonoSingleton<ShopConfig>
         }
         finally
         {
-            // success runs only when deserialization did not throw. A failure gives the caller no
+            // success runs only when deserialization produced a config. A failure gives the caller no
             // callback at all.
             if (!isError)
             {
