@@ -47,7 +47,7 @@ public class PlayerSequenceBehaviour : MonoBehaviour {
     }
 
     // Assigning one material leaves a single slot, matching the one-submesh target mesh.
-    _playerSkinnedMesh.material = _targetMaterial;
+    _playerSkinnedMesh.materials = new Material[1] { _targetMaterial };
     _playerSkinnedMesh.sharedMesh = _targetMesh;
 
   }

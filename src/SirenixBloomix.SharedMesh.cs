@@ -38,7 +38,7 @@ public class SirenixBloomix : MonoBehaviour {
   public void SirenixEnable()
   {
     // A single material suits the Sirenix mesh, which is set with one slot.
-    _skinnedMesh.material = _sirenixMaterial;
+    _skinnedMesh.materials = new Material[1] { _sirenixMaterial };
     _skinnedMesh.sharedMesh = _sirenixMesh;
   }
 
