@@ -10,8 +10,8 @@ public class TriggerCameraRotate : MonoBehaviour
 		if(other.gameObject.tag.CompareTo(GameConstants.playerTag) == 0) {
 			Animator animator = CommonFacade.Instance.View.CameraController.View.CameraAnimator;
 
-			// Sets the trigger named by an empty string before picking the run or fly trigger.
-			animator.SetTrigger(string.Empty);
+			// Sets the configured animation trigger before picking the run or fly trigger.
+			animator.SetTrigger(animationInCameraName);
 			
 			if(CommonFacade.Instance.View.PlayerController.Model.IsRun) {
 				animator.SetTrigger("run");
