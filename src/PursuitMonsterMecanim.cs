@@ -1098,12 +1098,12 @@ public class PursuitMonsterMecanim : MonoBehaviour
 			{
 				var basePosition = monster.transform.localPosition;
 				
-				GameObject qI = Instantiate(questItemDropper.questItems[index]) as GameObject;
-				qI.transform.position = transform.TransformPoint(basePosition);
+				GameObject questItem = Instantiate(questItemDropper.questItems[index]) as GameObject;
+				questItem.transform.position = transform.TransformPoint(basePosition);
 
 				if(questItemDropper.isDestroy && !questItemDropper.isFollow[index])
 				{
-					Destroy(qI, questItemDropper.timeBeforeDestroy);
+					Destroy(questItem, questItemDropper.timeBeforeDestroy);
 				}
 
 				TweenParms parms = new TweenParms();
@@ -1112,12 +1112,12 @@ public class PursuitMonsterMecanim : MonoBehaviour
 				parms.Prop("position", transform.TransformPoint(basePosition + Vector3.up * 6));
 				parms.Ease(EaseType.EaseOutQuad);
 				float time = 0.5f;
-				HOTween.To(qI.transform, time, parms);
+				HOTween.To(questItem.transform, time, parms);
 				StartCoroutine(GameUtils.Waiting(time, delegate
 				{
 					if(questItemDropper.isFollow[index])
 					{
-						StartCoroutine(MoveQuestItem(qI));
+						StartCoroutine(MoveQuestItem(questItem));
 					}
 					else
 					{
@@ -1138,7 +1138,7 @@ public class PursuitMonsterMecanim : MonoBehaviour
 
 						parms.Prop("position", basePosition);
 						parms.Ease(EaseType.EaseInCubic);
-						HOTween.To(qI.transform, time, parms);
+						HOTween.To(questItem.transform, time, parms);
 					}
 				})
 				);
@@ -1274,12 +1274,12 @@ public class PursuitMonsterMecanim : MonoBehaviour
 	{
 		// Hides, rather than destroys, every object tagged AttackItem, which leaves pooled ones
 		// reusable.
-		GameObject[] mas = GameObject.FindGameObjectsWithTag("AttackItem");
+		GameObject[] attackItems = GameObject.FindGameObjectsWithTag("AttackItem");
 
-		for(int index = 0; index < mas.Length; index++)
+		for(int index = 0; index < attackItems.Length; index++)
 		{
-			if(mas[index] != null)
-				mas[index].SetActive(false);
+			if(attackItems[index] != null)
+				attackItems[index].SetActive(false);
 		}
 	}
 

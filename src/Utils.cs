@@ -86,11 +86,11 @@ public static class Utils
     }
     public static Camera UICamera()
     {
-        foreach (var tcam in Camera.allCameras)
+        foreach (var camera in Camera.allCameras)
         {
-            if (tcam.name == "UICamera")
+            if (camera.name == "UICamera")
             {
-                return tcam;
+                return camera;
             }
         }
         // Camera.main is used when no enabled camera is named UICamera.

@@ -48,7 +48,7 @@ namespace CytaVan
 
 		void DidReceiveRemoteNotification(string result)
 		{
-			Dictionary<string, object> rez = Json.Deserialize(result) as Dictionary<string, object>;
+			Dictionary<string, object> payload = Json.Deserialize(result) as Dictionary<string, object>;
 		}
 		
 		/// <summary>

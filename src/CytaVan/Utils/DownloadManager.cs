@@ -322,9 +322,9 @@ namespace CytaVan.Utils
             Dictionary<string, string> errors = AssetBundleManager.Instance.downloadingErrors;
             if(errors != null)
             {
-                foreach(KeyValuePair<string, string> deictM in errors)
+                foreach(KeyValuePair<string, string> error in errors)
                 {
-                    Debug.Log("AssetBundle Name: " + deictM.Key + "Error: " + deictM.Value);
+                    Debug.Log("AssetBundle Name: " + error.Key + "Error: " + error.Value);
                 }
                 return "ShowErrors";
             }
@@ -339,9 +339,9 @@ namespace CytaVan.Utils
             Dictionary<string, LoadedAssetBundle> loaded = AssetBundleManager.Instance.loadedAssetBundles;
             if (loaded != null)
             {
-                foreach (KeyValuePair<string, LoadedAssetBundle> deictM in loaded)
+                foreach (KeyValuePair<string, LoadedAssetBundle> bundle in loaded)
                 {
-                    Debug.Log("LoadedAssetBundles: "+ deictM.Key);
+                    Debug.Log("LoadedAssetBundles: "+ bundle.Key);
                 }
                 return "ShowLoadedAssetBundles";
             }
@@ -356,13 +356,13 @@ namespace CytaVan.Utils
             List<AssetBundleLoadOperation> operations = AssetBundleManager.Instance.inProgressOperations;
             if (operations != null)
             {
-                foreach (AssetBundleLoadOperation deictM in operations)
+                foreach (AssetBundleLoadOperation operation in operations)
                 {
-                    string deictMName = deictM.GetBundleName();
+                    string bundleName = operation.GetBundleName();
 
-                    Debug.Log("ProgressOperation | Type: " + deictM.GetType().ToString() + "| BundleName: " + deictMName + "| IsDone: " + deictM.IsDone().ToString() + "| HaveError: " + deictM.HaveError().ToString());
+                    Debug.Log("ProgressOperation | Type: " + operation.GetType().ToString() + "| BundleName: " + bundleName + "| IsDone: " + operation.IsDone().ToString() + "| HaveError: " + operation.HaveError().ToString());
 
-                    AssetBundleDownloadOperation abDo = deictM as AssetBundleDownloadOperation;
+                    AssetBundleDownloadOperation abDo = operation as AssetBundleDownloadOperation;
 
                     if(abDo != null)
                     {

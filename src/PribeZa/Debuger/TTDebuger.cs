@@ -64,10 +64,10 @@ namespace PribeZa.Debuger
         /// </summary>
         /// <param name="commandString"></param>
         /// <param name="commandCallback"></param>
-        public static void RegisterCommand(string commandString, Func<string[], object> commandCallback,string CMD_Discribes)
+        public static void RegisterCommand(string commandString, Func<string[], object> commandCallback,string description)
         {
             // Not gated by EnableLog, so commands stay callable while logging is off.
-            Console.RegisterCommand(commandString, commandCallback, CMD_Discribes);
+            Console.RegisterCommand(commandString, commandCallback, description);
         }
 
         /// <summary>

@@ -89,14 +89,14 @@ namespace BloomixQuest.Scene.Loading
 				AssetBundleManager.Instance.IsNeedToUseInternetFlag = false;
 			}
 
-			string ss = string.Empty;
+			string bundleList = string.Empty;
 			
 			for(int i=0;i<bundlesToLoading.Count;i++)
 			{
-				ss = ss + bundlesToLoading[i] + "; ";
+				bundleList = bundleList + bundlesToLoading[i] + "; ";
 			}
 			
-			Debug.Log("DownloadingSceneController::ProceedWork bundlesToLoad " + ss);
+			Debug.Log("DownloadingSceneController::ProceedWork bundlesToLoad " + bundleList);
 
 
 
@@ -204,14 +204,14 @@ namespace BloomixQuest.Scene.Loading
 		private IEnumerator ReLoad()
 		{
 			bundlesToLoading = CloneListDeleteDownloaded(bundlesToLoadingCopy);
-			string ss = string.Empty;
+			string bundleList = string.Empty;
 			
 			for(int i=0;i<bundlesToLoading.Count;i++)
 			{
-				ss = ss + bundlesToLoading[i] + "; ";
+				bundleList = bundleList + bundlesToLoading[i] + "; ";
 			}
 			
-			Debug.Log("DownloadingSceneController::ReLoad bundlesToLoad " + ss);
+			Debug.Log("DownloadingSceneController::ReLoad bundlesToLoad " + bundleList);
 			yield return StartCoroutine(StartLoading());
 		}
 
@@ -315,14 +315,14 @@ namespace BloomixQuest.Scene.Loading
 		
 		private IEnumerator StartLoading()
 		{
-			string ss = string.Empty;
+			string bundleList = string.Empty;
 
 			for(int i=0;i<bundlesToLoading.Count;i++)
 			{
-				ss = ss + bundlesToLoading[i] + "; ";
+				bundleList = bundleList + bundlesToLoading[i] + "; ";
 			}
 			
-			Debug.Log("DownloadingSceneController::StartLoading " + ss);
+			Debug.Log("DownloadingSceneController::StartLoading " + bundleList);
 			// Waits 0.1 s, then goes straight to the next scene.
 			yield return new WaitForSeconds(0.1f);
 			SceneLoader.LoadScene(nextScene);
