@@ -1,4 +1,5 @@
 using UnityEngine;
+using BloomixQuest.Constants;
 
 /// <summary>
 /// On entering pursuit flight, sets the spline speed to 9, the speed that gives the engine sound
@@ -14,6 +15,6 @@ public class PursuitFlightBehaviour : StateMachineBehaviour
 			return;
 		}
 		var player = animator.GetComponent<PlayerAnimatorController> ().Controller;
-		player.View.PlayerSplineAnimator.Speed = 9f;
+		player.View.PlayerSplineAnimator.Speed = PlayerParams.PLAYER_INITIAL_SPEED;
 	}
 }

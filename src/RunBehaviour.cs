@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using BloomixQuest.App;
+using BloomixQuest.Constants;
 
 /// <summary>
 /// Restores running state: it ends flight, clears the collision flag, resets speed and returns the
@@ -28,7 +29,7 @@ public class RunBehaviour : StateMachineBehaviour
         // Endless levels keep their current speed; all other level types reset it to 9.
         if (AppController.Instance.GetCurrentGameLevel().Type != BloomixQuest.Domain.Game.UI.LevelType.Endless)
         {
-            player.View.PlayerSplineAnimator.Speed = 9f;
+            player.View.PlayerSplineAnimator.Speed = PlayerParams.PLAYER_INITIAL_SPEED;
         }
 
         // Boss battles keep their own camera, so the run trigger and the ground camera position

@@ -7,6 +7,7 @@ using CytaVan;
 using BloomixQuest.App;
 using CytaVan.Core;
 using System.Collections;
+using BloomixQuest.Constants;
 
 namespace BloomixQuest.Game
 {
@@ -413,7 +414,7 @@ namespace BloomixQuest.Game
 
                     _view.Animator.PlayAnimation(PlayerAnimation.TransformationEnd);
                     _view.Builder.SetSuit(AppController.Instance.Model.MissionSetting.Suit.Type);
-                    _view.PlayerSplineAnimator.DecreaseSpeed(9f, 0.1f);
+                    _view.PlayerSplineAnimator.DecreaseSpeed(PlayerParams.PLAYER_INITIAL_SPEED, 0.1f);
                     _view.Builder.EWingsSparklesStayLeft.Stop();
                     _view.Builder.EWingsSparklesStayRight.Stop();
 

@@ -3,6 +3,7 @@ using Holoville.HOTween;
 using CytaVan;
 using CytaVan.Core;
 using BloomixQuest.Game.Tutorial;
+using BloomixQuest.Constants;
 
 namespace BloomixQuest.Game
 {
@@ -92,7 +93,7 @@ namespace BloomixQuest.Game
             }
 
 			CommonFacade.Instance.View.PlayerController.View.PlayerSplineAnimator.
-                IncreaseSpeed(9f, 0.2f);
+                IncreaseSpeed(PlayerParams.PLAYER_INITIAL_SPEED, 0.2f);
         }
 
         private void DestroyFailed()

@@ -1,5 +1,6 @@
 using BloomixQuest.UI.Game;
 using UnityEngine;
+using BloomixQuest.Constants;
 
 namespace BloomixQuest.Game.Actions
 {
@@ -23,7 +24,7 @@ namespace BloomixQuest.Game.Actions
 			HOTweenUtility.TweenTimer(5f, 1, ()=> {
 				_player.View.Builder.EPoison.Stop(1f);
 				_playerSplineAnimtor.IncreaseSpeed(normalSpeed, 0.4f, null, ()=> {
-					_playerSplineAnimtor.Speed = 9f;
+					_playerSplineAnimtor.Speed = PlayerParams.PLAYER_INITIAL_SPEED;
 				});
 			});
 		}			

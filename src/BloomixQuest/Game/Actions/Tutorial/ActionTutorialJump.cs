@@ -3,6 +3,7 @@ using Holoville.HOTween;
 using CytaVan.Core;
 using BloomixQuest.Game.Tutorial;
 using BloomixQuest.UI.Game;
+using BloomixQuest.Constants;
 
 namespace BloomixQuest.Game.Actions.Tutorial
 {
@@ -162,7 +163,7 @@ namespace BloomixQuest.Game.Actions.Tutorial
 				}
 				UnSubscribeFromSwipe ();
 				// Restores a fixed speed of 9 and starts the jump that the swipe asked for.
-				_player.View.PlayerSplineAnimator.Speed = 9f;
+				_player.View.PlayerSplineAnimator.Speed = PlayerParams.PLAYER_INITIAL_SPEED;
 				_player.View.Animator.PlayAnimation(PlayerAnimation.Jump,false);
 			}
 		}

@@ -3,6 +3,7 @@ using Holoville.HOTween;
 using CytaVan.Core;
 using BloomixQuest.Game.Tutorial;
 using BloomixQuest.UI.Game;
+using BloomixQuest.Constants;
 
 namespace BloomixQuest.Game.Actions.Tutorial
 {
@@ -153,7 +154,7 @@ namespace BloomixQuest.Game.Actions.Tutorial
 				UnSubscribeFromSwipe ();
 				// Restores a fixed speed of 9 and plays Slide with its second flag set to true,
 				// unlike Jump and Idle.
-				_player.View.PlayerSplineAnimator.Speed = 9f;
+				_player.View.PlayerSplineAnimator.Speed = PlayerParams.PLAYER_INITIAL_SPEED;
 				_player.View.Animator.PlayAnimation(PlayerAnimation.Slide, true);
 			}
 		}

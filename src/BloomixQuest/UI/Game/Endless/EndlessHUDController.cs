@@ -14,6 +14,7 @@ using Crystal = BloomixQuest.Game.Crystal;
 using BloomixQuest.Game.Actions;
 using BloomixQuest.UI.Game.Pause;
 using BloomixQuest.WeeklyMissions;
+using BloomixQuest.Constants;
 
 namespace BloomixQuest.UI.Game.Endless
 {
@@ -239,7 +240,7 @@ namespace BloomixQuest.UI.Game.Endless
 			View.EndlessPanelInGame.gameObject.SetActive(true);
             _playerController.InitializePlayerInput();
             // Every start sets speed to 9, the base the speed ramp climbs from.
-            _playerController.View.PlayerSplineAnimator.Speed = 9f;
+            _playerController.View.PlayerSplineAnimator.Speed = PlayerParams.PLAYER_INITIAL_SPEED;
 			_playerController.Run();
 		}
 
@@ -276,7 +277,7 @@ namespace BloomixQuest.UI.Game.Endless
 			_model.IsGameFinished = false;
 			CommonFacade.Instance.View.PauseController.Pause(false);
 			View.ShowPause(false);
-			_playerController.View.PlayerSplineAnimator.Speed = Mathf.Max(_playerController.View.PlayerSplineAnimator.Speed, 9f);
+			_playerController.View.PlayerSplineAnimator.Speed = Mathf.Max(_playerController.View.PlayerSplineAnimator.Speed, PlayerParams.PLAYER_INITIAL_SPEED);
 		}
 
 		private void OnBtnContinueGameAfterDefeat()
@@ -287,7 +288,7 @@ namespace BloomixQuest.UI.Game.Endless
 
 			// Continuing after defeat keeps the current speed, held within 9 to 90. For example, 0
 			// becomes 9 and 15 stays 15.
-			_playerController.View.PlayerSplineAnimator.Speed = Mathf.Clamp(_playerController.View.PlayerSplineAnimator.Speed, 9f, 90f);
+			_playerController.View.PlayerSplineAnimator.Speed = Mathf.Clamp(_playerController.View.PlayerSplineAnimator.Speed, PlayerParams.PLAYER_INITIAL_SPEED, 90f);
 		}
 
 		public void OnBtnGameRestart()
