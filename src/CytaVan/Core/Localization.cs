@@ -45,7 +45,7 @@ namespace CytaVan.Core
 		{
 			base.OnCreate();
 
-			TextAsset asset = Resources.Load(ResourcePath, typeof(TextAsset)) as TextAsset;
+			TextAsset asset = Resources.Load<TextAsset>(ResourcePath);
 			if (asset != null)
 			{
 				_languages = JsonConvert.DeserializeObject<LocalizeLanguages>(asset.text);
