@@ -74,8 +74,7 @@ public class ActionPlaySounds : MonoBehaviour, IAction
 		// The integer overload of Random.Range excludes the max, so with 3 sounds the index is 0,
 		// 1 or 2.
 		int id = UnityEngine.Random.Range(0, this.sounds.Length);
-		AudioSource curSound = this.sounds[id];
-		return curSound;
+		return this.sounds[id];
 	}
 
 	public void StopPlay()

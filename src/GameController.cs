@@ -67,7 +67,6 @@ public class GameController : UIController<GameView>
             return 15;
 
         int clampedCrashNumber = Mathf.Clamp(crashNumber, 0, _punishmentArrayForCrashes.Count - 1);
-        int result = _punishmentArrayForCrashes[clampedCrashNumber];
-        return result;
+        return _punishmentArrayForCrashes[clampedCrashNumber];
     }
 }

@@ -239,7 +239,6 @@ public class PursuitPlayerAttack : MonoBehaviour {
 	private Vector3 CalculateDirection() {
 		// Aims 2 units above the target's pivot, plus targetPositionOffset.
 		Vector3 targetPos = target.transform.position + new Vector3(0, 2, 0) + targetPositionOffset;
-		Vector3 direction = (targetPos - _transform.position).normalized;
-		return direction;
+		return (targetPos - _transform.position).normalized;
 	}
 }

@@ -135,8 +135,7 @@ namespace CytaVan
 			// The int overload of Random.Range excludes its maximum, so rnd is 0 to Length-2.
 			int rnd = Random.Range(0, _pushBodies.Length-1);
 			string key =  _pushBodies[rnd];
-			string text = CytaVan.Core.DonDestroyMonoSingleton<CytaVan.Core.Localization>.Instance.GetValueByKey(key);
-			return text;
+			return CytaVan.Core.DonDestroyMonoSingleton<CytaVan.Core.Localization>.Instance.GetValueByKey(key);
 		}
 		/// <summary>
 		/// Starts the session.

@@ -154,8 +154,7 @@ namespace BloomixQuest.Configuration
         {
             if (gameLevels != null && levelsByName.ContainsKey(levelName))
             {
-                LevelProperties level = gameLevels.levelsProperties[levelsByName[levelName]];
-                return level;
+                return gameLevels.levelsProperties[levelsByName[levelName]];
             }
 
             return null;

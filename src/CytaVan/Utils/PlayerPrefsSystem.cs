@@ -9,8 +9,7 @@ namespace CytaVan.Utils
 		/// </summary>
 		public static bool HasKey(string key)
 		{
-			bool hasKey = PlayerPrefs.HasKey(key);
-			return hasKey;
+			return PlayerPrefs.HasKey(key);
 		}
 	}
 }
