@@ -153,16 +153,12 @@ public class BonusController : MonoBehaviour, IObserver
         Time.fixedDeltaTime = 0.04f * Time.timeScale;
         SetupPlayerEffect(bonusTimeWarpSpriteName,GameConfiguration.Instance.PowerUpsConfigManager.GetPowerUpParams(PowerUpType.TimeWarp, AppController.Instance.Model.ShopModel.GetPowerUpItemByType(PowerUpType.TimeWarp).Level).durationTime);
         // This waiting coroutine is stopped by DeactivateBonus when another power-up replaces the
-        // time warp; when it fires it restores time and deactivates the time warp.
+        // time warp; when it fires the time warp is still current, and deactivating it restores
+        // time, the physics step and the camera.
         _timeWarpWait = StartCoroutine(GameUtils.Waiting(GameConfiguration.Instance.PowerUpsConfigManager.GetPowerUpParams(PowerUpType.TimeWarp, AppController.Instance.Model.ShopModel.GetPowerUpItemByType(PowerUpType.TimeWarp).Level).durationTime,
             () =>
         {
             _timeWarpWait = null;
-            Time.timeScale = 1f;
-                                           HOTween.To(CommonFacade.Instance.View.CameraController.View.PlayerCamera.GetCamera(), 1,
-                                                          new TweenParms().Prop("fieldOfView", 72));
-
-            Time.fixedDeltaTime = 0.04f * Time.timeScale;
             DeactivateBonus(_currentBonus);
         }));
     }
