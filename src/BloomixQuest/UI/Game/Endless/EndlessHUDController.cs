@@ -314,7 +314,6 @@ namespace BloomixQuest.UI.Game.Endless
 
 				DonDestroyMonoSingleton<GameServiceContext>.Instance.SelectedChallenge = null;
 
-				CommonFacade.Instance.View.PauseController.Pause(false);
 				LoadMainMenu();
 			});
 		}
