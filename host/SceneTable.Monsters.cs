@@ -1,6 +1,7 @@
 using System;
 using BloomixQuest.Game;
 using BloomixQuest.Game.Actions;
+using BloomixQuest.Game.Triggers;
 using CytaVan;
 using PathologicalGames;
 using UnityEngine;
@@ -17,7 +18,9 @@ namespace BloomixQuest.Host
 		/// nothing that costs; each hazard stands in a side lane, so a run meets it only after a swipe
 		/// into that lane. The wide triggers span all lanes.
 		/// Left lane: ten crystals from z 8, the impassable object, the road blazer (which sends the
-		/// player to the middle or the right lane), the monster runners' way, the electric barrier.
+		/// player to the middle or the right lane and keeps it there up to the wide road restriction
+		/// at RoadRestrictionZ, which frees all three lanes again), the monster runners' way, the
+		/// electric barrier.
 		/// Right lane: the insect's cocoon (its trigger at InsectZ), the portal gate, the mastiff
 		/// (its run trigger, then its attack trigger), the spit monster's projectile (its trigger at
 		/// SpitZ, the monster further on), the rolling object.
@@ -25,7 +28,7 @@ namespace BloomixQuest.Host
 		/// The level's three quest items stand in the middle lane from MonstersQuestZ, before the end.
 		/// </summary>
 		public const float MonstersTrackLength = 500f, ImpassableZ = 20f, InsectZ = 36f, CoconZ = 50f,
-			RoadBlazerZ = 80f, PortalZ = 110f, PortalDistance = 20f, PortalSpeed = 10f,
+			RoadBlazerZ = 80f, RoadRestrictionZ = 95f, PortalZ = 110f, PortalDistance = 20f, PortalSpeed = 10f,
 			MastiffRunZ = 140f, MastiffAttackZ = 160f, SpitZ = 200f, SpitProjectileZ = 240f,
 			RunnersZ = 260f, RunnersFromZ = 300f, RollingZ = 320f, RollingFromZ = 350f,
 			BarrierZ = 400f, MonstersQuestZ = 420f, MonstersZ = 440f, MonstersEndZ = 480f;
@@ -51,6 +54,11 @@ namespace BloomixQuest.Host
 			var blazer = AddTrigger(root, "RoadBlazer", 0, RoadBlazerZ, typeof(ActionRoadBlazer)).GetComponent<ActionRoadBlazer>();
 			Set(blazer, "blazeRoads", new[] { 0 });
 			Set(blazer, "allowedRoads", new[] { 1, 2 });
+			var restriction = Add(root, "RoadRestriction", typeof(BoxCollider), typeof(TriggerRoadRestriction));
+			restriction.transform.position = new Vector3(0, 0.5f, RoadRestrictionZ);
+			restriction.transform.localScale = new Vector3(3 * LaneWidth, 4f, 1f);
+			restriction.GetComponent<BoxCollider>().isTrigger = true;
+			restriction.GetComponent<TriggerRoadRestriction>().maxRightPlayerTrack = 2;
 
 			var portal = AddTrigger(root, "PortalGate", 2, PortalZ, typeof(ActionPortalGate)).GetComponent<ActionPortalGate>();
 			portal.distance = PortalDistance;

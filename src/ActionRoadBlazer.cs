@@ -26,7 +26,7 @@ public class ActionRoadBlazer : MonoBehaviour, IAction
             // bound, so every index is valid.
             var prefferedRoadNumber = allowedRoads[UnityEngine.Random.Range(0,allowedRoads.Length)];
             playerController.Model.MaxLeftPlayerTrackOnRoadPart = prefferedRoadNumber;
-            playerController.Model.MaxLeftPlayerTrackOnRoadPart = prefferedRoadNumber;
+            playerController.Model.MaxRightPlayerTrackOnRoadPart = prefferedRoadNumber;
             playerController.Model.CurrentPlayerTrackOnRoadPart = prefferedRoadNumber;
             // The target position comes from the lane's local position on the current spline,
             // reached over timeMoving seconds.

@@ -132,7 +132,11 @@ namespace BloomixQuest.Tests
 				Assert.InRange(lane, 1, 2);
 				Assert.Equal((lane - 1) * Track.LaneWidth, Player.View.PivotHorizontal.position.x, 1);
 				Assert.Equal(0, Crashes);
-				// Run again and again from the blazed lane, it picks both allowed lanes.
+				// There she keeps to that lane: a swipe to the right is refused.
+				game.Game.Run("swipe right");
+				Engine.Step(15);
+				Assert.Equal(lane, Player.Model.CurrentPlayerTrackOnRoadPart);
+				// Run again and again from the blazed lane, it picks both allowed lanes, each one alone.
 				var blazer = Find<ActionRoadBlazer>("RoadBlazer");
 				var picked = new System.Collections.Generic.HashSet<int>();
 				for (int i = 0; i < 40; i++)
@@ -140,8 +144,15 @@ namespace BloomixQuest.Tests
 					Player.Model.CurrentPlayerTrackOnRoadPart = 0;
 					blazer.ActionLogic();
 					picked.Add(Player.Model.CurrentPlayerTrackOnRoadPart);
+					Assert.Equal(Player.Model.CurrentPlayerTrackOnRoadPart, Player.Model.MaxRightPlayerTrackOnRoadPart);
 				}
 				Assert.Equal(2, picked.Count);
+				// Past the road restriction all three lanes are free again.
+				lane = Player.Model.CurrentPlayerTrackOnRoadPart;
+				RunTo(Track.RoadRestrictionZ + 1f);
+				game.Game.Run("swipe left");
+				Engine.Step(15);
+				Assert.Equal(lane - 1, Player.Model.CurrentPlayerTrackOnRoadPart);
 				Levels.AssertNoExceptions(game);
 			}
 		}

@@ -33,7 +33,7 @@ namespace BloomixQuest.Game.Actions
                 // allowed lane be picked. A single-entry array yields index 0.
                 int RoadNumber = this.allowedRoads[UnityEngine.Random.Range(0, this.allowedRoads.Length)];
                 playerController.Model.MaxLeftPlayerTrackOnRoadPart = RoadNumber;
-                playerController.Model.MaxLeftPlayerTrackOnRoadPart = RoadNumber;
+                playerController.Model.MaxRightPlayerTrackOnRoadPart = RoadNumber;
                 // The current lane is updated before the move so the target position below is read
                 // from the new lane.
                 playerController.Model.CurrentPlayerTrackOnRoadPart = RoadNumber;
