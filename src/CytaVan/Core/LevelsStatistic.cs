@@ -113,7 +113,8 @@ namespace CytaVan.Core
         }
 
         /// <summary>
-        /// Fills _levels only; Levels is not rebuilt here. An empty array skips both checks.
+        /// Fills _levels and puts each loaded level into Levels under its number. An empty array
+        /// skips both checks and leaves Levels as it was.
         /// </summary>
         public void ApplyData(byte[] readData)
         {
@@ -129,6 +130,16 @@ namespace CytaVan.Core
             }
 
             _levels = JsonConvert.DeserializeObject<List<LevelModel>>(fileData);
+            if (_levels == null)
+            {
+                return;
+            }
+            foreach (LevelModel levelModel in _levels)
+            {
+                Level level = new Level();
+                level.AssignToMe(levelModel);
+                Levels[level.LevelNumber] = level;
+            }
         }
         #endregion
 
@@ -144,8 +155,8 @@ namespace CytaVan.Core
         }
 
         /// <summary>
-        /// Load does not add to Levels, so a missing key still throws on the next line after
-        /// reloading.
+        /// A level missing from Levels is loaded from the file first; one that the file lacks too
+        /// still throws on the next line.
         /// </summary>
         public void SetCurrentLevel(Level level)
         {
