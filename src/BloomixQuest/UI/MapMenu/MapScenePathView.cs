@@ -97,10 +97,9 @@ namespace BloomixQuest.UI.MapMenu
                     break;
                 case "2.1":
                     this.path_1_1_to_2_1.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    // Reached only while this level is active, the path into it shows as complete
-                    // or unlocked, never as default. A locked level still gets the unlocked
-                    // material here with the animation off.
-                    this.path_1_1_to_2_1.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    // The path into this level shows as complete once it is completed, as unlocked
+                    // while it is unlocked, and as default while it is locked.
+                    this.path_1_1_to_2_1.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_2_1_to_2_2.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     // The outgoing path lights up only after this level is completed. Until then
@@ -111,21 +110,21 @@ namespace BloomixQuest.UI.MapMenu
                 case "2.2":
 
                     this.path_2_1_to_2_2.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_2_1_to_2_2.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_2_1_to_2_2.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_2_2_to_2_3.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_2_2_to_2_3.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     // For 2.2 the arena branch animates while the level is unlocked or completed.
-                    // Its material is default when unlocked, and the arena material when completed
-                    // or locked.
+                    // Its material is the arena material once the level is completed, and default
+                    // before.
                     this.path_2_2_to_Arena.GetComponent<AnimateMoveShader>().enabled = isUnlock || isComplete;
-                    this.path_2_2_to_Arena.GetComponent<MeshRenderer>().material = isUnlock ? defaultPathMaterial : this.unlockArenaPathMatetial; 
+                    this.path_2_2_to_Arena.GetComponent<MeshRenderer>().material = isComplete ? this.unlockArenaPathMatetial : this.defaultPathMaterial; 
                     break;
                 case "2.3":
 
                     this.path_2_2_to_2_3.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_2_2_to_2_3.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_2_2_to_2_3.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_2_3_to_2_4.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_2_3_to_2_4.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
@@ -138,14 +137,14 @@ namespace BloomixQuest.UI.MapMenu
                     break;
                 case "2.4":
                     this.path_2_3_to_2_4.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_2_3_to_2_4.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_2_3_to_2_4.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_2_4_to_2_5.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_2_4_to_2_5.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
                     break;
                 case "2.5":
                     this.path_2_4_to_2_5.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_2_4_to_2_5.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_2_4_to_2_5.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_2_5_to_3_1.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_2_5_to_3_1.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
@@ -155,21 +154,21 @@ namespace BloomixQuest.UI.MapMenu
                     break;
                 case "3.1":
                     this.path_2_5_to_3_1.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_2_5_to_3_1.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_2_5_to_3_1.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_3_1_to_3_2.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_3_1_to_3_2.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
                     break;
                 case "3.2":
                     this.path_3_1_to_3_2.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_3_1_to_3_2.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_3_1_to_3_2.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_3_2_to_3_3.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_3_2_to_3_3.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
                     break;
                 case "3.3":
                     this.path_3_2_to_3_3.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_3_2_to_3_3.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_3_2_to_3_3.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_3_3_to_4_1.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_3_3_to_4_1.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
@@ -179,21 +178,21 @@ namespace BloomixQuest.UI.MapMenu
                     break;
                 case "4.1":
                     this.path_3_3_to_4_1.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_3_3_to_4_1.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_3_3_to_4_1.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_4_1_to_4_2.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_4_1_to_4_2.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
                     break;
                 case "4.2":
                     this.path_4_1_to_4_2.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_4_1_to_4_2.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_4_1_to_4_2.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_4_2_to_4_3.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_4_2_to_4_3.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
                     break;
                 case "4.3":
                     this.path_4_2_to_4_3.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_4_2_to_4_3.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_4_2_to_4_3.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_4_3_to_5_1.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_4_3_to_5_1.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
@@ -203,35 +202,35 @@ namespace BloomixQuest.UI.MapMenu
                     break;
                 case "5.1":
                     this.path_4_3_to_5_1.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_4_3_to_5_1.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_4_3_to_5_1.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_5_1_to_5_2.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_5_1_to_5_2.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
                     break;
                 case "5.2":
                     this.path_5_1_to_5_2.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_5_1_to_5_2.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_5_1_to_5_2.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_5_2_to_6_1.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_5_2_to_6_1.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
                     break;
                 case "6.1":
                     this.path_5_2_to_6_1.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_5_2_to_6_1.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_5_2_to_6_1.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_6_1_to_6_2.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_6_1_to_6_2.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
                     break;
                 case "6.2":
                     this.path_6_1_to_6_2.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_6_1_to_6_2.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_6_1_to_6_2.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_6_2_to_6_3.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_6_2_to_6_3.GetComponent<MeshRenderer>().material = isComplete ? this.unlockPathMaterial : this.defaultPathMaterial;
                     break;
                 case "6.3":
                     this.path_6_2_to_6_3.GetComponent<AnimateMoveShader>().enabled = isActive;
-                    this.path_6_2_to_6_3.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : this.unlockPathMaterial;
+                    this.path_6_2_to_6_3.GetComponent<MeshRenderer>().material = isComplete ? this.completePathMatetial : isUnlock ? this.unlockPathMaterial : this.defaultPathMaterial;
 
                     this.path_6_3_to_Arena.GetComponent<AnimateMoveShader>().enabled = isComplete;
                     this.path_6_3_to_Arena.GetComponent<MeshRenderer>().material = isComplete ? this.unlockArenaPathMatetial : this.defaultPathMaterial;
