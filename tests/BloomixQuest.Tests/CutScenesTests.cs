@@ -166,14 +166,16 @@ namespace BloomixQuest.Tests
 			using (var game = EnterLevel(new TestGame()))
 			{
 				// With slow motion on, time runs at the curve's value, after a tap at three times
-				// the value it had then.
+				// its value, as the curve goes on.
 				var cutScene = Object.FindObjectOfType<CutScene_1_7_0>();
 				cutScene.slowMotion = CutScene_1_7_0.SlowMotionType.enable;
-				cutScene.slowMotionCurve = new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(100f, 0.5f));
+				cutScene.slowMotionCurve = new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(1.5f, 0.5f), new Keyframe(2f, 1f), new Keyframe(100f, 1f));
 				Engine.Step(1);
 				Assert.Equal(0.5f, Time.timeScale, 3);
 				game.Game.Run("touch");
 				Assert.Equal(1.5f, Time.timeScale, 3);
+				Engine.Step(90);
+				Assert.Equal(3f, Time.timeScale, 3);
 
 				// While the cut scene runs a speed set on the player is dropped.
 				Player.View.PlayerSplineAnimator.Speed = 20f;

@@ -173,8 +173,7 @@ namespace BloomixQuest.Game.CutScene {
         }
 
         /// <summary>
-        /// Once skiped is set, Update never changes timeScale again, whether it was set by a tap or
-        /// by StopCutScene.
+        /// Once StopCutScene sets skiped, Update never changes timeScale again.
         /// </summary>
         void Update () {
 
@@ -183,11 +182,9 @@ namespace BloomixQuest.Game.CutScene {
             if (skiped)
                 return;
 
-            // Any press or touch triples playback from the next frame on, but because skiped is
-            // set in the same step, the 3× scale is applied only on this frame.
+            // Any press or touch triples playback from this frame on.
             if (Input.GetMouseButton (0) || Input.touchCount > 0) {
                 skipScale = 3f;
-                skiped = true;
             }
 
             // With slow motion on, scale is the curve value times skipScale; for example, a curve

@@ -92,8 +92,8 @@ namespace BloomixQuest.Game.CutScene {
         }
 
         /// <summary>
-        /// A tap sets skipScale to 3, and Update then stops adjusting timeScale for the rest of the
-        /// scene.
+        /// A tap sets skipScale to 3 for the rest of the scene; Update stops adjusting timeScale once
+        /// StopCutScene sets skiped.
         /// </summary>
         void Update () {
 
@@ -104,7 +104,6 @@ namespace BloomixQuest.Game.CutScene {
 
             if (Input.GetMouseButton (0) || Input.touchCount > 0) {
                 skipScale = 3f;
-                skiped = true;
             }
 
             if (slowMotion.ToString () == "enable") {

@@ -192,7 +192,6 @@ namespace BloomixQuest.Game.CutScene {
 
             if (Input.GetMouseButton (0) || Input.touchCount > 0) {
                 skipScale = 3f;
-                skiped = true;
             }
 
             if (slowMotion.ToString () == "enable") {

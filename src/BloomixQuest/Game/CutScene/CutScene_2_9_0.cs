@@ -262,13 +262,11 @@ namespace BloomixQuest.Game.CutScene
                 return;
             }
 
-            // The first tap triples the speed and also sets skiped. From the next frame Update
-            // returns early, so the 3× rate set below stays fixed and the slow-motion curve is
-            // never read again.
+            // The first tap triples the speed: from then on the scale set below is three times
+            // the curve's value, until StopCutScene sets skiped.
             if ((Input.GetMouseButton (0)) || (Input.touchCount > 0))
             {
                 skipScale = 3f;
-                skiped = true;
             }
 
 

@@ -247,11 +247,10 @@ namespace BloomixQuest.Game.CutScene
                 return;
             }
 
-            // A tap fixes the speed at 3× and stops any further curve evaluation.
+            // A tap triples the speed, and the curve is still followed at three times its value.
             if ((Input.GetMouseButton (0)) || (Input.touchCount > 0))
             {
                 skipScale = 3f;
-                skiped = true;
             }
 
 

@@ -269,7 +269,6 @@ namespace BloomixQuest.Game.CutScene
             if ((Input.GetMouseButton (0)) || (Input.touchCount > 0))
             {
                 skipScale = 3f;
-                skiped = true;
             }
 
 

@@ -167,11 +167,10 @@ namespace BloomixQuest.Game.CutScene
                 return;
             }
 
-            // The first tap fixes the speed at 3× for the rest of the scene.
+            // The first tap triples the speed for the rest of the scene.
             if ((Input.GetMouseButton (0)) || (Input.touchCount > 0))
             {
                 skipScale = 3f;
-                skiped = true;
             }
 
 
